@@ -391,7 +391,8 @@ namespace Cyvovo.Beldalio.Core
         {
             RemoveIncompletedObject = 1u,
             RemoveOutsideObject = 2u,
-            RemoveInvalidAssociation = 4u
+            RemoveInvalidAssociation = 4u,
+            DeletedNetElements = 8u
         }
 
         /// <summary>

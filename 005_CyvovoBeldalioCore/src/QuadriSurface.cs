@@ -1,6 +1,4 @@
 using nvdb;
-using QuadriBIMClientAPIModel;
-using QuadriBIMClientAPIModel.Annotations;
 using System;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;

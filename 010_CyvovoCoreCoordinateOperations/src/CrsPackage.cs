@@ -71,6 +71,7 @@ namespace Cyvovo.Core.CoordinateOperations
                 package.Blob = CrsHelpers.DecompressGzip(compressedBlob);
                 package.TypeOfBlob = str.Substring(recordTypeStart, colonRecordType - recordTypeStart);
                 packages.Add(package);
+                colonRecordType = colonRecordEnd;
 
             }
             while (colonRecordEnd != -1);

@@ -26,6 +26,56 @@ namespace Cyvovo.Core.CoordinateOperations
             this.m_BlobType = blobType;
         } // TglCrsDataInfo
 
+        ~TglCrsDataInfo()
+        {
+            Dispose(false);
+        }
+
+        public virtual unsafe CoordinateSystemInfo Projection
+        {
+            get { return ToInfo(Module1.GetProjection(this.m_Native)); }
+        }
+
+        public virtual unsafe CoordinateSystemInfo Vertical
+        {
+            get { return ToInfo(Module1.GetVertical(this.m_Native)); }
+        }
+
+        /// <summary>
+        /// As for geodetic parameters, the compound system takes a unit only when the projected
+        /// and vertical units agree.
+        /// </summary>
+        public virtual unsafe CoordinateSystemInfo Compound
+        {
+            get
+            {
+                var info = ToInfo(Module1.GetCompound(this.m_Native));
+                if (info == null)
+                    return null;
+
+                var projection = Projection;
+                var projectionUnit = projection != null ? projection.Unit : Unit.Unspecified;
+                var vertical = Vertical;
+                var verticalUnit = vertical != null ? vertical.Unit : Unit.Unspecified;
+
+                info.Unit = projectionUnit == verticalUnit ? projectionUnit : Unit.Unspecified;
+                return info;
+            }
+        }
+
+        unsafe private CoordinateSystemInfo ToInfo(nv.TglWrapper.CrsPart* part)
+        {
+            if (part == null)
+                return null;
+
+            var info = new CoordinateSystemInfo();
+            info.Name = Module1.fromNativeString2(part->Name);
+            info.EpsgId = part->EpsgId;
+            info.Unit = CrsHelpers.ToCoreUnitFromWrapper(part->Unit);
+            GC.KeepAlive(this);
+            return info;
+        }
+
 
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

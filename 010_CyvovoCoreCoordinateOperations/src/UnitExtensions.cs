@@ -14,7 +14,7 @@ namespace Cyvovo.Core.CoordinateOperations
             {
                 Unit.Meter => Quadri.GeodeticParameters.Unit.Meter,
                 Unit.InternationalFoot => Quadri.GeodeticParameters.Unit.InternationalFoot,
-                Unit.USSurveyFoot => Quadri.GeodeticParameters.Unit.UsSurveyFoot,
+                Unit.USSurveyFoot => Quadri.GeodeticParameters.Unit.USSurveyFoot,
                 _ => Quadri.GeodeticParameters.Unit.Unspecified,
             };
 

@@ -164,7 +164,7 @@ namespace Cyvovo.Core.CoordinateOperations
         {
             get
             {
-                string output__ = Module1.fromNativeString2(Module1.Nf_WorldReferenceSystem_getCoordinateConversionSchemeName(m_Native));
+                string output__ = Nf.Module1.fromNativeString2(Nf.Module1.Nf_WorldReferenceSystem_getCoordinateConversionSchemeName(m_Native));
                 GC.KeepAlive(this);
                 return output__;
             }

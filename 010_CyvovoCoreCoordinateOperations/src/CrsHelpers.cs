@@ -6,7 +6,9 @@ using System.Runtime.InteropServices;
 using System.Text;
 using Cyvovo.Core.CoordinateOperations;
 
-internal static class CoordinateOperationsConversions
+namespace Cyvovo.Core.CoordinateOperations;
+
+internal static class CrsHelpers
 {
     internal static CoordinateOperationsErrorCodes ToCoordinateOperationsError(QuadriBIM.CoordinateReferenceSystem.Operations.native.CO_Error_Codes error)
     {
@@ -58,7 +60,7 @@ internal static class CoordinateOperationsConversions
                 int bytesRead = 0;
                 int offset = 0;
                 int k = dec.Read(temp_buffer, 0, temp_buffer.Length);
-                if (k == temp_buffer.Length)
+                if (k == temp_buffer.Length && k > 0)
                 {
                     do
                     {
@@ -185,6 +187,47 @@ internal static class CoordinateOperationsConversions
         }
 
         return new GeodeticParametersCrsDataInfo(projectedCrs, verticalCrs, compondCrs);
+    }
+
+    /// <summary>
+    /// Reads the packages in order through the TGL wrapper. The first readable one gives the
+    /// result, which owns the native objects. Returns null when no package is readable.
+    /// </summary>
+    internal static unsafe TglCrsDataInfo FindTglCrsDataInfo(ICrsData crs)
+    {
+        if (crs.CrsPackages == null)
+        {
+            return null;
+        }
+
+        foreach (var package in crs.CrsPackages)
+        {
+            var blobType = (nvdb.TglWrapper.BlobType*)QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.@new(20);
+            fixed (byte* typeName = Encoding.UTF8.GetBytes((package.TypeOfBlob ?? string.Empty) + "\0"))
+            {
+                QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.ConstructBlobType(blobType, (sbyte*)typeName);
+            }
+
+            var native = (nvdb.TglWrapper.CoordinateSystem*)QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.@new(8);
+            QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.ConstructCoordinateSystem(native);
+
+            bool read;
+            fixed (byte* blob = package.Blob)
+            {
+                read = QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.ReadCoordinateSystem(native, blobType, blob, (ulong)(package.Blob?.Length ?? 0));
+            }
+
+            if (read)
+            {
+                return new TglCrsDataInfo(native, blobType);
+            }
+
+            QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.DestructCoordinateSystem(native);
+            QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.delete(native, 8);
+            QuadriBIM.CoordinateReferenceSystem.Operations.native.Module1.delete(blobType, 20);
+        }
+
+        return null;
     }
 
     /// <summary>

@@ -1,0 +1,10 @@
+// Stand-in for the host's model interface (Cyvovo.Core).
+namespace Cyvovo.Core.Model
+{
+    public interface IModel
+    {
+        int ModelId { get; }
+
+        string Name { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host's object-set interface (Cyvovo.Core).
+namespace Cyvovo.Core.Model
+{
+    public interface IObjectSet
+    {
+        IModel Model { get; }
+    }
+}
