@@ -135,13 +135,13 @@ namespace Cyvovo.Beldalio.Core.AFP
 			}
 			// Both municipality feature types must have at least one feature. Otherwise nothing is
 			// created, since gates could not be linked to a municipality.
-			QuadriFeatureSet featuresByType = m_model.Project.GetFeaturesByType(m_KommuneFtypeID, nexistsonly: false);
+			QuadriFeatureSet featuresByType = m_model.Project.GetFeaturesByType(m_KommuneFtypeID, fromMemory: false);
 			if (featuresByType.Count <= 0)
 			{
 				m_Logger.ErrorFormat(global::Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_CanNotGetFeatureType, m_KommuneFtypeID.ToString());
 				return null;
 			}
-			QuadriFeatureSet featuresByType2 = m_model.Project.GetFeaturesByType(m_Kommune2020FtypeID, nexistsonly: false);
+			QuadriFeatureSet featuresByType2 = m_model.Project.GetFeaturesByType(m_Kommune2020FtypeID, fromMemory: false);
 			if (featuresByType2.Count <= 0)
 			{
 				m_Logger.ErrorFormat(global::Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_CanNotGetFeatureType, m_Kommune2020FtypeID.ToString());
@@ -555,13 +555,13 @@ namespace Cyvovo.Beldalio.Core.AFP
 				m_Logger.ErrorFormat(global::Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_CanNotCreateFeatureType, value.Name);
 				return null;
 			}
-			QuadriFeatureSet featuresByType = model.Project.GetFeaturesByType(m_KommuneFtypeID, nexistsonly: false);
+			QuadriFeatureSet featuresByType = model.Project.GetFeaturesByType(m_KommuneFtypeID, fromMemory: false);
 			if (featuresByType.Count <= 0)
 			{
 				m_Logger.ErrorFormat(global::Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_CanNotGetFeatureType, m_KommuneFtypeID.ToString());
 				return null;
 			}
-			QuadriFeatureSet featuresByType2 = model.Project.GetFeaturesByType(m_Kommune2020FtypeID, nexistsonly: false);
+			QuadriFeatureSet featuresByType2 = model.Project.GetFeaturesByType(m_Kommune2020FtypeID, fromMemory: false);
 			if (featuresByType2.Count <= 0)
 			{
 				m_Logger.ErrorFormat(global::Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_CanNotGetFeatureType, m_Kommune2020FtypeID.ToString());

@@ -84,14 +84,6 @@ namespace Cyvovo.Beldalio.Core
         }
 
         /// <summary>
-        /// The extent of all features, as of the last geo index update; null before the first one.
-        /// </summary>
-        public BoundingBox3D BoundingBox
-        {
-            get { return m_BoundingBox; }
-        }
-
-        /// <summary>
         /// Gets the features that the query selects. All features are held in memory, so both
         /// sources give the same result.
         /// </summary>

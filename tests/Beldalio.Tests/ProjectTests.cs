@@ -43,7 +43,6 @@ namespace Beldalio.Tests
             Assert.Equal(1, project.GetTaskCount());
             Assert.Equal(7, project.GetTypeRegistryId());
             Assert.True(project.ValidateDataSet(false, true));
-            Assert.Equal(60, project.BoundingBox.Max.Y);
         }
 
         [Fact]
@@ -54,7 +53,7 @@ namespace Beldalio.Tests
 
             Assert.Equal(3, project.TryCoordinateOperation(operation));
             Assert.Equal(555776.27, project.GetFeatureItemFromId(100).Points[0].X, 2);
-            Assert.Equal(6651832.74, project.BoundingBox.Max.Y, 2);
+            Assert.Equal(6651832.74, project.GetFeatureItemFromId(100).Points[0].Y, 2);
         }
 
         [Fact]

@@ -20,8 +20,7 @@ namespace Cyvovo.Beldalio.Core
 
     public enum QuadriTaskLoadingMethod
     {
-        ALL,
-        NONE
+        ALL
     }
 
     public class QuadriAttributeTypeGroup

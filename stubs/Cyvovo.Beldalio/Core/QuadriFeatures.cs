@@ -28,18 +28,12 @@ namespace Cyvovo.Beldalio.Core
 
     public enum FeatureTypeSelectionMode
     {
-        Include,
         FullType
     }
 
     public class QuadriFeatureTypeItem : QuadriFeatureType
     {
         public FeatureTypeSelectionMode SelectionMode { get; set; }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 
     public class QuadriFeatureTypeSet

@@ -4,7 +4,5 @@ namespace Cyvovo.Core.Model
     public interface IModel
     {
         int ModelId { get; }
-
-        string Name { get; }
     }
 }

@@ -25,14 +25,6 @@ namespace Cyvovo.Core.UI
             ApplicationBase.DataManager.ActiveModelChanged += (s, e) => ShowModels();
         }
 
-        /// <summary>
-        /// The tab strip that the parts' ribbon chunks are added to.
-        /// </summary>
-        public TabControl Ribbon
-        {
-            get { return m_Ribbon; }
-        }
-
         private void ShowModels()
         {
             IModel active = ApplicationBase.DataManager.ActiveModel;

@@ -1,5 +1,5 @@
 // Stand-in for the coordinate-operations manager, adapter and operation functions (Nf_*) of the
-// coordinate-operations library (QuadriBIM CRS operations, C++). The real manager loads adapter
+// coordinate-operations library (C++). The real manager loads adapter
 // plug-ins (native Windows libraries) from a folder; this one has one adapter built in, whatever
 // the folder, which builds operations with ProjNET from the EPSG catalogue stand-in
 // (Quadri.GeodeticParameters) or, for the "TGL" library, from the CRS packages (TGL wrapper).

@@ -1,5 +1,5 @@
 // Stand-in for the native memory functions and the world-reference-system functions (Nf_*) of the
-// coordinate-operations library (QuadriBIM CRS operations, C++) that the C++/CLI half calls.
+// coordinate-operations library (C++) that the C++/CLI half calls.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

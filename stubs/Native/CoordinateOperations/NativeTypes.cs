@@ -1,5 +1,5 @@
-// Stand-in for the native types of the coordinate-operations library (QuadriBIM CRS operations,
-// C++) and of the nvdb TGL wrapper that the C++/CLI half of Cyvovo.Core.CoordinateOperations wraps.
+// Stand-in for the native types of the coordinate-operations library (C++)
+// and of the nvdb TGL wrapper that the C++/CLI half of Cyvovo.Core.CoordinateOperations wraps.
 // The structs hold plain fields in memory from Module1.@new / Marshal.AllocHGlobal; where the
 // library keeps an engine object, the field is a GCHandle IntPtr to the ProjNET object.
 using System;
