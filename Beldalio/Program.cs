@@ -3,15 +3,22 @@ using System.Windows.Forms;
 using Cyvovo.Beldalio.Core;
 using Cyvovo.Core.Application;
 using Cyvovo.Core.UI;
+using QuadriBIMClientAPI;
+using QuadriBIMClientAPI.Model;
+using QuadriBIMClientAPI.Utils;
 
 namespace Beldalio
 {
     /// <summary>
     /// The start: creates the host's main window, opens the model file named on the command line
     /// (an empty model without one) and runs the message loop. Log output goes to the console.
+    /// Given a server entity (*.Server.xml), a user and a password instead, it logs on to that
+    /// server and lists its models and the projects the user may enter.
     /// </summary>
     public static class Program
     {
+        private static readonly log4net.ILog m_Log = log4net.LogManager.GetLogger(typeof(Program));
+
         [STAThread]
         public static void Main(string[] args)
         {
@@ -20,9 +27,18 @@ namespace Beldalio
 
             var mainWindow = new MainWindow();
             new ApplicationBase(mainWindow);
-            ApplicationBase.DataManager.ActiveModel = OpenModel(args.Length > 0 ? args[0] : null);
+            ServerManagerFactory.Instance().setUserLog(log4net.LogManager.GetLogger("Server"));
+            bool serverEntity = args.Length == 3 && args[0].EndsWith(".Server.xml", StringComparison.OrdinalIgnoreCase);
+            if (serverEntity)
+            {
+                foreach (string line in ListServer(args[0], args[1], args[2]))
+                    m_Log.Info(line);
+            }
+
+            ApplicationBase.DataManager.ActiveModel = OpenModel(args.Length > 0 && !serverEntity ? args[0] : null);
 
             System.Windows.Forms.Application.Run(mainWindow);
+            ServerManagerFactory.Instance().shutDown();
         }
 
         /// <summary>
@@ -31,6 +47,38 @@ namespace Beldalio
         public static QuadriModel OpenModel(string fileName)
         {
             return fileName == null ? new QuadriModel("Untitled") : QuadriModel.Open(fileName);
+        }
+    
+        /// <summary>
+        /// Logs on to the server the server entity names, once per model on it, and lists each
+        /// model with the projects the user may enter ("Model: Project").
+        /// </summary>
+        public static System.Collections.Generic.List<string> ListServer(string serverFile, string userName, string password)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            ServerProperties properties = Utilities.ReadServerPropertiesFromFile(serverFile);
+            ServerManager manager = ServerManagerFactory.Instance();
+            string operation = new Operation("LogOnToServer").ToString();
+            if (properties == null || !manager.connect(userName, password, properties, operation))
+            {
+                lines.Add("Log on failed: " + serverFile);
+                return lines;
+            }
+
+            foreach (var schema in manager.getModelSchemaInfos(operation))
+            {
+                ServerProperties modelProperties = properties.Copy();
+                modelProperties.ModelSchemaName = schema.Key;
+                manager.connect(userName, password, modelProperties, operation);
+                lines.Add(schema.Value.ModelName);
+                foreach (TaskTypeTree project in manager.taskTypeGetTree(false, true, operation).ChildTrees)
+                {
+                    if (manager.loggedInUserAllowedInProject((ServerProject)project.ThisTaskType))
+                        lines.Add(schema.Value.ModelName + ": " + project.ThisTaskType.Name);
+                }
+            }
+
+            return lines;
         }
     }
 }

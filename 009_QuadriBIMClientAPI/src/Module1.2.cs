@@ -1374,20 +1374,20 @@ internal partial class Module1
         // 329406144173384850 is the largest count whose byte size still fits in a ulong:
         // 329406144173384850 * 56 = 18446744073709551600, and ulong.MaxValue is
         // 18446744073709551615. One more element would make the unchecked multiplication below
-        // wrap to a small number, so larger counts are handed to fiy before any size is computed.
+        // wrap to a small number, so larger counts are handed to ThrowLengthError before any size is computed.
         if (329406144173384850 < _Count)
         {
-            fiy();
+            ThrowLengthError();
         }
 
         // _Bytes is assigned inside the conditional so the product is computed once and reused by
         // whichever branch runs.
         ulong _Bytes;
-        // Blocks of 4096 bytes or more go to fiz, smaller non-empty ones to @new, and zero bytes
+        // Blocks of 4096 bytes or more go to AllocateLarge, smaller non-empty ones to @new, and zero bytes
         // to neither. The threshold compares bytes, not elements. With 56-byte elements the switch
-        // falls between 73 elements (4088 bytes, @new) and 74 elements (4144 bytes, fiz). Changing
+        // falls between 73 elements (4088 bytes, @new) and 74 elements (4144 bytes, AllocateLarge). Changing
         // the element size moves that split.
-        return (std.AllocatedArray*)((4096 <= (_Bytes = _Count * 56)) ? fiz(_Bytes) : ((_Bytes != 0) ? @new(_Bytes) : null));
+        return (std.AllocatedArray*)((4096 <= (_Bytes = _Count * 56)) ? AllocateLarge(_Bytes) : ((_Bytes != 0) ? @new(_Bytes) : null));
     }
 
     /// <summary>

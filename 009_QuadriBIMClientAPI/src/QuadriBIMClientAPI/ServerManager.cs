@@ -1,6 +1,7 @@
 using System;
 
 using QuadriBIMClientAPI.Model;
+using QuadriBIMClientAPI.Utils;
 
 namespace QuadriBIMClientAPI
 {
@@ -211,7 +212,7 @@ namespace QuadriBIMClientAPI
 			return Login.Instance.isBackgroundReceiveSupported();
 		}
 
-		private unsafe string BuildCommunicationErrorMessage(NodePointer* nativeMsg)
+		private unsafe string BuildCommunicationErrorMessage(std.NodePointer* nativeMsg)
 		{
 			string serverName = Login.Instance.getSelectedServerProperties().ServerName;
 			string port = Login.Instance.getSelectedServerProperties().Port;

@@ -107,4 +107,14 @@ namespace Cyvovo.Beldalio.Core
     public class QuadriSpatialPrimitiveSet
     {
     }
+
+    /// <summary>
+    /// An upgrade of a model file to a newer type registry; the server client hands its report on.
+    /// </summary>
+    public class UpgradeScript
+    {
+        public class FileReplacementReport
+        {
+        }
+    }
 }
