@@ -1,16 +1,28 @@
-// Stand-in for the host's data manager (Cyvovo.Core): the open models and the active one.
+// Stand-in for the host's data manager (Cyvovo.Core): the open models, the active one and the
+// current model set.
 using System;
 using System.Collections.Generic;
+using Cyvovo.Core.Collections;
 
 namespace Cyvovo.Core.Model
 {
     public class DataManager : IDataManager
     {
-        private readonly List<IModel> m_Models = new List<IModel>();
+        private readonly ObservableCollection<IModel> m_Models = new ObservableCollection<IModel>();
         private IModel m_ActiveModel;
+
+        public DataManager()
+        {
+            m_Models.CollectionChanged += ModelsCollectionChanged;
+        }
 
         public event EventHandler ActiveModelChanged;
 
+        public event EventHandler ModelsChanged;
+
+        /// <summary>
+        /// Removing the active model leaves no model active.
+        /// </summary>
         public IList<IModel> Models
         {
             get { return m_Models; }
@@ -29,6 +41,18 @@ namespace Cyvovo.Core.Model
                 m_ActiveModel = value;
                 ActiveModelChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// The set the open models belong to; null when there is none.
+        /// </summary>
+        public IModelSet CurrentModelSet { get; set; }
+
+        private void ModelsCollectionChanged(object sender, ObservableCollectionEventArgs<IModel> e)
+        {
+            if (e.ChangeType == CollectionChangeType.Removed && e.ChangedItem == m_ActiveModel)
+                ActiveModel = null;
+            ModelsChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -4,5 +4,7 @@ namespace Cyvovo.Core.Model
     public interface IModel
     {
         int ModelId { get; }
+
+        string Name { get; }
     }
 }

@@ -1,0 +1,53 @@
+// Stand-in for the host's tools (Cyvovo.Core): a tool has options and is entered and exited by the
+// tool manager; a sub-tool works inside a comprehensive tool.
+namespace Cyvovo.Core.Tools
+{
+    public abstract class ToolBase
+    {
+        protected ToolBase(bool isSubTool, ToolOptions options)
+        {
+            IsSubTool = isSubTool;
+            Options = options;
+        }
+
+        public bool IsSubTool { get; private set; }
+
+        public ToolOptions Options { get; protected set; }
+
+        public virtual string ToolID
+        {
+            get { return GetType().FullName; }
+        }
+
+        public virtual bool CanActivate(ToolActivationArgs args)
+        {
+            return true;
+        }
+
+        protected virtual void Enter()
+        {
+        }
+
+        protected virtual void Exit()
+        {
+        }
+
+        internal void DoEnter()
+        {
+            Enter();
+        }
+
+        internal void DoExit()
+        {
+            Exit();
+        }
+    }
+
+    public abstract class Tool : ToolBase
+    {
+        protected Tool(bool isSubTool, ToolOptions options)
+            : base(isSubTool, options)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the host's document window (Cyvovo.Core): a plain form the window manager keeps.
+using System.Windows.Forms;
+
+namespace Cyvovo.Core.UI.Forms
+{
+    public class UiWindowBase : Form
+    {
+        public UiWindowBase()
+        {
+            Width = 640;
+            Height = 420;
+            StartPosition = FormStartPosition.CenterParent;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the host's ribbon control of a tool's options (Cyvovo.Core): a row of ribbon items
+// bound to the options of the active tool; the tool manager hands it the options of the kind
+// ToolOptionsType names.
+using System;
+using System.Windows.Forms;
+using Cyvovo.Core.Tools;
+
+namespace Cyvovo.Core.UI
+{
+    public abstract class RibbonToolOptionsControl : FlowLayoutPanel
+    {
+        private ToolOptions m_Options;
+
+        protected RibbonToolOptionsControl()
+        {
+            AutoSize = true;
+            WrapContents = false;
+        }
+
+        public abstract Type ToolOptionsType { get; }
+
+        /// <summary>
+        /// Null while no tool with such options is active. Setting it calls Options_Changed, and so
+        /// does every change of the options.
+        /// </summary>
+        public ToolOptions Options
+        {
+            get { return m_Options; }
+            set
+            {
+                if (m_Options != null)
+                    m_Options.Changed -= Options_Changed;
+                m_Options = value;
+                if (m_Options != null)
+                    m_Options.Changed += Options_Changed;
+                Options_Changed(this, EventArgs.Empty);
+            }
+        }
+
+        public void AddItem(UiRibbonItem item)
+        {
+            Controls.Add(item.Control);
+        }
+
+        protected virtual void Options_Changed(object sender, EventArgs e)
+        {
+            Enabled = m_Options != null;
+        }
+    }
+}

@@ -1,0 +1,155 @@
+// Stand-in for the host's ribbon items (Cyvovo.Core): a button (which can show a checked state)
+// and a check box, each over a WinForms control with a tooltip.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Cyvovo.Core.Actions;
+
+namespace Cyvovo.Core.UI
+{
+    public enum UiTextContentRelation
+    {
+        TextBelow,
+        TextAfter
+    }
+
+    public class SuperToolTip
+    {
+        public SuperToolTip(string title, string description)
+        {
+            Title = title;
+            Description = description;
+        }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
+
+    public abstract class UiRibbonItem
+    {
+        private static readonly ToolTip m_ToolTips = new ToolTip();
+        private string m_Tooltip;
+        private SuperToolTip m_SuperToolTip;
+
+        protected UiRibbonItem(Control control, string text)
+        {
+            Control = control;
+            Control.Text = text;
+        }
+
+        /// <summary>
+        /// The control that shows the item in the ribbon.
+        /// </summary>
+        public Control Control { get; private set; }
+
+        public string Text
+        {
+            get { return Control.Text; }
+            set { Control.Text = value; }
+        }
+
+        public bool Enabled
+        {
+            get { return Control.Enabled; }
+            set { Control.Enabled = value; }
+        }
+
+        public string Tooltip
+        {
+            get { return m_Tooltip; }
+            set
+            {
+                m_Tooltip = value;
+                ShowToolTip();
+            }
+        }
+
+        /// <summary>
+        /// Shown instead of Tooltip: the title with the description below it.
+        /// </summary>
+        public SuperToolTip SuperToolTip
+        {
+            get { return m_SuperToolTip; }
+            set
+            {
+                m_SuperToolTip = value;
+                ShowToolTip();
+            }
+        }
+
+        private void ShowToolTip()
+        {
+            string text = m_SuperToolTip == null ? m_Tooltip : m_SuperToolTip.Title + Environment.NewLine + m_SuperToolTip.Description;
+            m_ToolTips.SetToolTip(Control, text);
+        }
+    }
+
+    public class UiRibbonButton : UiRibbonItem
+    {
+        private UiTextContentRelation m_TextContentRelation;
+
+        public UiRibbonButton(string text)
+            : base(new CheckBox { Appearance = Appearance.Button, AutoCheck = false, AutoSize = true, TextImageRelation = TextImageRelation.ImageAboveText }, text)
+        {
+            Control.Click += (s, e) => Clicked?.Invoke(this, e);
+        }
+
+        public event EventHandler Clicked;
+
+        public Image Image
+        {
+            get { return Box.Image; }
+            set { Box.Image = value; }
+        }
+
+        /// <summary>
+        /// The vector form of the image, kept as given.
+        /// </summary>
+        public object SvgImage { get; set; }
+
+        public UiTextContentRelation TextContentRelation
+        {
+            get { return m_TextContentRelation; }
+            set
+            {
+                m_TextContentRelation = value;
+                Box.TextImageRelation = value == UiTextContentRelation.TextAfter ? TextImageRelation.ImageBeforeText : TextImageRelation.ImageAboveText;
+            }
+        }
+
+        /// <summary>
+        /// Shown as a pressed button; set by code only, a click does not change it.
+        /// </summary>
+        public bool Checked
+        {
+            get { return Box.Checked; }
+            set { Box.Checked = value; }
+        }
+
+        private CheckBox Box
+        {
+            get { return (CheckBox)Control; }
+        }
+    }
+
+    public class UiRibbonCheckbox : UiRibbonItem
+    {
+        public UiRibbonCheckbox(string text)
+            : base(new CheckBox { AutoSize = true }, text)
+        {
+            ((CheckBox)Control).CheckedChanged += (s, e) => Changed?.Invoke(this, new ActionChangedEventArgs());
+        }
+
+        /// <summary>
+        /// Raised whenever Checked changes, by the user or by code.
+        /// </summary>
+        public event EventHandler<ActionChangedEventArgs> Changed;
+
+        public bool Checked
+        {
+            get { return ((CheckBox)Control).Checked; }
+            set { ((CheckBox)Control).Checked = value; }
+        }
+    }
+}
