@@ -1,5 +1,5 @@
 // Stand-in for the model engine (Cyvovo.Beldalio.Core): the disposable base of the engine's
-// wrappers and the base of its object sets.
+// wrappers (with their last validation results) and the base of its object sets.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -9,6 +9,11 @@ namespace Cyvovo.Beldalio.Core
     public abstract class QuadriBase : IDisposable
     {
         private bool m_Disposed;
+
+        /// <summary>
+        /// What the last validation of this object found.
+        /// </summary>
+        public IList<ValidationResult> LastValidationResults { get; protected internal set; } = new List<ValidationResult>();
 
         public bool IsDisposed()
         {

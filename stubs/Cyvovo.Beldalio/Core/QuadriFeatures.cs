@@ -1,6 +1,9 @@
 // Stand-in for the model engine (Cyvovo.Beldalio.Core): feature types, attribute types,
-// features with attribute values and geometry, net elements, their sets and the feature query.
+// features with attribute values and geometry, net elements with their local change state and
+// flags, their sets (with validation) and the feature and net element queries.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Cyvovo.Core.Math;
 
 namespace Cyvovo.Beldalio.Core
@@ -65,6 +68,22 @@ namespace Cyvovo.Beldalio.Core
             m_Items.Add(item);
             return item;
         }
+
+        public void Clear()
+        {
+            m_Items.Clear();
+        }
+    }
+
+    /// <summary>
+    /// The state of a feature or net element against what was last shared with the server.
+    /// </summary>
+    public enum QuadriItemServerState
+    {
+        Unchanged,
+        Inserted,
+        Updated,
+        Deleted
     }
 
     public class QuadriBaseAttribute
@@ -119,6 +138,26 @@ namespace Cyvovo.Beldalio.Core
         /// Ids of the net elements this feature is placed on.
         /// </summary>
         public List<int> NetElementIds { get; } = new List<int>();
+
+        public QuadriItemServerState FeatureState { get; set; }
+
+        /// <summary>
+        /// Named flags of the feature in this workset ("ReadOnly" = "True", ...).
+        /// </summary>
+        public Dictionary<string, string> Flags { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The element the feature was read from, and that element as the writer writes it: an
+        /// unchanged feature is written back as it was read.
+        /// </summary>
+        internal System.Xml.Linq.XElement Source { get; set; }
+
+        internal System.Xml.Linq.XElement SourceCanonical { get; set; }
+
+        public override string ToString()
+        {
+            return (FeatureType?.Name ?? "Feature") + " " + FeatureId;
+        }
     }
 
     public class QuadriNetElementItem
@@ -126,6 +165,33 @@ namespace Cyvovo.Beldalio.Core
         public int NetElementId { get; set; }
 
         public bool IsDeleted { get; set; }
+
+        public QuadriItemServerState NetElementState { get; set; }
+
+        /// <summary>
+        /// Named flags of the net element in this workset ("ReadOnly" = "True", ...).
+        /// </summary>
+        public Dictionary<string, string> Flags { get; set; } = new Dictionary<string, string>();
+
+        internal System.Xml.Linq.XElement Source { get; set; }
+
+        internal System.Xml.Linq.XElement SourceCanonical { get; set; }
+
+        public override string ToString()
+        {
+            return "Net element " + NetElementId;
+        }
+    }
+
+    internal static class QuadriFlags
+    {
+        internal const string ReadOnly = "ReadOnly";
+        internal const string UnderConstructionPersistable = "UnderConstructionPersistable";
+
+        internal static bool IsSet(Dictionary<string, string> flags, string name)
+        {
+            return flags != null && flags.TryGetValue(name, out string value) && string.Equals(value, "True", StringComparison.OrdinalIgnoreCase);
+        }
     }
 
     public unsafe class QuadriFeatureSet : QuadriBaseObjectSet
@@ -149,6 +215,21 @@ namespace Cyvovo.Beldalio.Core
         {
             return Items<QuadriFeatureItem>().Find(f => f.FeatureId == featureId);
         }
+
+        public List<int> GetFeaturesIdList()
+        {
+            return Items<QuadriFeatureItem>().Select(f => f.FeatureId).ToList();
+        }
+
+        /// <summary>
+        /// Validates the features of the set; the results are in LastValidationResults. True when
+        /// there is no error or fatal result.
+        /// </summary>
+        public bool ValidateFeatures(bool validateAllLayers, bool ignoreTopology, bool ignoreClientID, out bool foundFatal)
+        {
+            LastValidationResults = QuadriValidator.ValidateFeatures(Items<QuadriFeatureItem>());
+            return QuadriValidator.Evaluate(LastValidationResults, out foundFatal);
+        }
     }
 
     public unsafe class QuadriNetElementSet : QuadriBaseObjectSet
@@ -161,6 +242,26 @@ namespace Cyvovo.Beldalio.Core
         public int Count
         {
             get { return Items<QuadriNetElementItem>().Count; }
+        }
+
+        public QuadriNetElementItem GetItem(int index)
+        {
+            return Items<QuadriNetElementItem>()[index];
+        }
+
+        public List<int> GetNetElementIds()
+        {
+            return Items<QuadriNetElementItem>().Select(n => n.NetElementId).ToList();
+        }
+
+        /// <summary>
+        /// Validates the net elements of the set; the results are in LastValidationResults. True
+        /// when there is no error or fatal result.
+        /// </summary>
+        public bool ValidateNetElements(bool validateAllLayers, bool ignoreTopology, bool ignoreClientID, out bool foundFatal)
+        {
+            LastValidationResults = QuadriValidator.ValidateNetElements(Model, Items<QuadriNetElementItem>());
+            return QuadriValidator.Evaluate(LastValidationResults, out foundFatal);
         }
     }
 
@@ -179,16 +280,55 @@ namespace Cyvovo.Beldalio.Core
 
         public QuadriFeatureTypeSet SelectedFeatureTypes { get; } = new QuadriFeatureTypeSet();
 
-        internal bool Matches(QuadriFeatureItem feature)
+        private List<int> m_FeatureInstances;
+
+        /// <summary>
+        /// Limits the query to these features.
+        /// </summary>
+        public void SetFeatureInstances(IEnumerable<int> featureIds)
         {
-            if (SelectAll)
-                return true;
+            m_FeatureInstances = featureIds == null ? null : featureIds.ToList();
+        }
+
+        /// <summary>
+        /// The features the query is limited to; null when it is not limited to instances.
+        /// </summary>
+        public List<int> GetFeatureInstances()
+        {
+            return m_FeatureInstances == null ? null : new List<int>(m_FeatureInstances);
+        }
+
+        internal bool SelectsType(int featureTypeId)
+        {
             for (int i = 0; i < SelectedFeatureTypes.Count; i++)
             {
-                if (SelectedFeatureTypes.GetItem(i).FeatureTypeId == feature.FeatureTypeId)
+                if (SelectedFeatureTypes.GetItem(i).FeatureTypeId == featureTypeId)
                     return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Without SelectAll a feature must be of a selected feature type; a query that selects no
+        /// type but is limited to instances takes the instances of any type.
+        /// </summary>
+        internal bool Matches(QuadriFeatureItem feature)
+        {
+            bool typeOk = SelectAll || (SelectedFeatureTypes.Count == 0 ? m_FeatureInstances != null : SelectsType(feature.FeatureTypeId));
+            return typeOk && (m_FeatureInstances == null || m_FeatureInstances.Contains(feature.FeatureId));
+        }
+    }
+
+    /// <summary>
+    /// Selects net elements by id (the net elements of the ref link sections it names).
+    /// </summary>
+    public class QuadriNetElementQuery
+    {
+        internal List<int> NetElementIds { get; } = new List<int>();
+
+        public List<int> GetNetElementInstancesFromRefLinkSections()
+        {
+            return new List<int>(NetElementIds);
         }
     }
 }
