@@ -265,7 +265,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriFeatureQuery
+    public class QuadriFeatureQuery : Cyvovo.Core.Model.IQuery
     {
         public QuadriFeatureQuery(int modelId)
         {

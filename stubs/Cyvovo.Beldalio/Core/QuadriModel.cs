@@ -172,6 +172,19 @@ namespace Cyvovo.Beldalio.Core
 
         public QuadriTaskTree TaskTree { get; private set; }
 
+        public QuadriModelInformation Information
+        {
+            get { return new QuadriModelInformation(this); }
+        }
+
+        /// <summary>
+        /// The queries a new window of the model shows: all its features.
+        /// </summary>
+        public List<Cyvovo.Core.Model.IQuery> CreateDefaultQueries()
+        {
+            return new List<Cyvovo.Core.Model.IQuery> { new QuadriFeatureQuery(ModelId) };
+        }
+
         public QuadriTaskLocks TaskLocks { get; private set; }
 
         public QuadriTemporaryObjects TemporaryObjects { get; private set; }
@@ -816,6 +829,38 @@ namespace Cyvovo.Beldalio.Core
                 }
             }
             return false;
+        }
+    }
+
+    /// <summary>
+    /// Facts kept with a model: its area of interest (an empty one reads as null).
+    /// </summary>
+    public class QuadriModelInformation
+    {
+        private readonly QuadriModel m_Model;
+
+        internal QuadriModelInformation(QuadriModel model)
+        {
+            m_Model = model;
+        }
+
+        public Polygon2D AreaOfInterest
+        {
+            get
+            {
+                if (m_Model.AreaOfInterest.Count == 0)
+                    return null;
+                var polygon = new Polygon2D();
+                polygon.AddRange(m_Model.AreaOfInterest.Select(p => new Point2D(p.X, p.Y)));
+                return polygon;
+            }
+            set
+            {
+                m_Model.AreaOfInterest.Clear();
+                if (value != null)
+                    m_Model.AreaOfInterest.AddRange(value.Select(p => new Point3D(p.X, p.Y, 0)));
+                m_Model.MarkModified();
+            }
         }
     }
 }

@@ -53,6 +53,20 @@ namespace Cyvovo.Beldalio.Core
     }
 
     /// <summary>
+    /// A boundary drawn with the model, such as a project's area of interest.
+    /// </summary>
+    public class TempBoundaryObject : QuadriTemporaryObject
+    {
+        public TempBoundaryObject(QuadriModel model, Cyvovo.Core.Math.Polygon2D boundary)
+            : base(model)
+        {
+            Boundary = boundary;
+        }
+
+        public Cyvovo.Core.Math.Polygon2D Boundary { get; private set; }
+    }
+
+    /// <summary>
     /// Selects every temporary object of a model.
     /// </summary>
     public class TemporaryModelQuery
