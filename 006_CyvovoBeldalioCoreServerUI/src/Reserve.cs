@@ -438,7 +438,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 Thread.Sleep(1500); // Make sure the DCM framework is done showing the progress bar.
                 
                 string msg = Resource1.ReleaseErrorLocalModifications + Environment.NewLine + Environment.NewLine + Resource1.ReleaseErrorTasksHaveToBeShared;
-                MessageBox.Show(msg, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(msg, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
 
             if (listOfTaskTypesWithReservationError != string.Empty)

@@ -24,7 +24,6 @@ using Cyvovo.Core.UI.UserControls;
 using Cyvovo.Core.UI.DataWindows;
 using Cyvovo.Beldalio.Core.Configuration;
 using Cyvovo.Core.TypeDef;
-using QuadriBIMClientAPI.Authentication;
 using QuadriRestApiModels;
 using System.Configuration;
 using Cyvovo.Beldalio;
@@ -373,7 +372,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 }
                 else
                 {
-                    MessageBox.Show(Resource1.ServerActions_No_active_Quadri_Model, Application.ProductName, MessageBoxButtons.OK,
+                    MessageBox.Show(Resource1.ServerActions_No_active_Quadri_Model, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK,
                             MessageBoxIcon.Information);
                 }
             }
@@ -633,13 +632,13 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                     }
                     else
                     {
-                        MessageBox.Show("There are no modifications of readonly objects", Application.ProductName,
+                        MessageBox.Show("There are no modifications of readonly objects", System.Windows.Forms.Application.ProductName,
                             MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                 }
                 else
                 {
-                    MessageBox.Show(Resource1.ServerActions_No_active_Quadri_Model, Application.ProductName, MessageBoxButtons.OK,
+                    MessageBox.Show(Resource1.ServerActions_No_active_Quadri_Model, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK,
                         MessageBoxIcon.Information);
                 }
             }
@@ -1369,7 +1368,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
         private static bool IsLoggedInIfRequired()
         {
             // QuadriViewer needs only a sign-in. All other products also need a license.
-            if (Application.ProductName == "QuadriViewer") return Cyvovo.Core.Application.ApplicationBase.AccessManager.IsSignedIn;
+            if (System.Windows.Forms.Application.ProductName == "QuadriViewer") return Cyvovo.Core.Application.ApplicationBase.AccessManager.IsSignedIn;
             if (!Cyvovo.Core.Application.ApplicationBase.AccessManager.IsLicensed)
                 return false;
 

@@ -451,7 +451,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
 
         private void ServerEntity_QuadriLowSpaceWarning(string msg)
         {
-            MessageBox.Show(Cyvovo.Core.Application.ApplicationBase.Instance.MainForm, msg, Application.ProductName,
+            MessageBox.Show(Cyvovo.Core.Application.ApplicationBase.Instance.MainForm, msg, System.Windows.Forms.Application.ProductName,
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Warning);
 

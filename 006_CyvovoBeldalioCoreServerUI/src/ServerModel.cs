@@ -20,7 +20,6 @@ using QuadriBimModel;
 using Cyvovo.Core.Application;
 using Cyvovo.Core.Model;
 using Cyvovo.Core.Process;
-using Cyvovo.Beldalio.Core.Application;
 using Cyvovo.Core.VectorSymbols.Resources;
 using Cyvovo.Core.VectorSymbols.Resources.Symbols;
 using CyvovoServerInterface;
@@ -52,7 +51,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
    public class ServerModel 
    {
       private static readonly ILog m_Log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-      private Beldalio.Core.Server.UI.Utilities.FileProperties m_FileProperty;
+      private Cyvovo.Beldalio.Core.Server.UI.Utilities.FileProperties m_FileProperty;
       private bool m_LoggedOn;
       private bool m_HasBeenLoggedOnSuccessfullyInThisSession;
       private TaskTypeTree m_ServerProjectTree;
@@ -163,7 +162,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
          m_LastErrorMessage = "";
          if (ServerProperties == null)
          {
-            ServerProperties = Beldalio.Core.Server.UI.Utilities.ReadServerPropertiesFromFile(m_FileProperty.FullFileName);
+            ServerProperties = Cyvovo.Beldalio.Core.Server.UI.Utilities.ReadServerPropertiesFromFile(m_FileProperty.FullFileName);
             if (ServerProperties == null)
             {
                m_LastErrorMessage = "Could not find the file: " + m_FileProperty.FullFileName;

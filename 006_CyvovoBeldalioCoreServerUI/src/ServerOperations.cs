@@ -11,7 +11,7 @@ using DevExpress.Utils;
 using log4net;
 using Microsoft.WindowsAPICodePack.Taskbar;
 using QuadriBIMClientAPI.Model;
-using TransactionMetaData;
+using static Cyvovo.Beldalio.Core.Server.UI.TransactionMetaData;
 using Cyvovo.Core.Application;
 using Cyvovo.Core.Log;
 using Cyvovo.Beldalio;
@@ -93,7 +93,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 // not blocked and can run the work at once. The dialog may not exist yet when the
                 // work starts, so Interrupted, ParentForm and the debug members must cope with a
                 // null dialog.
-                Task.Run(() =>
+                System.Threading.Tasks.Task.Run(() =>
                 {
                     StartProgressDialogBox(operationMode);
                 });

@@ -6,6 +6,7 @@ using Cyvovo.Core.Math;
 using Cyvovo.Core.Model;
 using Cyvovo.Core.UI;
 using QuadriBIMClientAPI.Model;
+using Polygon2D = Cyvovo.Core.Math.Polygon2D;
 using Cyvovo.Core.Application;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;

@@ -86,7 +86,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             }
             catch (QuadriModel.ModelDoubleParentException exc)
             {
-                MessageBox.Show(exc.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(exc.Message, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
             m_Log.Debug($"Validated no duplicate IDs {sw.ElapsedMilliseconds} ms [lap: {subSw.ElapsedMilliseconds} ms]");
@@ -94,7 +94,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             if (HasUnderConstructionPersistableObjects(model, shareAll, itemsToShare))
             {
                 MessageBox.Show(ServerOperations.ParentForm, Resource1.HasUnderConstructionObjectsThatCannotBeShared,
-                    Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
@@ -222,7 +222,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                                           if (!validFeatureIDsForTExes && Beldalio.StopShareOnValidationError)
                                           {
                                               MessageBox.Show(ServerOperations.ParentForm, Resource1.ResultQueriesWithFeatureTypeWithoutFeatureIDsPreventShare,
-                                                  Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                  System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                               return false;
                                           }
                                           if (previouslyValidTexesWithResultQueryWithoutFeatureInstances && Beldalio.StopShareOnValidationError)
@@ -231,7 +231,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                                               // When sharing this will trigger either a feature validation error ("No instance found in Feature Table) or
                                               // "features deleted by different user" (if reserved). Make this validation error UI equivalent to the server response.
                                               MessageBox.Show(ServerOperations.ParentForm, Resource1.ResultQueriesWithFeatureTypeNotMatchingFeaturesType,
-                                                  Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                                  System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                               return false;
                                           }
                                           sw.Stop();
@@ -420,7 +420,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             if (releaseFailed)
             {
                 m_Log.Warn("Share was completed successfully, but the subsequent release failed.");
-                MessageBox.Show(Resource1.Release_After_Share_Failed, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                MessageBox.Show(Resource1.Release_After_Share_Failed, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
             m_Log.Debug($"Share to server returned {commitOk}");
             return commitOk;
@@ -484,7 +484,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
 
                 m_Log.Warn("Aborting share because there are non-deleted features pointing to deleted net elements.");
                 MessageBox.Show(ServerOperations.ParentForm, Resource1.NonDeletedFeaturePointingToDeletedNetElementPreventShare,
-                    Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 return true;
             }
@@ -520,7 +520,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             {
                 m_Log.Warn("Aborting share because there are non-deleted features pointing to deleted net elements.");
                 MessageBox.Show(ServerOperations.ParentForm, Resource1.NonDeletedFeaturePointingToDeletedNetElementPreventShare,
-                    Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 return true;
             }
@@ -582,7 +582,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 if (Beldalio.StopShareOnValidationError)
                 {
                     MessageBox.Show(ServerOperations.ParentForm, Resource1.FatalValidationErrorsPreventShare,
-                         Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                         System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     m_Log.Warn("Aborting share due to fatal object validation errors.");
                     return false;
                 }

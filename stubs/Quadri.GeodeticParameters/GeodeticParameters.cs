@@ -115,5 +115,15 @@ namespace Quadri.GeodeticParameters
         public GeodeticParameter_Projected Horizontal { get; }
 
         public GeodeticParameter_Vertical Vertical { get; }
+
+        public int ReferencedProjectedGeodeticParameterId
+        {
+            get { return Horizontal.Id; }
+        }
+
+        public int ReferencedVerticalGeodeticParameterId
+        {
+            get { return Vertical.Id; }
+        }
     }
 }

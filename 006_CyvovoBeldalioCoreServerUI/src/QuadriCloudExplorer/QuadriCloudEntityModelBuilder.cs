@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Beldalio.Core.QuadriModel;
 using Beldalio.Core.UI.QuadriExplorer;
 using log4net;
+using QuadriBIMClientAPI.Model;
 using Cyvovo.Core.UI.VisualNodes;
 using Cyvovo.Core.UI.DataWindows.FlexWindow;
 

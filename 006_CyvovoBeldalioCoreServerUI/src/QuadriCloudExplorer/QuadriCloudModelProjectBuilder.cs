@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
 using log4net;
+using QuadriBIMClientAPI.Model;
 using Cyvovo.Core.UI.VisualNodes;
 
 namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer

@@ -24,6 +24,16 @@ namespace Cyvovo.Beldalio.Core.Server.UI.Tools
             get { return typeof(ShareToolOptions); }
         }
 
+        /// <summary>
+        /// The "release reservations" check box.
+        /// </summary>
+        private void CreateRibbonUI()
+        {
+            m_CheckBoxRelease = new UiRibbonCheckbox(Resource1.ReleaseReservationsCheckbox);
+            m_CheckBoxRelease.Changed += ReleaseLock_Changed;
+            RibbonChunkItem = m_CheckBoxRelease;
+        }
+
         private void ReleaseLock_Changed(object sender, ActionChangedEventArgs e)
         {
             ShareToolOptions shareOptions = this.Options as ShareToolOptions;

@@ -31,6 +31,21 @@ namespace Cyvovo.Beldalio.Core.Server.UI.Tools
         }
 
         /// <summary>
+        /// The button that opens the task selection; its caption tells what is shared.
+        /// </summary>
+        private void CreateRibbonUI()
+        {
+            m_button = new UiRibbonButton(Resource1.SelectTasksToShare_ButtonText)
+            {
+                TextContentRelation = UiTextContentRelation.TextAfter,
+                SuperToolTip = new SuperToolTip(Resource1.SelectTasksToShare_ButtonText, Resource1.SelectTasksToShare_TooltipDesc)
+            };
+            m_button.Clicked += SelectTasksToShare_Clicked;
+            RibbonChunkItem = m_button;
+            UpdateButtonText();
+        }
+
+        /// <summary>
         /// Unlike the other controls, this does not call the base handler; it only refreshes the
         /// caption.
         /// </summary>

@@ -22,6 +22,19 @@ namespace Cyvovo.Beldalio.Core.Server.UI.Tools
         {
             get { return typeof(ShareToolOptions); }
         }
+
+        /// <summary>
+        /// A chunk with the buttons for the 2D and 3D windows of the local changes.
+        /// </summary>
+        private void CreateRibbonUI()
+        {
+            UiRibbonChunk chunk = new UiRibbonChunk(Resource1.ShowLocalChangesChunk);
+            m_Button2D = Create2DButton();
+            m_Button3D = Create3DButton();
+            chunk.RibbonChunkItems.Add(m_Button2D);
+            chunk.RibbonChunkItems.Add(m_Button3D);
+            RibbonChunkItem = chunk;
+        }
 		
         private UiRibbonButton Create2DButton()
         {

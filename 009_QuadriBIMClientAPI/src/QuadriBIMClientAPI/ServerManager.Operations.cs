@@ -128,12 +128,14 @@ namespace QuadriBIMClientAPI
 
 		public virtual Archive getArchive(string operationId)
 		{
-			ServerArchive archive = server(operationId).Archive(schema(null));
+			ModelServer modelServer = server(operationId);
+			ServerArchive archive = modelServer.Archive(schema(null));
 			if (archive == null) {
 				return null;
 			}
 
 			return new Archive {
+				NCoreVersion = (string)XDocument.Load(modelServer.ModelFile(archive.Schema)).Root.Attribute("streamVersion") ?? "",
 				GUID = archive.Guid,
 				Name = archive.Name,
 				Description = archive.Description,

@@ -55,6 +55,11 @@ namespace Cyvovo.Core.Application
         public ActionManager ActionManager { get; private set; }
 
         /// <summary>
+        /// The environment the application runs in (an EnvironmentBase).
+        /// </summary>
+        public object Environment { get; } = new EnvironmentBase();
+
+        /// <summary>
         /// The user of this machine is signed in. A MainWindow shows the actions and tools
         /// registered from then on in its ribbon.
         /// </summary>
@@ -65,7 +70,7 @@ namespace Cyvovo.Core.Application
             UI = new UserInterface(mainForm);
             ToolManager = new ToolManager();
             ActionManager = new ActionManager();
-            m_AccessManager.SignIn(Environment.UserName);
+            m_AccessManager.SignIn(System.Environment.UserName);
             var mainWindow = mainForm as MainWindow;
             if (mainWindow != null)
                 mainWindow.Attach(this);

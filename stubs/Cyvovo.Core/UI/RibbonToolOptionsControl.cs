@@ -10,6 +10,7 @@ namespace Cyvovo.Core.UI
     public abstract class RibbonToolOptionsControl : FlowLayoutPanel
     {
         private ToolOptions m_Options;
+        private UiRibbonItem m_RibbonChunkItem;
 
         protected RibbonToolOptionsControl()
         {
@@ -37,9 +38,20 @@ namespace Cyvovo.Core.UI
             }
         }
 
-        public void AddItem(UiRibbonItem item)
+        /// <summary>
+        /// The item (often a chunk of items) the control shows in the ribbon.
+        /// </summary>
+        public UiRibbonItem RibbonChunkItem
         {
-            Controls.Add(item.Control);
+            get { return m_RibbonChunkItem; }
+            set
+            {
+                if (m_RibbonChunkItem != null)
+                    Controls.Remove(m_RibbonChunkItem.Control);
+                m_RibbonChunkItem = value;
+                if (value != null)
+                    Controls.Add(value.Control);
+            }
         }
 
         protected virtual void Options_Changed(object sender, EventArgs e)

@@ -85,6 +85,51 @@ namespace Cyvovo.Core.UI
         }
     }
 
+    /// <summary>
+    /// A titled group of ribbon items.
+    /// </summary>
+    public class UiRibbonChunk : UiRibbonItem
+    {
+        public UiRibbonChunk(string text)
+            : base(new GroupBox { AutoSize = true }, text)
+        {
+            var panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill, WrapContents = false };
+            Control.Controls.Add(panel);
+            RibbonChunkItems = new RibbonChunkItemCollection(panel);
+        }
+
+        public RibbonChunkItemCollection RibbonChunkItems { get; private set; }
+    }
+
+    public class RibbonChunkItemCollection : System.Collections.ObjectModel.Collection<UiRibbonItem>
+    {
+        private readonly Control m_Panel;
+
+        internal RibbonChunkItemCollection(Control panel)
+        {
+            m_Panel = panel;
+        }
+
+        protected override void InsertItem(int index, UiRibbonItem item)
+        {
+            base.InsertItem(index, item);
+            m_Panel.Controls.Add(item.Control);
+            m_Panel.Controls.SetChildIndex(item.Control, index);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            m_Panel.Controls.Remove(this[index].Control);
+            base.RemoveItem(index);
+        }
+
+        protected override void ClearItems()
+        {
+            m_Panel.Controls.Clear();
+            base.ClearItems();
+        }
+    }
+
     public class UiRibbonButton : UiRibbonItem
     {
         private UiTextContentRelation m_TextContentRelation;

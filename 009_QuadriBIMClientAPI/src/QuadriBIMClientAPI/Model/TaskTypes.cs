@@ -77,6 +77,8 @@ namespace QuadriBIMClientAPI.Model
 		public string Name { get; set; }
 		public string Description { get; set; }
 		public CoordRefSystem CRS { get; set; }
+		/// <summary>The model core's stream version of the archive's data; empty when not known.</summary>
+		public string NCoreVersion { get; set; }
 	}
 
 	public class ModelSchemaInfo

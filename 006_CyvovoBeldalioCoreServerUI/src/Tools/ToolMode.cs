@@ -1,0 +1,10 @@
+namespace Cyvovo.Beldalio.Core.Server.UI.Tools
+{
+    /// <summary>
+    /// What the share tool does with reservations.
+    /// </summary>
+    public enum ToolMode
+    {
+        ShareAndReserve
+    }
+}
