@@ -3,9 +3,12 @@ using System.Windows.Forms;
 using Cyvovo.Beldalio.Core;
 using Cyvovo.Core.Application;
 using Cyvovo.Core.UI;
+using Cyvovo.Beldalio.Core.Server.UI;
+using Cyvovo.Beldalio.Core.Server.UI.Tools;
+using Cyvovo.Core.Actions;
+using Cyvovo.Core.UI.Forms;
 using QuadriBIMClientAPI;
 using QuadriBIMClientAPI.Model;
-using QuadriBIMClientAPI.Utils;
 
 namespace Beldalio
 {
@@ -26,8 +29,10 @@ namespace Beldalio
             System.Windows.Forms.Application.EnableVisualStyles();
 
             var mainWindow = new MainWindow();
-            new ApplicationBase(mainWindow);
-            ServerManagerFactory.Instance().setUserLog(log4net.LogManager.GetLogger("Server"));
+            RegisterParts(new ApplicationBase(mainWindow));
+            string configurationService = Environment.GetEnvironmentVariable("QUADRI_CONFIGURATION_URL");
+            if (configurationService != null)
+                new QuadriServer.ConfigurationService(configurationService);
             bool serverEntity = args.Length == 3 && args[0].EndsWith(".Server.xml", StringComparison.OrdinalIgnoreCase);
             if (serverEntity)
             {
@@ -39,6 +44,28 @@ namespace Beldalio
 
             System.Windows.Forms.Application.Run(mainWindow);
             ServerManagerFactory.Instance().shutDown();
+        }
+
+        /// <summary>
+        /// Registers each part's actions, tools and their ribbon controls with the host, and reads
+        /// the server connections.
+        /// </summary>
+        public static void RegisterParts(ApplicationBase application)
+        {
+            ServerManagerFactory.Instance().setUserLog(log4net.LogManager.GetLogger("Server"));
+            application.ActionManager.Register(typeof(ServerActions));
+            foreach (var window in new[] { Tuple.Create("Window2D", WindowType.Plan), Tuple.Create("Window3D", WindowType._3D) })
+            {
+                WindowType type = window.Item2;
+                application.ActionManager.Register(new DelegateAction("Cyvovo.Beldalio.Core.UI.CreateWindowGroupAction:Cyvovo.Beldalio.Core.UI.OSG." + window.Item1,
+                    window.Item1, "Windows", target => application.UI.WindowManager.OpenWindow(type, target)));
+            }
+
+            application.ToolManager.Register(new ShareToServerComprehensiveTool());
+            application.ToolManager.Register(new ShareToolOptionsControl());
+            application.ToolManager.Register(new SelectTasksToShareToolOptionsControl());
+            application.ToolManager.Register(new ReleaseLockToolOptionsControl());
+            ServerModelManager.Instance.LoadServerEntities();
         }
 
         /// <summary>
@@ -56,7 +83,7 @@ namespace Beldalio
         public static System.Collections.Generic.List<string> ListServer(string serverFile, string userName, string password)
         {
             var lines = new System.Collections.Generic.List<string>();
-            ServerProperties properties = Utilities.ReadServerPropertiesFromFile(serverFile);
+            ServerProperties properties = QuadriBIMClientAPI.Utils.Utilities.ReadServerPropertiesFromFile(serverFile);
             ServerManager manager = ServerManagerFactory.Instance();
             string operation = new Operation("LogOnToServer").ToString();
             if (properties == null || !manager.connect(userName, password, properties, operation))
