@@ -7,7 +7,7 @@
 //       <Archive Schema="Q_0" Name="Roads" Description="..." Guid="..." Available="true"
 //                Library="EPSG" CoordSys="25832" VerticalCrs="5941" CompoundCrs="0"/>
 //       <Project Archive="Q_0" Id="10" Name="E6" Description="..." Users="anna bob"
-//                AreaOfInterest="x,y x,y x,y"/>
+//                AreaOfInterest="x,y x,y x,y" Properties="FeatureCatalogueId=...;UnitSystem=SI"/>
 //       <TaskType Archive="Q_0" Id="20" Name="Design" DesignTask="true"/>
 //     </Server>
 //   <folder>/<ApplicationName>/<Schema>/model.xml  the stored model (the model file format)
@@ -67,6 +67,8 @@ namespace QuadriServer
         /// <summary>The corners of the area of interest: "x,y x,y ...".</summary>
         [XmlAttribute] public string AreaOfInterest = "";
         [XmlAttribute] public bool Incomplete;
+        /// <summary>The project's properties: "key=value;key=value".</summary>
+        [XmlAttribute] public string Properties = "";
     }
 
     [XmlRoot("State")]

@@ -78,10 +78,15 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
         }
 
         /// <summary>
-        /// Shows a top-level node for each server connection of the manager.
+        /// Shows a top-level node for each server connection of the manager. The nodes of the
+        /// last build leave the factory, so an entity's events reach only the nodes shown.
         /// </summary>
         public void BuildTree()
         {
+            foreach (NodeBase root in m_Factory.Roots.ToList())
+            {
+                m_Factory.Remove(root);
+            }
             m_TreeList.ClearNodes();
             m_ChildrenBuilt.Clear();
             foreach (ServerEntity entity in ServerModelManager.Instance.ServerEntities)
@@ -170,6 +175,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
                 FillSchemaCombo();
                 treeListNode.Expanded = true;
                 m_TreeList.FilterNodes();
+                m_statusLabel.Text = node.ToolTip;
             }
             catch (Exception ex)
             {
@@ -181,7 +187,6 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
             {
                 Cursor = Cursors.Default;
             }
-            m_statusLabel.Text = node.ToolTip;
         }
 
         private static bool HasChildNodeFor(TreeListNode parent, object tag)

@@ -580,6 +580,8 @@ namespace QuadriBIMClientAPI
 			}
 
 			project.SelectionCrit.AreaOfInterest = area;
+			project.TaskTypeProperties = record.Properties.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+				.Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
 			return project;
 		}
 

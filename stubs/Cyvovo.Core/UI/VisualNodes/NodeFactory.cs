@@ -95,7 +95,8 @@ namespace Cyvovo.Core.UI.VisualNodes
 
         /// <summary>
         /// Builds the node's children the first time and marks it expanded. Each child builder of
-        /// the node's object follows that object's events from then on.
+        /// the node's object follows that object's events from then on. When no child came (a
+        /// cancelled or failed log-on, say), the next Expand builds again.
         /// </summary>
         public void Expand(NodeBase node)
         {
@@ -103,21 +104,28 @@ namespace Cyvovo.Core.UI.VisualNodes
             if (node.ChildrenBuilt)
                 return;
             node.ChildrenBuilt = true;
-            foreach (NodeChildBuilderBase builder in ChildBuildersOf(node.Tag))
+            try
             {
-                if (!m_FollowedParents.Any(p => p.Key == builder && Equals(p.Value, node.Tag)))
+                foreach (NodeChildBuilderBase builder in ChildBuildersOf(node.Tag))
                 {
-                    m_FollowedParents.Add(new KeyValuePair<NodeChildBuilderBase, object>(builder, node.Tag));
-                    builder.DoRegisterParentEventHandlers(node.Tag);
+                    if (!m_FollowedParents.Any(p => p.Key == builder && Equals(p.Value, node.Tag)))
+                    {
+                        m_FollowedParents.Add(new KeyValuePair<NodeChildBuilderBase, object>(builder, node.Tag));
+                        builder.DoRegisterParentEventHandlers(node.Tag);
+                    }
+                    ICollection<NodeBase> children = builder.BuildAll(node.Tag, this);
+                    if (children == null)
+                        continue;
+                    foreach (NodeBase child in children)
+                    {
+                        if (child != null && !node.ChildList.Any(c => Equals(c.Tag, child.Tag)))
+                            AddChild(node, child);
+                    }
                 }
-                ICollection<NodeBase> children = builder.BuildAll(node.Tag, this);
-                if (children == null)
-                    continue;
-                foreach (NodeBase child in children)
-                {
-                    if (child != null && !node.ChildList.Any(c => Equals(c.Tag, child.Tag)))
-                        AddChild(node, child);
-                }
+            }
+            finally
+            {
+                node.ChildrenBuilt = node.ChildList.Count > 0;
             }
         }
 
