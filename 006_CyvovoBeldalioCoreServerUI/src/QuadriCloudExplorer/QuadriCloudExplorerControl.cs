@@ -213,15 +213,13 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
 
         private void FactoryNodeRemoved(object sender, NodeEventArgs e)
         {
+            foreach (TreeListNode child in AllNodes(m_TreeList.Nodes).Where(n => NodeOf(n) == e.Node).ToList())
             {
-                foreach (TreeListNode child in AllNodes(m_TreeList.Nodes).Where(n => NodeOf(n) == e.Node).ToList())
+                foreach (TreeListNode removed in AllNodes(new[] { child }).ToList())
                 {
-                    foreach (TreeListNode removed in AllNodes(new[] { child }).ToList())
-                    {
-                        m_ChildrenBuilt.Remove(removed);
-                    }
-                    m_TreeList.DeleteNode(child);
+                    m_ChildrenBuilt.Remove(removed);
                 }
+                m_TreeList.DeleteNode(child);
             }
         }
 
