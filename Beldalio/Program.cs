@@ -6,6 +6,7 @@ using Cyvovo.Core.UI;
 using Cyvovo.Beldalio.Core.Server.UI;
 using Cyvovo.Beldalio.Core.Server.UI.Tools;
 using Cyvovo.Core.Actions;
+using Cyvovo.Core.IO;
 using Cyvovo.Core.UI.Forms;
 using QuadriBIMClientAPI;
 using QuadriBIMClientAPI.Model;
@@ -47,8 +48,8 @@ namespace Beldalio
         }
 
         /// <summary>
-        /// Registers each part's actions, tools and their ribbon controls with the host, and reads
-        /// the server connections.
+        /// Registers each part's actions, tools and their ribbon controls and format adapters with
+        /// the host, and reads the server connections.
         /// </summary>
         public static void RegisterParts(ApplicationBase application)
         {
@@ -65,6 +66,7 @@ namespace Beldalio
             application.ToolManager.Register(new ShareToolOptionsControl());
             application.ToolManager.Register(new SelectTasksToShareToolOptionsControl());
             application.ToolManager.Register(new ReleaseLockToolOptionsControl());
+            ImportManager.Instance.Register(new Cyvovo.Beldalio.ImportExport.LaserData.Adapter(), () => new Cyvovo.Beldalio.ImportExport.LaserData.Reader());
             ServerModelManager.Instance.LoadServerEntities();
         }
 

@@ -7,7 +7,7 @@ using System.Security;
 internal partial class Module1
 {
     [SuppressUnmanagedCodeSecurity, MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe void @delete(void* pointer, ulong size);
+    internal static unsafe partial void @delete(void* pointer, ulong size);
 
     #region LaserDataImporter
 

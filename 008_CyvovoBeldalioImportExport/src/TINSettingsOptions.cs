@@ -107,7 +107,7 @@ namespace Cyvovo.Beldalio.ImportExport
         public bool Deserialize(System.Xml.XmlReader xmlReader)
         {
             System.Globalization.NumberStyles styles =
-                System.Globalization.NumberStyles.AllowDecimalPoint;
+                System.Globalization.NumberStyles.Float;
 
             System.Globalization.CultureInfo myFormatter = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             
@@ -117,9 +117,9 @@ namespace Cyvovo.Beldalio.ImportExport
             if (xmlReader.Name == "EdgeLength")
             {
                 double val;
-                // Only a decimal point is allowed, so a sign, exponent, group separator or
-                // surrounding whitespace makes parsing fail: "12.5" parses, but "-12.5" and "1E3"
-                // do not. On failure the current edge length is kept.
+                // A sign, decimal point, exponent and surrounding whitespace are allowed, so "12.5",
+                // the -1 of "no limit" and "1E3" parse; a group separator makes parsing fail. On
+                // failure the current edge length is kept.
                 if (double.TryParse(xmlReader.ReadElementString(), styles,
                                     myFormatter, out val))
                 {

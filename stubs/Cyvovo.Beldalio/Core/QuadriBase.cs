@@ -60,6 +60,11 @@ namespace Cyvovo.Beldalio.Core
 
         public QuadriProjectBase Project { get; private set; }
 
+        internal nvdb.GenericSet* WrappedSet
+        {
+            get { return m_WrappedSet; }
+        }
+
         protected List<T> Items<T>()
         {
             EnsureNotDisposed();

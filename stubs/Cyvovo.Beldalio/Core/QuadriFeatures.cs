@@ -73,6 +73,22 @@ namespace Cyvovo.Beldalio.Core
         {
             m_Items.Clear();
         }
+
+        private IntPtr m_Native;
+
+        /// <summary>
+        /// The engine's native block of the set (see QuadriSurfaces.cs), freed with the set.
+        /// </summary>
+        public unsafe IntPtr FeatureTypeSetPtr
+        {
+            get { return m_Native != IntPtr.Zero ? m_Native : (m_Native = (IntPtr)nvdb.FeatureTypeSet.New(this)); }
+        }
+
+        unsafe ~QuadriFeatureTypeSet()
+        {
+            if (m_Native != IntPtr.Zero)
+                nvdb.FeatureTypeSet.Delete((nvdb.FeatureTypeSet*)m_Native);
+        }
     }
 
     /// <summary>
@@ -133,6 +149,18 @@ namespace Cyvovo.Beldalio.Core
         public QuadriAttributeSet Attributes { get; } = new QuadriAttributeSet();
 
         public List<Point3D> Points { get; } = new List<Point3D>();
+
+        /// <summary>
+        /// The feature's surface (see QuadriSurfaces.cs), its phase and the dates it is valid
+        /// from and to; null when it has none.
+        /// </summary>
+        public QuadriSurfaceGeometry Surface { get; set; }
+
+        public string Phase { get; set; }
+
+        public DateTime? StartDate { get; set; }
+
+        public DateTime? EndDate { get; set; }
 
         /// <summary>
         /// Ids of the net elements this feature is placed on.
@@ -204,6 +232,14 @@ namespace Cyvovo.Beldalio.Core
         public int Count
         {
             get { return Items<QuadriFeatureItem>().Count; }
+        }
+
+        /// <summary>
+        /// The engine's native block of the set (an nvdb.FeatureSet).
+        /// </summary>
+        public IntPtr FeatureSetPtr
+        {
+            get { return (IntPtr)WrappedSet; }
         }
 
         public QuadriFeatureItem GetItem(int index)

@@ -11,10 +11,16 @@
 //       <AttributeType id="10" name="Width" valueType="Double"/>   (Int, Double, Date, String)
 //     </FeatureType>
 //     <NetElement id="500" deleted="true"/>                        (deleted defaults to false)
-//     <Feature id="100" type="1">
+//     <Feature id="100" type="1" phase="Existing" startDate="2024-01-31" endDate="2030-12-31">
 //       <Value attribute="10">5.5</Value>
 //       <Point x="10" y="20" z="3"/>                               (z defaults to 0)
 //       <On netElement="500"/>
+//       a surface, one of (see QuadriSurfaces.cs):
+//       <PointCloud>x,y,z x,y,z</PointCloud>
+//       <Grid x="10" y="20" cell="2" columns="3" rows="2">z z z z * z</Grid>
+//                        heights row by row (rows go north) from the cell centred on x,y; * none
+//       <Tin><Vertices>x,y,z x,y,z x,y,z</Vertices><Triangles>0,1,2</Triangles></Tin>
+//                        triangles of three vertex indexes (from 0)
 //     </Feature>
 //   Local (workset) state, kept out of the Feature and NetElement elements that the server
 //   compares:
@@ -160,6 +166,7 @@ namespace Cyvovo.Beldalio.Core
                 feature.Points.Add(new Point3D((double)p.Attribute("x"), (double)p.Attribute("y"), (double?)p.Attribute("z") ?? 0));
             foreach (XElement n in e.Elements("On"))
                 feature.NetElementIds.Add((int)n.Attribute("netElement"));
+            QuadriSurfaces.Read(feature, e);
             feature.Source = new XElement(e);
             feature.SourceCanonical = QuadriModelWriter.FeatureElement(feature);
             return feature;

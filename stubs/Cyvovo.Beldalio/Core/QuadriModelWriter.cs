@@ -67,6 +67,7 @@ namespace Cyvovo.Beldalio.Core
             }
             foreach (int netElementId in feature.NetElementIds)
                 e.Add(new XElement("On", new XAttribute("netElement", netElementId)));
+            QuadriSurfaces.Write(feature, e);
             return e;
         }
 

@@ -2,6 +2,7 @@
 // class of registered actions, a tab of the registered tools and, while a tool is active, a tab
 // with its option controls, sub-tools and confirm/cancel) above the list of the open models, the
 // active one marked (double-click makes one active), and the user log below.
+// The File tab's Import imports files of the registered formats (see IO/ImportManager).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +57,7 @@ namespace Cyvovo.Core.UI
         internal void Attach(ApplicationBase application)
         {
             m_Application = application;
+            AddButton(RibbonPanel("File"), "Import...", "Import files into the active model", () => IO.ImportManager.Instance.ShowImportDialog(this));
             application.ActionManager.ActionsChanged += (s, e) => ShowActions();
             application.ToolManager.ToolsChanged += (s, e) => ShowTools();
             application.ToolManager.ActiveToolChanged += (s, e) => ShowActiveTool();

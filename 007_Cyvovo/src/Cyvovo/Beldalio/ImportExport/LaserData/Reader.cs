@@ -12,7 +12,7 @@ using Cyvovo.Beldalio.Tools;
 
 namespace Cyvovo.Beldalio.ImportExport.LaserData
 {
-	public class Reader : ImExBeldalioFormatReaderBase, IDisposable
+	public partial class Reader : ImExBeldalioFormatReaderBase, IDisposable
 	{
 		private IProgressItem m_ProgressItem;
 
@@ -47,11 +47,11 @@ namespace Cyvovo.Beldalio.ImportExport.LaserData
                 return null;
             }
 
-            if (readOptions.ElevationDelta != 0.0 || readOptions.HasDepthsOnly)
+            if (readOptions.ElevationDelta != 0.0 || readOptions.HasDepthsOnly || readOptions.UndefinedElevation.Count > 0)
             {
                 var model = Model;
 
-                var readOptionsBase = imExOptions as Beldalio.Tools.ReadOptionsBase;
+                var readOptionsBase = imExOptions as Tools.ReadOptionsBase;
                 if (readOptionsBase.ElevationDelta != 0.0
                     || readOptionsBase.HasDepthsOnly
                     || readOptionsBase.UndefinedElevation.Count > 0)
