@@ -67,6 +67,7 @@ namespace Beldalio
             application.ToolManager.Register(new SelectTasksToShareToolOptionsControl());
             application.ToolManager.Register(new ReleaseLockToolOptionsControl());
             ImportManager.Instance.Register(new Cyvovo.Beldalio.ImportExport.LaserData.Adapter(), () => new Cyvovo.Beldalio.ImportExport.LaserData.Reader());
+            ConversionCommand.Register(application);
             ServerModelManager.Instance.LoadServerEntities();
         }
 

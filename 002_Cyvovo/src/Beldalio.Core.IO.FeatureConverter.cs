@@ -12,7 +12,7 @@ internal partial class Module1
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void delete(void* p0, ulong p1);
+	internal static unsafe partial void delete(void* p0, ulong p1);
 
 	/// <summary>
 	/// The block address sits in the first 8 bytes of a. mvd runs over that block before the 24
@@ -82,7 +82,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe boost.anl* InitializeIteratorRange(boost.anl* a, std.NativeStdString* r)
 	{
-		boost.iterator_range_detail.range_tag _D0;
+		boost.iterator_range_detail.range_tag _D0 = default;
 		nhd(a, r, _D0);
 		return a;
 	}

@@ -95,7 +95,7 @@ internal partial class Module1
 
 	internal unsafe static TreeListIterator* TreeListEnd(TreeListBase* a, TreeListIterator* b)
 	{
-		BindIterator(b, *(BucketAllocator**)a, (TreeListContainer*)a);
+		BindIterator((std.bec*)b, (std.beo*)*(BucketAllocator**)a, (std.bep*)a);
 		return b;
 	}
 
@@ -297,7 +297,7 @@ internal partial class Module1
 		ulong num = (ulong)(*(long*)a);
 		if (num != 0)
 		{
-			ReleaseBlock(num);
+			kca(num);
 		}
 	}
 

@@ -7,15 +7,11 @@ using Quadri.Math.Numbers;
 
 internal partial class Module1
 {
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	[SuppressUnmanagedCodeSecurity]
-	internal static extern unsafe void delete(void* p0, ulong p1);
-
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = ""), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("x", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "x"), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static extern bool spq(double p0, CompareOperator p1, double p2, double p3);
 
-	[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = ""), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("x", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "x"), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe int ssc(std.ios_base* p0, int p1, int p2);
 
 	internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.SpatialShapeAttributeEntryInfo* ConvertNetElementToSpatialShape(Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElement2FeatureEntry* a, Cyvovo.Beldalio.Core.IO.FeatureConverter.AttributeConversionDestinationType shapeType, Cyvovo.Beldalio.Core.IO.FeatureConverter.EqAttributeTypeIdWithValueExp* path, std.cx* convertFormat)

@@ -39,7 +39,7 @@ namespace Cyvovo
 							// no longer refers to live memory.
 							jxi((std.mt*)a, *(long*)a);
 							ulong b = 24ul;
-							delete(*(long*)a, 24ul);
+							global::Module1.delete((void*)*(long*)a, 24ul);
 							return;
 						}
 						internal static unsafe void RangeInitExpressions(std.mm* a, JScriptExpression** _First, JScriptExpression** _Last)
@@ -839,7 +839,7 @@ namespace Cyvovo
 							if (a != _Right)
 							{
 								laf(a);
-								std.yd._Copy_tag b;
+								std.yd._Copy_tag b = default;
 								lbl(a, _Right, b);
 							}
 							return a;
@@ -853,7 +853,7 @@ namespace Cyvovo
 							if (a != _Right)
 							{
 								lag(a);
-								std.ye._Copy_tag b;
+								std.ye._Copy_tag b = default;
 								lbm(a, _Right, b);
 							}
 							return a;
@@ -867,7 +867,7 @@ namespace Cyvovo
 							if (a != _Right)
 							{
 								lah(a);
-								std.yf._Copy_tag b;
+								std.yf._Copy_tag b = default;
 								lbn(a, _Right, b);
 							}
 							return a;
@@ -881,7 +881,7 @@ namespace Cyvovo
 						{
 							lbj((std.zw*)a, *(long*)a);
 							ulong b = 40ul;
-							delete(*(long*)a, 40ul);
+							global::Module1.delete((void*)*(long*)a, 40ul);
 							return;
 						}
 						internal static unsafe std.zs* InitZsFromNode(std.zs* a, std.zo* _Pnode, std.zr* _Plist)

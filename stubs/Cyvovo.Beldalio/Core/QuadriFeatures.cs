@@ -26,7 +26,9 @@ namespace Cyvovo.Beldalio.Core
 
         public string Name { get; set; }
 
-        public List<QuadriAttributeType> AttributeTypes { get; } = new List<QuadriAttributeType>();
+        public QuadriAttributeTypeSet AttributeTypes { get; } = new QuadriAttributeTypeSet();
+
+        public QuadriSpatialAttributeTypeSet SpatialAttributeTypes { get; } = new QuadriSpatialAttributeTypeSet();
     }
 
     public enum FeatureTypeSelectionMode

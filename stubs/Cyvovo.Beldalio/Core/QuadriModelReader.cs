@@ -8,7 +8,8 @@
 //     <Crs library="EPSG" projected="25832" vertical="5941" compound="0"/>
 //     <AreaOfInterest>x,y x,y x,y</AreaOfInterest>
 //     <FeatureType id="1" name="Road">
-//       <AttributeType id="10" name="Width" valueType="Double"/>   (Int, Double, Date, String)
+//       <AttributeType id="10" name="Width" valueType="Double"/>   (Int, Double, Date, String, Enum)
+//       enumerated values and spatial attribute types: see QuadriConversionTypes.cs
 //     </FeatureType>
 //     <NetElement id="500" deleted="true"/>                        (deleted defaults to false)
 //     <Feature id="100" type="1" phase="Existing" startDate="2024-01-31" endDate="2030-12-31">
@@ -146,10 +147,11 @@ namespace Cyvovo.Beldalio.Core
                 var featureType = new QuadriFeatureTypeItem { FeatureTypeId = (int)e.Attribute("id"), Name = (string)e.Attribute("name") };
                 foreach (XElement a in e.Elements("AttributeType"))
                 {
-                    var attributeType = new QuadriAttributeType { Id = (int)a.Attribute("id"), Name = (string)a.Attribute("name"), ValueType = (string)a.Attribute("valueType") ?? "String" };
+                    var attributeType = QuadriConversionTypesReader.ReadAttributeType(a);
                     featureType.AttributeTypes.Add(attributeType);
                     model.AttributeTypeList[attributeType.Id] = attributeType;
                 }
+                QuadriConversionTypesReader.ReadSpatialAttributeTypes(featureType, e);
                 model.FeatureTypeList.Add(featureType);
             }
             foreach (QuadriFeatureItem feature in model.FeatureList.Concat(model.DeletedFeatureList))

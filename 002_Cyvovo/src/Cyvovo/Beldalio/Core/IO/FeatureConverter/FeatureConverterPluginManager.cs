@@ -97,9 +97,12 @@ namespace Cyvovo.Beldalio.Core.IO.FeatureConverter
         // Clearing happens only after a successful parse. If a node lacks the ID or Type
         // attribute, the exception leaves the set partly filled and marked as not loaded.
         this.clear();
-        // Expects a Plugins element under the root whose children each carry ID and Type
-        // attributes.
+        // Expects a Plugins element under the root whose child elements each carry ID and Type
+        // attributes; comments and other non-element nodes between them are skipped.
         foreach(XmlNode node in xmlConfig.DocumentElement.SelectSingleNode("Plugins").ChildNodes) {
+          if(!(node is XmlElement)) {
+            continue;
+          }
           String id = node.Attributes["ID"].Value;
           String type = node.Attributes["Type"].Value;
           // With duplicate IDs the first entry in the file is kept.
