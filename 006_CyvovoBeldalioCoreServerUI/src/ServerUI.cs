@@ -1354,26 +1354,27 @@ namespace Cyvovo.Beldalio.Core.Server.UI
         }
 
         /// <summary>
-        /// Builds "&lt;root&gt;\&lt;ServerGuid&gt;\Job". The root always ends with a backslash, so
-        /// no separator is added before the guid.
+        /// Builds "&lt;root&gt;\&lt;ServerGuid&gt;\Job". The root always ends with a directory
+        /// separator, so no separator is added before the guid.
         /// </summary>
         internal static string FindQuadriDownloadFolder(ServerProject project)
         {
             string folder = FindQuadriDownloadFolderRoot();
             if (folder != null && project != null)
             {
-                folder = folder + project.ServerGuid + "\\" + JobFolderName;
+                folder = folder + project.ServerGuid + Path.DirectorySeparatorChar + JobFolderName;
             }
             return folder;
         }
 
         internal static string FindQuadriDownloadFolderRoot()
         {
-            // Trim throws if the configured path is null. An empty path becomes "\\".
+            // Trim throws if the configured path is null. An empty path becomes the bare directory
+            // separator.
             string folder = BeldalioConfiguration.DownloadFromServerCustomDownloadPath.Trim();
-            if (!folder.EndsWith("\\"))
+            if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                folder = folder + "\\";
+                folder = folder + Path.DirectorySeparatorChar;
             }
             return folder;
         }
@@ -1615,7 +1616,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 }
 
                 suggestedName = projectName + "_" + number;
-                string dirWorkset = dirServerProject + "\\" + suggestedName;
+                string dirWorkset = Path.Combine(dirServerProject, suggestedName);
                 if (!Directory.Exists(dirWorkset))
                 {
                     break;

@@ -385,9 +385,8 @@ namespace Cyvovo.Beldalio.Core.Server.UI
 
                 string filename = Path.GetFileNameWithoutExtension(m_QuadriModelFileName);
                 string folderPath = Path.GetDirectoryName(m_QuadriModelFileName);
-                // The fieldset name is the model path without its extension, built by hand with a
-                // backslash separator.
-                string fieldsetName = folderPath + "\\" + filename;
+                // The fieldset name is the model path without its extension.
+                string fieldsetName = Path.Combine(folderPath, filename);
                 bool pwChanged;
                 bool fsChanged;
                 // The server rollback is done only if connecting succeeds; this method still

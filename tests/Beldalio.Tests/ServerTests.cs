@@ -51,7 +51,8 @@ namespace Beldalio.Tests
         }
 
         /// <summary>
-        /// Downloads a workset for the user, as the download action does.
+        /// Downloads a workset for the user, as the download action does: the model name is the
+        /// workset's path without ".QuadriModel".
         /// </summary>
         private ServerProperties Download(string user, string password, string file)
         {
@@ -105,7 +106,7 @@ namespace Beldalio.Tests
         [Fact]
         public void ReserveRefusesATaskTypeAnotherWorksetHoldsUntilItIsReleased()
         {
-            string fileA = Path.Combine(m_Folder, "a.xml"), fileB = Path.Combine(m_Folder, "b.xml");
+            string fileA = Path.Combine(m_Folder, "a"), fileB = Path.Combine(m_Folder, "b");
             ServerProperties a = Download("anna", "secret", fileA);
             ServerProperties b = Download("bob", "pw", fileB);
             ServerUpdates updates = null;
@@ -124,10 +125,10 @@ namespace Beldalio.Tests
         [Fact]
         public void ShareRecordsATransactionThatReceiveBringsAndRollbackUndoes()
         {
-            string fileA = Path.Combine(m_Folder, "a.xml"), fileB = Path.Combine(m_Folder, "b.xml");
+            string fileA = Path.Combine(m_Folder, "a"), fileB = Path.Combine(m_Folder, "b");
             ServerProperties a = Download("anna", "secret", fileA);
             ServerProperties b = Download("bob", "pw", fileB);
-            File.WriteAllText(fileB, ModelXml.Replace("5.5", "7.25").Replace("</Model>", "<Feature id='101' type='1'/></Model>"));
+            File.WriteAllText(fileB + ".QuadriModel", ModelXml.Replace("5.5", "7.25").Replace("</Model>", "<Feature id='101' type='1'/></Model>"));
             Manager.saveExistingQuadriModel(fileB, b, IntPtr.Zero, false, "widen", null, new Dictionary<int, int>(), "op");
 
             ServerUpdates updates = new ServerUpdates();
@@ -138,14 +139,14 @@ namespace Beldalio.Tests
 
             List<LockWrapper> locks = null;
             Assert.Equal(ServerOperationStatusCodeEnum.OK, Manager.receive(fileA, a, IntPtr.Zero, ref updates, ref locks, null, "op", true));
-            Assert.Contains("7.25", File.ReadAllText(fileA));
-            Assert.Contains("id=\"101\"", File.ReadAllText(fileA));
+            Assert.Contains("7.25", File.ReadAllText(fileA + ".QuadriModel"));
+            Assert.Contains("id=\"101\"", File.ReadAllText(fileA + ".QuadriModel"));
             Manager.getTransactionLog(fileA, a, ref updates, "op");
             Assert.True(updates.IsEmpty());
 
             int before = 0, transaction = 0;
             Manager.beginTransaction(ServerOperationEnum.SHARE, ref before, ref transaction, "op");
-            File.WriteAllText(fileB, ModelXml);
+            File.WriteAllText(fileB + ".QuadriModel", ModelXml);
             Manager.saveExistingQuadriModel(fileB, b, IntPtr.Zero, false, "undo", null, null, "op");
             Manager.rollbackTransaction(transaction, "op");
             Assert.Contains("7.25", File.ReadAllText(Path.Combine(m_Folder, "Main", "Q_0", "model.xml")));
@@ -156,10 +157,10 @@ namespace Beldalio.Tests
         {
             var memory = new MemoryAppender();
             log4net.Config.BasicConfigurator.Configure(memory);
-            string fileA = Path.Combine(m_Folder, "a.xml"), fileB = Path.Combine(m_Folder, "b.xml");
+            string fileA = Path.Combine(m_Folder, "a"), fileB = Path.Combine(m_Folder, "b");
             ServerProperties a = Download("anna", "secret", fileA);
             ServerProperties b = Download("bob", "pw", fileB);
-            File.WriteAllText(fileB, ModelXml.Replace("5.5", "9"));
+            File.WriteAllText(fileB + ".QuadriModel", ModelXml.Replace("5.5", "9"));
             Manager.saveExistingQuadriModel(fileB, b, IntPtr.Zero, false, "w", null, null, "op");
 
             Manager.backgroundReceive(fileA, a, 60, "op");
@@ -174,7 +175,7 @@ namespace Beldalio.Tests
             List<LockWrapper> locks = null;
             Manager.receive(fileA, a, IntPtr.Zero, ref updates, ref locks, null, "op", true);
             Assert.Contains(memory.GetEvents(), e => e.RenderedMessage.StartsWith("The last receive package is valid."));
-            Assert.Contains(">9<", File.ReadAllText(fileA));
+            Assert.Contains(">9<", File.ReadAllText(fileA + ".QuadriModel"));
 
             memory.Clear();
             Manager.receive(fileA, a, IntPtr.Zero, ref updates, ref locks, null, "op", true);

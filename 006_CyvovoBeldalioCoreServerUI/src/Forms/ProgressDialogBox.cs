@@ -143,9 +143,10 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 m_AbortButton.Enabled = ServerOperations.AbortEnabled;
             }
 
+            // The timer runs on until the dialog has closed (FormClosed stops it): its ticks keep
+            // the dialog's message loop turning so that the close takes effect.
             if (progress >= 100)
             {
-                m_Timer.Stop();
                 Close();
             }
         }

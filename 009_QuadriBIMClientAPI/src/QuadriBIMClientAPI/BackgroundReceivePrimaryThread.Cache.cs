@@ -89,11 +89,11 @@ namespace QuadriBIMClientAPI
         }
 
         /// <summary>
-        /// The type registry index of a model file: its type registry id.
+        /// The type registry index of a workset's model file: its type registry id.
         /// </summary>
         private static TypeRegistryIndex typeRegistryOf(string quadriFilename)
         {
-            return new TypeRegistryIndex { Value = (int?)XDocument.Load(quadriFilename).Root.Attribute("typeRegistry") ?? 0 };
+            return new TypeRegistryIndex { Value = (int?)XDocument.Load(ServerManager.modelFile(quadriFilename)).Root.Attribute("typeRegistry") ?? 0 };
         }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Cyvovo.Beldalio.Core;
 using QuadriBIMClientAPI.Model;
 using QuadriServer;
 
@@ -206,7 +207,7 @@ namespace QuadriBIMClientAPI
 			string storedModel = server(operationId).ModelFile(schema(quadriModelName));
 			XElement stored = XDocument.Load(storedModel).Root;
 			int serverRegistry = (int?)stored.Attribute("typeRegistry") ?? 0;
-			if (serverRegistry <= ((int?)XDocument.Load(quadriModelName).Root.Attribute("typeRegistry") ?? 0)) {
+			if (serverRegistry <= ((int?)XDocument.Load(modelFile(quadriModelName)).Root.Attribute("typeRegistry") ?? 0)) {
 				return null;
 			}
 
@@ -219,14 +220,14 @@ namespace QuadriBIMClientAPI
 		#region Worksets
 
 		/// <summary>
-		/// Copies the server's model to the local file and opens a workset for it; the workset's
-		/// ids are set in worksetProperties.
+		/// Copies the server's model to the workset's model file and opens a workset for it; the
+		/// workset's ids are set in worksetProperties.
 		/// </summary>
 		public virtual ServerOperationStatusCodeEnum downloadQuadriModel(string quadriModelFullName, ServerProperties worksetProperties, CoordRefSystem worksetCRS, Boolean sqLiteTaskStorage, ref List<LockWrapper> lockList, string operationId)
 		{
 			using (new ServerOperationInProgress()) {
 				ModelServer modelServer = server(operationId);
-				Workset workset = modelServer.Download(worksetProperties.ModelSchemaName, loggedInUser(), quadriModelFullName, out int lastTransaction);
+				Workset workset = modelServer.Download(worksetProperties.ModelSchemaName, loggedInUser(), modelFile(quadriModelFullName), out int lastTransaction);
 				worksetProperties.WorksetId = workset.Id;
 				worksetProperties.SynchronizationId = lastTransaction;
 				worksetProperties.ModelGuid = modelServer.Archive(worksetProperties.ModelSchemaName)?.Guid ?? worksetProperties.ModelGuid;
@@ -256,7 +257,9 @@ namespace QuadriBIMClientAPI
 		/// <summary>
 		/// Reserves (or, with release, frees) the task types for the workset. A task type that
 		/// another workset holds is refused; its holders come back in conflictingLocks. With
-		/// checkConflictingLocksOnly nothing is taken.
+		/// checkConflictingLocksOnly nothing is taken; the status tells whether others hold some
+		/// or all of them. In the workset's task tree the task types taken become writable and
+		/// those freed read-only.
 		/// </summary>
 		public virtual ServerOperationStatusCodeEnum reserve(string quadriModelName, ServerProperties worksetProperties, IntPtr taskManager, Boolean release, List<int> taskTypeIds,
 			ref ServerUpdates serverUpdates, ref List<LockWrapper> lockList, ref List<LockWrapper> conflictingLocks, Dictionary<int, List<int>> lostPredecessors,
@@ -267,17 +270,23 @@ namespace QuadriBIMClientAPI
 				string archive = worksetProperties.ModelSchemaName;
 				ServerData data = modelServer.Data;
 				var status = ServerOperationStatusCodeEnum.OK;
+				QuadriTaskTree taskTree = QuadriTaskTree.FromTaskManagerPtr(taskManager);
 				if (release) {
 					modelServer.Release(archive, worksetProperties.WorksetId, taskTypeIds);
+					setReadOnly(taskTree, taskTypeIds, true);
 				}
 				else if (checkConflictingLocksOnly) {
-					conflictingLocks = modelServer.State(archive).Worksets
-						.Where(w => w.Id != worksetProperties.WorksetId && w.TaskTypeLocks.Intersect(taskTypeIds).Any())
-						.Select(w => toLockWrapper(w, data)).ToList();
+					List<Workset> holders = modelServer.State(archive).Worksets
+						.Where(w => w.Id != worksetProperties.WorksetId && w.TaskTypeLocks.Intersect(taskTypeIds).Any()).ToList();
+					conflictingLocks = holders.Select(w => toLockWrapper(w, data)).ToList();
+					if (holders.Count > 0) {
+						status = taskTypeIds.All(id => holders.Any(w => w.TaskTypeLocks.Contains(id))) ? ServerOperationStatusCodeEnum.LockConflict : ServerOperationStatusCodeEnum.PartialLockSuccess;
+					}
 				}
 				else {
 					List<int> granted = modelServer.Reserve(archive, worksetProperties.WorksetId, taskTypeIds, out List<Workset> conflicts);
 					conflictingLocks = conflicts.Select(w => toLockWrapper(w, data)).ToList();
+					setReadOnly(taskTree, granted, false);
 					if (conflicts.Count > 0) {
 						status = granted.Count > 0 ? ServerOperationStatusCodeEnum.PartialLockSuccess : ServerOperationStatusCodeEnum.LockConflict;
 					}
@@ -299,7 +308,8 @@ namespace QuadriBIMClientAPI
 
 		/// <summary>
 		/// Shares the workset's changes (all, or the items given) as one transaction. The task
-		/// types shared are those given, else those the workset holds.
+		/// types shared are those given, else those the workset holds. The features and net
+		/// elements shared are no longer changed in the workset's model.
 		/// </summary>
 		public virtual void saveExistingQuadriModel(string quadriModelName, ServerProperties worksetProperties, IntPtr taskManager, Boolean logInstances, string description,
 			ItemsToShare itemsToShare, Dictionary<int, int> taskTypeIdChangeDictionary, string operationId)
@@ -309,9 +319,13 @@ namespace QuadriBIMClientAPI
 				string archive = worksetProperties.ModelSchemaName;
 				List<int> taskTypeIds = itemsToShare?.TaskTypeIDs ??
 					modelServer.State(archive).Worksets.Where(w => w.Id == worksetProperties.WorksetId).SelectMany(w => w.TaskTypeLocks).ToList();
-				ServerTransaction transaction = modelServer.Share(archive, worksetProperties.WorksetId, loggedInUser(), description, quadriModelName,
+				ServerTransaction transaction = modelServer.Share(archive, worksetProperties.WorksetId, loggedInUser(), description, modelFile(quadriModelName),
 					itemsToShare?.FeatureIDs, itemsToShare?.NetElementIDs, taskTypeIds);
 				ServerCallback.Instance().setMessage(transaction == null ? "Nothing to share." : "Shared as transaction " + transaction.Id + ".");
+				QuadriTaskTree taskTree = QuadriTaskTree.FromTaskManagerPtr(taskManager);
+				if (transaction != null && taskTree != null) {
+					markShared(taskTree.Model.Project, transaction.Changes);
+				}
 				if (taskTypeIdChangeDictionary != null) {
 					foreach (int id in taskTypeIds) {
 						taskTypeIdChangeDictionary[id] = id;
@@ -341,15 +355,30 @@ namespace QuadriBIMClientAPI
 
 		/// <summary>
 		/// What a share of the task types sends: the task types without conflicts and the features
-		/// and net elements changed in the local model.
+		/// and net elements changed in the local model that the last executions of those task
+		/// types produced (all changed ones without a task manager).
 		/// </summary>
 		public virtual ItemsToShare getShareDependencies(string modelName, IntPtr taskManager, List<int> taskTypeIds, Dictionary<int, HashSet<int>> conflictingTaskTypeIds,
 			Dictionary<int, HashSet<int>> unfinishedTaskTypes)
 		{
 			var items = new ItemsToShare();
 			items.TaskTypeIDs.AddRange(taskTypeIds.Where(id => !conflictingTaskTypeIds.ContainsKey(id) && !unfinishedTaskTypes.ContainsKey(id)));
-			foreach (FeatureChange change in server(null).Compare(schema(modelName), modelName)) {
-				(change.Element == "Feature" ? items.FeatureIDs : items.NetElementIDs).Add(change.Id);
+			QuadriTaskTree taskTree = QuadriTaskTree.FromTaskManagerPtr(taskManager);
+			var results = new HashSet<string>();
+			foreach (QuadriTaskExecution execution in taskTree == null ? Enumerable.Empty<QuadriTaskExecution>() : taskTree.TaskIndex.All.OfType<QuadriTaskDefinition>()
+				.Where(d => items.TaskTypeIDs.Contains(d.TaskTypeID) && d.LastExecution != null).Select(d => d.LastExecution)) {
+				if (execution.ResultQuery != null) {
+					results.UnionWith(execution.Definition.Model.Project.GetFeatures(execution.ResultQuery, true).GetFeaturesIdList().Select(id => "Feature" + id));
+				}
+				if (execution.NetElementResultQuery != null) {
+					results.UnionWith(execution.NetElementResultQuery.GetNetElementInstancesFromRefLinkSections().Select(id => "NetElement" + id));
+				}
+			}
+
+			foreach (FeatureChange change in server(null).Compare(schema(modelName), modelFile(modelName))) {
+				if (taskTree == null || results.Contains(change.Element + change.Id)) {
+					(change.Element == "Feature" ? items.FeatureIDs : items.NetElementIDs).Add(change.Id);
+				}
 			}
 
 			return items;
@@ -387,7 +416,7 @@ namespace QuadriBIMClientAPI
 					transactions = backgroundReceive.readValidPackage(quadriModelName, transactions.Count, out package) ?? transactions;
 				}
 
-				ModelServer.ApplyPackage(package ?? modelServer.Package(worksetProperties.ModelSchemaName, transactions), transactions, quadriModelName);
+				ModelServer.ApplyPackage(package ?? modelServer.Package(worksetProperties.ModelSchemaName, transactions), transactions, modelFile(quadriModelName));
 				List<ServerTransaction> all = modelServer.TransactionsSince(worksetProperties.ModelSchemaName, worksetProperties.SynchronizationId);
 				if (all.Count > 0) {
 					worksetProperties.SynchronizationId = all.Max(t => t.Id);
@@ -473,12 +502,12 @@ namespace QuadriBIMClientAPI
 		}
 
 		/// <summary>
-		/// Throws when the model file cannot be read as a model.
+		/// Throws when the workset's model file cannot be read as a model.
 		/// </summary>
 		public virtual void checkIfDatabaseIsCorrupted(string fileName)
 		{
 			try {
-				if (XDocument.Load(fileName).Root?.Name != "Model") {
+				if (XDocument.Load(modelFile(fileName)).Root?.Name != "Model") {
 					throw new InvalidDataException("The root element is not a model.");
 				}
 			}
@@ -538,12 +567,49 @@ namespace QuadriBIMClientAPI
 		}
 
 		/// <summary>
+		/// The model file of a workset: a model name is the workset's path without ".QuadriModel".
+		/// </summary>
+		internal static string modelFile(string quadriModelName)
+		{
+			return quadriModelName + ".QuadriModel";
+		}
+
+		/// <summary>
 		/// The model schema of a workset (from its *.Server.xml), else of the connection.
 		/// </summary>
 		private string schema(string quadriModelName)
 		{
 			ServerProperties workset = quadriModelName == null ? null : Utils.Utilities.getWorksetProperties(quadriModelName);
 			return workset?.ModelSchemaName ?? Login.Instance.getSelectedServerProperties().ModelSchemaName;
+		}
+
+		private static void markShared(QuadriProject project, List<FeatureChange> changes)
+		{
+			QuadriFeatureSet features = project.GetCompleteFeatureSet();
+			QuadriNetElementSet netElements = project.GetCompleteNetElementSet();
+			foreach (FeatureChange change in changes) {
+				QuadriFeatureItem feature = change.Element == "Feature" ? features.GetItemFromID(change.Id) : null;
+				if (feature != null) {
+					feature.FeatureState = QuadriItemServerState.Unchanged;
+				}
+
+				for (int index = 0; change.Element == "NetElement" && index < netElements.Count; index++) {
+					if (netElements.GetItem(index).NetElementId == change.Id) {
+						netElements.GetItem(index).NetElementState = QuadriItemServerState.Unchanged;
+					}
+				}
+			}
+		}
+
+		private static void setReadOnly(QuadriTaskTree taskTree, ICollection<int> taskTypeIds, Boolean readOnly)
+		{
+			if (taskTree == null) {
+				return;
+			}
+
+			foreach (QuadriTaskType taskType in taskTree.TaskIndex.All.Prepend(taskTree.Model.TaskRoot).Where(t => taskTypeIds.Contains(t.TaskTypeID))) {
+				taskType.ReadOnly = readOnly;
+			}
 		}
 
 		private static List<ServerTransaction> pendingTransactions(ModelServer modelServer, ServerProperties worksetProperties)

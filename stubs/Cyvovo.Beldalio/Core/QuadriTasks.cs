@@ -383,7 +383,7 @@ namespace Cyvovo.Beldalio.Core
             TaskIndex = new QuadriTaskIndex(this);
         }
 
-        internal QuadriModel Model { get; private set; }
+        public QuadriModel Model { get; private set; }
 
         internal QuadriTaskRoot Root
         {

@@ -31,12 +31,13 @@ namespace Cyvovo.Core.UI
         public UiWindowBase ActiveWindow { get; private set; }
 
         /// <summary>
-        /// Shows the window (owned by the main window) and keeps it until it is closed.
+        /// Shows the window (owned by the main window) and keeps it until it is closed or disposed.
         /// </summary>
         public void Add(UiWindowBase window)
         {
             window.Activated += (s, e) => SetActiveWindow(window);
             window.FormClosed += (s, e) => WindowClosed(window);
+            window.Disposed += (s, e) => WindowClosed(window);
             m_Windows.Add(window);
             if (m_MainForm != null && !m_MainForm.IsDisposed)
                 window.Show(m_MainForm);

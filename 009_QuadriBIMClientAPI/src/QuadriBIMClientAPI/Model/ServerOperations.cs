@@ -11,12 +11,15 @@ namespace QuadriBIMClientAPI.Model
 	{
 		LogOnToArchive,
 		DOWNLOAD_QUADRI_MODEL,
-		SaveExisting,
 		Release,
 		Reserve,
 		RESERVE,
 		RESERVE_CHECKIN,
 		SHARE,
+		/// <summary>
+		/// A share: saving the workset's changes on the server.
+		/// </summary>
+		SaveExisting = SHARE,
 		UNSHARE,
 	}
 

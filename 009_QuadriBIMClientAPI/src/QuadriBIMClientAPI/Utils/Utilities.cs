@@ -91,9 +91,13 @@ namespace QuadriBIMClientAPI.Utils
 			return getWorksetProperties(GetQuadriModelNameFromQuadriModel(model));
 		}
 
+		/// <summary>
+		/// The model name the server operations take: the model file's path without its
+		/// extension (".QuadriModel").
+		/// </summary>
 		public static string GetQuadriModelNameFromQuadriModel(QuadriModel model)
 		{
-			return model.FileName;
+			return Path.ChangeExtension(model.FileName, null);
 		}
 
 		/// <summary>
