@@ -175,14 +175,14 @@ namespace Cyvovo.Beldalio.Core.AFP
                 {
                     if (partStart <= end)
                     {
-                        overlap = Math.Abs((double)(end - partStart));
+                        overlap = System.Math.Abs((double)(end - partStart));
                     }
                 }
                 else if (partStart <= start && partEnd <= end)
                 {
                     if (partEnd <= end)
                     {
-                        overlap = Math.Abs((double)(partEnd - start));
+                        overlap = System.Math.Abs((double)(partEnd - start));
                     }
                 }
 

@@ -60,7 +60,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         {
             // should be override
 
-            return null;
+            return default(T);
         }
 
         protected virtual bool LoadOrders(XmlElement rootNode)

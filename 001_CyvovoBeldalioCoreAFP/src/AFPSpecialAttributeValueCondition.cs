@@ -20,7 +20,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         public int? VegnummerMin { get; set; }
 
         public int? VegnummerMax { get; set; }
-        public AFPSpecialAttributeValueCondition(int attValue, int typeVegValue, int vegkatValue, int? vegnumValueMin, int? vegnumValueMax)
+        public AFPSpecialAttributeValueCondition(int attValue, int typeVegValue, int vegkatValue, int? vegnumValueMin = null, int? vegnumValueMax = null)
         {
             AttributeValue = attValue;
             TypeVegValue = typeVegValue;

@@ -6,6 +6,7 @@ namespace Cyvovo.Beldalio.Core.AFP
     /// </summary>
     public enum MapAttributeOperator : int
     {
+        None = -1,
         Equal= 0,
         NotEqual = 1,
         LessThan = 2,

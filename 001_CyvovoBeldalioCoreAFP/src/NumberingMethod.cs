@@ -7,5 +7,6 @@ namespace Cyvovo.Beldalio.Core.AFP
         /// </summary>
         Running = 0,
         AlongDirectionOfTheRoad = 1,
+        OrderOfInputData = 2,
     }
 }

@@ -239,8 +239,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                 if(references!= null && references.Count>0)
                 {
                     referenceCreated = true;
-                    FeatureUtils.SetIntAttribute(vegreferanse, m_ATFraMeter, (int)Math.Round(references.First().FromOffset));
-                    FeatureUtils.SetIntAttribute(vegreferanse, m_ATTilMeter, (int)Math.Round(references.Last().ToOffset));
+                    FeatureUtils.SetIntAttribute(vegreferanse, m_ATFraMeter, (int)System.Math.Round(references.First().FromOffset));
+                    FeatureUtils.SetIntAttribute(vegreferanse, m_ATTilMeter, (int)System.Math.Round(references.Last().ToOffset));
                 }
             }
 
@@ -248,7 +248,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             if(!referenceCreated)
             {
                 FeatureUtils.SetIntAttribute(vegreferanse, m_ATFraMeter, 0);
-                FeatureUtils.SetIntAttribute(vegreferanse, m_ATTilMeter, (int)Math.Round(refLink.Length));
+                FeatureUtils.SetIntAttribute(vegreferanse, m_ATTilMeter, (int)System.Math.Round(refLink.Length));
             }
 
 
@@ -346,7 +346,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                     {
                         // The section number is stored without sign, and only when it has at most
                         // three digits, so 120 is kept and 1200 is skipped.
-                        int hovedparsell = Math.Abs(strekning.Value);
+                        int hovedparsell = System.Math.Abs(strekning.Value);
                         if (hovedparsell.ToString().Length <= 3)
                             vegreferanse.Attributes.EnsureAttribute(m_Hovedparsell).SetValue(hovedparsell);
                     }

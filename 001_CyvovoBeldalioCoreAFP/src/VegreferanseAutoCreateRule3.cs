@@ -464,7 +464,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                                 // Ranges are shared across groups through target_loclist, so a
                                 // range used by an earlier group is skipped; a group left with no
                                 // new range creates nothing.
-                                if (target_loclist.Exists(loc => Math.Abs(loc.Item1 - newLoc.Item1) <= tol && Math.Abs(loc.Item2 - newLoc.Item2) <= tol))
+                                if (target_loclist.Exists(loc => System.Math.Abs(loc.Item1 - newLoc.Item1) <= tol && System.Math.Abs(loc.Item2 - newLoc.Item2) <= tol))
                                 {
                                     continue;
                                 }
@@ -542,7 +542,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                             foreach (var ss in segmentInfors)
                             {
                                 var newLoc = new Tuple<double, double, QuadriDirection>(ss.RelFrom, ss.RelTo, QuadriDirection.Both);
-                                if (target_loclist.Exists(loc => Math.Abs(loc.Item1 - newLoc.Item1) <= tol && Math.Abs(loc.Item2 - newLoc.Item2) <= tol))
+                                if (target_loclist.Exists(loc => System.Math.Abs(loc.Item1 - newLoc.Item1) <= tol && System.Math.Abs(loc.Item2 - newLoc.Item2) <= tol))
                                 {
                                     continue;
                                 }

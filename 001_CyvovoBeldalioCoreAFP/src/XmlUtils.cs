@@ -38,7 +38,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             return def;
         }
 
-        public static XmlElement AddElementTo(XmlElement parent, string name, string content)
+        public static XmlElement AddElementTo(XmlElement parent, string name, string content = null)
         {
             var el = parent.OwnerDocument.CreateElement(name);
             if (content != null)

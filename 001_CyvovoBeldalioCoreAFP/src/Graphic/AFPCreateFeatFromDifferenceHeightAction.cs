@@ -108,7 +108,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             // non-empty Guid. The other create-feature actions load the Guid as it is.
             if (string.IsNullOrEmpty(guid))
             {
-                guid = Guid.NewGuid().ToString();
+                guid = System.Guid.NewGuid().ToString();
             }
             rule.Name = name;
             rule.Description = description;

@@ -637,7 +637,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             // A rule saved without a Guid gets a fresh one on every load until it is saved again.
             if (string.IsNullOrEmpty(guid))
             {
-                guid = Guid.NewGuid().ToString();
+                guid = System.Guid.NewGuid().ToString();
             }
 
             rule.Name = ruleName;
@@ -745,7 +745,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             //Are we loading an exisiting one, without a Rule GUID
             if (string.IsNullOrEmpty(guid))
             {
-                guid = Guid.NewGuid().ToString();
+                guid = System.Guid.NewGuid().ToString();
             }
 
             rule.Name = ruleName;
@@ -842,7 +842,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             //Are we loading an exisiting one, without a Rule GUID
             if (string.IsNullOrEmpty(guid))
             {
-                guid = Guid.NewGuid().ToString();
+                guid = System.Guid.NewGuid().ToString();
             }
 
             rule.Name = ruleName;

@@ -76,7 +76,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             m_btnRun.Text = Resources.AutoCheckChunk_Done;// Freeze button, to avoid double run
             // The continuation is not scheduled on the UI context, so it touches the button and
             // re-attaches the handler from a thread-pool thread.
-            Task.Delay(500).ContinueWith((t) =>
+            System.Threading.Tasks.Task.Delay(500).ContinueWith((t) =>
             {
                 m_btnRun.SvgImage = Resources.Run;
                 m_btnRun.Text = Resources.AutoCheckChunk_Run;

@@ -60,7 +60,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             Resources.AFP_SelectionType,
             TaskPropertyType.EnumProperty);
 
-        public AFP.Graphic.AFPGraphicRuleSettings.SelectionType SelType
+        public AFP.AFPGraphicRuleSettings.SelectionType SelType
         {
             get
             {
@@ -69,9 +69,9 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                 int? i = GetIntegerProperty(m_SelType);
                 if (!i.HasValue)
                 {
-                    return AFP.Graphic.AFPGraphicRuleSettings.SelectionType.AllDataInTheModel;
+                    return AFP.AFPGraphicRuleSettings.SelectionType.AllDataInTheModel;
                 }
-                return (AFP.Graphic.AFPGraphicRuleSettings.SelectionType)i.Value;
+                return (AFP.AFPGraphicRuleSettings.SelectionType)i.Value;
             }
             set { SetIntegerProperty(m_SelType, (int)value); }
         }

@@ -14,9 +14,9 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
         }
         public override bool CanActivate(ToolActivationArgs args)
         {
-            // Activation is refused while any AFP selection mode other than AFPSel_None is set,
-            // and allowed only when no selection mode is active.
-            if (m_afpOptions.SelType != AFPSELTYPE.AFPSel_None)
+            // Activation is refused unless the input data comes from a dynamic query, the only
+            // data source whose query this tool edits.
+            if (m_afpOptions.SelType != AFPGraphicRuleSettings.SelectionType.FromDynamicQuery)
                 return false;
 
             return base.CanActivate(args);

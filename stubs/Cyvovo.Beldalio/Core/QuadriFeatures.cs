@@ -190,7 +190,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriNetElementItem
+    public partial class QuadriNetElementItem
     {
         public int NetElementId { get; set; }
 

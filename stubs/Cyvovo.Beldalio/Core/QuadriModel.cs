@@ -503,7 +503,7 @@ namespace Cyvovo.Beldalio.Core
                     if (local != null)
                         NetElementList.Remove(local);
                     if (current != null)
-                        NetElementList.Add(QuadriModelReader.ParseNetElement(current));
+                        NetElementList.Add(QuadriModelReader.ParseNetElement(current).OwnedBy(this));
                 }
             }
             m_DiskText = text;

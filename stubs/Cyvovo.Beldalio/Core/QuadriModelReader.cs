@@ -107,7 +107,7 @@ namespace Cyvovo.Beldalio.Core
             LoadFeatureTypes(model, root);
 
             foreach (XElement e in root.Elements("NetElement"))
-                model.NetElementList.Add(ParseNetElement(e));
+                model.NetElementList.Add(ParseNetElement(e).OwnedBy(model));
 
             foreach (XElement e in root.Elements("Feature"))
                 model.FeatureList.Add(ParseFeature(model, e));

@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Cyvovo.Core.Actions
 {
-    public abstract class ActionBase
+    public abstract partial class ActionBase
     {
         protected ActionBase(string id, string text, string description, string category)
         {

@@ -34,5 +34,14 @@ namespace Cyvovo.Core.Actions
         /// action is always enabled.
         /// </summary>
         public string CanExecuteMethod { get; private set; }
+
+        /// <summary>
+        /// The same method name as CanExecuteMethod, set by name in the attribute.
+        /// </summary>
+        public string AllowedToRunMethodName
+        {
+            get { return CanExecuteMethod; }
+            set { CanExecuteMethod = value; }
+        }
     }
 }

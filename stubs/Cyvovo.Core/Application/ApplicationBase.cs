@@ -13,7 +13,7 @@ using Cyvovo.Core.UI;
 
 namespace Cyvovo.Core.Application
 {
-    public class ApplicationBase
+    public partial class ApplicationBase
     {
         private static readonly DataManager m_DataManager = new DataManager();
         private static readonly AccessManager m_AccessManager = new AccessManager();

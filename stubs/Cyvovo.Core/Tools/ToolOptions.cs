@@ -28,6 +28,14 @@ namespace Cyvovo.Core.Tools
             Changed?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Reports a change made from outside the options.
+        /// </summary>
+        public void NotifyChanged()
+        {
+            NotifyChange();
+        }
+
         protected void NotifyChange()
         {
             if (m_UpdateCount > 0)

@@ -126,7 +126,7 @@ namespace Cyvovo.Core.UI
             return (FlowLayoutPanel)page.Controls[0];
         }
 
-        private Button AddButton(FlowLayoutPanel panel, string text, string tooltip, Action click)
+        private Button AddButton(FlowLayoutPanel panel, string text, string tooltip, System.Action click)
         {
             var button = new Button { Text = text, AutoSize = true };
             m_ToolTips.SetToolTip(button, tooltip);
@@ -138,7 +138,7 @@ namespace Cyvovo.Core.UI
         /// <summary>
         /// An error goes to the user log.
         /// </summary>
-        private void Run(string what, Action work)
+        private void Run(string what, System.Action work)
         {
             try
             {

@@ -7,7 +7,7 @@ using Cyvovo.Core.Tools;
 
 namespace Cyvovo.Core.UI
 {
-    public abstract class RibbonToolOptionsControl : FlowLayoutPanel
+    public abstract partial class RibbonToolOptionsControl : FlowLayoutPanel
     {
         private ToolOptions m_Options;
         private UiRibbonItem m_RibbonChunkItem;
@@ -18,7 +18,10 @@ namespace Cyvovo.Core.UI
             WrapContents = false;
         }
 
-        public abstract Type ToolOptionsType { get; }
+        public virtual Type ToolOptionsType
+        {
+            get { return ToolAction == null || ToolAction.Tool.Options == null ? null : ToolAction.Tool.Options.GetType(); }
+        }
 
         /// <summary>
         /// Null while no tool with such options is active. Setting it calls Options_Changed, and so
@@ -33,7 +36,10 @@ namespace Cyvovo.Core.UI
                     m_Options.Changed -= Options_Changed;
                 m_Options = value;
                 if (m_Options != null)
+                {
                     m_Options.Changed += Options_Changed;
+                    OnOptionsSet(m_Options);
+                }
                 Options_Changed(this, EventArgs.Empty);
             }
         }

@@ -7,10 +7,19 @@ using Cyvovo.Core.Actions;
 
 namespace Cyvovo.Core.UI
 {
+    /// <summary>
+    /// Where a button's text goes relative to its image; several names mean the same place.
+    /// </summary>
     public enum UiTextContentRelation
     {
         TextBelow,
-        TextAfter
+        TextAfter,
+        TextBelowImage = TextBelow,
+        BelowImage = TextBelow,
+        ContentUnderText = TextBelow,
+        Default = TextBelow,
+        Nothing,
+        TextOnly
     }
 
     public class SuperToolTip
@@ -26,7 +35,7 @@ namespace Cyvovo.Core.UI
         public string Description { get; private set; }
     }
 
-    public abstract class UiRibbonItem
+    public abstract class UiRibbonItem : UiRibbonChunkItem
     {
         private static readonly ToolTip m_ToolTips = new ToolTip();
         private string m_Tooltip;
@@ -43,7 +52,7 @@ namespace Cyvovo.Core.UI
         /// </summary>
         public Control Control { get; private set; }
 
-        public string Text
+        public override string Text
         {
             get { return Control.Text; }
             set { Control.Text = value; }
@@ -88,7 +97,7 @@ namespace Cyvovo.Core.UI
     /// <summary>
     /// A titled group of ribbon items.
     /// </summary>
-    public class UiRibbonChunk : UiRibbonItem
+    public partial class UiRibbonChunk : UiRibbonItem
     {
         public UiRibbonChunk(string text)
             : base(new GroupBox { AutoSize = true }, text)
@@ -130,7 +139,7 @@ namespace Cyvovo.Core.UI
         }
     }
 
-    public class UiRibbonButton : UiRibbonItem
+    public partial class UiRibbonButton : UiRibbonItem
     {
         private UiTextContentRelation m_TextContentRelation;
 
@@ -148,11 +157,6 @@ namespace Cyvovo.Core.UI
             set { Box.Image = value; }
         }
 
-        /// <summary>
-        /// The vector form of the image, kept as given.
-        /// </summary>
-        public object SvgImage { get; set; }
-
         public UiTextContentRelation TextContentRelation
         {
             get { return m_TextContentRelation; }
@@ -160,6 +164,8 @@ namespace Cyvovo.Core.UI
             {
                 m_TextContentRelation = value;
                 Box.TextImageRelation = value == UiTextContentRelation.TextAfter ? TextImageRelation.ImageBeforeText : TextImageRelation.ImageAboveText;
+                if (value == UiTextContentRelation.Nothing)
+                    Box.TextImageRelation = TextImageRelation.Overlay;
             }
         }
 

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Cyvovo.Core.UI
 {
-    public class UserInterface
+    public partial class UserInterface
     {
         public UserInterface(Form mainForm)
         {

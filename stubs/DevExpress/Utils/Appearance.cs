@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public class AppearanceObject
+    public partial class AppearanceObject
     {
         private Color m_BackColor = Color.Empty;
 

@@ -40,7 +40,7 @@ namespace DevExpress.XtraEditors
         public RepositoryItemComboBox Properties { get; }
     }
 
-    public class SimpleButton : Button
+    public partial class SimpleButton : Button
     {
     }
 
@@ -49,7 +49,7 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A label that sizes itself unless AutoSizeMode is None and draws a line when LineVisible.</summary>
-    public class LabelControl : Label
+    public partial class LabelControl : Label
     {
         private LabelAutoSizeMode m_AutoSizeMode = LabelAutoSizeMode.Default;
         private LineLocation m_LineLocation = LineLocation.Default;
@@ -173,7 +173,7 @@ namespace DevExpress.XtraEditors.Controls
     }
 
     /// <summary>A button of an editor; the combo button is the drop-down arrow ComboBox draws itself.</summary>
-    public class EditorButton
+    public partial class EditorButton
     {
         public EditorButton(ButtonPredefines kind, string caption, int width, bool enabled, bool visible, bool isLeft,
             ImageLocation imageLocation, Image image, KeyShortcut shortcut, SerializableAppearanceObject appearance,

@@ -8,7 +8,7 @@ namespace Cyvovo.Core.UI.Progress
         void Report(string text, int percent);
     }
 
-    public class ProgressItem : IProgressItem
+    public partial class ProgressItem : IProgressItem
     {
         public string Text { get; private set; } = "";
 
