@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Cyvovo.Core;
 using Cyvovo.Beldalio.Core.Math;
 using Cyvovo.Beldalio.Core.AFP.Properties;
-using Cyvovo.Beldalio.Core.QuadriModel;
 using Cyvovo.Core.UI.UserControls;
 
 namespace Cyvovo.Beldalio.Core.AFP

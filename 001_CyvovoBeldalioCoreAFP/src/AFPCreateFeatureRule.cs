@@ -15,7 +15,7 @@ using Beldalio.Core.Technical;
 using Beldalio.Core.UI.FeatureQueryControl;
 using Beldalio.Core.UI.SegmentEditor;
 using Beldalio.Core.UI.SystemEditor;
-using QuadriModel = Beldalio.Core.QuadriModel.QuadriModel;
+using QuadriModel = Cyvovo.Beldalio.Core.QuadriModel;
 
 namespace Cyvovo.Beldalio.Core.AFP
 {

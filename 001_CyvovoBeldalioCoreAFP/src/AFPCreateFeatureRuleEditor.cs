@@ -21,7 +21,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         /// Gets or sets the model.
         /// </summary>
         /// <value>The model.</value>
-        private Beldalio.Core.QuadriModel.QuadriModel Model { get; set; }
+        private Cyvovo.Beldalio.Core.QuadriModel Model { get; set; }
 
         /// <summary>
         /// The feature type page.
@@ -42,7 +42,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         /// </summary>
         /// <param name="model">The model.</param>
         /// <param name="featureRule">The feature rule.</param>
-        public AFPCreateFeatureRuleEditor(Beldalio.Core.QuadriModel.QuadriModel model, AFPCreateFeatureRule featureRule)
+        public AFPCreateFeatureRuleEditor(Cyvovo.Beldalio.Core.QuadriModel model, AFPCreateFeatureRule featureRule)
         {
             this.Model = model;
             this.FeatureRule = featureRule;

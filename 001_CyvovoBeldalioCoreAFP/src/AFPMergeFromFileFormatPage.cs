@@ -91,7 +91,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         // check, and also if an exception escapes the try.
         if (!returnValue)
         {
-          System.Windows.Forms.MessageBox.Show(Beldalio.Core.AFP.Properties.Resources.AFPUI_InvalidInput, Beldalio.Core.AFP.Properties.Resources.AFPUI_Error, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+          System.Windows.Forms.MessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_InvalidInput, Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_Error, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
         }        
       }
     }
@@ -150,7 +150,7 @@ namespace Cyvovo.Beldalio.Core.AFP
       label1.Name = "label1";
       label1.Size = new System.Drawing.Size(58, 13);
       label1.TabIndex = 0;
-      label1.Text = Beldalio.Core.AFP.Properties.Resources.AFPUI_FileFormat;
+      label1.Text = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_FileFormat;
       // 
       // label2
       // 
@@ -159,7 +159,7 @@ namespace Cyvovo.Beldalio.Core.AFP
       label2.Name = "label2";
       label2.Size = new System.Drawing.Size(54, 13);
       label2.TabIndex = 1;
-      label2.Text = Beldalio.Core.AFP.Properties.Resources.AFPUI_StartRow;
+      label2.Text = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_StartRow;
       // 
       // m_StartRowTextBox
       // 
@@ -175,7 +175,7 @@ namespace Cyvovo.Beldalio.Core.AFP
       label3.Name = "label3";
       label3.Size = new System.Drawing.Size(53, 13);
       label3.TabIndex = 1;
-      label3.Text = Beldalio.Core.AFP.Properties.Resources.AFPUI_Separator;
+      label3.Text = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_Separator;
       // 
       // m_SeparatorTextBox
       // 
@@ -191,7 +191,7 @@ namespace Cyvovo.Beldalio.Core.AFP
       label4.Name = "label4";
       label4.Size = new System.Drawing.Size(79, 13);
       label4.TabIndex = 1;
-      label4.Text = Beldalio.Core.AFP.Properties.Resources.AFPUI_NoOfColumns;
+      label4.Text = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_NoOfColumns;
       // 
       // m_ColumnCountTextBox
       // 

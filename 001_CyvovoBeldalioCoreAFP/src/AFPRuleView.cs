@@ -542,7 +542,7 @@ namespace Cyvovo.Beldalio.Core.AFP
 
               if (netelements == null)
               {
-                MessageBox.Show(Beldalio.Core.AFP.Properties.Resources.AFP_NotSelectLink);
+                MessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_NotSelectLink);
                 DialogResult = DialogResult.Cancel;
                 Close();
                 return;
@@ -562,7 +562,7 @@ namespace Cyvovo.Beldalio.Core.AFP
               }
               else
               {
-                MessageBox.Show(Beldalio.Core.AFP.Properties.Resources.AFP_NoRefLinkSelected);
+                MessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_NoRefLinkSelected);
                 DialogResult = DialogResult.Cancel;
                 Close();
                 return;
@@ -570,7 +570,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             }
             else
             {
-              userLog.ErrorFormat(Beldalio.Core.AFP.Properties.Resources.AFP_SegmentEditorNotActive);
+              userLog.ErrorFormat(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_SegmentEditorNotActive);
               DialogResult = DialogResult.Cancel;
               Close();
               return;
@@ -722,21 +722,21 @@ namespace Cyvovo.Beldalio.Core.AFP
       m_RuleListGridCtrl.Rows.Add(m_afpRow);
       m_afpRow.ApplyStyles();
 
-      m_afpRow.Cells[RuleNameColumn.Index].Value = Beldalio.Core.AFP.Properties.Resources.AFPUI_AFP;
+      m_afpRow.Cells[RuleNameColumn.Index].Value = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_AFP;
 
       m_mffRow = new DataGridViewMasterRowEx();
       m_mffRow.CreateCells(m_RuleListGridCtrl);
       m_RuleListGridCtrl.Rows.Add(m_mffRow);
       m_mffRow.ApplyStyles();
 
-      m_mffRow.Cells[RuleNameColumn.Index].Value = Beldalio.Core.AFP.Properties.Resources.AFPUI_MergeFromFile;
+      m_mffRow.Cells[RuleNameColumn.Index].Value = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_MergeFromFile;
 
       m_vtmRow = new DataGridViewMasterRowEx();
       m_vtmRow.CreateCells(m_RuleListGridCtrl);
       m_RuleListGridCtrl.Rows.Add(m_vtmRow);
       m_vtmRow.ApplyStyles();
 
-      m_vtmRow.Cells[RuleNameColumn.Index].Value = Beldalio.Core.AFP.Properties.Resources.AFPUI_ValidateTheModel;
+      m_vtmRow.Cells[RuleNameColumn.Index].Value = Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPUI_ValidateTheModel;
 
       // The first master row stays visible if either the create-feature or the set-value manager
       // is present.
@@ -957,7 +957,7 @@ namespace Cyvovo.Beldalio.Core.AFP
 
           if (netelements == null)
           {
-            MessageBox.Show(Beldalio.Core.AFP.Properties.Resources.AFP_NotSelectLink);
+            MessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_NotSelectLink);
             DialogResult = DialogResult.Cancel;
             Close();
             return;
@@ -977,7 +977,7 @@ namespace Cyvovo.Beldalio.Core.AFP
           }
           else
           {
-            MessageBox.Show(Beldalio.Core.AFP.Properties.Resources.AFP_NoRefLinkSelected);
+            MessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_NoRefLinkSelected);
             DialogResult = DialogResult.Cancel;
             Close();
             return;
@@ -985,7 +985,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         }
         else
         {
-          MessageBox.Show(Beldalio.Core.AFP.Properties.Resources.AFP_SegmentEditorNotActive);
+          MessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFP_SegmentEditorNotActive);
           DialogResult = DialogResult.Cancel;
           Close();
           return;

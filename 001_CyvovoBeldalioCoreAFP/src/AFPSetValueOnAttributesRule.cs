@@ -188,7 +188,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                                         if (featureHasChanged)
                                         {
                                             count++;
-                                            log.Info(new UserLogItem(int.MaxValue, string.Format(Beldalio.Core.AFP.Properties.Resources.AFPMF_UpdatedFeature, ApplicationBase.Instance.ObjectInfoProvider.GetObjectName(fi))) { Item = fi });
+                                            log.Info(new UserLogItem(int.MaxValue, string.Format(Cyvovo.Beldalio.Core.AFP.Properties.Resources.AFPMF_UpdatedFeature, ApplicationBase.Instance.ObjectInfoProvider.GetObjectName(fi))) { Item = fi });
                                         }
                                     }
                                 }

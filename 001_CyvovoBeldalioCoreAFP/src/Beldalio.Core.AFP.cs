@@ -21,8 +21,6 @@ using Cyvovo.Beldalio.Core.Collections;
 using Cyvovo.Beldalio.Core.Configuration;
 using Cyvovo.Beldalio.Core.QTRS.ScgmReader;
 using Cyvovo.Beldalio.Misc.Tools;
-using Cyvovo.Beldalio.Task.Document;
-using Cyvovo.Beldalio.Task;
 using Cyvovo.Beldalio;
 
 namespace Cyvovo.Beldalio.Core.AFP

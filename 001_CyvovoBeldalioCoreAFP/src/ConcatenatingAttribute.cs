@@ -1,4 +1,3 @@
-using Cyvovo.Beldalio.Core.QuadriModel;
 
 namespace Cyvovo.Beldalio.Core.AFP
 {

@@ -59,7 +59,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         /// <returns>New instance of the data set created or null if no active SegmentEditor or it has no Network Elements loaded</returns>
         public static T CreateFromSegmentEditor<T>(CreationFlag creationFlag) where T : AFPInputDataSet, new()
         {
-            SegmentEditorView view = Beldalio.Core.AFP.Utils.FindActiveSegmentEditor();
+            SegmentEditorView view = Cyvovo.Beldalio.Core.AFP.Utils.FindActiveSegmentEditor();
             if(view == null)
                 return null;
 

@@ -9,13 +9,11 @@ using Cyvovo.Core.Math;
 using Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape;
 using Cyvovo.Beldalio.Core.QM;
 using Cyvovo.Beldalio.Core.UI.SegmentEditor;
-using Cyvovo.Beldalio.Core.QuadriModel;
 using Cyvovo.Beldalio.Core.LinearReferenceSystem;
 using Cyvovo.Beldalio.Core.CommonEnum.QM.Events;
 using Cyvovo.Beldalio.Core.Network;
 using Cyvovo.Beldalio.Core.FeatureLabeling;
 using Cyvovo.Beldalio.Core.AFP.Commands;
-using Cyvovo.Beldalio.Core.QuadriModel.Collections;
 using Cyvovo.Beldalio.Core.AFP.Properties;
 using Action = Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape.Action;
 
@@ -63,7 +61,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             }
         }
 
-        public override void ShowSettings(Control parent, QuadriModel.QuadriModel model)
+        public override void ShowSettings(Control parent, QuadriModel model)
         {
             AFPCreareFeatureFromDesignCurveRuleEditor frm = new AFPCreareFeatureFromDesignCurveRuleEditor(model, Rule, false);
             // Property listeners are notified only when the dialog is confirmed.

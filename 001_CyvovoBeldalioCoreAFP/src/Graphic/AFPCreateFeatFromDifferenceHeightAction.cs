@@ -12,8 +12,6 @@ using Cyvovo.Beldalio.Core.FeatureLabeling;
 using Cyvovo.Beldalio.Core.LinearReferenceSystem;
 using Cyvovo.Beldalio.Core.Network;
 using Cyvovo.Beldalio.Core.QM;
-using Cyvovo.Beldalio.Core.QuadriModel;
-using Cyvovo.Beldalio.Core.QuadriModel.Collections;
 using Cyvovo.Beldalio.Core.UI.SegmentEditor;
 using Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape;
 using Action = Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape.Action;
@@ -59,7 +57,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             }
         }
 
-        public override void ShowSettings(Control parent, QuadriModel.QuadriModel model)
+        public override void ShowSettings(Control parent, QuadriModel model)
         {
             AFPCreateFeatForDifferenceHeightRuleForm frm = new AFPCreateFeatForDifferenceHeightRuleForm(model, Rule, false);
             // Property listeners are notified only when the dialog is confirmed.

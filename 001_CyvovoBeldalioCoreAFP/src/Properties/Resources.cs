@@ -7,7 +7,7 @@ using System.Resources;
 
 namespace Cyvovo.Beldalio.Core.AFP.Properties
 {
-    internal class Resources
+    public class Resources
     {
         private static ResourceManager resourceMan;
 
@@ -52,12 +52,117 @@ namespace Cyvovo.Beldalio.Core.AFP.Properties
             }
         }
 
-        internal static string AFPA_ErrorLevel
+        internal static string AFPUI_Value
+        {
+            get { return ResourceManager.GetString("AFPUI_Value", resourceCulture); }
+        }
+
+        internal static string AFPUI_Increment
+        {
+            get { return ResourceManager.GetString("AFPUI_Increment", resourceCulture); }
+        }
+
+        internal static string AFPUI_Step
+        {
+            get { return ResourceManager.GetString("AFPUI_Step", resourceCulture); }
+        }
+
+        internal static string AFPUI_Lanes
+        {
+            get { return ResourceManager.GetString("AFPUI_Lanes", resourceCulture); }
+        }
+
+        internal static string AFPUI_AttributeValues
+        {
+            get { return ResourceManager.GetString("AFPUI_AttributeValues", resourceCulture); }
+        }
+
+        internal static string AFPUI_TargetFeatureTypes
+        {
+            get { return ResourceManager.GetString("AFPUI_TargetFeatureTypes", resourceCulture); }
+        }
+
+        internal static string AFPUI_FeatureReference
+        {
+            get { return ResourceManager.GetString("AFPUI_FeatureReference", resourceCulture); }
+        }
+
+        internal static string AFPUI_TypeVeg
+        {
+            get { return ResourceManager.GetString("AFPUI_TypeVeg", resourceCulture); }
+        }
+
+        internal static string AFPUI_Vegkategori
+        {
+            get { return ResourceManager.GetString("AFPUI_Vegkategori", resourceCulture); }
+        }
+
+        internal static string AFPUI_VegnummerMin
+        {
+            get { return ResourceManager.GetString("AFPUI_VegnummerMin", resourceCulture); }
+        }
+
+        internal static string AFPUI_VegnummerMax
+        {
+            get { return ResourceManager.GetString("AFPUI_VegnummerMax", resourceCulture); }
+        }
+
+        internal static string AFPUI_SelectMethod
+        {
+            get { return ResourceManager.GetString("AFPUI_SelectMethod", resourceCulture); }
+        }
+
+        internal static string AFPUI_RecentSelections
+        {
+            get { return ResourceManager.GetString("AFPUI_RecentSelections", resourceCulture); }
+        }
+
+        internal static string AFPUI_ClearSelection
+        {
+            get { return ResourceManager.GetString("AFPUI_ClearSelection", resourceCulture); }
+        }
+
+        internal static string AFPUI_DynamicQuery
+        {
+            get { return ResourceManager.GetString("AFPUI_DynamicQuery", resourceCulture); }
+        }
+
+        public static string AFPA_RuleType
+        {
+            get { return ResourceManager.GetString("AFPA_RuleType", resourceCulture); }
+        }
+
+        public static string AFPA_Readonly
+        {
+            get { return ResourceManager.GetString("AFPA_Readonly", resourceCulture); }
+        }
+
+        public static string AFPA_Name
+        {
+            get { return ResourceManager.GetString("AFPA_Name", resourceCulture); }
+        }
+
+        public static string AFPA_Desc
+        {
+            get { return ResourceManager.GetString("AFPA_Desc", resourceCulture); }
+        }
+
+        public static string Information
+        {
+            get { return ResourceManager.GetString("Information", resourceCulture); }
+        }
+
+        public static string Fatal
+        {
+            get { return ResourceManager.GetString("Fatal", resourceCulture); }
+        }
+
+        public static string AFPA_ErrorLevel
         {
             get { return ResourceManager.GetString("AFPA_ErrorLevel", resourceCulture); }
         }
 
-        internal static string AFPA_ErrorMessage
+        public static string AFPA_ErrorMessage
         {
             get { return ResourceManager.GetString("AFPA_ErrorMessage", resourceCulture); }
         }
@@ -657,7 +762,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Properties
             get { return GetImage("EditRule_32"); }
         }
 
-        internal static string Error
+        public static string Error
         {
             get { return ResourceManager.GetString("Error", resourceCulture); }
         }
@@ -1112,7 +1217,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Properties
             get { return ResourceManager.GetString("UndoTooltip", resourceCulture); }
         }
 
-        internal static string Warning
+        public static string Warning
         {
             get { return ResourceManager.GetString("Warning", resourceCulture); }
         }

@@ -125,7 +125,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
         /// same model. An empty or missing value yields null, which lets callers fall back to the
         /// embedded rules.
         /// </summary>
-        public string GetRuleSetFullPath(Cyvovo.Core.QuadriModel.QuadriModel model)
+        public string GetRuleSetFullPath(Cyvovo.Beldalio.Core.QuadriModel model)
         {
             var fileRoot = GetStringProperty(m_RuleSetName);
             if (string.IsNullOrEmpty(fileRoot))
@@ -135,7 +135,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             return AFP.Graphic.AFPFileGraphRuleSet.DecodeFileName(fileRoot, model);
         }
 
-        public void SetRuleSetFullPath(string fullPath, Cyvovo.Core.QuadriModel.QuadriModel model)
+        public void SetRuleSetFullPath(string fullPath, Cyvovo.Beldalio.Core.QuadriModel model)
         {
             var encoded = AFP.Graphic.AFPFileGraphRuleSet.EncodeFileName(fullPath, model);
             SetStringProperty(m_RuleSetName, encoded);

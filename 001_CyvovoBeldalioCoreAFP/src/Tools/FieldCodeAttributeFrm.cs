@@ -156,7 +156,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             var sel = m_atForCode.EditValue as AFPAttributeFeatureObj;
             if (sel == null)
             {
-                VnMessageBox.Show(Beldalio.Core.AFP.Properties.Resources.SelAttrForCode);
+                VnMessageBox.Show(Cyvovo.Beldalio.Core.AFP.Properties.Resources.SelAttrForCode);
                 m_atForCode.Focus();
                 m_atForCode.ShowPopup();
                 return;

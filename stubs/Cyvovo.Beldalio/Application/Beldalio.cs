@@ -10,7 +10,7 @@ using Cyvovo.Core.Application;
 
 namespace Cyvovo.Beldalio
 {
-    public static class Beldalio
+    public static partial class Beldalio
     {
         /// <summary>
         /// The running application.

@@ -192,7 +192,7 @@ namespace Cyvovo.Beldalio.Core
     }
 
     /// <summary>A part of a ref link between two of its ports.</summary>
-    public class QuadriRefLinkPart
+    public partial class QuadriRefLinkPart
     {
         public QuadriRefLink RefLink { get; set; }
 

@@ -232,7 +232,7 @@ namespace Cyvovo.Beldalio.Core
     {
     }
 
-    public class QuadriCurveSet
+    public partial class QuadriCurveSet
     {
     }
 

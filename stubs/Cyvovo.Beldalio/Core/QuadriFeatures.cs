@@ -20,7 +20,7 @@ namespace Cyvovo.Beldalio.Core
         public string ValueType { get; set; }
     }
 
-    public class QuadriFeatureType
+    public partial class QuadriFeatureType
     {
         public int FeatureTypeId { get; set; }
 
@@ -140,7 +140,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriFeatureItem
+    public partial class QuadriFeatureItem
     {
         public int FeatureId { get; set; }
 
@@ -360,7 +360,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// Selects net elements by id (the net elements of the ref link sections it names).
     /// </summary>
-    public class QuadriNetElementQuery
+    public partial class QuadriNetElementQuery
     {
         internal List<int> NetElementIds { get; } = new List<int>();
 

@@ -64,7 +64,6 @@ namespace Cyvovo.Beldalio.Core.UI.SegmentEditor.ValidationAndError { }
 namespace Cyvovo.Beldalio.Core.UI.SystemEditor { }
 namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery { }
 namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes { }
-namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape { }
 namespace Cyvovo.Beldalio.Core.UI.UserControls { }
 namespace Cyvovo.Beldalio.Core.Windows { }
 namespace Cyvovo.Beldalio.Delivery { }

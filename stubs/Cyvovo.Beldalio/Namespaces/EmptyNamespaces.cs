@@ -19,7 +19,6 @@ namespace Cyvovo.Beldalio.Core.QuadriDCM { }
 namespace Cyvovo.Beldalio.Forms { }
 namespace Cyvovo.Beldalio.Tools.UI { }
 namespace Cyvovo.Beldalio.Data { }
-namespace Cyvovo.Beldalio.Core.Resources { }
 namespace Cyvovo.Beldalio.Core.Configuration { }
 namespace Cyvovo.Beldalio.Core.UI.ErrorActions { }
 namespace Cyvovo.Beldalio.Core.Bim360Plug { }

@@ -23,7 +23,7 @@ namespace Cyvovo.Core.Application
     /// <summary>
     /// The host's registry of services, handed to the parts that need one.
     /// </summary>
-    public class ServiceManager
+    public partial class ServiceManager
     {
         public static ServiceManager Instance { get; } = new ServiceManager();
     }

@@ -44,7 +44,7 @@ namespace Cyvovo.Core.UI
         public object SvgImage { get; set; }
     }
 
-    public abstract class UiRibbonChunkItem : UiToolstripItem
+    public abstract partial class UiRibbonChunkItem : UiToolstripItem
     {
         /// <summary>
         /// Takes the whole width of its strip.

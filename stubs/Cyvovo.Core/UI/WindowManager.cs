@@ -8,7 +8,7 @@ using Cyvovo.Core.UI.Forms;
 
 namespace Cyvovo.Core.UI
 {
-    public class WindowManager
+    public partial class WindowManager
     {
         private readonly ObservableCollection<UiWindowBase> m_Windows = new ObservableCollection<UiWindowBase>();
         private readonly Form m_MainForm;
