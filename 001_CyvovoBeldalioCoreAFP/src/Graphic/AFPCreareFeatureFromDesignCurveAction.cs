@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using Cyvovo.Core;
 using Cyvovo.Core.Math;
-using Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape;
+using static Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape;
 using Cyvovo.Beldalio.Core.QM;
 using Cyvovo.Beldalio.Core.UI.SegmentEditor;
 using Cyvovo.Beldalio.Core.LinearReferenceSystem;

@@ -13,7 +13,7 @@ using Cyvovo.Beldalio.Core.LinearReferenceSystem;
 using Cyvovo.Beldalio.Core.Network;
 using Cyvovo.Beldalio.Core.QM;
 using Cyvovo.Beldalio.Core.UI.SegmentEditor;
-using Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape;
+using static Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape;
 using Action = Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes.ExternalActionShape.Action;
 
 namespace Cyvovo.Beldalio.Core.AFP.Graphic
