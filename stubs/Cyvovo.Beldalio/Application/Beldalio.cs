@@ -49,7 +49,7 @@ namespace Cyvovo.Beldalio
     /// <summary>
     /// The application configuration: proxy, folders, drawing rules.
     /// </summary>
-    public static class BeldalioConfiguration
+    public static partial class BeldalioConfiguration
     {
         /// <summary>
         /// How the server client reaches the network (the server client's proxy states: 0 none,

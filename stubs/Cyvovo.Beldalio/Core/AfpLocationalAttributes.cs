@@ -86,6 +86,9 @@ namespace Cyvovo.Beldalio.Core
         public QuadriSidePosition SidePosition { get; set; }
 
         public string Lane { get; set; }
+
+        /// <summary>The lanes the extent covers.</summary>
+        public List<string> Lanes { get; } = new List<string>();
     }
 
     /// <summary>A position on one ref link.</summary>

@@ -80,7 +80,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// A date of the model (a calendar day, no time); the default is no date.
     /// </summary>
-    public class QuadriDateTime
+    public partial class QuadriDateTime
     {
         public QuadriDateTime()
         {

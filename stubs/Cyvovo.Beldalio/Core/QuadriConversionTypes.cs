@@ -12,7 +12,7 @@ using System.Xml.Linq;
 
 namespace Cyvovo.Beldalio.Core
 {
-    public class QuadriAttributeTypeSet : List<QuadriAttributeType>
+    public partial class QuadriAttributeTypeSet : List<QuadriAttributeType>
     {
         /// <summary>
         /// The attribute type with the id, or null.
@@ -68,6 +68,8 @@ namespace Cyvovo.Beldalio.Core
             type.Id = (int)a.Attribute("id");
             type.Name = (string)a.Attribute("name");
             type.ValueType = valueType;
+            type.MinValue = (double?)a.Attribute("min");
+            type.MaxValue = (double?)a.Attribute("max");
             if (type is QuadriEnumAttribute enumType)
                 enumType.Values.AddRange(a.Elements("EnumValue").Select(v => new QuadriEnumValue { Id = (int)v.Attribute("id"), Value = (string)v.Attribute("value") }));
             return type;
@@ -80,9 +82,14 @@ namespace Cyvovo.Beldalio.Core
 
         internal static IEnumerable<XObject> WriteExtras(QuadriAttributeType type)
         {
-            return type is QuadriEnumAttribute enumType
-                ? enumType.Values.Select(v => new XElement("EnumValue", new XAttribute("id", v.Id), new XAttribute("value", v.Value ?? "")))
-                : Enumerable.Empty<XObject>();
+            var extras = new List<XObject>();
+            if (type.MinValue.HasValue)
+                extras.Add(new XAttribute("min", type.MinValue.Value));
+            if (type.MaxValue.HasValue)
+                extras.Add(new XAttribute("max", type.MaxValue.Value));
+            if (type is QuadriEnumAttribute enumType)
+                extras.AddRange(enumType.Values.Select(v => new XElement("EnumValue", new XAttribute("id", v.Id), new XAttribute("value", v.Value ?? ""))));
+            return extras;
         }
     }
 }

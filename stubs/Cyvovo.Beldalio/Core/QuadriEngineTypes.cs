@@ -28,7 +28,15 @@ namespace Cyvovo.Beldalio.Core
     {
         public int Id { get; set; }
 
+        public int ID
+        {
+            get { return Id; }
+        }
+
         public string Name { get; set; }
+
+        /// <summary>The attribute types in the group.</summary>
+        public QuadriAttributeTypeSet AttributeTypes { get; } = new QuadriAttributeTypeSet();
     }
 
     public class QuadriAttributeTypeGroupCollection : IEnumerable<QuadriAttributeTypeGroup>, IDisposable
@@ -214,7 +222,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// A selection of model objects (tasks, features, ...).
     /// </summary>
-    public class QuadriSelection
+    public partial class QuadriSelection
     {
         public List<object> Items { get; } = new List<object>();
     }

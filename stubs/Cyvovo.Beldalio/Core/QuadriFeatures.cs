@@ -8,7 +8,7 @@ using Cyvovo.Core.Math;
 
 namespace Cyvovo.Beldalio.Core
 {
-    public class QuadriAttributeType
+    public partial class QuadriAttributeType
     {
         public int Id { get; set; }
 
@@ -33,7 +33,9 @@ namespace Cyvovo.Beldalio.Core
 
     public enum FeatureTypeSelectionMode
     {
-        FullType
+        FullType,
+        /// <summary>The type is taken into the query (with SelectAll off).</summary>
+        Include
     }
 
     public class QuadriFeatureTypeItem : QuadriFeatureType
@@ -101,10 +103,14 @@ namespace Cyvovo.Beldalio.Core
         Unchanged,
         Inserted,
         Updated,
-        Deleted
+        Deleted,
+        /// <summary>Reserved on the server for this workset.</summary>
+        Reserved,
+        None = Unchanged,
+        Created = Inserted
     }
 
-    public class QuadriBaseAttribute
+    public partial class QuadriBaseAttribute
     {
         public int AttributeTypeId { get; set; }
 
@@ -114,7 +120,7 @@ namespace Cyvovo.Beldalio.Core
         public string Text { get; set; }
     }
 
-    public class QuadriAttributeSet
+    public partial class QuadriAttributeSet
     {
         private readonly Dictionary<int, QuadriBaseAttribute> m_Attributes = new Dictionary<int, QuadriBaseAttribute>();
 
@@ -224,7 +230,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public unsafe class QuadriFeatureSet : QuadriBaseObjectSet
+    public unsafe partial class QuadriFeatureSet : QuadriBaseObjectSet
     {
         internal QuadriFeatureSet(QuadriModel quadriModel, QuadriProjectBase project, nvdb.ObjectPool* objectPool, nvdb.FeatureSet* featureSet)
             : base(quadriModel, project, objectPool, (nvdb.GenericSet*)featureSet)
@@ -270,7 +276,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public unsafe class QuadriNetElementSet : QuadriBaseObjectSet
+    public unsafe partial class QuadriNetElementSet : QuadriBaseObjectSet
     {
         internal QuadriNetElementSet(QuadriModel quadriModel, QuadriProjectBase project, nvdb.ObjectPool* objectPool, nvdb.GenericSet* netElementSet)
             : base(quadriModel, project, objectPool, netElementSet)
@@ -303,7 +309,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriFeatureQuery : Cyvovo.Core.Model.IQuery
+    public partial class QuadriFeatureQuery : Cyvovo.Core.Model.IQuery
     {
         public QuadriFeatureQuery(int modelId)
         {

@@ -13,7 +13,7 @@ using Cyvovo.Core.Math;
 
 namespace Cyvovo.Beldalio.Core
 {
-    public class QuadriModel : Cyvovo.Core.Model.IModel, IDisposable
+    public partial class QuadriModel : Cyvovo.Core.Model.IModel, IDisposable
     {
         private static readonly log4net.ILog m_Log = log4net.LogManager.GetLogger(typeof(QuadriModel));
         private static int m_NextModelId = 1;

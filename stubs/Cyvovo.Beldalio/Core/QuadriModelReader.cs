@@ -160,7 +160,7 @@ namespace Cyvovo.Beldalio.Core
 
         internal static QuadriFeatureItem ParseFeature(QuadriModel model, XElement e)
         {
-            var feature = new QuadriFeatureItem { FeatureId = (int)e.Attribute("id"), FeatureTypeId = (int)e.Attribute("type") };
+            var feature = new QuadriFeatureItem { FeatureId = (int)e.Attribute("id"), FeatureTypeId = (int)e.Attribute("type"), OwningModel = model };
             feature.FeatureType = model.FeatureTypeList.Find(t => t.FeatureTypeId == feature.FeatureTypeId);
             foreach (XElement v in e.Elements("Value"))
                 feature.Attributes.Add(new QuadriBaseAttribute { AttributeTypeId = (int)v.Attribute("attribute"), Text = v.Value });

@@ -147,6 +147,7 @@ namespace Cyvovo.Beldalio.Core
                 QuadriFeatureItem feature = features.GetItem(i);
                 feature.FeatureId = next++;
                 feature.FeatureState = QuadriItemServerState.Inserted;
+                feature.OwningModel = model;
                 model.FeatureList.Add(feature);
             }
             if (features.Count > 0)

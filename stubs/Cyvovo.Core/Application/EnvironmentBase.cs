@@ -4,7 +4,7 @@ using System;
 
 namespace Cyvovo.Core.Application
 {
-    public class EnvironmentBase
+    public partial class EnvironmentBase
     {
         public EnvironmentInfo EnvironmentInfo { get; } = new EnvironmentInfo();
     }

@@ -1,7 +1,7 @@
 // Stand-in for the host's 2D point (Cyvovo.Core).
 namespace Cyvovo.Core.Math
 {
-    public class Point2D
+    public partial class Point2D
     {
         public double X { get; set; }
 

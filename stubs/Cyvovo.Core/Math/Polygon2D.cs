@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Cyvovo.Core.Math
 {
-    public class Polygon2D : List<Point2D>
+    public partial class Polygon2D : List<Point2D>
     {
     }
 }

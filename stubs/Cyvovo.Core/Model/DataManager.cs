@@ -6,7 +6,7 @@ using Cyvovo.Core.Collections;
 
 namespace Cyvovo.Core.Model
 {
-    public class DataManager : IDataManager
+    public partial class DataManager : IDataManager
     {
         private readonly ObservableCollection<IModel> m_Models = new ObservableCollection<IModel>();
         private IModel m_ActiveModel;

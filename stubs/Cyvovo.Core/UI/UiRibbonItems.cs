@@ -172,7 +172,7 @@ namespace Cyvovo.Core.UI
         /// <summary>
         /// Shown as a pressed button; set by code only, a click does not change it.
         /// </summary>
-        public bool Checked
+        public override bool Checked
         {
             get { return Box.Checked; }
             set { Box.Checked = value; }
@@ -197,7 +197,7 @@ namespace Cyvovo.Core.UI
         /// </summary>
         public event EventHandler<ActionChangedEventArgs> Changed;
 
-        public bool Checked
+        public override bool Checked
         {
             get { return ((CheckBox)Control).Checked; }
             set { ((CheckBox)Control).Checked = value; }

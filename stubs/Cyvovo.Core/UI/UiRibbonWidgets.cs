@@ -42,6 +42,20 @@ namespace Cyvovo.Core.UI
         /// The vector form of the image, kept as given.
         /// </summary>
         public object SvgImage { get; set; }
+
+        /// <summary>
+        /// Shown as checked (pressed); items that cannot show it keep the value only.
+        /// </summary>
+        public virtual bool Checked { get; set; }
+
+        /// <summary>Holds back redrawing while the item is changed.</summary>
+        public virtual void BeginUpdate()
+        {
+        }
+
+        public virtual void EndUpdate()
+        {
+        }
     }
 
     public abstract partial class UiRibbonChunkItem : UiToolstripItem
@@ -129,12 +143,12 @@ namespace Cyvovo.Core.UI
             Control.Name = name;
         }
 
-        public void BeginUpdate()
+        public override void BeginUpdate()
         {
             Control.SuspendLayout();
         }
 
-        public void EndUpdate()
+        public override void EndUpdate()
         {
             Control.ResumeLayout();
         }
@@ -214,6 +228,24 @@ namespace Cyvovo.Core.UI
             set { Box.SelectedIndex = value == null ? -1 : m_Items.IndexOf(value); }
         }
 
+        /// <summary>The text can be typed in, not only chosen from the list.</summary>
+        public bool Editable
+        {
+            get { return Box.DropDownStyle == ComboBoxStyle.DropDown; }
+            set { Box.DropDownStyle = value ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList; }
+        }
+
+        /// <summary>The size of the list that drops down.</summary>
+        public Size DropDownSize
+        {
+            get { return new Size(Box.DropDownWidth, Box.DropDownHeight); }
+            set
+            {
+                Box.DropDownWidth = System.Math.Max(1, value.Width);
+                Box.DropDownHeight = System.Math.Max(1, value.Height);
+            }
+        }
+
         private ComboBox Box
         {
             get { return (ComboBox)Control; }
@@ -283,6 +315,12 @@ namespace Cyvovo.Core.UI
             public string Name { get; private set; }
 
             public int Order { get; private set; }
+
+            /// <summary>The group's name as shown over its items.</summary>
+            public string GroupText
+            {
+                get { return Name; }
+            }
         }
 
         private IComboItem m_SelectedItem;

@@ -12,7 +12,7 @@ namespace Cyvovo.Core.UI
         Error
     }
 
-    public static class VnMessageBox
+    public static partial class VnMessageBox
     {
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, VnMessageBoxIcon icon)
         {

@@ -801,6 +801,17 @@ namespace DevExpress.XtraGrid.Views.Grid
         public GridColumn FocusedColumn
         {
             get { return Grid?.CurrentCell == null ? null : ColumnOf(Grid.CurrentCell.ColumnIndex); }
+            set
+            {
+                DataGridView grid = Grid;
+                DataGridViewColumn column = grid?.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c.Tag == value);
+                if (column == null || !column.Visible || grid.Rows.Count == 0)
+                {
+                    return;
+                }
+                int row = grid.CurrentCell?.RowIndex ?? 0;
+                grid.CurrentCell = grid.Rows[row].Cells[column.Index];
+            }
         }
 
         /// <summary>The value in the open editor, or else in the focused cell; setting it writes that cell.</summary>

@@ -68,6 +68,12 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery
             get { return string.IsNullOrEmpty(ParamName) || ParamName == ParameterName.Const.Id; }
         }
 
+        /// <summary>The name the callers use for IsConstant.</summary>
+        public bool IsConstance
+        {
+            get { return IsConstant; }
+        }
+
         /// <summary>
         /// The value as the attribute's value type holds it: the constant, or the parameter's
         /// value from the source; null when it cannot be had or converted.
@@ -149,7 +155,7 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes
     /// <summary>
     /// A diagram shape that runs an action registered from outside the editor (by id).
     /// </summary>
-    public class ExternalActionShape
+    public partial class ExternalActionShape
     {
         public ExternalActionShape(string actionId, Action action)
         {
@@ -165,7 +171,7 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery.Shapes
         /// An action that runs on the result of the query before it.
         /// </summary>
         [Serializable]
-        public abstract class Action
+        public abstract partial class Action
         {
             public virtual string Name { get; set; }
 
