@@ -225,7 +225,7 @@ namespace Cyvovo.Beldalio.Core
                     }
                     else if (!isValidValue(type.ValueType, attribute.Text))
                     {
-                        m_Log.ErrorFormat("Feature {0}: '{1}' is not a valid {2} value of {3}.", feature.FeatureId, attribute.Text, type.ValueType, type.Name);
+                        m_Log.ErrorFormat("Feature {0}: '{1}' is not a valid {2} value of {3}.", feature.FeatureId, attribute.Text, QuadriAttributeValueTypeNames.ToFileName(type.ValueType), type.Name);
                         valid = false;
                     }
                 }
@@ -281,15 +281,15 @@ namespace Cyvovo.Beldalio.Core
             return new QuadriFeatureSet(m_Model, this, QuadriBaseSet.NewPool(), (nvdb.FeatureSet*)nvdb.GenericSet.New(features));
         }
 
-        private static bool isValidValue(string valueType, string text)
+        private static bool isValidValue(QuadriAttributeValueType valueType, string text)
         {
             switch (valueType)
             {
-            case "Int":
+            case QuadriAttributeValueType.Integer:
                 return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
-            case "Double":
+            case QuadriAttributeValueType.Double:
                 return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
-            case "Date":
+            case QuadriAttributeValueType.Date:
                 return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
             default:
                 return true;

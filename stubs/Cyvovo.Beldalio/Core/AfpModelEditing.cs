@@ -22,6 +22,8 @@ namespace Cyvovo.Beldalio.Core
                     return s.GetValue();
                 case QuadriStructAttribute st:
                     return st.GetValue();
+                case QuadriEnumAttribute e:
+                    return e.GetValue();
                 default:
                     return Text;
             }
@@ -37,6 +39,9 @@ namespace Cyvovo.Beldalio.Core
                 case QuadriStringAttribute s:
                     s.SetValue(value);
                     break;
+                case QuadriEnumAttribute e:
+                    e.SetValue(value);
+                    break;
                 default:
                     Text = value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
                     break;
@@ -46,6 +51,9 @@ namespace Cyvovo.Beldalio.Core
 
     public partial class QuadriAttributeSet
     {
+        /// <summary>The feature whose attributes these are (its type gives new attributes theirs); null for others.</summary>
+        internal QuadriFeatureItem OwnerFeature { get; set; }
+
         public int Count
         {
             get { return m_Attributes.Count; }
@@ -64,7 +72,20 @@ namespace Cyvovo.Beldalio.Core
         /// <summary>A new, empty attribute of the type, in place of any attribute of that type.</summary>
         public QuadriBaseAttribute CreateNewAttribute(int attributeTypeId)
         {
-            var attribute = new QuadriStringAttribute { AttributeTypeId = attributeTypeId };
+            QuadriAttributeType type = OwnerFeature == null || OwnerFeature.FeatureType == null ? null : OwnerFeature.FeatureType.AttributeTypes.Find(attributeTypeId);
+            QuadriBaseAttribute attribute;
+            if (type is QuadriEnumAttribute)
+            {
+                var enumAttribute = (QuadriEnumAttribute)QuadriBaseAttribute.ForType(type, attributeTypeId, null);
+                QuadriEnumValue defaultValue = enumAttribute.LegalValues.FirstOrDefault(v => v.IsDefault);
+                if (defaultValue != null)
+                    enumAttribute.ValueId = defaultValue.Id;
+                attribute = enumAttribute;
+            }
+            else
+            {
+                attribute = new QuadriStringAttribute { AttributeTypeId = attributeTypeId, AttributeType = type };
+            }
             Add(attribute);
             return attribute;
         }

@@ -10,6 +10,10 @@ namespace Cyvovo.Beldalio.Core
     {
     }
 
+    public partial class QuadriNetElementItem : IObjectBase
+    {
+    }
+
     public partial class QuadriModel
     {
         public event EventHandler<ObjectModelEventArgs> ObjectsAdded;

@@ -22,7 +22,7 @@ namespace Cyvovo.Beldalio.Core
             get
             {
                 var enumType = this as QuadriEnumAttribute;
-                return enumType == null ? new List<QuadriEnumValue>().AsReadOnly() : enumType.Values.AsReadOnly();
+                return enumType == null ? new List<QuadriEnumValue>().AsReadOnly() : enumType.LegalValues;
             }
         }
 

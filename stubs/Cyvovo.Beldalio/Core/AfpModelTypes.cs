@@ -3,6 +3,8 @@
 // Several spellings of one kind are aliases of one value; kinds that the rules tell apart
 // (in one switch) have their own values.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 
 namespace Cyvovo.Beldalio.Core
 {
@@ -37,6 +39,61 @@ namespace Cyvovo.Beldalio.Core
         StyleSheet = 27,
         CustomId = 28,
         Function = 29,
+    }
+
+    /// <summary>
+    /// The valueType names of the model file: any spelling of a kind is read, and each kind is
+    /// written under one fixed name (Int, Double, Date, String, Enum ...).
+    /// </summary>
+    internal static class QuadriAttributeValueTypeNames
+    {
+        private static readonly Dictionary<QuadriAttributeValueType, string> s_FileNames = new Dictionary<QuadriAttributeValueType, string>
+        {
+            { QuadriAttributeValueType.Null, "Null" },
+            { QuadriAttributeValueType.Integer, "Int" },
+            { QuadriAttributeValueType.Double, "Double" },
+            { QuadriAttributeValueType.String, "String" },
+            { QuadriAttributeValueType.Date, "Date" },
+            { QuadriAttributeValueType.Enum, "Enum" },
+            { QuadriAttributeValueType.Time, "Time" },
+            { QuadriAttributeValueType.DateTime, "DateTime" },
+            { QuadriAttributeValueType.Bool, "Bool" },
+            { QuadriAttributeValueType.Decimal, "Decimal" },
+            { QuadriAttributeValueType.Single, "Single" },
+            { QuadriAttributeValueType.Int16, "Int16" },
+            { QuadriAttributeValueType.Int64, "Int64" },
+            { QuadriAttributeValueType.Label, "Label" },
+            { QuadriAttributeValueType.FormattedString, "FormattedString" },
+            { QuadriAttributeValueType.ShortText, "ShortText" },
+            { QuadriAttributeValueType.Text, "Text" },
+            { QuadriAttributeValueType.user_date1_type, "user_date1_type" },
+            { QuadriAttributeValueType.user_date2_type, "user_date2_type" },
+            { QuadriAttributeValueType.ValueList, "ValueList" },
+            { QuadriAttributeValueType.Link, "Link" },
+            { QuadriAttributeValueType.Geometry, "Geometry" },
+            { QuadriAttributeValueType.Polygon, "Polygon" },
+            { QuadriAttributeValueType.Polyline, "Polyline" },
+            { QuadriAttributeValueType.Point, "Point" },
+            { QuadriAttributeValueType.Image, "Image" },
+            { QuadriAttributeValueType.StyleSheet, "StyleSheet" },
+            { QuadriAttributeValueType.CustomId, "CustomId" },
+            { QuadriAttributeValueType.Function, "Function" },
+        };
+
+        internal static string ToFileName(QuadriAttributeValueType valueType)
+        {
+            string name;
+            return s_FileNames.TryGetValue(valueType, out name) ? name : ((int)valueType).ToString(CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The kind a valueType name stands for; String when the name is missing or unknown.</summary>
+        internal static QuadriAttributeValueType FromFileName(string name)
+        {
+            QuadriAttributeValueType valueType;
+            if (string.IsNullOrEmpty(name) || !Enum.TryParse(name, false, out valueType) || !Enum.IsDefined(typeof(QuadriAttributeValueType), valueType))
+                return QuadriAttributeValueType.String;
+            return valueType;
+        }
     }
 
     public enum QuadriExtentType

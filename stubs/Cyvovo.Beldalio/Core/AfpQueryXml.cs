@@ -1,6 +1,6 @@
 // Stand-in for the model engine (Cyvovo.Beldalio.Core): feature queries, net element queries and
 // selections written to and read back from XML text, as the AFP rules (001) keep them in their
-// rule files; a selection of a model holds a feature query.
+// rule files; a selection of a model holds a feature query, and a model runs it over its features.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -128,6 +128,11 @@ namespace Cyvovo.Beldalio.Core
             set { m_FeatureQuery = value; }
         }
 
+        internal bool HasFeatureQuery
+        {
+            get { return m_FeatureQuery != null; }
+        }
+
         /// <summary>No objects and no feature query that selects anything.</summary>
         public bool IsEmpty()
         {
@@ -168,6 +173,28 @@ namespace Cyvovo.Beldalio.Core
             if (query != null)
                 selection.m_FeatureQuery = QuadriFeatureQuery.FromXml(query);
             return selection;
+        }
+    }
+
+    public partial class QuadriModel
+    {
+        /// <summary>
+        /// The model's features the selection takes: those its feature query (if it has one)
+        /// matches and the features among its objects, each once, in model order.
+        /// </summary>
+        public Cyvovo.Core.Model.IObjectSet RunQueryInMemory(QuadriSelection selection)
+        {
+            QuadriFeatureSet result = Project.GetEmptyFeatureSet();
+            if (selection == null)
+                return result;
+            var picked = new HashSet<int>(selection.Items.OfType<QuadriFeatureItem>().Select(f => f.FeatureId));
+            QuadriFeatureQuery query = selection.HasFeatureQuery ? selection.FeatureQuery : null;
+            foreach (QuadriFeatureItem feature in FeatureList)
+            {
+                if (picked.Contains(feature.FeatureId) || (query != null && query.Matches(feature)))
+                    result.AddItem(feature);
+            }
+            return result;
         }
     }
 }

@@ -71,6 +71,21 @@ namespace Cyvovo.Beldalio.Core
             return nvdb.GenericSet.ItemsOf<T>(m_WrappedSet);
         }
 
+        public int Count
+        {
+            get
+            {
+                EnsureNotDisposed();
+                return nvdb.GenericSet.ListOf(m_WrappedSet).Count;
+            }
+        }
+
+        public Cyvovo.Core.Model.IObjectBase GetItem(int index)
+        {
+            EnsureNotDisposed();
+            return (Cyvovo.Core.Model.IObjectBase)nvdb.GenericSet.ListOf(m_WrappedSet)[index];
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (m_WrappedSet != null)

@@ -1,11 +1,13 @@
 // Stand-in for the model engine (Cyvovo.Beldalio.Core): the parts of a feature type that a
-// conversion between two models matches - the attribute type set, enumerated attribute types with
-// their legal values, and spatial attribute types. In the model file (see QuadriModelReader.cs):
+// conversion between two models matches - the attribute type set, enumerated attributes (the type
+// with its legal values, and a feature's chosen value), and spatial attribute types. In the model file (see QuadriModelReader.cs):
 //   <AttributeType id="11" name="Surface" valueType="Enum">
-//     <EnumValue id="1" value="Asphalt"/>
+//     <EnumValue id="1" value="Asphalt" short="A" default="true"/>   (short and default optional)
 //   </AttributeType>
 //   <SpatialAttributeType id="20" name="Centre line"/>        inside a FeatureType
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Linq;
@@ -29,19 +31,95 @@ namespace Cyvovo.Beldalio.Core
 
         public string Value { get; set; }
 
+        /// <summary>The short code of the value (the file's "short"); null when it has none.</summary>
+        public string ShortValue { get; set; }
+
+        /// <summary>The value a new attribute of the type takes (the file's default="true").</summary>
+        public bool IsDefault { get; set; }
+
+        public bool ShortValueUsable
+        {
+            get { return !string.IsNullOrEmpty(ShortValue); }
+        }
+
         public object GetValue()
         {
             return Value;
         }
+
+        public object GetShortValue()
+        {
+            return ShortValue;
+        }
+
+        public override string ToString()
+        {
+            return Value ?? "";
+        }
     }
 
-    public class QuadriEnumAttribute : QuadriAttributeType
+    /// <summary>
+    /// An enumerated attribute. As a type (among a feature type's attribute types) it holds the
+    /// legal values; as a feature's value it holds the id of the chosen legal value (as its text)
+    /// and takes the legal values from its type.
+    /// </summary>
+    public class QuadriEnumAttribute : QuadriBaseAttribute
     {
+        /// <summary>The legal values, when this is the type.</summary>
         public List<QuadriEnumValue> Values { get; } = new List<QuadriEnumValue>();
 
-        public ReadOnlyCollection<QuadriEnumValue> LegalValues
+        public new ReadOnlyCollection<QuadriEnumValue> LegalValues
         {
-            get { return Values.AsReadOnly(); }
+            get
+            {
+                var type = AttributeType as QuadriEnumAttribute;
+                return type != null && type != this ? type.LegalValues : Values.AsReadOnly();
+            }
+        }
+
+        /// <summary>The id of the chosen legal value; 0 when none is chosen.</summary>
+        public int ValueId
+        {
+            get { return int.TryParse(Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int id) ? id : 0; }
+            set { Text = value.ToString(CultureInfo.InvariantCulture); }
+        }
+
+        /// <summary>The chosen legal value; null when none (or an unknown id) is chosen.</summary>
+        public QuadriEnumValue Value
+        {
+            get
+            {
+                int id = ValueId;
+                return LegalValues.FirstOrDefault(v => v.Id == id);
+            }
+        }
+
+        public new object GetValue()
+        {
+            return Value;
+        }
+
+        /// <summary>
+        /// Chooses a legal value: a QuadriEnumValue, its id, or its text (or id as text); null
+        /// clears the choice. Anything else throws QuadriModelException.
+        /// </summary>
+        public new void SetValue(object value)
+        {
+            if (value == null)
+            {
+                Text = null;
+                return;
+            }
+            var enumValue = value as QuadriEnumValue;
+            if (enumValue == null)
+            {
+                string text = Convert.ToString(value, CultureInfo.InvariantCulture);
+                enumValue = LegalValues.FirstOrDefault(v => v.Value == text)
+                    ?? LegalValues.FirstOrDefault(v => v.Id.ToString(CultureInfo.InvariantCulture) == text);
+            }
+            if (enumValue == null)
+                throw new QuadriModelException("'" + value + "' is not a legal value of " + (AttributeType != null ? AttributeType.Name : Name) + ".");
+            ValueId = enumValue.Id;
         }
     }
 
@@ -63,15 +141,15 @@ namespace Cyvovo.Beldalio.Core
         /// </summary>
         internal static QuadriAttributeType ReadAttributeType(XElement a)
         {
-            string valueType = (string)a.Attribute("valueType") ?? "String";
-            QuadriAttributeType type = valueType == "Enum" ? new QuadriEnumAttribute() : new QuadriAttributeType();
+            QuadriAttributeValueType valueType = QuadriAttributeValueTypeNames.FromFileName((string)a.Attribute("valueType"));
+            QuadriAttributeType type = valueType == QuadriAttributeValueType.Enum ? new QuadriEnumAttribute() : new QuadriAttributeType();
             type.Id = (int)a.Attribute("id");
             type.Name = (string)a.Attribute("name");
             type.ValueType = valueType;
             type.MinValue = (double?)a.Attribute("min");
             type.MaxValue = (double?)a.Attribute("max");
             if (type is QuadriEnumAttribute enumType)
-                enumType.Values.AddRange(a.Elements("EnumValue").Select(v => new QuadriEnumValue { Id = (int)v.Attribute("id"), Value = (string)v.Attribute("value") }));
+                enumType.Values.AddRange(a.Elements("EnumValue").Select(v => new QuadriEnumValue { Id = (int)v.Attribute("id"), Value = (string)v.Attribute("value"), ShortValue = (string)v.Attribute("short"), IsDefault = (bool?)v.Attribute("default") ?? false }));
             return type;
         }
 
@@ -88,7 +166,8 @@ namespace Cyvovo.Beldalio.Core
             if (type.MaxValue.HasValue)
                 extras.Add(new XAttribute("max", type.MaxValue.Value));
             if (type is QuadriEnumAttribute enumType)
-                extras.AddRange(enumType.Values.Select(v => new XElement("EnumValue", new XAttribute("id", v.Id), new XAttribute("value", v.Value ?? ""))));
+                extras.AddRange(enumType.Values.Select(v => new XElement("EnumValue", new XAttribute("id", v.Id), new XAttribute("value", v.Value ?? ""),
+                    v.ShortValue != null ? new XAttribute("short", v.ShortValue) : null, v.IsDefault ? new XAttribute("default", true) : null)));
             return extras;
         }
     }

@@ -15,9 +15,10 @@ namespace Cyvovo.Beldalio.Core
         public string Name { get; set; }
 
         /// <summary>
-        /// Int, Double, Date or String; values of the first three must parse as such.
+        /// The kind of value (Integer, Double, Date, String, Enum ...); values of the first three must
+        /// parse as such.
         /// </summary>
-        public string ValueType { get; set; }
+        public QuadriAttributeValueType ValueType { get; set; } = QuadriAttributeValueType.String;
     }
 
     public partial class QuadriFeatureType
@@ -110,9 +111,29 @@ namespace Cyvovo.Beldalio.Core
         Created = Inserted
     }
 
-    public partial class QuadriBaseAttribute
+    /// <summary>
+    /// A feature's attribute value. It is described as its type is (the engine's values carry their
+    /// type): an enumerated type and an enumerated value are both a QuadriEnumAttribute.
+    /// </summary>
+    public partial class QuadriBaseAttribute : QuadriAttributeType
     {
         public int AttributeTypeId { get; set; }
+
+        /// <summary>
+        /// A value for the type, as the model file gives it: an enumerated type gets a
+        /// QuadriEnumAttribute, others a plain attribute.
+        /// </summary>
+        internal static QuadriBaseAttribute ForType(QuadriAttributeType type, int attributeTypeId, string text)
+        {
+            QuadriBaseAttribute attribute = type is QuadriEnumAttribute ? new QuadriEnumAttribute() : new QuadriBaseAttribute();
+            attribute.AttributeTypeId = attributeTypeId;
+            attribute.AttributeType = type;
+            attribute.Text = text;
+            return attribute;
+        }
+
+        /// <summary>The attribute's type in its feature type (null when the feature type lacks it).</summary>
+        public QuadriAttributeType AttributeType { get; set; }
 
         /// <summary>
         /// The value as the model file holds it.
@@ -154,7 +175,12 @@ namespace Cyvovo.Beldalio.Core
 
         public QuadriFeatureType FeatureType { get; set; }
 
-        public QuadriAttributeSet Attributes { get; } = new QuadriAttributeSet();
+        private QuadriAttributeSet m_Attributes;
+
+        public QuadriAttributeSet Attributes
+        {
+            get { return m_Attributes ?? (m_Attributes = new QuadriAttributeSet { OwnerFeature = this }); }
+        }
 
         public List<Point3D> Points { get; } = new List<Point3D>();
 
@@ -237,11 +263,6 @@ namespace Cyvovo.Beldalio.Core
         {
         }
 
-        public int Count
-        {
-            get { return Items<QuadriFeatureItem>().Count; }
-        }
-
         /// <summary>
         /// The engine's native block of the set (an nvdb.FeatureSet).
         /// </summary>
@@ -250,7 +271,7 @@ namespace Cyvovo.Beldalio.Core
             get { return (IntPtr)WrappedSet; }
         }
 
-        public QuadriFeatureItem GetItem(int index)
+        public new QuadriFeatureItem GetItem(int index)
         {
             return Items<QuadriFeatureItem>()[index];
         }
@@ -283,12 +304,7 @@ namespace Cyvovo.Beldalio.Core
         {
         }
 
-        public int Count
-        {
-            get { return Items<QuadriNetElementItem>().Count; }
-        }
-
-        public QuadriNetElementItem GetItem(int index)
+        public new QuadriNetElementItem GetItem(int index)
         {
             return Items<QuadriNetElementItem>()[index];
         }

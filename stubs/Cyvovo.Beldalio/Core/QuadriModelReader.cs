@@ -155,7 +155,14 @@ namespace Cyvovo.Beldalio.Core
                 model.FeatureTypeList.Add(featureType);
             }
             foreach (QuadriFeatureItem feature in model.FeatureList.Concat(model.DeletedFeatureList))
+            {
                 feature.FeatureType = model.FeatureTypeList.Find(t => t.FeatureTypeId == feature.FeatureTypeId);
+                foreach (QuadriBaseAttribute attribute in feature.Attributes.All.ToList())
+                {
+                    QuadriAttributeType type = feature.FeatureType == null ? null : feature.FeatureType.AttributeTypes.Find(attribute.AttributeTypeId);
+                    feature.Attributes.Add(QuadriBaseAttribute.ForType(type, attribute.AttributeTypeId, attribute.Text));
+                }
+            }
         }
 
         internal static QuadriFeatureItem ParseFeature(QuadriModel model, XElement e)
@@ -163,7 +170,10 @@ namespace Cyvovo.Beldalio.Core
             var feature = new QuadriFeatureItem { FeatureId = (int)e.Attribute("id"), FeatureTypeId = (int)e.Attribute("type"), OwningModel = model };
             feature.FeatureType = model.FeatureTypeList.Find(t => t.FeatureTypeId == feature.FeatureTypeId);
             foreach (XElement v in e.Elements("Value"))
-                feature.Attributes.Add(new QuadriBaseAttribute { AttributeTypeId = (int)v.Attribute("attribute"), Text = v.Value });
+            {
+                int attributeTypeId = (int)v.Attribute("attribute");
+                feature.Attributes.Add(QuadriBaseAttribute.ForType(feature.FeatureType == null ? null : feature.FeatureType.AttributeTypes.Find(attributeTypeId), attributeTypeId, v.Value));
+            }
             foreach (XElement p in e.Elements("Point"))
                 feature.Points.Add(new Point3D((double)p.Attribute("x"), (double)p.Attribute("y"), (double?)p.Attribute("z") ?? 0));
             foreach (XElement n in e.Elements("On"))

@@ -87,7 +87,7 @@ namespace Cyvovo.Beldalio.Core
         private static XElement FeatureTypeElement(QuadriFeatureTypeItem featureType)
         {
             return new XElement("FeatureType", new XAttribute("id", featureType.FeatureTypeId), new XAttribute("name", featureType.Name ?? ""),
-                featureType.AttributeTypes.Select(a => new XElement("AttributeType", new XAttribute("id", a.Id), new XAttribute("name", a.Name ?? ""), new XAttribute("valueType", a.ValueType ?? "String"), QuadriConversionTypesReader.WriteExtras(a))),
+                featureType.AttributeTypes.Select(a => new XElement("AttributeType", new XAttribute("id", a.Id), new XAttribute("name", a.Name ?? ""), new XAttribute("valueType", QuadriAttributeValueTypeNames.ToFileName(a.ValueType)), QuadriConversionTypesReader.WriteExtras(a))),
                 featureType.SpatialAttributeTypes.Select(s => new XElement("SpatialAttributeType", new XAttribute("id", s.Id), new XAttribute("name", s.Name ?? ""))));
         }
 

@@ -75,7 +75,7 @@ namespace Cyvovo.Beldalio.Core
                             string.Format("Attribute type {0} is not part of feature type {1}.", attribute.AttributeTypeId, feature.FeatureType.Name)));
                     else if (!IsValidValue(type.ValueType, attribute.Text))
                         results.Add(new ValidationResult(ValidationResult.MessageLevelEnum.Error, feature, "Invalid value",
-                            string.Format("'{0}' is not a valid {1} value of {2}.", attribute.Text, type.ValueType, type.Name)));
+                            string.Format("'{0}' is not a valid {1} value of {2}.", attribute.Text, QuadriAttributeValueTypeNames.ToFileName(type.ValueType), type.Name)));
                 }
             }
             return results;
@@ -103,15 +103,15 @@ namespace Cyvovo.Beldalio.Core
             return !results.Any(r => r.MessageLevel >= ValidationResult.MessageLevelEnum.Error);
         }
 
-        internal static bool IsValidValue(string valueType, string text)
+        internal static bool IsValidValue(QuadriAttributeValueType valueType, string text)
         {
             switch (valueType)
             {
-            case "Int":
+            case QuadriAttributeValueType.Integer:
                 return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out _);
-            case "Double":
+            case QuadriAttributeValueType.Double:
                 return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
-            case "Date":
+            case QuadriAttributeValueType.Date:
                 return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
             default:
                 return true;

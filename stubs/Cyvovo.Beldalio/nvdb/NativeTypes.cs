@@ -46,6 +46,11 @@ namespace nvdb
             return (List<T>)GCHandle.FromIntPtr(set->Items).Target;
         }
 
+        public static unsafe System.Collections.IList ListOf(GenericSet* set)
+        {
+            return (System.Collections.IList)GCHandle.FromIntPtr(set->Items).Target;
+        }
+
         public static unsafe void Delete(GenericSet* set)
         {
             GCHandle.FromIntPtr(set->Items).Free();

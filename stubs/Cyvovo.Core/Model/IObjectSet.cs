@@ -4,5 +4,9 @@ namespace Cyvovo.Core.Model
     public interface IObjectSet
     {
         IModel Model { get; }
+
+        int Count { get; }
+
+        IObjectBase GetItem(int index);
     }
 }
