@@ -389,6 +389,14 @@ namespace Cyvovo.Beldalio.Core.AFP
         /// bound leaves that side open. This method does not clear the list first, so calling it
         /// twice or after LoadFromXml adds duplicates.
         /// </summary>
+        /// <summary>
+        /// Hook run on the condition rule before its attribute rules are added; a derived rule
+        /// sets there which features the condition rule selects.
+        /// </summary>
+        protected virtual void OnSelectFeature(AFPFeatureBaseConditionFeatureRule rule, QuadriModel model)
+        {
+        }
+
         public void InitSpecialAttributeCondition()
         {
             SpecialAttributeValueCondition.Add(new AFPSpecialAttributeValueCondition(0, 19287, 19024));

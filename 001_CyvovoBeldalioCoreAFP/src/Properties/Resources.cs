@@ -327,6 +327,11 @@ namespace Cyvovo.Beldalio.Core.AFP.Properties
             get { return ResourceManager.GetString("AFPUI_ColumnBooleanOperator", resourceCulture); }
         }
 
+        internal static string AFPUI_ColumnName
+        {
+            get { return ResourceManager.GetString("AFPUI_ColumnName", resourceCulture); }
+        }
+
         internal static string AFPUI_ColumnRelationOperator
         {
             get { return ResourceManager.GetString("AFPUI_ColumnRelationOperator", resourceCulture); }

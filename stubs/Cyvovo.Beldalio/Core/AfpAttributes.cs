@@ -147,7 +147,7 @@ namespace Cyvovo.Beldalio.Core
     /// A curve of an alignment: its points (a line, or the points of a sampled arc or cubic) and,
     /// for arcs, the arcs it is made of.
     /// </summary>
-    public class QuadriCurve
+    public partial class QuadriCurve
     {
         public QuadriCurveSegmentType CurveType { get; set; }
 
@@ -199,7 +199,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriArcSet
+    public partial class QuadriArcSet
     {
         private readonly List<QuadriArc> m_Items = new List<QuadriArc>();
 

@@ -62,7 +62,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriRefLink : QuadriNetElementItem
+    public partial class QuadriRefLink : QuadriNetElementItem
     {
         public override QuadriNetElementItemType NetElementType
         {

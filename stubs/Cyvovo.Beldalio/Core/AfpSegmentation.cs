@@ -77,7 +77,9 @@ namespace Cyvovo.Beldalio.Core.UI.SegmentEditor
                 if (to - from <= Tolerance)
                     continue;
                 double middle = (from + to) / 2;
-                var segment = new SegmentInfor { RelFrom = from, RelTo = to };
+                var segment = NewSegment();
+                segment.RelFrom = from;
+                segment.RelTo = to;
                 segment.RefLinkPart = parts.FirstOrDefault(p => p.StartPort != null && p.EndPort != null
                     && System.Math.Min(p.StartPort.Location, p.EndPort.Location) <= middle
                     && middle <= System.Math.Max(p.StartPort.Location, p.EndPort.Location));
@@ -93,6 +95,12 @@ namespace Cyvovo.Beldalio.Core.UI.SegmentEditor
                 result.Add(segment);
             }
             return result.ToArray();
+        }
+
+        /// <summary>A new, empty piece for GetResult to fill.</summary>
+        protected virtual SegmentInfor NewSegment()
+        {
+            return new SegmentInfor();
         }
 
         /// <summary>The stretches (low, high) of the feature's line extents on this link.</summary>

@@ -659,7 +659,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriProject : QuadriProjectBase
+    public partial class QuadriProject : QuadriProjectBase
     {
         internal QuadriProject(QuadriModel model)
             : base(model)

@@ -222,7 +222,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriTaskDefinition : QuadriTaskType
+    public partial class QuadriTaskDefinition : QuadriTaskType
     {
         internal QuadriTaskDefinition(QuadriModel model, string name)
             : base(model, name)
@@ -332,7 +332,7 @@ namespace Cyvovo.Beldalio.Core
         /// <summary>
         /// The features the execution produced; null when it produced none.
         /// </summary>
-        public QuadriFeatureQuery ResultQuery { get; internal set; }
+        public QuadriFeatureQuery ResultQuery { get; set; }
 
         /// <summary>
         /// The net elements the execution produced; null when it produced none.

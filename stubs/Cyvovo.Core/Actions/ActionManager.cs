@@ -44,7 +44,7 @@ namespace Cyvovo.Core.Actions
                 }
 
                 var action = new MethodAction(method, attribute, canExecute);
-                Add(action);
+                AddAction(action);
                 added.Add(action);
             }
             ActionsChanged?.Invoke(this, EventArgs.Empty);
@@ -57,6 +57,14 @@ namespace Cyvovo.Core.Actions
         public void Register(ActionBase action)
         {
             Add(action);
+        }
+
+        /// <summary>
+        /// Adds the action; one with the same id is replaced.
+        /// </summary>
+        public void Add(ActionBase action)
+        {
+            AddAction(action);
             ActionsChanged?.Invoke(this, EventArgs.Empty);
         }
 
@@ -82,7 +90,7 @@ namespace Cyvovo.Core.Actions
             }
         }
 
-        private void Add(ActionBase action)
+        private void AddAction(ActionBase action)
         {
             m_Actions.RemoveAll(a => a.Id == action.Id);
             m_Actions.Add(action);

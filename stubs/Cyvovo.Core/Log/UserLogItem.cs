@@ -2,7 +2,7 @@
 // is about, logged as a user-log message.
 namespace Cyvovo.Core.Log
 {
-    public class UserLogItem
+    public class UserLogItem : IUserLogItem
     {
         public UserLogItem(int level, string message)
         {

@@ -45,7 +45,7 @@ namespace Cyvovo.Core.Selection
         }
     }
 
-    public class SelectionSet
+    public partial class SelectionSet
     {
         internal List<IObjectBase> Items { get; } = new List<IObjectBase>();
 
@@ -63,7 +63,7 @@ namespace Cyvovo.Core.Selection
         }
     }
 
-    public class SelectedItemBase
+    public partial class SelectedItemBase
     {
         public SelectedItemBase(IObjectBase item)
         {
@@ -77,6 +77,7 @@ namespace Cyvovo.Core.Selection
     {
         Replace,
         Add,
+        Combine = Add,
         Remove
     }
 }

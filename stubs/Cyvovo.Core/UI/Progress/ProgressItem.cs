@@ -17,7 +17,7 @@ namespace Cyvovo.Core.UI.Progress
         public void Report(string text, int percent)
         {
             Text = text ?? "";
-            Percent = System.Math.Max(0, System.Math.Min(100, percent));
+            Percent = MapToSubprocess(System.Math.Max(0, System.Math.Min(100, percent)));
         }
     }
 }
