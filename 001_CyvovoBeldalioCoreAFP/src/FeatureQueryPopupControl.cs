@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Cyvovo.Core;
+using Cyvovo.Core.Application;
 
 namespace Cyvovo.Beldalio.Core.AFP
 {

@@ -64,9 +64,9 @@ namespace Cyvovo.Beldalio.Core.AFP
     }
   }
 
-  public class DataUtils
+  public static class DataUtils
   {
-    public static List<UIProxyItem<QuadriAttributeType>> FromSet(QuadriAttributeTypeSet attributeTypes)
+    public static List<UIProxyItem<QuadriAttributeType>> FromSet(this QuadriAttributeTypeSet attributeTypes)
     {
       List<UIProxyItem<QuadriAttributeType>> list = new List<UIProxyItem<QuadriAttributeType>>();
       for (int i = 0; i < attributeTypes.Count; i++)

@@ -230,7 +230,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             
             bool referenceCreated = false;
 
-            LinearReferenceSystem lrs = GetLinearReferenceSystem(refLink.Model);
+            LinearReferences.LinearReferenceSystem lrs = GetLinearReferenceSystem(refLink.Model);
             if (lrs != null)
             {
                 // From and to metres span from the first reference's start offset to the last

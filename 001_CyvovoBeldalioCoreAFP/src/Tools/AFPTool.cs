@@ -7,6 +7,7 @@ using Cyvovo.Core.Model;
 using Cyvovo.Core.QuadriModel;
 using Cyvovo.Core.Selection;
 using Cyvovo.Core.Tools;
+using Cyvovo.Core.UI;
 using Cyvovo.Core.UI.Controls;
 
 using System.Windows.Forms;

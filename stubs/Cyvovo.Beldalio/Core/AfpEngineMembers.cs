@@ -48,6 +48,15 @@ namespace Cyvovo.Beldalio.Core
 
     public partial class QuadriRefLink
     {
+        /// <summary>The curves that make up the ref link's geometry, with their shape attributes.</summary>
+        public QuadriCurveSet Curves { get; } = new QuadriCurveSet();
+
+        /// <summary>A ref link stands for its curves where a curve set is wanted.</summary>
+        public static implicit operator QuadriCurveSet(QuadriRefLink refLink)
+        {
+            return refLink?.Curves;
+        }
+
         /// <summary>
         /// The relative position (0..1) of the point of the line nearest to the point in the
         /// plane; null when the point lies beyond either end, so that it projects onto no point of

@@ -12,6 +12,7 @@ namespace Cyvovo.Core.Log
         public const string RootLoggerName = "UserLog";
 
         private static readonly Dictionary<Type, UserLog> m_Logs = new Dictionary<Type, UserLog>();
+        private static readonly Dictionary<string, UserLog> m_NamedLogs = new Dictionary<string, UserLog>();
 
         private UserLog(ILogger logger)
             : base(logger)
@@ -32,6 +33,25 @@ namespace Cyvovo.Core.Log
                     UserLogAppender.Instance.Attach();
                     log = new UserLog(LogManager.GetLogger(typeof(UserLog).Assembly, RootLoggerName + "." + key.FullName).Logger);
                     m_Logs.Add(key, log);
+                }
+                return log;
+            }
+        }
+
+        /// <summary>
+        /// The user log of a name, named "UserLog.&lt;name&gt;".
+        /// </summary>
+        public static UserLog GetLogger(string name)
+        {
+            lock (m_Logs)
+            {
+                UserLog log;
+                string key = name ?? string.Empty;
+                if (!m_NamedLogs.TryGetValue(key, out log))
+                {
+                    UserLogAppender.Instance.Attach();
+                    log = new UserLog(LogManager.GetLogger(typeof(UserLog).Assembly, RootLoggerName + "." + key).Logger);
+                    m_NamedLogs.Add(key, log);
                 }
                 return log;
             }

@@ -10,5 +10,11 @@ namespace Cyvovo.Core.Log
         {
             return UserLog.GetLogger(type);
         }
+
+        /// <summary>The user log named by the caller (shares the one user log sink).</summary>
+        public static IUserLog GetLogger(string name)
+        {
+            return UserLog.GetLogger(name);
+        }
     }
 }

@@ -222,10 +222,10 @@ namespace Cyvovo.Core.UI
 
         public System.Collections.ObjectModel.Collection<UiRibbonItem> RibbonChunkItems { get; private set; }
 
-        public UiRibbonItem SelectedItem
+        public UiRibbonChunkItem SelectedItem
         {
             get { return Box.SelectedIndex < 0 ? null : m_Items[Box.SelectedIndex]; }
-            set { Box.SelectedIndex = value == null ? -1 : m_Items.IndexOf(value); }
+            set { Box.SelectedIndex = value == null ? -1 : m_Items.IndexOf(value as UiRibbonItem); }
         }
 
         /// <summary>The text can be typed in, not only chosen from the list.</summary>

@@ -182,6 +182,36 @@ namespace DevExpress.XtraEditors
 
     public class XtraForm : Form
     {
+        public XtraForm()
+        {
+            IconOptions = new FormIconOptions(this);
+        }
+
+        /// <summary>The caption as formatted text; the plain form shows it as its title.</summary>
+        public string HtmlText
+        {
+            get { return Text; }
+            set { Text = value; }
+        }
+
+        public FormIconOptions IconOptions { get; private set; }
+    }
+
+    /// <summary>The icon settings of an XtraForm.</summary>
+    public class FormIconOptions
+    {
+        private readonly Form m_Form;
+
+        public FormIconOptions(Form form)
+        {
+            m_Form = form;
+        }
+
+        public bool ShowIcon
+        {
+            get { return m_Form.ShowIcon; }
+            set { m_Form.ShowIcon = value; }
+        }
     }
 
     public partial class SimpleButton

@@ -49,5 +49,18 @@ namespace Cyvovo.Core.UI.Progress
         {
             work(new ProgressItem());
         }
+
+        /// <summary>Runs work that answers whether it succeeded; returns that answer.</summary>
+        public bool StartProgress(ProgressFlags flags, Func<ProgressItem, bool> work)
+        {
+            bool result = false;
+            StartProgress(flags, item => { result = work(item); });
+            return result;
+        }
+
+        public bool StartProgressInCurrentThread(ProgressFlags flags, Func<ProgressItem, bool> work)
+        {
+            return work(new ProgressItem());
+        }
     }
 }

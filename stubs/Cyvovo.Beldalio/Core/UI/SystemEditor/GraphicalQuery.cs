@@ -61,7 +61,7 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery
     {
         public string ParamName { get; set; }
 
-        public string Value { get; set; }
+        public object Value { get; set; }
 
         public bool IsConstant
         {
@@ -121,7 +121,7 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery
 
         public override string ToString()
         {
-            return IsConstant ? Value : "[" + ParamName + "]";
+            return IsConstant ? Convert.ToString(Value, CultureInfo.InvariantCulture) : "[" + ParamName + "]";
         }
     }
 }
