@@ -1,34 +1,6 @@
-using System;
-using System.IO;
-using System.Linq;
-using System.Windows.Forms;
-using System.Collections.Generic;
-using QuadriBIMClientAPI.Model;
-using System.Device.Location;
-
-using Cyvovo.Core;
-using Cyvovo.Core.Log;
-using Cyvovo.Core.Math;
-using Cyvovo.Core.Model;
-using Cyvovo.Core.Selection;
-using Cyvovo.Core.Actions;
-using Cyvovo.Core.Configuration;
-using Cyvovo.Core.Collections;
 using Cyvovo.Core.Application;
-
-using Cyvovo.Core.UI.Forms;
 using Cyvovo.Core.UI.Utils;
-using Cyvovo.Beldalio;
-using Cyvovo.Beldalio.QuadriDCM;
-using Cyvovo.Beldalio.Core.QuadriDCM;
 using Cyvovo.Beldalio.Core.Toolkits;
-
-using Cyvovo.Beldalio.Forms;
-using Cyvovo.Beldalio.Tools.UI;
-using Cyvovo.Core.CoordinateOperations;
-using Cyvovo.Core.AccessManagement;
-using QuadriBIMClientAPI.Utils;
-using Polygon2D = Cyvovo.Core.Math.Polygon2D;
 
 namespace Cyvovo.Beldalio.Core.Server.UI
 {
