@@ -66,6 +66,14 @@ namespace Beldalio
             application.ToolManager.Register(new ShareToolOptionsControl());
             application.ToolManager.Register(new SelectTasksToShareToolOptionsControl());
             application.ToolManager.Register(new ReleaseLockToolOptionsControl());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPTool());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetTool());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.PropertySetTool());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetRibbonChunk());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPSelectDataRibbonChunk());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRunAutoCheckChunk());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPEditRulesRibbonChunk());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetToolRibbon());
             ImportManager.Instance.Register(new Cyvovo.Beldalio.ImportExport.LaserData.Adapter(), () => new Cyvovo.Beldalio.ImportExport.LaserData.Reader());
             ConversionCommand.Register(application);
             ServerModelManager.Instance.LoadServerEntities();

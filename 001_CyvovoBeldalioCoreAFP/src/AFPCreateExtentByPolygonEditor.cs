@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq; 
 using System.Windows.Forms;
 using Cyvovo.Core;
+using Cyvovo.Core.Selection;
 using Cyvovo.Beldalio.Core.Math;
 using Cyvovo.Beldalio.Core.AFP.Properties;
 using Cyvovo.Core.UI.UserControls;
@@ -266,6 +267,17 @@ namespace Cyvovo.Beldalio.Core.AFP
         private void m_btnSelNetElements_Click(object sender, EventArgs e)
         {
             SelectNetElementBySelectedFeature();
+        }
+
+        /// <summary>
+        /// The net elements are those of the features selected in the model now; the button shows
+        /// how many that gives.
+        /// </summary>
+        private void SelectNetElementBySelectedFeature()
+        {
+            m_netSel = new QuadriSelection(m_model.ModelId);
+            m_netSel.FeatureQuery.SetFeatureInstances(SelectManager.Instance.CurrentSelection.AllObjectItems.OfType<QuadriFeatureItem>().Select(f => f.FeatureId));
+            UpdateSelLinkSeq();
         }
 
         protected void UpdateSelLinkSeq()

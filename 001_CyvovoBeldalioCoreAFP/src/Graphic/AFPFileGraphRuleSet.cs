@@ -169,7 +169,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
         }
 
         // Codes for operation in run plan, save folder category and file name
-        // project rule: $ProjectRule/{prj_rule}/a.gruleset.xml
+        // project rule: $ProjectRule{prj_rule}/a.gruleset.xml
         // user custom : $UserPath{a.gruleset.xml}
         // curent config : CurrentConfig/Customization/gruleset/a.gruleset.xml
         // default config; DefaultConfig/Customization/gruleset/a.gruleset.xml
@@ -184,10 +184,9 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
                     // same characters also matches.
                     if (fullPath.StartsWith(folder, StringComparison.CurrentCultureIgnoreCase))
                     {
-                        // The project marker carries the folder's parent directory, not the folder
-                        // itself, and decoding matches project folders by suffix, so a folder
-                        // whose path ends with that text is picked first.
-                        return "$ProjectRule" + Path.GetDirectoryName(folder) + "/" + Path.GetFileName(fullPath);
+                        // The project marker carries the folder's own name, which decoding
+                        // matches as a suffix of the model's project folders.
+                        return "$ProjectRule" + Path.GetFileName(folder) + "/" + Path.GetFileName(fullPath);
                     }
                 }
             }

@@ -1,5 +1,6 @@
 // Stand-in for the model engine's tools (Cyvovo.Beldalio.Core.Tools): the interaction controller
-// that works on a project of the model, and the folders that hold a model's project rules.
+// that works on a project of the model, the folders that hold a model's project rules, and putting
+// a task's saved selection back into a feature-query sub-tool.
 using System.Collections.Generic;
 using System.IO;
 
@@ -28,6 +29,16 @@ namespace Cyvovo.Beldalio.Core.Tools.Utilities
             if (model != null && !string.IsNullOrEmpty(model.FileName))
                 folders.Add(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(model.FileName)), ProjectRuleFolderName));
             return folders;
+        }
+    }
+
+    public static class SelectObjectsUtils
+    {
+        /// <summary>The sub-tool selects the saved selection's features of the model.</summary>
+        public static void ApplyQueryToFeatureQueryToolOptions(QuadriSelection selection, FeatureQueryToolOptions options, QuadriModel model, QuadriTaskDefinition taskDefinition)
+        {
+            options.CurrentModel = model;
+            options.SelectionQuery = selection;
         }
     }
 }
