@@ -309,7 +309,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                         {
                             regel.AttributeValue = new AFPIncrementAttributeValue(r.Value, r.Step);
                         }
-                        regel.AttributeValue = new AFPAttributeValue(r.Value);
+                        else
+                        {
+                            regel.AttributeValue = new AFPAttributeValue(r.Value);
+                        }
                         subR.AttrRules.AddAttributeRule(regel);
                     }
                     
@@ -357,7 +360,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                             {
                                 regel.AttributeValue = new AFPIncrementAttributeValue(r.Value, r.Step);
                             }
-                            regel.AttributeValue = new AFPAttributeValue(r.Value);
+                            else
+                            {
+                                regel.AttributeValue = new AFPAttributeValue(r.Value);
+                            }
                             subR.AttrRules.AddAttributeRule(regel);
                         }
                         rule.SubRules.Add(subR);
@@ -737,7 +743,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                         {
                             regel.AttributeValue = new AFPIncrementAttributeValue(r.Value, r.Step);
                         }
-                        regel.AttributeValue = new AFPAttributeValue(r.Value);
+                        else
+                        {
+                            regel.AttributeValue = new AFPAttributeValue(r.Value);
+                        }
                         subR.AttrRules.AddAttributeRule(regel);
                     }
 
@@ -779,7 +788,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                             {
                                 regel.AttributeValue = new AFPIncrementAttributeValue(r.Value, r.Step);
                             }
-                            regel.AttributeValue = new AFPAttributeValue(r.Value);
+                            else
+                            {
+                                regel.AttributeValue = new AFPAttributeValue(r.Value);
+                            }
                             subR.AttrRules.AddAttributeRule(regel);
                         }
                         rule.SubRules.Add(subR);

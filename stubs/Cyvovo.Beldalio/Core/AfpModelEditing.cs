@@ -200,7 +200,7 @@ namespace Cyvovo.Beldalio.Core
         /// <summary>The model's net elements the set's features lie on.</summary>
         public QuadriNetElementSet GetAllConnectedNetElements()
         {
-            var ids = new HashSet<int>(Items<QuadriFeatureItem>().SelectMany(f => f.NetElementIds));
+            var ids = new HashSet<int>(Items<QuadriFeatureItem>().SelectMany(f => f.LiesOn()));
             var elements = Model == null ? new List<QuadriNetElementItem>() : Model.NetElementList.FindAll(n => ids.Contains(n.NetElementId));
             return new QuadriNetElementSet(Model, Project, QuadriBaseSet.NewPool(), nvdb.GenericSet.New(elements));
         }

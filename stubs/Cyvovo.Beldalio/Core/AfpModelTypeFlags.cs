@@ -107,11 +107,18 @@ namespace Cyvovo.Beldalio.Core
         /// <summary>The feature's own geometry attributes.</summary>
         public QuadriSpatialAttributeSet SpatialAttributes { get; } = new QuadriSpatialAttributeSet();
 
+        /// <summary>The ids of the net elements the feature is put on and those of its extents.</summary>
+        internal IEnumerable<int> LiesOn()
+        {
+            return NetElementIds.Concat(QuadriNetworkFile.NetElementIdsOf(LocationalAttributes));
+        }
+
         /// <summary>The model's net elements the feature lies on.</summary>
         public unsafe QuadriNetElementSet GetConnectedNetElements()
         {
             var model = OwningModel;
-            var elements = model == null ? new List<QuadriNetElementItem>() : model.NetElementList.FindAll(n => NetElementIds.Contains(n.NetElementId));
+            var ids = new HashSet<int>(LiesOn());
+            var elements = model == null ? new List<QuadriNetElementItem>() : model.NetElementList.FindAll(n => ids.Contains(n.NetElementId));
             return new QuadriNetElementSet(model, model == null ? null : model.Project, QuadriBaseSet.NewPool(), nvdb.GenericSet.New(elements));
         }
     }

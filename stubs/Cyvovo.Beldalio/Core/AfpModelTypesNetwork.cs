@@ -52,7 +52,7 @@ namespace Cyvovo.Beldalio.Core
         {
             var features = Model == null
                 ? new List<QuadriFeatureItem>()
-                : Model.FeatureList.Where(f => f.NetElementIds.Contains(NetElementId)).ToList();
+                : Model.FeatureList.Where(f => f.LiesOn().Contains(NetElementId)).ToList();
             return NewFeatureSet(features);
         }
 

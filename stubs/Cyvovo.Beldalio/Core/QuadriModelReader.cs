@@ -12,6 +12,7 @@
 //       enumerated values and spatial attribute types: see QuadriConversionTypes.cs
 //     </FeatureType>
 //     <NetElement id="500" deleted="true"/>                        (deleted defaults to false)
+//     ref links, nodes, ports, and the extents of features: see QuadriNetworkFile.cs
 //     <Feature id="100" type="1" phase="Existing" startDate="2024-01-31" endDate="2030-12-31">
 //       <Value attribute="10">5.5</Value>
 //       <Point x="10" y="20" z="3"/>                               (z defaults to 0)
@@ -108,6 +109,7 @@ namespace Cyvovo.Beldalio.Core
 
             foreach (XElement e in root.Elements("NetElement"))
                 model.NetElementList.Add(ParseNetElement(e).OwnedBy(model));
+            QuadriNetworkFile.ReadNetwork(model, root);
 
             foreach (XElement e in root.Elements("Feature"))
                 model.FeatureList.Add(ParseFeature(model, e));
@@ -152,6 +154,7 @@ namespace Cyvovo.Beldalio.Core
                     model.AttributeTypeList[attributeType.Id] = attributeType;
                 }
                 QuadriConversionTypesReader.ReadSpatialAttributeTypes(featureType, e);
+                QuadriNetworkFile.ReadLocationalAttributeTypes(featureType, e);
                 model.FeatureTypeList.Add(featureType);
             }
             foreach (QuadriFeatureItem feature in model.FeatureList.Concat(model.DeletedFeatureList))
@@ -179,6 +182,7 @@ namespace Cyvovo.Beldalio.Core
             foreach (XElement n in e.Elements("On"))
                 feature.NetElementIds.Add((int)n.Attribute("netElement"));
             QuadriSurfaces.Read(feature, e);
+            QuadriNetworkFile.ReadFeature(model, feature, e);
             feature.Source = new XElement(e);
             feature.SourceCanonical = QuadriModelWriter.FeatureElement(feature);
             return feature;

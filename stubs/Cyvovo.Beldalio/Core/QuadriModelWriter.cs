@@ -31,6 +31,7 @@ namespace Cyvovo.Beldalio.Core
                 root.Add(FeatureTypeElement(featureType));
             foreach (QuadriNetElementItem netElement in model.NetElementList)
                 root.Add(Written(NetElementElement(netElement), netElement.Source, netElement.SourceCanonical));
+            root.Add(QuadriNetworkFile.PortElements(model));
             foreach (QuadriFeatureItem feature in model.FeatureList)
                 root.Add(Written(FeatureElement(feature), feature.Source, feature.SourceCanonical));
             foreach (QuadriFeatureItem feature in model.DeletedFeatureList)
@@ -68,15 +69,13 @@ namespace Cyvovo.Beldalio.Core
             foreach (int netElementId in feature.NetElementIds)
                 e.Add(new XElement("On", new XAttribute("netElement", netElementId)));
             QuadriSurfaces.Write(feature, e);
+            QuadriNetworkFile.WriteFeature(feature, e);
             return e;
         }
 
         internal static XElement NetElementElement(QuadriNetElementItem netElement)
         {
-            var e = new XElement("NetElement", new XAttribute("id", netElement.NetElementId));
-            if (netElement.IsDeleted)
-                e.Add(new XAttribute("deleted", "true"));
-            return e;
+            return QuadriNetworkFile.NetElementElement(netElement);
         }
 
         private static XElement Written(XElement now, XElement source, XElement sourceCanonical)
@@ -88,7 +87,8 @@ namespace Cyvovo.Beldalio.Core
         {
             return new XElement("FeatureType", new XAttribute("id", featureType.FeatureTypeId), new XAttribute("name", featureType.Name ?? ""),
                 featureType.AttributeTypes.Select(a => new XElement("AttributeType", new XAttribute("id", a.Id), new XAttribute("name", a.Name ?? ""), new XAttribute("valueType", QuadriAttributeValueTypeNames.ToFileName(a.ValueType)), QuadriConversionTypesReader.WriteExtras(a))),
-                featureType.SpatialAttributeTypes.Select(s => new XElement("SpatialAttributeType", new XAttribute("id", s.Id), new XAttribute("name", s.Name ?? ""))));
+                featureType.SpatialAttributeTypes.Select(s => new XElement("SpatialAttributeType", new XAttribute("id", s.Id), new XAttribute("name", s.Name ?? ""))),
+                QuadriNetworkFile.LocationalAttributeTypeElements(featureType));
         }
 
         private static void WriteChildren(XElement parent, QuadriTaskChildren children)
