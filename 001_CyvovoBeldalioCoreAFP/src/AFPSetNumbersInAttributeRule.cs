@@ -173,10 +173,9 @@ namespace Cyvovo.Beldalio.Core.AFP
                         continue;
 
                     var extent = kv.Value;
-                    // Features on the Left, Right or Unkown side all take the numberRight
-                    // sequence; only other side positions take numberLeft.
-                    if (extent.SidePos == QuadriSidePosition.Left ||
-                        extent.SidePos == QuadriSidePosition.Right ||
+                    // Features on the Right or Unkown side take the numberRight sequence; the
+                    // other side positions take numberLeft.
+                    if (extent.SidePos == QuadriSidePosition.Right ||
                         extent.SidePos == QuadriSidePosition.Unkown)
                     {
                         if (EnablePrefix && m_prefix != null)

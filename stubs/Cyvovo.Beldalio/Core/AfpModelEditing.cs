@@ -25,6 +25,10 @@ namespace Cyvovo.Beldalio.Core
                 case QuadriEnumAttribute e:
                     return e.GetValue();
                 default:
+                    // A whole number of an Integer attribute comes out as an int, as the engine holds it.
+                    if (AttributeType != null && AttributeType.ValueType == QuadriAttributeValueType.Integer
+                        && int.TryParse(Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int whole))
+                        return whole;
                     return Text;
             }
         }
@@ -82,9 +86,13 @@ namespace Cyvovo.Beldalio.Core
                     enumAttribute.ValueId = defaultValue.Id;
                 attribute = enumAttribute;
             }
-            else
+            else if (type == null || type.ValueType == QuadriAttributeValueType.String)
             {
                 attribute = new QuadriStringAttribute { AttributeTypeId = attributeTypeId, AttributeType = type };
+            }
+            else
+            {
+                attribute = QuadriBaseAttribute.ForType(type, attributeTypeId, null);
             }
             Add(attribute);
             return attribute;

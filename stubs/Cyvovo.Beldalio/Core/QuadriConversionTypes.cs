@@ -165,6 +165,8 @@ namespace Cyvovo.Beldalio.Core
                 extras.Add(new XAttribute("min", type.MinValue.Value));
             if (type.MaxValue.HasValue)
                 extras.Add(new XAttribute("max", type.MaxValue.Value));
+            if (type.AssociatedFeatureType != null)
+                extras.Add(new XAttribute("associated", type.AssociatedFeatureType.FeatureTypeId));
             if (type is QuadriEnumAttribute enumType)
                 extras.AddRange(enumType.Values.Select(v => new XElement("EnumValue", new XAttribute("id", v.Id), new XAttribute("value", v.Value ?? ""),
                     v.ShortValue != null ? new XAttribute("short", v.ShortValue) : null, v.IsDefault ? new XAttribute("default", true) : null)));

@@ -125,7 +125,8 @@ namespace Cyvovo.Beldalio.Core
         /// </summary>
         internal static QuadriBaseAttribute ForType(QuadriAttributeType type, int attributeTypeId, string text)
         {
-            QuadriBaseAttribute attribute = type is QuadriEnumAttribute ? new QuadriEnumAttribute() : new QuadriBaseAttribute();
+            QuadriBaseAttribute attribute = type is QuadriEnumAttribute ? new QuadriEnumAttribute()
+                : type != null && type.ValueType == QuadriAttributeValueType.String ? new QuadriStringAttribute() : new QuadriBaseAttribute();
             attribute.AttributeTypeId = attributeTypeId;
             attribute.AttributeType = type;
             attribute.Text = text;

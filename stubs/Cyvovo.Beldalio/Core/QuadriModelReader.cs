@@ -9,6 +9,8 @@
 //     <AreaOfInterest>x,y x,y x,y</AreaOfInterest>
 //     <FeatureType id="1" name="Road">
 //       <AttributeType id="10" name="Width" valueType="Double"/>   (Int, Double, Date, String, Enum)
+//       <AttributeType id="12" name="Road" valueType="Int" associated="1"/>  an association: the
+//                        value is the id of a feature of type 1 (the feature's parent)
 //       enumerated values and spatial attribute types: see QuadriConversionTypes.cs
 //     </FeatureType>
 //     <NetElement id="500" deleted="true"/>                        (deleted defaults to false)
@@ -157,6 +159,8 @@ namespace Cyvovo.Beldalio.Core
                 QuadriNetworkFile.ReadLocationalAttributeTypes(featureType, e);
                 model.FeatureTypeList.Add(featureType);
             }
+            foreach (XElement a in root.Elements("FeatureType").Elements("AttributeType").Where(a => a.Attribute("associated") != null))
+                model.AttributeTypeList[(int)a.Attribute("id")].AssociatedFeatureType = model.FeatureTypeList.Find(t => t.FeatureTypeId == (int)a.Attribute("associated"));
             foreach (QuadriFeatureItem feature in model.FeatureList.Concat(model.DeletedFeatureList))
             {
                 feature.FeatureType = model.FeatureTypeList.Find(t => t.FeatureTypeId == feature.FeatureTypeId);
