@@ -390,19 +390,36 @@ namespace Cyvovo.Beldalio.Core.AFP
         }
 
         /// <summary>
+        /// Sets which existing features the condition rule builds on: the model's features of the
+        /// target feature types (TargetFeatureTypes, or TargetFeatureTypeId when that list is
+        /// empty) that hold, for every attribute condition, its value (an integer or the id of an
+        /// enumerated value). They go into the selection of the rule's exist-feature condition.
+        /// </summary>
+        protected virtual void OnSelectFeature(AFPFeatureBaseConditionFeatureRule rule, QuadriModel model)
+        {
+            ExistFeatureCondition exist = rule.SubRules.Count > 0 ? rule.SubRules[0].Condition as ExistFeatureCondition : null;
+            if (exist == null || model == null)
+            {
+                return;
+            }
+            List<int> types = TargetFeatureTypes.Count > 0 ? TargetFeatureTypes : new List<int> { TargetFeatureTypeId };
+            QuadriFeatureSet features = model.Project.GetFeatures(new QuadriFeatureQuery(0, types), true);
+            for (int i = 0; i < features.Count; i++)
+            {
+                QuadriFeatureItem feature = features.GetItem(i);
+                if (AttributeConditions.All(c => (FeatureUtils.GetEnumValueId(feature, c.Key) ?? FeatureUtils.GetIntValue(feature, c.Key)) == c.Value.Key))
+                {
+                    exist.Selection.Items.Add(feature);
+                }
+            }
+        }
+
+        /// <summary>
         /// Appends the fixed set of special value conditions. The constructor arguments are value,
         /// TypeVeg, Vegkategori, minimum and maximum, matching the order LoadFromXml uses. A null
         /// bound leaves that side open. This method does not clear the list first, so calling it
         /// twice or after LoadFromXml adds duplicates.
         /// </summary>
-        /// <summary>
-        /// Hook run on the condition rule before its attribute rules are added; a derived rule
-        /// sets there which features the condition rule selects.
-        /// </summary>
-        protected virtual void OnSelectFeature(AFPFeatureBaseConditionFeatureRule rule, QuadriModel model)
-        {
-        }
-
         public void InitSpecialAttributeCondition()
         {
             SpecialAttributeValueCondition.Add(new AFPSpecialAttributeValueCondition(0, 19287, 19024));

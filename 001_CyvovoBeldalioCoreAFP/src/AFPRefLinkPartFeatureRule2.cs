@@ -56,7 +56,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             if (fSet == null)
                 return AFPSegmentationInputDataSet.CreateFromSegmentEditor(AFPInputDataSet.CreationFlag.DontNeedFeature);
 
-            return AFPSegmentationInputDataSet.CreateFromQuery<AFPSegmentationInputDataSet>(fSet);
+            return AFPRefLinkPartInputDataSet.CreateFromQuery<AFPRefLinkPartInputDataSet>(fSet);
         }
 
         /// <summary>

@@ -121,11 +121,13 @@ namespace Cyvovo.Beldalio.Core
 
         /// <summary>
         /// A value for the type, as the model file gives it: an enumerated type gets a
-        /// QuadriEnumAttribute, others a plain attribute.
+        /// QuadriEnumAttribute, an integer type a QuadriIntAttribute, a string type a
+        /// QuadriStringAttribute, others a plain attribute.
         /// </summary>
         internal static QuadriBaseAttribute ForType(QuadriAttributeType type, int attributeTypeId, string text)
         {
             QuadriBaseAttribute attribute = type is QuadriEnumAttribute ? new QuadriEnumAttribute()
+                : type?.ValueType == QuadriAttributeValueType.Integer ? new QuadriIntAttribute()
                 : type != null && type.ValueType == QuadriAttributeValueType.String ? new QuadriStringAttribute() : new QuadriBaseAttribute();
             attribute.AttributeTypeId = attributeTypeId;
             attribute.AttributeType = type;
