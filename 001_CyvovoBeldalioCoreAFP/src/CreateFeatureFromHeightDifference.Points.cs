@@ -25,7 +25,15 @@ namespace Cyvovo.Beldalio.Core.AFP
                     line = feature.SpatialAttributes.GetAttributeAt(i);
                 }
             }
-            if (line == null || refLink.Length <= 0)
+            // Samples are placed by their distance in plan, so the scale is the link's length in
+            // plan (its Length also counts the rise).
+            LineString3D linkLine = refLink.GetPresentation(0, 1);
+            double planLength = 0;
+            for (int i = 1; i < linkLine.Count; i++)
+            {
+                planLength += CalcDistance2D(linkLine[i - 1], linkLine[i]);
+            }
+            if (line == null || planLength <= 0)
             {
                 return;
             }
@@ -38,7 +46,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                 listFeatures[index] = Tuple.Create(feature, line, fs.Project.GetEmptyFeatureSet());
             }
             double distance = 0;
-            CalcDataForLineString3D(refLink.ComputeRelativePosition(line.Points[0]), new LineString3D(line.Points), 1 / refLink.Length, ref distance, refLink, ref samples);
+            double start = refLink.ComputeRelativePosition(new Point2D(line.Points[0].X, line.Points[0].Y)) ?? 0;
+            CalcDataForLineString3D(start, new LineString3D(line.Points), 1 / planLength, ref distance, refLink, ref samples);
         }
     }
 }

@@ -171,11 +171,59 @@ namespace Cyvovo.Beldalio.Core.AFP
 
 
         /// <summary>
-        /// This overload produces no features; the work is done in the per-link overload.
+        /// Hands each selected ref link to the per-link overload, which does the work. Returns null
+        /// when the input is not a segmentation data set, has no model or no links, or the target
+        /// feature type is unknown or cannot be created; a cancelled number dialog ends the run.
         /// </summary>
         public override QuadriFeatureSet CreateFeatures(AFPInputDataSet inputDataSet, DateTime startDate)
         {
-            return null;
+            var segmentationDataSet = inputDataSet as AFPSegmentationInputDataSet;
+            QuadriModel model = inputDataSet == null ? null : inputDataSet.Model;
+            if (model == null || segmentationDataSet == null)
+            {
+                return null;
+            }
+            QuadriNetElementSet refLinkSet = inputDataSet.NetElements;
+            if (refLinkSet == null || refLinkSet.Count == 0)
+            {
+                m_Logger.InfoFormat(Properties.Resources.AFP_NoRefLinkSelected);
+                return null;
+            }
+            QuadriFeatureTypeItem targetFeatureType;
+            if (!refLinkSet.Project.FeatureTypes.TryGetValue(m_fTypeId, out targetFeatureType)
+                || !AFPFeatureRule.CanCreateFeature(targetFeatureType, out m_locType, out m_locMemberType))
+            {
+                return null;
+            }
+
+            int featureCount = 0;
+            bool canceled = false;
+            QuadriFeatureSet featureSet = model.Project.GetEmptyFeatureSet();
+            try
+            {
+                model.BeginUpdate();
+                for (int n = 0; n < refLinkSet.Count && !canceled; n++)
+                {
+                    QuadriRefLink refLink = refLinkSet.GetItem(n) as QuadriRefLink;
+                    if (refLink != null && !refLink.IsOutside && !refLink.IsReadOnly)
+                    {
+                        CreateFeatures(featureSet, refLink, startDate, segmentationDataSet, ref featureCount, ref canceled);
+                    }
+                }
+            }
+            finally
+            {
+                model.EndUpdate();
+                if (featureCount == 0)
+                {
+                    m_Logger.InfoFormat(Properties.Resources.AFP_NoFeaturesWereCreated);
+                }
+                else
+                {
+                    m_Logger.InfoFormat(Properties.Resources.AFPResultMessage, featureCount);
+                }
+            }
+            return featureSet;
         }
 
         public int UserVegNumberInc = -1;

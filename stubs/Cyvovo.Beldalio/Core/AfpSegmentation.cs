@@ -199,6 +199,16 @@ namespace Cyvovo.Beldalio.Core.LinearReferences
         private static readonly ConditionalWeakTable<QuadriProjectBase, Dictionary<string, LinearReferenceSystem>> s_Systems =
             new ConditionalWeakTable<QuadriProjectBase, Dictionary<string, LinearReferenceSystem>>();
 
+        /// <summary>The systems the project has (for writing them to its model file).</summary>
+        internal static List<LinearReferenceSystem> SystemsOf(QuadriProjectBase project)
+        {
+            Dictionary<string, LinearReferenceSystem> systems;
+            if (project == null || !s_Systems.TryGetValue(project, out systems))
+                return new List<LinearReferenceSystem>();
+            lock (systems)
+                return systems.Values.ToList();
+        }
+
         /// <summary>The project's system of that name, made when it has none yet.</summary>
         public static LinearReferenceSystem MakeLinearReferenceSystem(QuadriProjectBase project, string name)
         {

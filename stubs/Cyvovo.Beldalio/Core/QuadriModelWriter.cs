@@ -32,6 +32,7 @@ namespace Cyvovo.Beldalio.Core
             foreach (QuadriNetElementItem netElement in model.NetElementList)
                 root.Add(Written(NetElementElement(netElement), netElement.Source, netElement.SourceCanonical));
             root.Add(QuadriNetworkFile.PortElements(model));
+            root.Add(QuadriNetworkFile.LinearReferenceElements(model));
             foreach (QuadriFeatureItem feature in model.FeatureList)
                 root.Add(Written(FeatureElement(feature), feature.Source, feature.SourceCanonical));
             foreach (QuadriFeatureItem feature in model.DeletedFeatureList)

@@ -17,6 +17,12 @@
 //                                                                  angles in radians; an arc's points
 //                                                                  are made along it
 //   </RefLink>
+//   Each ref-link part's geometry (spatial attribute) is its stretch of the ref link's line.
+//   <LinearReference system="Nvdb.RoadReference" netElement="500" start="0" end="1" from="0" to="120"/>
+//                                                                  a linear reference (system defaults
+//                                                                  to Nvdb.RoadReference): the stretch
+//                                                                  start..end of the link, measured
+//                                                                  from..to metres along its road
 //   <Node id="600"/>
 //   <Port netElement="500" number="2" location="1" to="600:1"/>     a port (and the port of another
 //                                                                  net element it is joined to)
@@ -62,6 +68,13 @@ namespace Cyvovo.Beldalio.Core
         /// <summary>Reads the ref links, nodes and ports of the model file into the model.</summary>
         internal static void ReadNetwork(QuadriModel model, XElement root)
         {
+            foreach (var system in root.Elements("LinearReference").GroupBy(e => (string)e.Attribute("system") ?? "Nvdb.RoadReference"))
+            {
+                var references = LinearReferences.LinearReferenceSystemManager.MakeLinearReferenceSystem(model.Project, system.Key).References;
+                references.Clear();
+                references.AddRange(system.Select(e => new LinearReferences.LinearReference { NetElementId = (int)e.Attribute("netElement"),
+                    Start = (double?)e.Attribute("start") ?? 0, End = (double?)e.Attribute("end") ?? 1, FromOffset = (double)e.Attribute("from"), ToOffset = (double)e.Attribute("to") }));
+            }
             foreach (XElement e in root.Elements("RefLink"))
                 model.NetElementList.Add(ReadRefLink(model, e).OwnedBy(model));
             foreach (XElement e in root.Elements("Node"))
@@ -151,6 +164,10 @@ namespace Cyvovo.Beldalio.Core
                     part.Attributes.Add(QuadriBaseAttribute.ForType(part.FeatureType?.AttributeTypes.Find(attributeTypeId), attributeTypeId, v.Value));
                 }
                 ReadExtents(model, part.LocationalAttributes, p);
+                // A part's geometry is its stretch of the ref link's line.
+                var outline = new QuadriBaseSpatialAttribute();
+                outline.Points.AddRange(refLink.GetPresentation(part.StartPort.Location, part.EndPort.Location));
+                part.SpatialAttributes.Add(outline);
                 refLink.RefLinkParts.Add(part);
             }
             return ReadNetElementBase(refLink, e);
@@ -272,6 +289,14 @@ namespace Cyvovo.Beldalio.Core
                 }
             }
             return e;
+        }
+
+        /// <summary>The linear references of the model's project, system by system.</summary>
+        internal static IEnumerable<XElement> LinearReferenceElements(QuadriModel model)
+        {
+            return LinearReferences.LinearReferenceSystemManager.SystemsOf(model.Project).SelectMany(system => system.References.Select(r =>
+                new XElement("LinearReference", new XAttribute("system", system.Name), new XAttribute("netElement", r.NetElementId),
+                    new XAttribute("start", Number(r.Start)), new XAttribute("end", Number(r.End)), new XAttribute("from", Number(r.FromOffset)), new XAttribute("to", Number(r.ToOffset)))));
         }
 
         /// <summary>The ports of the model's net elements, each with the port it is joined to.</summary>
