@@ -41,7 +41,9 @@ namespace Beldalio
                     m_Log.Info(line);
             }
 
-            ApplicationBase.DataManager.ActiveModel = OpenModel(args.Length > 0 && !serverEntity ? args[0] : null);
+            // The model is the active one of the binder (the AFP tools work on the binder's model).
+            Cyvovo.Beldalio.Core.Toolkits.BinderActions.NewDefaultBinder();
+            Cyvovo.Beldalio.Beldalio.CurrentBinder.ActiveModel = OpenModel(args.Length > 0 && !serverEntity ? args[0] : null);
 
             System.Windows.Forms.Application.Run(mainWindow);
             ServerManagerFactory.Instance().shutDown();
@@ -66,14 +68,23 @@ namespace Beldalio
             application.ToolManager.Register(new ShareToolOptionsControl());
             application.ToolManager.Register(new SelectTasksToShareToolOptionsControl());
             application.ToolManager.Register(new ReleaseLockToolOptionsControl());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPTool());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetTool());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.PropertySetTool());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetRibbonChunk());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPSelectDataRibbonChunk());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRunAutoCheckChunk());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPEditRulesRibbonChunk());
-            application.ToolManager.Register(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetToolRibbon());
+            // The AFP tools, each with its [ActionMethod] methods and the ribbon chunks of its options.
+            var afpTool = new Cyvovo.Beldalio.Core.AFP.Tools.AFPTool();
+            var afpRuleSetTool = new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetTool();
+            var propertySetTool = new Cyvovo.Beldalio.Core.AFP.Tools.PropertySetTool();
+            foreach (var tool in new Cyvovo.Core.Tools.ToolBase[] { afpTool, afpRuleSetTool, propertySetTool })
+            {
+                application.ToolManager.Register(tool);
+                application.ActionManager.RegisterMethods(tool);
+            }
+            application.UI.WindowManager.AddView(new Cyvovo.Beldalio.Core.UI.PropertyEditor.PropertyEditorView());
+            var afpAction = new ToolAction(afpTool, "AFP");
+            application.ActionManager.Register(new ToolAction(System.Linq.Enumerable.First(afpTool.SubTools, t => t.ToolID == "InputData"), typeof(Cyvovo.Beldalio.Core.AFP.Tools.AFPTool).FullName + ":InputData", "InputData"));
+            application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetRibbonChunk(), afpAction);
+            application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(new Cyvovo.Beldalio.Core.AFP.Tools.AFPSelectDataRibbonChunk(), afpAction);
+            application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRunAutoCheckChunk(), afpAction);
+            application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(new Cyvovo.Beldalio.Core.AFP.Tools.AFPEditRulesRibbonChunk(), afpAction);
+            application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetToolRibbon(), new ToolAction(afpRuleSetTool, "AFP rule set"));
             ImportManager.Instance.Register(new Cyvovo.Beldalio.ImportExport.LaserData.Adapter(), () => new Cyvovo.Beldalio.ImportExport.LaserData.Reader());
             ConversionCommand.Register(application);
             ServerModelManager.Instance.LoadServerEntities();

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Drawing;
 using Cyvovo.Core;
@@ -228,10 +229,10 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             AFPGraphRuleView.EditRule(rule, tmptool.StartDate, 
                 tmptool.CurrentModel, ApplicationBase.Instance.MainForm, (inforCtrl) =>
                 {
-                    // This validator rejects an empty name, or one for which FileById finds an
-                    // entry in the set. On success it returns null and updates the editor's title.
+                    // This validator rejects an empty name, or one a rule of the set already has.
+                    // On success it returns null and updates the editor's title.
                     string ruleName = inforCtrl.RuleName.Trim();
-                    if (string.IsNullOrEmpty(ruleName) || ruleSet.FileById(ruleName) != null)
+                    if (string.IsNullOrEmpty(ruleName) || ruleSet.Rules.Any(r => r.Name == ruleName))
                     {
                         return Resources.InvalidRuleName;
                     }

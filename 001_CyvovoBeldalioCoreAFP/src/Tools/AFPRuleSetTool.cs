@@ -36,6 +36,15 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
         }
 
         /// <summary>
+        /// The rules run on the active model, so CanRunAFP and CanRunGAFPTool find one.
+        /// </summary>
+        protected override void Enter()
+        {
+            base.Enter();
+            Options.Model = Binder.Current?.ActiveModel;
+        }
+
+        /// <summary>
         /// Returns Options cast to AFPRuleSetToolOptions.
         /// </summary>
         public new AFPRuleSetToolOptions Options

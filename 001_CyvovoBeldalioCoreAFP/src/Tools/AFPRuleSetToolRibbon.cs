@@ -58,7 +58,9 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                 Tooltip = Resources.AFP_TooltipTitle,
                 TextContentRelation = UiTextContentRelation.ContentUnderText
             };
+            chunkItems.RibbonChunkItems.Add(m_FileBox);
             chunkItems.RibbonChunkItems.Add(buttonContainer);
+            chunkItems.RibbonChunkItems.Add(m_afpButton);
 
             RibbonChunkItem = chunkItems;
         }

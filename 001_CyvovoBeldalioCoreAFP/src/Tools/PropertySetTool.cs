@@ -23,7 +23,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
         private AddPropertyToolTaskSerializer m_TemplateTaskSerializer;
 
         public PropertySetTool()
-            : base(true, new AFPToolOptions())
+            : base(true, new AddPropertyToolOptions())
         {
             m_TemplateTaskSerializer = new AddPropertyToolTaskSerializer();
 

@@ -274,13 +274,45 @@ namespace Cyvovo.Beldalio.Core
 
         /// <summary>
         /// Starts a named undo step: the model as it is now is kept so Undo can bring it back.
-        /// Steps may nest; the outermost one names the step.
+        /// Steps may nest; the outermost one names the step (a nested one that changed features is
+        /// an undo step of its own too).
         /// </summary>
         public void UndoBeginRecordChanges(string name)
         {
             if (m_RecordNames.Count == 0)
+            {
                 m_RecordSnapshot = QuadriModelWriter.ToXml(this).Root;
+                m_UndoStepsAtRecord = m_UndoSteps.Count;
+            }
+            m_InnerSnapshots.Push(QuadriModelWriter.ToXml(this).Root);
             m_RecordNames.Push(name ?? string.Empty);
+        }
+
+        private readonly Stack<System.Xml.Linq.XElement> m_InnerSnapshots = new Stack<System.Xml.Linq.XElement>();
+        private int m_UndoStepsAtRecord;
+
+        /// <summary>
+        /// A step nested in another (a rule's run inside a tool's session) is its own undo step, and
+        /// the features it changed are told to the model's listeners as updated.
+        /// </summary>
+        private void EndInnerStep(string name, System.Xml.Linq.XElement snapshot)
+        {
+            QuadriFeatureItem[] changed = ChangedSince(snapshot);
+            if (changed.Length == 0)
+                return;
+            if (m_UndoActive)
+                m_UndoSteps.Push(new KeyValuePair<string, System.Xml.Linq.XElement>(name, snapshot));
+            RaiseObjectsUpdated(changed);
+        }
+
+        /// <summary>The features that were in the snapshot and differ from it now.</summary>
+        private QuadriFeatureItem[] ChangedSince(System.Xml.Linq.XElement snapshot)
+        {
+            var before = snapshot.Elements("Feature").ToDictionary(e => (int)e.Attribute("id"), e => e.ToString());
+            var changed = QuadriModelWriter.ToXml(this).Root.Elements("Feature")
+                .Where(e => before.TryGetValue((int)e.Attribute("id"), out string old) && old != e.ToString())
+                .Select(e => FeatureList.Find(f => f.FeatureId == (int)e.Attribute("id"))).Where(f => f != null).ToArray();
+            return changed;
         }
 
         public void UndoEndRecordChanges()
@@ -302,14 +334,23 @@ namespace Cyvovo.Beldalio.Core
             if (m_RecordNames.Count == 0)
                 return;
             string name = m_RecordNames.Pop();
+            var inner = m_InnerSnapshots.Pop();
             if (m_RecordNames.Count > 0)
+            {
+                EndInnerStep(name, inner);
                 return;
+            }
             var snapshot = m_RecordSnapshot;
             m_RecordSnapshot = null;
+            while (rollback && m_UndoSteps.Count > m_UndoStepsAtRecord)
+                m_UndoSteps.Pop();
             if (rollback)
                 Restore(snapshot);
             else if (m_UndoActive)
                 m_UndoSteps.Push(new KeyValuePair<string, System.Xml.Linq.XElement>(name, snapshot));
+            QuadriFeatureItem[] updated = rollback || snapshot == null ? new QuadriFeatureItem[0] : ChangedSince(snapshot);
+            if (updated.Length > 0)
+                RaiseObjectsUpdated(updated);
         }
 
         public bool UndoHasRecordedChanges()

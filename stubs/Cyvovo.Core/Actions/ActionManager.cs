@@ -1,5 +1,5 @@
 // Stand-in for the host's action manager (Cyvovo.Core): finds the public static [ActionMethod]
-// methods of the classes it is given, pairs each with the enabling method its attribute names,
+// methods of the classes it is given (and the instance ones of the tools it is given), pairs each with the enabling method its attribute names,
 // keeps them by id and gives the target an action runs on.
 using System;
 using System.Collections.Generic;
@@ -44,6 +44,26 @@ namespace Cyvovo.Core.Actions
                 }
 
                 var action = new MethodAction(method, attribute, canExecute);
+                AddAction(action);
+                added.Add(action);
+            }
+            ActionsChanged?.Invoke(this, EventArgs.Empty);
+            return added;
+        }
+
+        /// <summary>
+        /// Adds one action per public instance [ActionMethod] method of the object (a tool), with the
+        /// id "TypeFullName:Method"; its enabling method is an instance method of the object.
+        /// </summary>
+        public IList<ActionBase> RegisterMethods(object target)
+        {
+            var added = new List<ActionBase>();
+            foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var attribute = (ActionMethodAttribute)Attribute.GetCustomAttribute(method, typeof(ActionMethodAttribute));
+                if (attribute == null || method.GetParameters().Length > 1)
+                    continue;
+                var action = new Action(target.GetType().FullName + ":" + method.Name, target, method, string.IsNullOrEmpty(attribute.CanExecuteMethod) ? null : attribute.CanExecuteMethod);
                 AddAction(action);
                 added.Add(action);
             }

@@ -79,6 +79,13 @@ namespace Cyvovo.Core.Actions
             Tool = tool;
         }
 
+        /// <summary>A tool action under an id of its own (a sub-tool's, "ParentTool:SubTool").</summary>
+        public ToolAction(ToolBase tool, string id, string text)
+            : base(id, text, string.Empty, tool.GetType().Name)
+        {
+            Tool = tool;
+        }
+
         public ToolBase Tool { get; private set; }
 
         public string FullId

@@ -70,11 +70,12 @@ namespace Cyvovo.Core.Tools
 
         /// <summary>
         /// A sub-tool is activated within the active comprehensive tool it belongs to; any other
-        /// tool first ends the active one. Returns false when the tool may not or did not start.
+        /// tool (a sub-tool registered here on its own too) first ends the active one. Returns false
+        /// when the tool may not or did not start.
         /// </summary>
         public bool Activate(ToolBase tool, ToolActivationArgs args)
         {
-            if (tool.IsSubTool)
+            if (tool.IsSubTool && !m_Tools.Contains(tool))
             {
                 ComprehensiveTool parent = ActiveComprehensiveTool;
                 if (parent == null || !parent.SubTools.Contains(tool) || !tool.CanActivate(args))

@@ -25,7 +25,7 @@ namespace Cyvovo.Core.UI
 
         /// <summary>
         /// Null while no tool with such options is active. Setting it calls Options_Changed, and so
-        /// does every change of the options.
+        /// does every change of the options; taking them away (null) only disables the control.
         /// </summary>
         public ToolOptions Options
         {
@@ -39,8 +39,10 @@ namespace Cyvovo.Core.UI
                 {
                     m_Options.Changed += Options_Changed;
                     OnOptionsSet(m_Options);
+                    Options_Changed(this, EventArgs.Empty);
                 }
-                Options_Changed(this, EventArgs.Empty);
+                else
+                    Enabled = false;
             }
         }
 

@@ -231,9 +231,12 @@ namespace DevExpress.XtraEditors
                 BackColor = Appearance.BackColor;
                 UseVisualStyleBackColor = false;
             }
+            // A WinForms button border cannot be transparent; a transparent one is drawn as none.
             if (!Appearance.BorderColor.IsEmpty)
             {
-                FlatAppearance.BorderColor = Appearance.BorderColor;
+                FlatAppearance.BorderSize = Appearance.BorderColor.A == 0 ? 0 : FlatAppearance.BorderSize;
+                if (Appearance.BorderColor.A != 0)
+                    FlatAppearance.BorderColor = Appearance.BorderColor;
             }
             if (Appearance.Options.UseFont && Appearance.Font != null)
             {
