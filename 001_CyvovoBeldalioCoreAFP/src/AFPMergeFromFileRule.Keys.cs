@@ -20,6 +20,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                     if (condition.FileColumn <= Format.ColumnCount && feature.Attributes.ContainsAttribute(condition.AttributeTypeId))
                     {
                         object val = feature.Attributes.GetAttribute(condition.AttributeTypeId)?.GetValue();
+                        if (condition.AssosiateAttributeTypeId != -1)
+                            val = AssociatedValue(feature, val, condition.AssosiateAttributeTypeId);
                         string text = val == null ? "" : val.ToString();
                         int n;
                         key += int.TryParse(text, out n) ? n.ToString() : text;
@@ -31,6 +33,21 @@ namespace Cyvovo.Beldalio.Core.AFP
                 list.Add(feature);
             }
             return dic;
+        }
+
+        /// <summary>
+        /// The value of the attribute of the feature an association attribute refers to (its
+        /// value is that feature, or its id); null when there is none.
+        /// </summary>
+        private static object AssociatedValue(QuadriFeatureItem feature, object association, int attributeTypeId)
+        {
+            QuadriFeatureItem associated = association as QuadriFeatureItem;
+            int id;
+            if (associated == null && association != null && int.TryParse(association.ToString(), out id))
+                associated = feature.GetAssociationParents(QuadriAffiliationType.Default)?.GetItemFromID(id);
+            if (associated == null || !associated.Attributes.ContainsAttribute(attributeTypeId))
+                return null;
+            return associated.Attributes.GetAttribute(attributeTypeId)?.GetValue();
         }
     }
 }

@@ -25,12 +25,19 @@ namespace Cyvovo.Beldalio.Core
                 case QuadriEnumAttribute e:
                     return e.GetValue();
                 default:
-                    // A whole number of an Integer attribute comes out as an int, as the engine holds it.
-                    if (AttributeType != null && AttributeType.ValueType == QuadriAttributeValueType.Integer
-                        && int.TryParse(Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int whole))
-                        return whole;
-                    return Text;
+                    return TypedText();
             }
+        }
+
+        /// <summary>The text as a number for an integer or double attribute type (the text when it is none).</summary>
+        private object TypedText()
+        {
+            QuadriAttributeValueType valueType = AttributeType == null ? QuadriAttributeValueType.String : AttributeType.ValueType;
+            if (valueType == QuadriAttributeValueType.Integer && int.TryParse(Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i))
+                return i;
+            if (valueType == QuadriAttributeValueType.Double && double.TryParse(Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
+                return d;
+            return Text;
         }
 
         public void SetValue(object value)
