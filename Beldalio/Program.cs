@@ -88,6 +88,30 @@ namespace Beldalio
             ImportManager.Instance.Register(new Cyvovo.Beldalio.ImportExport.LaserData.Adapter(), () => new Cyvovo.Beldalio.ImportExport.LaserData.Reader());
             ConversionCommand.Register(application);
             ServerModelManager.Instance.LoadServerEntities();
+
+            // 004: the presentation windows, tools (each registers its opener with the task-performer
+            // registry), their sub-tools, ribbon controls and the save actions
+            Cyvovo.Beldalio.Core.BeldalioCreator.RegisterWindowDefinitions(application.UI.WindowManager);
+            foreach (Cyvovo.Core.Tools.ComprehensiveTool tool in new Cyvovo.Core.Tools.ComprehensiveTool[] {
+                new Cyvovo.Beldalio.Core.PresentationTools.PlanPresentationTool(), new Cyvovo.Beldalio.Core.PresentationTools.VRPresentationTool(),
+                new Cyvovo.Beldalio.Core.PresentationTools.HeatMapPresentationTool(), new Cyvovo.Beldalio.Core.PresentationTools.CrossSectionPresentationTool(),
+                new Cyvovo.Beldalio.Core.PresentationTools.LongSectionPresentationTool(), new Cyvovo.Beldalio.Core.PresentationTools.ViewpointPresentationTool(),
+                new Cyvovo.Beldalio.Core.PresentationTools.BreakdownStructureTool() })
+            {
+                application.ToolManager.Register(tool);
+                foreach (Cyvovo.Core.Tools.ToolBase subTool in tool.SubTools)
+                    application.ToolManager.Register(subTool);
+                application.ActionManager.Register(new ToolAction(tool, tool.GetType().Name));
+            }
+            foreach (RibbonToolOptionsControl control in new RibbonToolOptionsControl[] {
+                new Cyvovo.Beldalio.Core.PresentationTools.MaxZoomLevelControl(), new Cyvovo.Beldalio.Core.PresentationTools.ShaderOpacityRibbonControl(),
+                new Cyvovo.Beldalio.Core.PresentationTools.WebImageResolutionControl(), new Cyvovo.Beldalio.Core.PresentationTools.BaselineControl(),
+                new Cyvovo.Beldalio.Core.PresentationTools.SectionIntervalControl(), new Cyvovo.Beldalio.Core.PresentationTools.SectionWidthControl(),
+                new Cyvovo.Beldalio.Core.PresentationTools.CrossSectionDepthControl(), new Cyvovo.Beldalio.Core.PresentationTools.LongSectionDepthControl(),
+                new Cyvovo.Beldalio.Core.PresentationTools.BreakdownTaskControl() })
+                application.ToolManager.Register(control);
+            application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation));
+            application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation).Assembly.GetType("Cyvovo.Beldalio.Core.PresentationTools.SaveWindow"));
         }
 
         /// <summary>

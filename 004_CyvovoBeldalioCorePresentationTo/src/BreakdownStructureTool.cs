@@ -138,7 +138,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
             if ( type == BreakdownStructureTaskSerializer.BreakdownTypes.NotSet ) return false;
 
-            if ( type == BreakdownStructureTaskSerializer.BreakdownTypes.ByTask )
+            if ( type == BreakdownStructureTaskSerializer.BreakdownTypes.Task )
             {
                 // The task is read from the task tool's options, not the type tool's.
                 if ( m_BreakdownTaskSelectionTool.Options.SelectedTask == 0 ) return false;

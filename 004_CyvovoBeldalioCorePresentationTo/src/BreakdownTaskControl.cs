@@ -191,7 +191,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 			        Tag = breakdownTaskDefinition.TaskTypeID, 
                     SuperToolTip = new SuperToolTip(breakdownTaskDefinition.Name, string.Empty)
 			    };
-			    TaskTypeDefinition taskTypeDefinition = TaskPerformerRegistry.FindTaskTypeDefinition(breakdownTaskDefinition.TaskTypeTag);
+			    TaskTypeDefinition taskTypeDefinition = Beldalio.TaskPerformerRegistry.FindTaskTypeDefinition(breakdownTaskDefinition.TaskTypeTag);
 			    // The icon is optional; when no type definition is found, the entry has no image.
 			    if (taskTypeDefinition != null)
 			    {

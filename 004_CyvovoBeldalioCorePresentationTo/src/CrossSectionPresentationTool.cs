@@ -40,9 +40,9 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             Options.RightInMeters = options.Right;
         }
 
-        protected override Beldalio.Core.UI.BaseLineObjectItem CreateBaselineObjectInModel()
+        protected override Core.UI.BaseLineObjectItem CreateBaselineObjectInModel()
         {
-            CrossSectionBaseLine item = new Beldalio.Core.UI.CrossSectionBaseLine(Helper.GetCurrentModel());
+            CrossSectionBaseLine item = new Core.UI.CrossSectionBaseLine(Helper.GetCurrentModel());
             // A new baseline starts with identifier 0 and is added only as a temporary object.
             item.Identifier = 0;
             Helper.GetCurrentModel().TemporaryObjects.AddTemporaryObject(item);
@@ -50,10 +50,10 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             return item;
         }
 
-        protected override void UpdateBaselineObject(Beldalio.Core.UI.BaseLineObjectItem baseline)
+        protected override void UpdateBaselineObject(Core.UI.BaseLineObjectItem baseline)
         {
             // Baselines of any other type are ignored without error.
-            Core.UI.CrossSectionBaseLine sectionBaseLine = baseline as Beldalio.Core.UI.CrossSectionBaseLine;
+            Core.UI.CrossSectionBaseLine sectionBaseLine = baseline as Core.UI.CrossSectionBaseLine;
             if (sectionBaseLine != null)
             {
                 sectionBaseLine.BeginUpdate();
@@ -69,9 +69,9 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             }
         }
 
-        public override DrawingRule.DrawingRuleType DrawingRuleType
+        public override DrawingRuleType DrawingRuleType
         {
-            get { return DrawingRule.DrawingRuleType.CrossSection; }
+            get { return DrawingRuleType.CrossSection; }
         }
 
         protected override TaskSerializerBase CreateTaskSerializer()
@@ -79,7 +79,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             return new CrossSectionTaskSerializer();
         }
 
-        protected override void SaveAdditionalSettings(PresentationTaskSerializerBase serializer, Quadri.Core.IO.TaskExecution task)
+        protected override void SaveAdditionalSettings(PresentationTaskSerializerBase serializer, QuadriTaskExecution task)
         {
             base.SaveAdditionalSettings(serializer, task);
             // These are the same fields that InitializeOptions reads, so a stored task restores

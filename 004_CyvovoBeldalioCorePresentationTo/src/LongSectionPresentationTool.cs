@@ -46,14 +46,14 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             base.InitializeOptions(taskSerializer);
         }
 
-        public override DrawingRule.DrawingRuleType DrawingRuleType
+        public override DrawingRuleType DrawingRuleType
         {
-            get { return DrawingRule.DrawingRuleType.LongSection; }
+            get { return DrawingRuleType.LongSection; }
         }
 
-        protected override Beldalio.Core.UI.BaseLineObjectItem CreateBaselineObjectInModel()
+        protected override Core.UI.BaseLineObjectItem CreateBaselineObjectInModel()
         {
-            Beldalio.Core.UI.LongSectionBaseLine item = new Beldalio.Core.UI.LongSectionBaseLine(Helper.GetCurrentModel());
+            Core.UI.LongSectionBaseLine item = new Core.UI.LongSectionBaseLine(Helper.GetCurrentModel());
             // A new baseline starts with identifier 0 and is added only as a temporary object.
             item.Identifier = 0;
             Helper.GetCurrentModel().TemporaryObjects.AddTemporaryObject(item);
@@ -61,10 +61,10 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             return item;
         }
 
-        protected override void UpdateBaselineObject(Beldalio.Core.UI.BaseLineObjectItem baseline)
+        protected override void UpdateBaselineObject(Core.UI.BaseLineObjectItem baseline)
         {
             // Baselines of any other type are ignored without error.
-            Core.UI.LongSectionBaseLine sectionBaseLine = baseline as Beldalio.Core.UI.LongSectionBaseLine;
+            Core.UI.LongSectionBaseLine sectionBaseLine = baseline as Core.UI.LongSectionBaseLine;
             if (sectionBaseLine != null)
             {
                 sectionBaseLine.BeginUpdate();
@@ -111,7 +111,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             return new LongSectionTaskSerializer();
         }
 
-        protected override void SaveAdditionalSettings(PresentationTaskSerializerBase serializer, Quadri.Core.IO.TaskExecution task)
+        protected override void SaveAdditionalSettings(PresentationTaskSerializerBase serializer, QuadriTaskExecution task)
         {
             // Nothing is added here, so a stored long section task holds only what the base saves.
             base.SaveAdditionalSettings(serializer, task);

@@ -5,7 +5,7 @@ using System.Linq;
 using Beldalio.Core.UI;
 using Cyvovo.Core.Tools;
 using Cyvovo.Core.UI;
-using Cyvovo.Beldalio.Core.PresentationTools.ToolOptions;
+using Cyvovo.Beldalio.Core.PresentationTools.SubTools;
 using UImPad = System.Windows.Forms.Padding;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools

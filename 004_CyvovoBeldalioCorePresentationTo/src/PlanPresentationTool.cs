@@ -19,14 +19,12 @@ using Cyvovo.Beldalio.Core.PresentationTools.SubTools;
 using Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers;
 using Cyvovo.Beldalio.Core.Tools;
 using Cyvovo.Beldalio.Core.UI.OSG;
-using Cyvovo.Beldalio.Beldalio;
 using log4net;
 
 using Cyvovo.Core.UI;
 using Cyvovo.Core.UI.Forms;
 using Cyvovo.Core.Configuration;
 using Cyvovo.Core.Tools.Utilities;
-using Cyvovo.Beldalio.Core.QuadriModel;
 using Cyvovo.Beldalio.Core.Tools.Utilities;
 using Cyvovo.Beldalio;
 using Cyvovo.Beldalio.Core.Configuration;
@@ -48,7 +46,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             base.InitializeOptions(taskSerializer);
 
             PlanPresentationTaskSerializer serializer = (PlanPresentationTaskSerializer)taskSerializer;
-            ToolOptions.MaxZoomLevelToolOptions options = m_MaxZoomLevel.Options;
+            MaxZoomLevelToolOptions options = m_MaxZoomLevel.Options;
             options.BeginUpdate();
             options.MaxZoom = serializer.MaxZoomInDistance;
             options.EndUpdate();
@@ -233,7 +231,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             base.SaveAdditionalSettings(serializer, task);
 
             PlanPresentationTaskSerializer serializer2 = (PlanPresentationTaskSerializer)serializer;
-            ToolOptions.MaxZoomLevelToolOptions options = m_MaxZoomLevel.Options;
+            MaxZoomLevelToolOptions options = m_MaxZoomLevel.Options;
             serializer2.MaxZoomInDistance = options.MaxZoom;
         }
     }

@@ -17,10 +17,8 @@ using Cyvovo.Core.UnitTransformationWrapper;
 using Cyvovo.Beldalio.Core.Configuration;
 using Cyvovo.Beldalio.Core.IO;
 using Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers;
-using Cyvovo.Beldalio.Core.QuadriModel;
 using Cyvovo.Beldalio.Core.Tools;
 using Cyvovo.Beldalio.Core.Tools.Utilities;
-using Cyvovo.Beldalio.Beldalio;
 using Cyvovo.Beldalio;
 using Cyvovo.Beldalio.Core.UI.OSG;
 using Cyvovo.Core.Presentation.Shared;
@@ -50,7 +48,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 throw new ArgumentNullException("presentationOpener");
 
             m_PresentationOpener = presentationOpener;
-            TaskPerformerRegistry.Register(m_PresentationOpener);
+            Beldalio.TaskPerformerRegistry.Register(m_PresentationOpener);
         }
 
         protected PresentationToolBase(PresentationOpenerBase presentationOpener, Cyvovo.Core.Tools.ToolOptions options, bool useCompositeTaskDefinitions)
@@ -60,7 +58,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 throw new ArgumentNullException("presentationOpener");
 
             m_PresentationOpener = presentationOpener;
-            TaskPerformerRegistry.Register(m_PresentationOpener);
+            Beldalio.TaskPerformerRegistry.Register(m_PresentationOpener);
         }
         protected PresentationToolBase(PresentationOpenerBase presentationOpener, Cyvovo.Core.Tools.ToolOptions options)
             : base(options)
@@ -69,7 +67,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 throw new ArgumentNullException("presentationOpener");
 
             m_PresentationOpener = presentationOpener;
-            TaskPerformerRegistry.Register(m_PresentationOpener);
+            Beldalio.TaskPerformerRegistry.Register(m_PresentationOpener);
         }
         public override TaskPerformerVerb Verb
         {
@@ -394,12 +392,12 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
         public static double GetDisplayDistanceValue(this double value)
         {
-            return m_Units.Distance.Convert(UnitTransformationWrapper.DistanceType.Centimeter, value, UnitTransformationWrapper.DistanceType.Meter);
+            return m_Units.Distance.Convert(DistanceType.Centimeter, value, DistanceType.Meter);
         }
 
         public static double GetQuadriDistanceValue(this double value)
         {
-            return m_Units.Distance.Convert(UnitTransformationWrapper.DistanceType.Meter, value, UnitTransformationWrapper.DistanceType.Centimeter);
+            return m_Units.Distance.Convert(DistanceType.Meter, value, DistanceType.Centimeter);
         }
     }
 }

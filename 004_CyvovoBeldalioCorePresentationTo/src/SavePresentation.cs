@@ -12,8 +12,6 @@ using Cyvovo.Beldalio.Core.PresentationTools.SubTools;
 using Cyvovo.Beldalio.Core.PresentationTools.SubTools.CameraSetSubTools;
 using Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers;
 using Cyvovo.Beldalio.Core.Tools.ToolCommands;
-using Cyvovo.Beldalio.Beldalio;
-using Cyvovo.Beldalio.Core.QuadriModel;
 using Cyvovo.Core.Tools.Utilities;
 using Cyvovo.Beldalio.Core.Tools.Utilities;
 using Cyvovo.Core.UI;

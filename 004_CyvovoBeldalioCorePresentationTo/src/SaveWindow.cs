@@ -8,7 +8,6 @@ using Cyvovo.Core.UI;
 using Cyvovo.Beldalio.Core.Tools;
 using Cyvovo.Beldalio.Core.UI.OSG;
 using Cyvovo.Beldalio.Core.UI.ReportWindows;
-using Cyvovo.Beldalio.Beldalio;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools
 {

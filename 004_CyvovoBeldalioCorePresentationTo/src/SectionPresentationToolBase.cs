@@ -13,7 +13,6 @@ using Cyvovo.Beldalio.Core.IO;
 using Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers;
 using Cyvovo.Beldalio.Core.UI;
 using Cyvovo.Beldalio.Core.UI.OSG;
-using Cyvovo.Beldalio.Beldalio;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools
 {

@@ -17,7 +17,6 @@ using Cyvovo.Core.Types;
 using Cyvovo.Core.Visualization.Semantic;
 using Cyvovo.Beldalio.Core.IO;
 using Cyvovo.Beldalio.Core.UI.ModelPrimitives;
-using Cyvovo.Beldalio.Beldalio;
 using Cyvovo.Core.UI.ObjectEditSystem;
 using Cyvovo.Core.ComponentModel;
 using Cyvovo.Core.Visualization.OpenSceneGraph;
@@ -138,7 +137,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             // Registers the annotation task definition each time a tool of this family is
             // constructed.
             TaskSerializerBase serializer = new AnnotationTaskSerializer();
-            TaskPerformerRegistry.Register(serializer.Definition);
+            Beldalio.TaskPerformerRegistry.Register(serializer.Definition);
 
         }
 

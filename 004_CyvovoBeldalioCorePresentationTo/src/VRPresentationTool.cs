@@ -8,7 +8,6 @@ using Cyvovo.Beldalio.Core.IO;
 using Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers;
 using Cyvovo.Beldalio.Core.Tools.Utilities;
 using Cyvovo.Beldalio.Core.UI.OSG;
-using Cyvovo.Beldalio.Beldalio.LicenseModel;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools
 {
@@ -22,8 +21,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
         /// The false argument is passed to both query tools alike; they are kept as sub tools so
         /// their selection queries can be saved with the task.
         /// </summary>
-        readonly Beldalio.Core.Tools.FeatureQueryTool m_TransparencyAreaQueryTool = new Beldalio.Core.Tools.FeatureQueryTool("TransparencyAreaQueryTool", false);
-        readonly Beldalio.Core.Tools.FeatureQueryTool m_TransparentObjectsQueryTool = new Beldalio.Core.Tools.FeatureQueryTool("TransparentObjectsQueryTool", false);
+        readonly Core.Tools.FeatureQueryTool m_TransparencyAreaQueryTool = new Core.Tools.FeatureQueryTool("TransparencyAreaQueryTool", false);
+        readonly Core.Tools.FeatureQueryTool m_TransparentObjectsQueryTool = new Core.Tools.FeatureQueryTool("TransparentObjectsQueryTool", false);
 
         public VRPresentationTool()
             : base(new VRPresentationOpener(),
@@ -79,8 +78,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             base.Exit();
         }
 
-        public Beldalio.Core.Tools.FeatureQueryTool TransparencyAreaQueryTool { get { return m_TransparencyAreaQueryTool; } }
-        public Beldalio.Core.Tools.FeatureQueryTool TransparentObjectsQueryTool { get { return m_TransparentObjectsQueryTool; } }
+        public Core.Tools.FeatureQueryTool TransparencyAreaQueryTool { get { return m_TransparencyAreaQueryTool; } }
+        public Core.Tools.FeatureQueryTool TransparentObjectsQueryTool { get { return m_TransparentObjectsQueryTool; } }
         public override DrawingRuleType DrawingRuleType => DrawingRuleType.VR;
 
         protected override TaskSerializerBase CreateTaskSerializer()

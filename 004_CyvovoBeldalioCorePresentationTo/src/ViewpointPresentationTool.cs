@@ -11,7 +11,6 @@ using Cyvovo.Core.UI.Forms;
 using Cyvovo.Beldalio.Core.IO;
 using Cyvovo.Beldalio.Core.PresentationTools.Properties;
 using Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers;
-using Cyvovo.Beldalio.Beldalio.LicenseModel;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools
 {
@@ -32,7 +31,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             m_PresentationOpener = new ViewpointPresentationOpener();
             // Registering in the constructor lets the shared task performer registry find this
             // opener for viewpoint tasks before the tool is ever entered.
-            Beldalio.Beldalio.TaskPerformerRegistry.Register(m_PresentationOpener);
+            Beldalio.TaskPerformerRegistry.Register(m_PresentationOpener);
         }
 
         protected override void InitializeOptions(TaskSerializerBase taskSerializer)
@@ -119,7 +118,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             if (null == tagId)
                 return null;
 
-            return Beldalio.Beldalio.CurrentBinder.Presentations.FindTask(tagId);
+            return Beldalio.CurrentBinder.Presentations.FindTask(tagId);
         }
 
         protected override TaskSerializerBase CreateTaskSerializer()

@@ -55,7 +55,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             // Listening to model set changes keeps the Saving handler attached to the current
             // binder only.
             ApplicationBase.DataManager.CurrentModelSetChanged += DataManager_CurrentModelSetChanged;
-            SetCurrentBinder(Beldalio.Beldalio.CurrentBinder);
+            SetCurrentBinder(Beldalio.CurrentBinder);
 
             m_viewBreakdownStructureTask = null;
             m_viewBreakdownStructureTaskSerializer = null;
@@ -63,7 +63,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
 
         private void DataManager_CurrentModelSetChanged(object sender, EventArgs e)
         {
-            SetCurrentBinder(Beldalio.Beldalio.CurrentBinder);
+            SetCurrentBinder(Beldalio.CurrentBinder);
         }
 
         /// <summary>
@@ -136,10 +136,10 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             if (null == serializer || !serializer.IsInitialized)
                 return null;
 
-            if (null == Beldalio.Beldalio.CurrentBinder)
+            if (null == Beldalio.CurrentBinder)
                 return null;
 
-            var model = Beldalio.Beldalio.CurrentBinder.ActiveModel;
+            var model = Beldalio.CurrentBinder.ActiveModel;
             if (null == model)
                 return null;
 
@@ -153,7 +153,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
         {
             if (null == taskDefinition)
                 throw new ArgumentNullException("taskDefinition");
-            if (null == Beldalio.Beldalio.CurrentBinder)
+            if (null == Beldalio.CurrentBinder)
                 throw new InvalidOperationException("No current binder");
 
             // The serializer stays initialized until the end of this method; every read of its
@@ -174,7 +174,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             window.Image = m_Serializer.Definition.Icon;
             // Registering the tag in the binder's presentations lets window-to-task lookups and
             // saving find this window.
-            Beldalio.Beldalio.CurrentBinder.Presentations.Add(tagValue);
+            Beldalio.CurrentBinder.Presentations.Add(tagValue);
 
             // These subscriptions are undone in PresentationWindowClosed, so a closed window does
             // not react to the task being deleted.
@@ -341,7 +341,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             // logged and the window opens without it.
             if (edsTaskId != 0)
             {
-                ITaskPerformerRegistry tpr = Beldalio.Beldalio.TaskPerformerRegistry;
+                ITaskPerformerRegistry tpr = Beldalio.TaskPerformerRegistry;
                 QuadriTaskDefinition edsTask = presentationTask.TaskIndex.FindTaskDefinition(edsTaskId);
 
                 if (edsTask != null)
@@ -409,9 +409,9 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             window.Closed -= PresentationClosed;
 
             var tagId = window.Tag as TaskIdentifier;
-            if (null != tagId && Beldalio.Beldalio.HasCurrentBinder)
+            if (null != tagId && Beldalio.HasCurrentBinder)
             {
-                var presentation = Beldalio.Beldalio.CurrentBinder.Presentations;
+                var presentation = Beldalio.CurrentBinder.Presentations;
                 var td = presentation.FindTask(tagId);
                 if (null != td)
                     td.Deleted -= taskDefinition_Deleted;

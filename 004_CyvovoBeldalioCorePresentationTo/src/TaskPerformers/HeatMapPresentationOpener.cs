@@ -47,9 +47,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
         protected override void InitiateWindow(Cyvovo.Core.UI.GraphicalWindow window, PresentationTaskSerializerBase serializer, QuadriTaskDefinition presentationTask, QuadriModel model)
         {
             base.InitiateWindow(window, serializer, presentationTask, model);
-            // The controller is loaded by assembly-qualified name through reflection; if that
-            // assembly is not loaded, Type.GetType returns null and CreateInstance throws.
-            var interactionController = Activator.CreateInstance(Type.GetType("Cyvovo.Beldalio.Core.UI.OSGEditing.Interactions.EditVolumeInteractionController, Beldalio.Core.UI.OSGEditing"));
+            var interactionController = new InteractionControllers.EditVolumeInteractionController(null);
             // Activation happens after the base has prepared the window, so the edit volume
             // interaction starts against an initialised 3D window.
             ApplicationBase.Instance.InteractionManager.Activate((InteractionController)interactionController);

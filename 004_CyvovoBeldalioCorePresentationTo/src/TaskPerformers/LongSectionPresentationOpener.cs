@@ -57,7 +57,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
                 // from the saved query; a sketched baseline never counts as deleted.
                 if (baseLine == null || (!baseLine.IsSketchedBaseLine && (baseLine.RefToGeometry == null)))
                 {
-                    Cyvovo.Core.Application.ApplicationBase.GetUserLogger(GetType()).Fatal(presentationTask.Name + ": " + Resources.CrossSection_BaseLineDeleted);
+                    Cyvovo.Core.Application.ApplicationBase.GetUserLogger(GetType()).Fatal(presentationTask.Name + ": " + Resources.LongSection_BaseLineDeleted);
                 }
 
                 // Assigning the model to itself is kept so the window sees a property change and

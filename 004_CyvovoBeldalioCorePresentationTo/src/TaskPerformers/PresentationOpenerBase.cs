@@ -21,8 +21,6 @@ using Cyvovo.Core.UI.Forms;
 using Cyvovo.Core.XMLFile;
 using Cyvovo.Beldalio.Core.IO;
 using Cyvovo.Beldalio.Core.PresentationTools.Properties;
-using Cyvovo.Beldalio.Core.QuadriModel;
-using Cyvovo.Beldalio.Beldalio;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
 {
@@ -50,12 +48,12 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             // The handler is never removed, so the data manager keeps this opener alive for as
             // long as the data manager lives.
             ApplicationBase.DataManager.CurrentModelSetChanged += DataManager_CurrentModelSetChanged;
-            SetCurrentBinder(Beldalio.Beldalio.CurrentBinder);
+            SetCurrentBinder(Beldalio.CurrentBinder);
         }
 
         private void DataManager_CurrentModelSetChanged(object sender, EventArgs e)
         {
-            this.SetCurrentBinder(Beldalio.Beldalio.CurrentBinder);
+            this.SetCurrentBinder(Beldalio.CurrentBinder);
         }
 
         void CurrentBinder_Saving(object sender, EventArgs e)
@@ -212,7 +210,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             
             // Registered before the window opens; PresentationWindowClosed removes it again when
             // the window closes.
-            Beldalio.Beldalio.CurrentBinder.Presentations.Add(taskIdentifier);
+            Beldalio.CurrentBinder.Presentations.Add(taskIdentifier);
             
 
             window.Closed += PresentationClosed;
@@ -508,7 +506,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             // Zero means no EDS task is linked to this presentation.
             if (edsTaskId != 0)
             {
-                var registry = Beldalio.Beldalio.TaskPerformerRegistry;
+                var registry = Beldalio.TaskPerformerRegistry;
                 var edsTask = presentationTask.TaskIndex.FindTaskDefinition(edsTaskId);
                 if(edsTask != null)
                 {
@@ -592,10 +590,10 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             TaskIdentifier taskIdentifier = window.Tag as TaskIdentifier;
             // Skipped when the binder is already gone, since there is then no open-presentations
             // list to remove the task from.
-            if (taskIdentifier != null && Beldalio.Beldalio.HasCurrentBinder)
+            if (taskIdentifier != null && Beldalio.HasCurrentBinder)
             {
 
-                OpenedPresentationTaskList presentations = Beldalio.Beldalio.CurrentBinder.Presentations;
+                OpenedPresentationTaskList presentations = Beldalio.CurrentBinder.Presentations;
                 QuadriTaskDefinition taskDef = presentations.FindTask(taskIdentifier);
                 if (taskDef != null)
                 {

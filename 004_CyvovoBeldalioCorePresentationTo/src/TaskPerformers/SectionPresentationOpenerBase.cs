@@ -7,7 +7,6 @@ using Cyvovo.Core.Selection;
 using Cyvovo.Core.UI;
 using Cyvovo.Core.UI.Forms;
 using Cyvovo.Beldalio.Core.IO;
-using Cyvovo.Beldalio.Core.QuadriModel;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
 {

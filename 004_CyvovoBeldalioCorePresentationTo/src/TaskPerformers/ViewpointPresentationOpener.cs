@@ -4,8 +4,6 @@ using Cyvovo.Core.Application;
 using Cyvovo.Core.Selection;
 using Cyvovo.Core.UI;
 using Cyvovo.Beldalio.Core.IO;
-using Cyvovo.Beldalio.Core.QuadriModel;
-using Cyvovo.Beldalio.Beldalio;
 using Cyvovo.Core.Execution;
 using Cyvovo.Core.UI.Forms;
 using System.Windows.Forms;
@@ -88,11 +86,11 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
             {
                 return null;
             }
-            if (Beldalio.Beldalio.CurrentBinder == null)
+            if (Beldalio.CurrentBinder == null)
             {
                 return null;
             }
-            QuadriModel binderActiveModel = Beldalio.Beldalio.CurrentBinder.ActiveModel;
+            QuadriModel binderActiveModel = Beldalio.CurrentBinder.ActiveModel;
             if (binderActiveModel == null)
             {
                 return null;
@@ -139,7 +137,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
                 throw new ArgumentNullException("taskDefinition");
             }
 
-            if (Beldalio.Beldalio.CurrentBinder == null)
+            if (Beldalio.CurrentBinder == null)
             {
                 throw new InvalidOperationException("No current binder");
             }
@@ -169,7 +167,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
         /// <returns>True if a task with this definition can be performed by this performer</returns>
         public bool CanPerformTask(QuadriTaskDefinition taskDefinition)
         {
-            return Beldalio.Beldalio.CurrentBinder != null && taskDefinition != null && taskDefinition.TaskTypeTag == this.Tag;
+            return Beldalio.CurrentBinder != null && taskDefinition != null && taskDefinition.TaskTypeTag == this.Tag;
         }
 
         public bool Prepare(TaskPerformerPrepareMode mode, QuadriTaskDefinition taskDefinition)

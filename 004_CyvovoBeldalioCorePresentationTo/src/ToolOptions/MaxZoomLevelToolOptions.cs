@@ -3,7 +3,7 @@ using System;
 using Cyvovo.Core.Tools;
 
 
-namespace Cyvovo.Beldalio.Core.PresentationTools.ToolOptions
+namespace Cyvovo.Beldalio.Core.PresentationTools.SubTools
 {
     /// <summary>
     /// Options holding the maximum zoom-in distance for plan windows, with change notification.

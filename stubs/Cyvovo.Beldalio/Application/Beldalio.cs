@@ -43,7 +43,18 @@ namespace Cyvovo.Beldalio
         /// <summary>
         /// The binder of open models; null before one is opened or made.
         /// </summary>
-        public static QuadriBinder CurrentBinder { get; set; }
+        public static QuadriBinder CurrentBinder
+        {
+            get { return s_CurrentBinder; }
+            set
+            {
+                s_CurrentBinder = value;
+                // the binder is the set of open models: the host reports the change
+                ApplicationBase.DataManager?.OnCurrentModelSetChanged();
+            }
+        }
+
+        private static QuadriBinder s_CurrentBinder;
     }
 
     /// <summary>
@@ -90,7 +101,7 @@ namespace Cyvovo.Beldalio
         /// </summary>
         internal static string DrawingRuleFolder(DrawingRuleType type)
         {
-            return Path.Combine(ApplicationDataFolder, "DrawingRules", type.ToString().TrimStart('_'));
+            return Path.Combine(ApplicationDataFolder, "DrawingRules", DrawingRuleFolderName(type));
         }
 
         /// <summary>
@@ -134,5 +145,8 @@ namespace Cyvovo.Beldalio.Properties
         public string UploadedToServer_PlanWindow_PresentationStyle { get; set; } = "";
 
         public string UploadedToServer_3D_PresentationStyle { get; set; } = "";
+
+        /// <summary>A presentation opens in its window as soon as its task is made.</summary>
+        public bool AutoOpenPresentations { get; set; } = true;
     }
 }

@@ -297,7 +297,7 @@ namespace Cyvovo.Beldalio.Core
         public double EndPosition { get; private set; }
     }
 
-    public class QuadriLocationShapeCollection : IEnumerable<QuadriLocationShapeBase>
+    public partial class QuadriLocationShapeCollection : IEnumerable<QuadriLocationShapeBase>
     {
         private readonly List<QuadriLocationShapeBase> m_Items = new List<QuadriLocationShapeBase>();
 

@@ -157,6 +157,8 @@ namespace Cyvovo.Beldalio.Core
         public string SerializeToXml()
         {
             var element = new XElement("Selection", new XAttribute("modelId", ModelId));
+            if (ChoosenTaskDefinitionIds.Count > 0)
+                element.Add(new XAttribute("tasks", string.Join(" ", ChoosenTaskDefinitionIds)));
             if (m_FeatureQuery != null)
                 element.Add(m_FeatureQuery.ToXml());
             return element.ToString(SaveOptions.DisableFormatting);
@@ -169,6 +171,7 @@ namespace Cyvovo.Beldalio.Core
                 return null;
             var element = XElement.Parse(xml);
             var selection = new QuadriSelection((int?)element.Attribute("modelId") ?? 0);
+            selection.ChoosenTaskDefinitionIds.AddRange(QuadriFeatureQuery.ParseIds((string)element.Attribute("tasks") ?? ""));
             var query = element.Element("FeatureQuery");
             if (query != null)
                 selection.m_FeatureQuery = QuadriFeatureQuery.FromXml(query);
@@ -191,7 +194,7 @@ namespace Cyvovo.Beldalio.Core
             QuadriFeatureQuery query = selection.HasFeatureQuery ? selection.FeatureQuery : null;
             foreach (QuadriFeatureItem feature in FeatureList)
             {
-                if (picked.Contains(feature.FeatureId) || (query != null && query.Matches(feature)))
+                if ((picked.Contains(feature.FeatureId) || (query != null && query.Matches(feature))) && selection.InChosenTasks(this, feature))
                     result.AddItem(feature);
             }
             return result;

@@ -7,24 +7,34 @@ namespace Cyvovo.Beldalio.Core
     public enum DrawingRuleType
     {
         _2DPlan,
-        _3D
+        _3D,
+        Unknown = -1,
+        Plan = _2DPlan,
+        PlanWindow = _2DPlan,
+        VR = _3D,
+        PresentationWindow = _3D,
+        CrossSection = 2,
+        CrossSectionWindow = CrossSection,
+        LongSection = 3,
+        LongSectionWindow = LongSection,
+        PipeStressModel = 4,
     }
 
-    public class DrawingRuleItem
+    public partial class DrawingRuleItem
     {
         internal DrawingRuleItem(DrawingRuleType type, string fileName)
         {
             Type = type;
-            FileName = fileName;
+            FileName = new FileInfo(fileName);
         }
 
         public DrawingRuleType Type { get; private set; }
 
-        public string FileName { get; private set; }
+        public FileInfo FileName { get; private set; }
 
         public string DisplayName
         {
-            get { return Path.GetFileNameWithoutExtension(FileName); }
+            get { return Path.GetFileNameWithoutExtension(FileName.Name); }
         }
 
         public override string ToString()

@@ -335,7 +335,7 @@ namespace Cyvovo.Beldalio.Core
             ModelId = modelId;
         }
 
-        public int ModelId { get; private set; }
+        public int ModelId { get; set; }
 
         public bool SelectAll { get; set; } = true;
 
@@ -356,9 +356,9 @@ namespace Cyvovo.Beldalio.Core
         /// <summary>
         /// The features the query is limited to; null when it is not limited to instances.
         /// </summary>
-        public List<int> GetFeatureInstances()
+        public FeatureInstanceList GetFeatureInstances()
         {
-            return m_FeatureInstances == null ? null : new List<int>(m_FeatureInstances);
+            return m_FeatureInstances == null ? null : new FeatureInstanceList(ModelId, m_FeatureInstances);
         }
 
         internal bool SelectsType(int featureTypeId)

@@ -224,7 +224,7 @@ namespace Cyvovo.Beldalio.Core
 
         internal List<QuadriNetElementItem> NetElementList { get; } = new List<QuadriNetElementItem>();
 
-        internal bool IsDisposed
+        public bool IsDisposed
         {
             get { return m_Disposed; }
         }
@@ -835,7 +835,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// Facts kept with a model: its area of interest (an empty one reads as null).
     /// </summary>
-    public class QuadriModelInformation
+    public partial class QuadriModelInformation
     {
         private readonly QuadriModel m_Model;
 

@@ -36,6 +36,7 @@
 //     <Task name="Survey" taskType="12" guid="..." tag="AFP" readOnly="true" lockedBy="Anna"
 //           new="true" updated="true" deleted="true">
 //       <Attachment file="notes.txt"/>             relative to the model file's folder
+//       <Property tag="SourceSelection">...</Property>  a text setting of the task (its serializer's)
 //       <Execution name="Run 1">
 //         <Result types="1 2" features="100 101"/> feature types and feature ids it produced
 //         <NetResult netElements="500"/>
@@ -282,6 +283,8 @@ namespace Cyvovo.Beldalio.Core
             definition.TaskTypeTag = (string)e.Attribute("tag");
             foreach (XElement a in e.Elements("Attachment"))
                 definition.Attachments.Add((string)a.Attribute("file"));
+            foreach (XElement p in e.Elements("Property"))
+                TaskPropertyStore.For(definition)[(string)p.Attribute("tag")] = p.Value;
             foreach (XElement x in e.Elements("Execution"))
             {
                 var execution = new QuadriTaskExecution(definition, (string)x.Attribute("name"));

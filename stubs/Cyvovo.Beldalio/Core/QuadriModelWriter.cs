@@ -151,6 +151,8 @@ namespace Cyvovo.Beldalio.Core
                 e.Add(new XAttribute("tag", definition.TaskTypeTag));
             foreach (string attachment in definition.Attachments)
                 e.Add(new XElement("Attachment", new XAttribute("file", attachment)));
+            foreach (var property in TaskPropertyStore.For(definition).Where(p => p.Value is string))
+                e.Add(new XElement("Property", new XAttribute("tag", property.Key), property.Value));
             foreach (QuadriTaskExecution execution in definition.Executions)
             {
                 var x = new XElement("Execution", new XAttribute("name", execution.Name ?? ""));

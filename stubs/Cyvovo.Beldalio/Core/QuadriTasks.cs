@@ -25,6 +25,8 @@ namespace Cyvovo.Beldalio.Core
         bool ReadOnly { get; set; }
 
         QuadriModel Model { get; }
+
+        QuadriTaskIndex TaskIndex { get; }
     }
 
     public interface ITaskFolder : ITaskType
@@ -48,7 +50,7 @@ namespace Cyvovo.Beldalio.Core
         bool IsChildAllowTo(string taskTypeTag, ChildPermission permission);
     }
 
-    public abstract class QuadriTaskType : ITaskType
+    public abstract partial class QuadriTaskType : ITaskType
     {
         private string m_Name;
 
@@ -183,7 +185,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriTaskRoot : QuadriTaskFolder
+    public partial class QuadriTaskRoot : QuadriTaskFolder
     {
         internal QuadriTaskRoot(QuadriModel model)
             : base(model, model?.Name ?? "")
@@ -286,7 +288,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// A task definition that holds task types of its own.
     /// </summary>
-    public class QuadriCompositeTaskDefinition : QuadriTaskDefinition, ITaskFolder
+    public partial class QuadriCompositeTaskDefinition : QuadriTaskDefinition, ITaskFolder
     {
         internal QuadriCompositeTaskDefinition(QuadriModel model, string name)
             : base(model, name)
@@ -317,7 +319,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public class QuadriTaskExecution
+    public partial class QuadriTaskExecution
     {
         internal QuadriTaskExecution(QuadriTaskDefinition definition, string name)
         {
@@ -340,7 +342,7 @@ namespace Cyvovo.Beldalio.Core
         public QuadriNetElementQuery NetElementResultQuery { get; internal set; }
     }
 
-    public class QuadriTaskIndex
+    public partial class QuadriTaskIndex
     {
         private readonly QuadriTaskTree m_Tree;
 

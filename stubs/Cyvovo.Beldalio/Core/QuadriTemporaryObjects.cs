@@ -69,7 +69,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// Selects every temporary object of a model.
     /// </summary>
-    public class TemporaryModelQuery
+    public partial class TemporaryModelQuery
     {
     }
 

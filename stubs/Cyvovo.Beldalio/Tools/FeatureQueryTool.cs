@@ -7,7 +7,7 @@ using Cyvovo.Core.UI;
 
 namespace Cyvovo.Beldalio.Core.Tools
 {
-    public class FeatureQueryToolOptions : ToolOptions
+    public partial class FeatureQueryToolOptions : ToolOptions
     {
         private QuadriModel m_CurrentModel;
         private QuadriSelection m_SelectionQuery;
@@ -45,7 +45,7 @@ namespace Cyvovo.Beldalio.Core.Tools
         }
     }
 
-    public class FeatureQueryTool : Tool
+    public partial class FeatureQueryTool : Tool
     {
         public FeatureQueryTool(string toolId)
             : base(true, new FeatureQueryToolOptions())

@@ -51,7 +51,7 @@ namespace Cyvovo.Core.Actions
         private readonly MethodInfo m_CanExecuteMethod;
 
         public MethodAction(MethodInfo method, ActionMethodAttribute attribute, MethodInfo canExecuteMethod)
-            : base(method.DeclaringType.FullName + ":" + method.Name, attribute.Name, attribute.Description, method.DeclaringType.Name)
+            : base(method.DeclaringType.FullName + ":" + method.Name, attribute.Name ?? method.Name, attribute.Description, method.DeclaringType.Name)
         {
             m_Method = method;
             m_CanExecuteMethod = canExecuteMethod;

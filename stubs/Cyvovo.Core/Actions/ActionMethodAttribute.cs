@@ -8,6 +8,11 @@ namespace Cyvovo.Core.Actions
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
     public sealed class ActionMethodAttribute : Attribute
     {
+        public ActionMethodAttribute()
+            : this(null, string.Empty, null)
+        {
+        }
+
         public ActionMethodAttribute(string name)
             : this(name, string.Empty, null)
         {

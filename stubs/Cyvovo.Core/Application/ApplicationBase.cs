@@ -57,7 +57,7 @@ namespace Cyvovo.Core.Application
         /// <summary>
         /// The environment the application runs in (an EnvironmentBase).
         /// </summary>
-        public object Environment { get; } = new EnvironmentBase();
+        public EnvironmentBase Environment { get; } = new EnvironmentBase();
 
         /// <summary>
         /// The user of this machine is signed in. A MainWindow shows the actions and tools

@@ -4,7 +4,7 @@ using Cyvovo.Core.Tools;
 
 namespace Cyvovo.Core.Interaction
 {
-    public class InteractionManager
+    public partial class InteractionManager
     {
         /// <summary>The controller taking the input now; null while none does.</summary>
         public InteractionControllerBase ActiveController { get; set; }

@@ -8,7 +8,7 @@ using Cyvovo.Core.Model;
 
 namespace Cyvovo.Core.Selection
 {
-    public class SelectManager
+    public partial class SelectManager
     {
         public static SelectManager Instance { get; } = new SelectManager();
 
@@ -26,7 +26,7 @@ namespace Cyvovo.Core.Selection
 
         public void MultipleItemsChosen(IEnumerable<SelectedItemBase> items, ItemCombinationMethod method)
         {
-            List<IObjectBase> chosen = items.Select(i => i.Item).Where(i => i != null).ToList();
+            List<IObjectBase> chosen = items.Select(i => i.Item).Where(i => i != null && (SelectCondition == null || SelectCondition.IsTrue(i))).ToList();
             List<IObjectBase> selection = CurrentSelection.Items;
             switch (method)
             {
@@ -78,6 +78,7 @@ namespace Cyvovo.Core.Selection
         Replace,
         Add,
         Combine = Add,
-        Remove
+        Remove,
+        OverwriteSelection = Replace
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Cyvovo.Core.Tools
 {
-    public abstract class ComprehensiveTool : ToolBase
+    public abstract partial class ComprehensiveTool : ToolBase
     {
         private List<ToolBase> m_SubTools;
 
@@ -59,6 +59,7 @@ namespace Cyvovo.Core.Tools
         internal bool DoBeforeEnter(ToolActivationArgs args)
         {
             EnsureSubTools();
+            CurrentActivationArgs = args;
             bool cancel = false;
             OnBeforeEnter(args, ref cancel);
             return !cancel;

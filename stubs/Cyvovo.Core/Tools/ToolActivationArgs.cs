@@ -1,7 +1,7 @@
 // Stand-in for the host's tool activation arguments (Cyvovo.Core): what the tool is started on.
 namespace Cyvovo.Core.Tools
 {
-    public class ToolActivationArgs
+    public partial class ToolActivationArgs
     {
         public ToolActivationArgs(object target)
         {

@@ -2,12 +2,14 @@
 // tool manager; a sub-tool works inside a comprehensive tool.
 namespace Cyvovo.Core.Tools
 {
-    public abstract class ToolBase
+    public abstract partial class ToolBase
     {
         protected ToolBase(bool isSubTool, ToolOptions options)
         {
             IsSubTool = isSubTool;
             Options = options;
+            if (options != null)
+                options.Changed += Options_Changed;
         }
 
         public bool IsSubTool { get; private set; }

@@ -8,7 +8,7 @@ using Cyvovo.Core.UI;
 
 namespace Cyvovo.Core.Tools
 {
-    public class ToolManager
+    public partial class ToolManager
     {
         private readonly List<ToolBase> m_Tools = new List<ToolBase>();
         private readonly List<RibbonToolOptionsControl> m_OptionsControls = new List<RibbonToolOptionsControl>();
@@ -70,12 +70,13 @@ namespace Cyvovo.Core.Tools
 
         /// <summary>
         /// A sub-tool is activated within the active comprehensive tool it belongs to; any other
-        /// tool (a sub-tool registered here on its own too) first ends the active one. Returns false
+        /// tool (a sub-tool registered here on its own too, outside its tool) first ends the active
+        /// one. Returns false
         /// when the tool may not or did not start.
         /// </summary>
         public bool Activate(ToolBase tool, ToolActivationArgs args)
         {
-            if (tool.IsSubTool && !m_Tools.Contains(tool))
+            if (tool.IsSubTool && (!m_Tools.Contains(tool) || (ActiveComprehensiveTool != null && ActiveComprehensiveTool.SubTools.Contains(tool))))
             {
                 ComprehensiveTool parent = ActiveComprehensiveTool;
                 if (parent == null || !parent.SubTools.Contains(tool) || !tool.CanActivate(args))
@@ -132,7 +133,10 @@ namespace Cyvovo.Core.Tools
             m_MainTool = null;
             tool.DoExit();
             foreach (RibbonToolOptionsControl control in FindOptionsControls(tool.Options))
+            {
                 control.Options = null;
+                control.ToolDeactivated();
+            }
             ActiveToolChanged?.Invoke(this, EventArgs.Empty);
         }
     }

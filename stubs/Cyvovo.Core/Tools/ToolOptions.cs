@@ -9,6 +9,18 @@ namespace Cyvovo.Core.Tools
         private int m_UpdateCount;
         private bool m_ChangedDuringUpdate;
 
+        public ToolOptions()
+        {
+        }
+
+        /// <summary>Options reset when their tool starts (a stand-in keeps the flag only).</summary>
+        public ToolOptions(bool resetOnActivate)
+        {
+            ResetOnActivate = resetOnActivate;
+        }
+
+        public bool ResetOnActivate { get; private set; }
+
         public event EventHandler Changed;
 
         public virtual void Reset()
@@ -25,12 +37,17 @@ namespace Cyvovo.Core.Tools
             if (m_UpdateCount == 0 || --m_UpdateCount > 0 || !m_ChangedDuringUpdate)
                 return;
             m_ChangedDuringUpdate = false;
-            Changed?.Invoke(this, EventArgs.Empty);
+            OnChanged(EventArgs.Empty);
         }
 
         /// <summary>
         /// Reports a change made from outside the options.
         /// </summary>
+        protected virtual void OnChanged(EventArgs e)
+        {
+            Changed?.Invoke(this, e);
+        }
+
         public void NotifyChanged()
         {
             NotifyChange();
@@ -43,7 +60,7 @@ namespace Cyvovo.Core.Tools
                 m_ChangedDuringUpdate = true;
                 return;
             }
-            Changed?.Invoke(this, EventArgs.Empty);
+            OnChanged(EventArgs.Empty);
         }
     }
 }

@@ -12,7 +12,7 @@ using Cyvovo.Core.UI.Forms;
 
 namespace Cyvovo.Core.UI
 {
-    public class GraphicalWindow : UiWindowBase
+    public partial class GraphicalWindow : UiWindowBase
     {
         private readonly Label m_DrawingRuleLabel = new Label();
         private readonly ListBox m_Shown = new ListBox();
@@ -42,7 +42,7 @@ namespace Cyvovo.Core.UI
 
         public object Target { get; private set; }
 
-        public object CurrentDrawingRule
+        public dynamic CurrentDrawingRule
         {
             get { return m_CurrentDrawingRule; }
             set

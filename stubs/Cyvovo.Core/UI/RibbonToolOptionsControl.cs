@@ -33,7 +33,11 @@ namespace Cyvovo.Core.UI
             set
             {
                 if (m_Options != null)
+                {
                     m_Options.Changed -= Options_Changed;
+                    if (value == null)
+                        OnOptionsRemoved(m_Options);
+                }
                 m_Options = value;
                 if (m_Options != null)
                 {

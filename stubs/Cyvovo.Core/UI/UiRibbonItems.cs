@@ -19,21 +19,10 @@ namespace Cyvovo.Core.UI
         ContentUnderText = TextBelow,
         Default = TextBelow,
         Nothing,
-        TextOnly
+        TextOnly,
+        TextAboveImage
     }
 
-    public class SuperToolTip
-    {
-        public SuperToolTip(string title, string description)
-        {
-            Title = title;
-            Description = description;
-        }
-
-        public string Title { get; private set; }
-
-        public string Description { get; private set; }
-    }
 
     public abstract class UiRibbonItem : UiRibbonChunkItem
     {
@@ -184,7 +173,7 @@ namespace Cyvovo.Core.UI
         }
     }
 
-    public class UiRibbonCheckbox : UiRibbonItem
+    public partial class UiRibbonCheckbox : UiRibbonItem
     {
         public UiRibbonCheckbox(string text)
             : base(new CheckBox { AutoSize = true }, text)

@@ -17,7 +17,8 @@ namespace Cyvovo.Core.UI
         OneRow,
         Small,
         Vertical,
-        MinimalHorizontalAndVertical
+        MinimalHorizontalAndVertical,
+        TwoRows
     }
 
     public enum UiLayoutDirection
@@ -206,7 +207,7 @@ namespace Cyvovo.Core.UI
     /// <summary>
     /// A combo box of ribbon items; the chosen item is SelectedItem.
     /// </summary>
-    public class UiRibbonComboBox : UiRibbonItem
+    public partial class UiRibbonComboBox : UiRibbonItem
     {
         private readonly List<UiRibbonItem> m_Items = new List<UiRibbonItem>();
 

@@ -12,10 +12,13 @@ namespace Cyvovo.Core.UnitTransformationWrapper
         Meter,
         ApplicationUnit,
         Metric = Meter,
-        Topocentric = ApplicationUnit
+        Topocentric = ApplicationUnit,
+        Centimeter,
+        SwedishDistanceUnit = Centimeter,
+        Metre
     }
 
-    public class Units
+    public partial class Units
     {
         /// <summary>
         /// The unit system distances are shown in.
@@ -39,7 +42,9 @@ namespace Cyvovo.Core.UnitTransformationWrapper
 
         private static double MetersPer(DistanceType type)
         {
-            return type == DistanceType.Meter || Units.ApplicationUnitSystem == UnitSystem.METRE ? 1 : 0.001;
+            if (type == DistanceType.Centimeter)
+                return 0.01;
+            return type == DistanceType.Meter || type == DistanceType.Metre || Units.ApplicationUnitSystem == UnitSystem.METRE ? 1 : 0.001;
         }
     }
 }

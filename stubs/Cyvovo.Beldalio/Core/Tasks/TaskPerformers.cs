@@ -16,6 +16,8 @@ namespace Cyvovo.Beldalio.Core
         Create,
         Edit,
         Open,
+        Run,
+        Present,
     }
 
     public enum TaskPerformerPrepareMode
@@ -140,7 +142,7 @@ namespace Cyvovo.Beldalio.Core
     /// A comprehensive tool that performs a task: while it is active it works on the current task
     /// of the active model (a new one when none is current); confirming records an execution.
     /// </summary>
-    public abstract class TaskPerformerComprehensiveTool : ComprehensiveTool
+    public abstract partial class TaskPerformerComprehensiveTool : ComprehensiveTool
     {
         protected TaskPerformerComprehensiveTool(ToolOptions options)
             : base(false, options)
@@ -162,6 +164,7 @@ namespace Cyvovo.Beldalio.Core
         protected override void Enter()
         {
             base.Enter();
+            Helper.CurrentTaskDefinition = TaskToEdit();
             Helper.Begin();
             InitializeOptions(Helper.TaskSerializer);
         }
@@ -193,7 +196,7 @@ namespace Cyvovo.Beldalio.Core
     /// <summary>
     /// The current model, task and task serializer of a task-performing tool.
     /// </summary>
-    public class TaskPerformerToolHelper
+    public partial class TaskPerformerToolHelper
     {
         private readonly TaskPerformerComprehensiveTool m_Tool;
         private TaskSerializerBase m_TaskSerializer;
@@ -252,12 +255,12 @@ namespace Cyvovo.Beldalio.Core
             if (CurrentTaskDefinition == null || CurrentTaskDefinition.Model != model)
             {
                 var serializer = m_TaskSerializer ?? m_Tool.NewTaskSerializer();
-                var definition = new QuadriTaskDefinition(model, serializer.Definition.Name)
-                {
-                    TaskTypeID = model.NewLocalTaskTypeId(),
-                    IsNew = true,
-                    TaskTypeTag = serializer.Definition.Tag,
-                };
+                var definition = m_Tool.UseCompositeTaskDefinitions
+                    ? new QuadriCompositeTaskDefinition(model, serializer.Definition.Name)
+                    : new QuadriTaskDefinition(model, serializer.Definition.Name);
+                definition.TaskTypeID = model.NewLocalTaskTypeId();
+                definition.IsNew = true;
+                definition.TaskTypeTag = serializer.Definition.Tag;
                 model.TaskRoot.Children.Add(definition);
                 model.MarkModified();
                 CurrentTaskDefinition = definition;

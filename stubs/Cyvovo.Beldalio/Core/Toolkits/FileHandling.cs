@@ -14,7 +14,7 @@ namespace Cyvovo.Beldalio.Core.Toolkits
     /// <summary>
     /// The models a user works with together; saved as &lt;Binder&gt;&lt;Model file="..."/&gt;...
     /// </summary>
-    public class QuadriBinder
+    public class QuadriBinder : Binder
     {
         private QuadriModel m_ActiveModel;
 
@@ -47,6 +47,7 @@ namespace Cyvovo.Beldalio.Core.Toolkits
         /// </summary>
         public void Save()
         {
+            OnSaving();
             Models.RemoveAll(m => m.IsDisposed);
             if (m_ActiveModel != null && m_ActiveModel.IsDisposed)
                 m_ActiveModel = null;

@@ -4,7 +4,7 @@ using Cyvovo.Core.Model;
 
 namespace Cyvovo.Core.UI.Collections
 {
-    public class SourceDisplayDataPair
+    public partial class SourceDisplayDataPair
     {
         public SourceDisplayDataPair(QueryObjectSetPair source)
         {

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Cyvovo.Core.UI.Forms
 {
-    public class UiWindowBase : Form
+    public class UiWindowBase : UiFormBase
     {
         public UiWindowBase()
         {
