@@ -74,6 +74,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             this.m_RuleTypePage.Dock = DockStyle.Fill;
             TaskSettingButtons.Add(m_RuleTypeButton);
             TaskSettingPages.Add(this.CreatePage(m_RuleTypeButton, Properties.Resources.AFPUI_RuleType, m_RuleTypePage));
+            this.m_FeatureTypePage.OnSelectedFeatureType += this.m_RuleTypePage.UpdateFeatureType;
 
             // This tag comparison is case-sensitive, while the tag checks inside the block compare
             // upper-cased text.

@@ -15,6 +15,7 @@ namespace Cyvovo.Beldalio.Core.AFP
   /// </summary>
   public class AFPCreateFeatureRuleTypePage : UserControl
   {
+    private readonly QuadriModel m_Model;
     private readonly AFPCreateFeatureRule m_Rule;
     private readonly ComboBox m_OptionsCombo = new ComboBox();
     private readonly TextBox m_LanesTextBox = new TextBox();
@@ -26,6 +27,7 @@ namespace Cyvovo.Beldalio.Core.AFP
 
     public AFPCreateFeatureRuleTypePage(QuadriModel model, AFPCreateFeatureRule rule)
     {
+      m_Model = model;
       m_Rule = rule;
 
       m_AttributeColumn = AFPEditorPageUtils.ComboColumn(Resources.AFPUI_ColumnAttrType, AFPEditorPageUtils.AttributeTypeItems(model, new[] { rule.FeatureTypeId }));
@@ -69,6 +71,21 @@ namespace Cyvovo.Beldalio.Core.AFP
         row.Cells[m_StepColumn.Index].Value = attributeRule.Step;
       }
       UpdateLanesEnabled();
+    }
+
+    /// <summary>
+    /// Offers the attributes of another feature type (picked on the feature type page); a row
+    /// whose attribute that type does not have is emptied.
+    /// </summary>
+    public void UpdateFeatureType(int featureTypeId)
+    {
+      var items = AFPEditorPageUtils.AttributeTypeItems(m_Model, new[] { featureTypeId });
+      foreach (DataGridViewRow row in m_AttributeGrid.Rows)
+      {
+        if (row.Cells[m_AttributeColumn.Index].Value is int id && !items.Any(x => x.Object == id))
+          row.Cells[m_AttributeColumn.Index].Value = null;
+      }
+      m_AttributeColumn.DataSource = items;
     }
 
     private void UpdateLanesEnabled()
