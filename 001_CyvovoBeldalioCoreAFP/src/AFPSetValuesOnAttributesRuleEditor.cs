@@ -41,6 +41,8 @@ namespace Cyvovo.Beldalio.Core.AFP
         /// </summary>
         private BindingList<AFPCreateFeatureAttributeRuleRow> m_editingARules = new BindingList<AFPCreateFeatureAttributeRuleRow>();
         private AFPSetValueOnAttributesRule m_Rule;
+        /// <summary>The name/value list edited in this dialog; written to m_Rule in UpdateData.</summary>
+        private List<Tuple<string, QuadriAttributeValueType, string>> m_nameValues;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label label1;
@@ -425,6 +427,8 @@ namespace Cyvovo.Beldalio.Core.AFP
             m_Rule.TargetFeatureTypeId = ft.FeatureTypeId;
             m_Rule.AppendToExisting = m_chkAppendToExisting.Checked;
             m_Rule.UpdateToAllFeatureType = m_chkUpateAllFT.Checked;
+            if (m_nameValues != null)
+                m_Rule.NameValueAttributes = m_nameValues;
             m_Rule.AttributeRules.Clear();
             foreach (AFPCreateFeatureAttributeRuleRow r in m_editingARules)
             {
@@ -570,12 +574,12 @@ namespace Cyvovo.Beldalio.Core.AFP
             if (fType == null)
                 return;
 
-            // Nothing opens without a selected feature type. The rule's list is replaced only when
-            // that dialog returns OK.
-            AFPUpdateGenericPropertiesForm f = new AFPUpdateGenericPropertiesForm(m_Rule.NameValueAttributes);
+            // Nothing opens without a selected feature type. The list is replaced only when that
+            // dialog returns OK, and reaches the rule with this dialog's OK.
+            AFPUpdateGenericPropertiesForm f = new AFPUpdateGenericPropertiesForm(m_nameValues ?? m_Rule.NameValueAttributes);
             if ( f.ShowDialog() == DialogResult.OK)
             {
-                m_Rule.NameValueAttributes = f.NameValueList;
+                m_nameValues = f.NameValueList;
             }
         }
 

@@ -44,7 +44,7 @@ namespace Cyvovo.Beldalio.Core
             {
                 EnsureNotDisposed();
                 if (null == m_AttributeTypeGroups)
-                    m_AttributeTypeGroups = new QuadriAttributeTypeGroupCollection(new List<QuadriAttributeTypeGroup>());
+                    m_AttributeTypeGroups = new QuadriAttributeTypeGroupCollection(m_Model.AttributeTypeGroupList);
                 return m_AttributeTypeGroups;
             }
         }

@@ -40,7 +40,7 @@ namespace Beldalio.Tests
         }
 
         /// <summary>An answer: fills the dialog in, then clicks the button it returns; a dialog left open is cancelled and noted.</summary>
-        private static Action<Form> Then(List<string> notes, Func<Form, Button> fill)
+        internal static Action<Form> Then(List<string> notes, Func<Form, Button> fill)
         {
             return form =>
             {
@@ -54,7 +54,7 @@ namespace Beldalio.Tests
             };
         }
 
-        private static Button OkOf(Form form, bool ok)
+        internal static Button OkOf(Form form, bool ok)
         {
             return ok ? form.AcceptButton as Button ?? Field<Button>(form, "m_buttonSavetoTask") : (Button)form.CancelButton;
         }

@@ -21,6 +21,8 @@ namespace Cyvovo.Beldalio.Core.AFP
       m_Settings = settings;
       m_Model = model;
       TableLayoutPanel table = AFPFormLayout.Setup(this, Properties.Resources.AFP_SelectionType, Commit, 420, 420);
+      // The rule view shows this editor modeless, where a button's DialogResult does not close it.
+      ((Button)CancelButton).Click += (s, e) => Close();
       m_Types = new[]
       {
         new RadioButton { Text = Properties.Resources.SelectDataChunk_AllDataInModel, Tag = AFPGraphicRuleSettings.SelectionType.AllDataInTheModel },

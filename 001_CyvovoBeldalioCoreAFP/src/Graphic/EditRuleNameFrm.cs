@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Cyvovo.Beldalio.Core.AFP.Graphic;
 using Cyvovo.Beldalio.Core.AFP;
@@ -65,8 +66,8 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             }
             else
             {
-                // A new rule name must not match the id of a file already in m_rules.
-                if (string.IsNullOrEmpty(name) || m_rules.FileById(name) != null)
+                // A new rule name must not match the name of a rule already in m_rules.
+                if (string.IsNullOrEmpty(name) || m_rules.Rules.Any(r => r.Name == name))
                 {
                     m_txtName.Focus();
                     m_txtName.SelectAll();

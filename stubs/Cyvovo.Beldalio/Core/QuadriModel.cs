@@ -215,6 +215,8 @@ namespace Cyvovo.Beldalio.Core
 
         internal Dictionary<int, QuadriAttributeType> AttributeTypeList { get; } = new Dictionary<int, QuadriAttributeType>();
 
+        internal List<QuadriAttributeTypeGroup> AttributeTypeGroupList { get; } = new List<QuadriAttributeTypeGroup>();
+
         internal List<QuadriFeatureItem> FeatureList { get; } = new List<QuadriFeatureItem>();
 
         /// <summary>

@@ -13,6 +13,8 @@
 //                        value is the id of a feature of type 1 (the feature's parent)
 //       enumerated values and spatial attribute types: see QuadriConversionTypes.cs
 //     </FeatureType>
+//     <AttributeTypeGroup id="5" name="Surface" attributes="10 20"/>  a group of the attribute types
+//                        (of any feature type) with those ids
 //     <NetElement id="500" deleted="true"/>                        (deleted defaults to false)
 //     ref links, nodes, ports, and the extents of features: see QuadriNetworkFile.cs
 //     <Feature id="100" type="1" phase="Existing" startDate="2024-01-31" endDate="2030-12-31">
@@ -159,6 +161,15 @@ namespace Cyvovo.Beldalio.Core
                 QuadriConversionTypesReader.ReadSpatialAttributeTypes(featureType, e);
                 QuadriNetworkFile.ReadLocationalAttributeTypes(featureType, e);
                 model.FeatureTypeList.Add(featureType);
+            }
+            model.AttributeTypeGroupList.Clear();
+            foreach (XElement g in root.Elements("AttributeTypeGroup"))
+            {
+                var group = new QuadriAttributeTypeGroup { Id = (int)g.Attribute("id"), Name = (string)g.Attribute("name") };
+                foreach (string id in ((string)g.Attribute("attributes") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    if (model.AttributeTypeList.TryGetValue(int.Parse(id, CultureInfo.InvariantCulture), out QuadriAttributeType attributeType))
+                        group.AttributeTypes.Add(attributeType);
+                model.AttributeTypeGroupList.Add(group);
             }
             foreach (XElement a in root.Elements("FeatureType").Elements("AttributeType").Where(a => a.Attribute("associated") != null))
                 model.AttributeTypeList[(int)a.Attribute("id")].AssociatedFeatureType = model.FeatureTypeList.Find(t => t.FeatureTypeId == (int)a.Attribute("associated"));

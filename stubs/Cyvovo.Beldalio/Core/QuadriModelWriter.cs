@@ -29,6 +29,9 @@ namespace Cyvovo.Beldalio.Core
 
             foreach (QuadriFeatureTypeItem featureType in model.FeatureTypeList)
                 root.Add(FeatureTypeElement(featureType));
+            foreach (QuadriAttributeTypeGroup group in model.AttributeTypeGroupList)
+                root.Add(new XElement("AttributeTypeGroup", new XAttribute("id", group.Id), new XAttribute("name", group.Name ?? ""),
+                    new XAttribute("attributes", string.Join(" ", group.AttributeTypes.Select(a => a.Id)))));
             foreach (QuadriNetElementItem netElement in model.NetElementList)
                 root.Add(Written(NetElementElement(netElement), netElement.Source, netElement.SourceCanonical));
             root.Add(QuadriNetworkFile.PortElements(model));

@@ -29,6 +29,21 @@ namespace DevExpress.XtraGrid
             DataError += (s, e) => e.ThrowException = false;
         }
 
+        /// <summary>
+        /// Mono moves the current cell onto the new row when the bound list grows before the grid
+        /// has a row for the new item, and takes that move for the user starting a row (adding
+        /// another item, and failing on it); only a move while the list is no longer than the grid's
+        /// rows is the user's.
+        /// </summary>
+        protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+        {
+            if (base.DataSource is System.Collections.IList list && list.Count > Rows.Count - 1)
+            {
+                return;
+            }
+            base.OnUserAddedRow(e);
+        }
+
         public BaseView MainView
         {
             get { return m_MainView; }

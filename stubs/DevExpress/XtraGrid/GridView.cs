@@ -451,6 +451,9 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             }
             grid.DataSource = null;
+            // Columns are made with no unbound new row, which the binding below would have to leave.
+            bool addRows = grid.AllowUserToAddRows;
+            grid.AllowUserToAddRows = false;
             grid.Columns.Clear();
             m_SelectorColumn = null;
             if (OptionsSelection.MultiSelectMode == GridMultiSelectMode.CheckBoxRowSelect && !string.IsNullOrEmpty(OptionsSelection.CheckBoxSelectorField))
@@ -470,6 +473,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 grid.Columns.Add(gridColumn);
             }
             grid.DataSource = m_Binding;
+            grid.AllowUserToAddRows = addRows;
             ScheduleApply();
         }
 
