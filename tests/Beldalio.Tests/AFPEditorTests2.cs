@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Cyvovo.Beldalio.Core;
+using Cyvovo.Beldalio.Core.AFP;
+using Cyvovo.Beldalio.Core.AFP.Graphic;
+using Cyvovo.Core.Selection;
+using Cyvovo.Core.UI;
+using DevExpress.XtraEditors;
+using Xunit;
+using static Beldalio.Tests.AFPEditorTests;
+
+namespace Beldalio.Tests
+{
+    /// <summary>J31 (continued): the copy, extent, map and special-condition editors, opened as the graph rule view opens them.</summary>
+    [Collection("Server")]
+    public class AFPEditorTests2
+    {
+        // Road 100 lies on ref link 500, road 101 on 501; Zone is the only polygon type, Road and
+        // Speed limit have line extents; attribute 4 is a name/value list.
+        private const string ModelXml = @"<Model name='Roads'>
+  <FeatureType id='1' name='Road'><AttributeType id='10' name='Width' valueType='Double'/><AttributeType id='11' name='No' valueType='Int'/>
+    <AttributeType id='4' name='Text list' valueType='ValueList'/><LocationalAttributeType id='1' name='Extent' extent='Line'/></FeatureType>
+  <FeatureType id='2' name='Sign'><AttributeType id='11' name='No' valueType='Int'/><AttributeType id='20' name='Road' valueType='Int' associated='1'/></FeatureType>
+  <FeatureType id='3' name='Zone'><AttributeType id='30' name='Speed' valueType='Int'/><SpatialAttributeType id='5' name='Area'/></FeatureType>
+  <FeatureType id='4' name='Speed limit'><AttributeType id='40' name='Speed' valueType='Int'/><LocationalAttributeType id='2' name='Extent' extent='Line'/></FeatureType>
+  <RefLink id='500'><Point x='0' y='0'/><Point x='100' y='0'/></RefLink>
+  <RefLink id='501'><Point x='0' y='50'/><Point x='100' y='50'/></RefLink>
+  <Feature id='100' type='1'><Line type='1' netElement='500' start='0' end='1'/></Feature>
+  <Feature id='101' type='1'><Line type='1' netElement='501' start='0' end='1'/></Feature>
+</Model>";
+
+        private static QuadriModel Model()
+        {
+            _ = Start.Application;
+            return AFPRuleStoreTests.OpenInFolderOfItsOwn(ModelXml);
+        }
+
+        /// <summary>Opens the action's editor as the graph rule view does; the answer edits it, then OK or Cancel.</summary>
+        private static void Open(AFPAction action, QuadriModel model, bool ok, Action<Form> fill)
+        {
+            var notes = new List<string>();
+            var driver = new DialogDriver().Answer(Then(notes, form =>
+            {
+                fill(form);
+                return ok ? form.AcceptButton as Button ?? OkOf(form, true) : form.CancelButton as Button ?? Field<Button>(form, "m_btnCancel");
+            }));
+            using (driver)
+                action.ShowSettings(null, model);
+            Assert.True(notes.Count == 0, string.Join("\n", notes));
+            Assert.Single(driver.Answered);
+        }
+
+        [Fact]
+        public void SpecialAttributeConditionPageOfACopiedRoadClassRule()
+        {
+            QuadriModel model = Model();
+            var copy = new AFPCreateFeatureAction();
+            copy.Rule.IsClone = true;
+            copy.Rule.Tag = "FunksjonellVegklasseAutoCreateRule";
+            copy.Rule.FeatureTypeId = 1;
+            copy.Rule.InitSpecialAttributeCondition();
+            Func<AFPSpecialAttributeValueCondition, string> text = c => string.Join(" ", c.AttributeValue, c.TypeVegValue, c.VegkategoriValue, c.VegnummerMin, c.VegnummerMax);
+            string[] before = copy.Rule.SpecialAttributeValueCondition.Select(text).ToArray();
+            foreach (bool ok in new[] { false, true })
+            {
+                Open(copy, model, ok, form =>
+                {
+                    ((TaskSettingDialogBase)form).SwitchToPage(2);
+                    var grid = Field<DataGridView>(Field<UserControl>(form, "m_AttributeConditionPage"), "m_ConditionGrid");
+                    // The page shows the rule's conditions, an open bound empty.
+                    Assert.Equal(new[] { "1", "19288", "19025", "", "100" }, grid.Rows[2].Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.Value)));
+                    grid.Rows[2].Cells[0].Value = "9";
+                    grid.Rows[2].Cells[3].Value = "50";
+                    grid.Rows.RemoveAt(0);
+                });
+                string[] expected = ok ? before.Skip(1).Select((c, i) => i == 1 ? "9 19288 19025 50 100" : c).ToArray() : before;
+                Assert.Equal(expected, copy.Rule.SpecialAttributeValueCondition.Select(text));
+            }
+        }
+
+        [Fact]
+        public void CopyFromParentEditorShowsTheRuleAndWritesOnOkOnly()
+        {
+            QuadriModel model = Model();
+            var copy = new AFPCopyValueFromMotherAction();
+            copy.Rule.AttrsToCopy.Add(10);
+            string name = copy.Rule.Name;
+            foreach (bool ok in new[] { false, true })
+            {
+                Open(copy, model, ok, form =>
+                {
+                    Field<TextBox>(form, "m_txtRuleName").Text = "Road width to signs";
+                    Field<LookUpEdit>(form, "m_motherFeatures").EditValue = 1;
+                    Field<CheckBox>(form, "m_chkApplyForAllType").Checked = true;
+                });
+                Assert.Equal(ok ? new object[] { "Road width to signs", 1, true, "10" } : new object[] { name, 0, false, "10" },
+                    new object[] { copy.Rule.Name, copy.Rule.MotherTypeId, copy.Rule.ApplyForAllType, string.Join(",", copy.Rule.AttrsToCopy) });
+            }
+            // Reopened, the editor shows what OK wrote.
+            Open(copy, model, false, form =>
+            {
+                Assert.Equal(1, Field<LookUpEdit>(form, "m_motherFeatures").EditValue);
+                Assert.Equal(1, Field<DataGridView>(form, "m_attrTypesToCopy").Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+            });
+        }
+
+        [Fact]
+        public void ExtentByPolygonEditorsTakePolygonTypeOrTheSelectedFeaturesLinks()
+        {
+            QuadriModel model = Model();
+            var byType = new AFPCreateExtentByPolygonAction();
+            var bySelection = new AFPCreateExtentByPolygonActionForWhat();
+            byType.Rule.MapAttributes.Add(30, 40);
+            SelectManager.Instance.ItemChosen(new SelectedItemBase(model.Project.GetCompleteFeatureSet().GetItem(0)), ItemCombinationMethod.Replace);
+            try
+            {
+                foreach (bool ok in new[] { false, true })
+                {
+                    Open(byType, model, ok, form =>
+                    {
+                        var polygons = Field<LookUpEdit>(form, "m_polygonFTLookup");
+                        Assert.Equal(new[] { "Zone" }, polygons.Items.Cast<object>().Select(x => x.ToString()));
+                        Assert.Equal(new[] { "Road", "Speed limit" }, Field<LookUpEdit>(form, "m_resultFTLookup").Items.Cast<object>().Select(x => x.ToString()));
+                        polygons.EditValue = 3;
+                        Field<LookUpEdit>(form, "m_resultFTLookup").EditValue = 4;
+                    });
+                    Open(bySelection, model, ok, form =>
+                    {
+                        Field<LookUpEdit>(form, "m_resultFTLookup").EditValue = 4;
+                        var button = Field<Button>(form, "m_btnSelNetElements");
+                        Assert.EndsWith("(0)", button.Text);
+                        button.PerformClick();
+                        Assert.EndsWith("(1)", button.Text);
+                    });
+                    Assert.Equal(ok ? new object[] { 3, 4, "30=40" } : new object[] { 0, 0, "30=40" },
+                        new object[] { byType.Rule.PolygonFeatureTypeId, byType.Rule.ResultFeatureTypeId, string.Join(",", byType.Rule.MapAttributes.Select(m => m.Key + "=" + m.Value)) });
+                    Assert.Equal(ok, bySelection.Rule.NetElementQuery != null);
+                }
+                // Reopened with another selection, the editor shows the links of the features chosen before.
+                SelectManager.Instance.ClearCurrentSelection();
+                Open(bySelection, model, false, form => Assert.EndsWith("(1)", Field<Button>(form, "m_btnSelNetElements").Text));
+            }
+            finally
+            {
+                SelectManager.Instance.ClearCurrentSelection();
+            }
+        }
+    }
+}
