@@ -147,5 +147,34 @@ namespace Beldalio.Tests
                 SelectManager.Instance.ClearCurrentSelection();
             }
         }
+
+        [Fact]
+        public void MapFeatureTypeToAttributeEditorWritesItsRowsOnOkOnly()
+        {
+            QuadriModel model = Model();
+            var map = new AFPMapFeaturetypeToAttributeAction();
+            var entry = new MapFeaturetypeToAttributeType { FeatureTypeID = 2 };
+            entry.AttributeMappingValue.Add(new AFPCreateFeatureAttributeRule { TypeId = 11, Value = "5" });
+            map.Rule.FeaturetypeAttributeRules.Add(entry);
+            string name = map.Rule.Name;
+            foreach (bool ok in new[] { false, true })
+            {
+                var notes = new List<string>();
+                using (new DialogDriver().Answer(Then(notes, form =>
+                {
+                    Field<TextBox>(form, "m_txtRuleName").Text = "Sign numbers";
+                    object row = Field<System.Collections.IList>(form, "m_editingARules")[0];
+                    Func<string, System.Reflection.PropertyInfo> property = n => row.GetType().GetProperty(n);
+                    // The editor shows the rule's row: feature type Sign, attribute No, value 5.
+                    Assert.Equal(new[] { "2", "11", "5" }, new[] { "FeatureTypeId", "AttributeTypeId", "Value" }.Select(n => Convert.ToString(property(n).GetValue(row))));
+                    property("Value").SetValue(row, "7");
+                    return Field<Button>(form, ok ? "m_btnOk" : "m_btnCancel");
+                })))
+                    map.ShowSettings(null, model);
+                Assert.Empty(notes);
+                Assert.Equal(ok ? new[] { "Sign numbers", "2:11=7" } : new[] { name, "2:11=5" },
+                    new[] { map.Rule.Name, string.Join(" ", map.Rule.FeaturetypeAttributeRules.SelectMany(r => r.AttributeMappingValue.Select(v => r.FeatureTypeID + ":" + v.TypeId + "=" + v.Value))) });
+            }
+        }
     }
 }
