@@ -326,7 +326,7 @@ namespace Cyvovo.Beldalio.Core
             return (text ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(s => int.Parse(s, CultureInfo.InvariantCulture)).ToList();
         }
 
-        private static T ParseEnum<T>(string text, T fallback) where T : struct
+        internal static T ParseEnum<T>(string text, T fallback) where T : struct
         {
             return text != null && Enum.TryParse(text, out T value) ? value : fallback;
         }

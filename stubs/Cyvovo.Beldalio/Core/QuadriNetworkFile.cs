@@ -59,7 +59,7 @@ namespace Cyvovo.Beldalio.Core
             {
                 Id = (int)e.Attribute("id"),
                 Name = (string)e.Attribute("name"),
-                ExtentType = ParseEnum((string)e.Attribute("extent"), QuadriExtentType.Line),
+                ExtentType = QuadriModelReader.ParseEnum((string)e.Attribute("extent"), QuadriExtentType.Line),
             };
             type.SubLocationalAttributeTypes.AddRange(e.Elements("LocationalAttributeType").Select(ReadLocationalAttributeType));
             return type;
@@ -118,8 +118,8 @@ namespace Cyvovo.Beldalio.Core
             netElement.IsDeleted = (bool?)e.Attribute("deleted") ?? false;
             netElement.IsIncomplete = (bool?)e.Attribute("incomplete") ?? false;
             netElement.TopologyLevel = (int?)e.Attribute("topologyLevel") ?? 0;
-            netElement.StartDate = Date(e.Attribute("startDate"));
-            netElement.EndDate = Date(e.Attribute("endDate"));
+            netElement.StartDate = QuadriSurfaces.Date((string)e.Attribute("startDate"));
+            netElement.EndDate = QuadriSurfaces.Date((string)e.Attribute("endDate"));
             netElement.Source = new XElement(e);
             netElement.SourceCanonical = NetElementElement(netElement);
             return netElement;
@@ -131,7 +131,7 @@ namespace Cyvovo.Beldalio.Core
             refLink.Points.AddRange(e.Elements("Point").Select(ReadPoint));
             foreach (XElement c in e.Elements("Curve"))
             {
-                var curve = new QuadriCurve { CurveType = ParseEnum((string)c.Attribute("type"), QuadriCurveSegmentType.LINE) };
+                var curve = new QuadriCurve { CurveType = QuadriModelReader.ParseEnum((string)c.Attribute("type"), QuadriCurveSegmentType.LINE) };
                 curve.ShapeAttributes.Municipality = (int?)c.Attribute("municipality");
                 curve.Points.AddRange(c.Elements("Point").Select(ReadPoint));
                 foreach (XElement a in c.Elements("Arc"))
@@ -149,11 +149,11 @@ namespace Cyvovo.Beldalio.Core
                 var part = new QuadriRefLinkPart
                 {
                     RefLink = refLink,
-                    RefLinkPartType = ParseEnum((string)p.Attribute("type"), QuadriRefLinkPartType.Main),
+                    RefLinkPartType = QuadriModelReader.ParseEnum((string)p.Attribute("type"), QuadriRefLinkPartType.Main),
                     StartPort = new QuadriPort { NetElement = refLink, Location = (double?)p.Attribute("from") ?? 0 },
                     EndPort = new QuadriPort { NetElement = refLink, Location = (double?)p.Attribute("to") ?? 1 },
-                    StartDate = Date(p.Attribute("startDate")),
-                    EndDate = Date(p.Attribute("endDate")),
+                    StartDate = QuadriSurfaces.Date((string)p.Attribute("startDate")),
+                    EndDate = QuadriSurfaces.Date((string)p.Attribute("endDate")),
                 };
                 part.Lanes.AddRange(Words((string)p.Attribute("lanes")));
                 int? featureTypeId = (int?)p.Attribute("featureType");
@@ -205,8 +205,8 @@ namespace Cyvovo.Beldalio.Core
         private static void ReadExtent(QuadriModel model, QuadriBaseLocationalAttribute attribute, XElement x)
         {
             var refLink = model.NetElementList.Find(n => n.NetElementId == ((int?)x.Attribute("netElement") ?? 0)) as QuadriRefLink;
-            var direction = ParseEnum((string)x.Attribute("direction"), QuadriDirection.Both);
-            var side = ParseEnum((string)x.Attribute("side"), QuadriSidePosition.Unkown);
+            var direction = QuadriModelReader.ParseEnum((string)x.Attribute("direction"), QuadriDirection.Both);
+            var side = QuadriModelReader.ParseEnum((string)x.Attribute("side"), QuadriSidePosition.Unkown);
             if (attribute is QuadriLineExtentAttribute line)
             {
                 line.RefLink = refLink;
@@ -258,7 +258,7 @@ namespace Cyvovo.Beldalio.Core
                 {
                     QuadriRefLinkPart part = refLink.RefLinkParts.GetItem(i);
                     var p = new XElement("Part", new XAttribute("type", part.RefLinkPartType),
-                        new XAttribute("from", Number(part.StartPort?.Location ?? 0)), new XAttribute("to", Number(part.EndPort?.Location ?? 1)));
+                        new XAttribute("from", QuadriSurfaceGeometry.Number(part.StartPort?.Location ?? 0)), new XAttribute("to", QuadriSurfaceGeometry.Number(part.EndPort?.Location ?? 1)));
                     if (part.Lanes.Count > 0)
                         p.Add(new XAttribute("lanes", string.Join(" ", part.Lanes)));
                     if (part.FeatureType != null)
@@ -278,8 +278,8 @@ namespace Cyvovo.Beldalio.Core
                     if (curve.Arcs.Count > 0)
                     {
                         for (int j = 0; j < curve.Arcs.Count; j++)
-                            c.Add(new XElement("Arc", new XAttribute("cx", Number(curve.Arcs[j].CenterX)), new XAttribute("cy", Number(curve.Arcs[j].CenterY)),
-                                new XAttribute("radius", Number(curve.Arcs[j].Radius)), new XAttribute("start", Number(curve.Arcs[j].StartAngle)), new XAttribute("sweep", Number(curve.Arcs[j].SweepAngle))));
+                            c.Add(new XElement("Arc", new XAttribute("cx", QuadriSurfaceGeometry.Number(curve.Arcs[j].CenterX)), new XAttribute("cy", QuadriSurfaceGeometry.Number(curve.Arcs[j].CenterY)),
+                                new XAttribute("radius", QuadriSurfaceGeometry.Number(curve.Arcs[j].Radius)), new XAttribute("start", QuadriSurfaceGeometry.Number(curve.Arcs[j].StartAngle)), new XAttribute("sweep", QuadriSurfaceGeometry.Number(curve.Arcs[j].SweepAngle))));
                     }
                     else
                     {
@@ -296,7 +296,7 @@ namespace Cyvovo.Beldalio.Core
         {
             return LinearReferences.LinearReferenceSystemManager.SystemsOf(model.Project).SelectMany(system => system.References.Select(r =>
                 new XElement("LinearReference", new XAttribute("system", system.Name), new XAttribute("netElement", r.NetElementId),
-                    new XAttribute("start", Number(r.Start)), new XAttribute("end", Number(r.End)), new XAttribute("from", Number(r.FromOffset)), new XAttribute("to", Number(r.ToOffset)))));
+                    new XAttribute("start", QuadriSurfaceGeometry.Number(r.Start)), new XAttribute("end", QuadriSurfaceGeometry.Number(r.End)), new XAttribute("from", QuadriSurfaceGeometry.Number(r.FromOffset)), new XAttribute("to", QuadriSurfaceGeometry.Number(r.ToOffset)))));
         }
 
         /// <summary>The ports of the model's net elements, each with the port it is joined to.</summary>
@@ -308,7 +308,7 @@ namespace Cyvovo.Beldalio.Core
                 {
                     QuadriPort port = netElement.Ports.GetItem(i);
                     var e = new XElement("Port", new XAttribute("netElement", netElement.NetElementId), new XAttribute("number", port.PortNumber),
-                        new XAttribute("location", Number(port.Location)));
+                        new XAttribute("location", QuadriSurfaceGeometry.Number(port.Location)));
                     if (port.ConnectedPort?.NetElement != null)
                         e.Add(new XAttribute("to", port.ConnectedPort.NetElement.NetElementId + ":" + port.ConnectedPort.PortNumber));
                     yield return e;
@@ -345,8 +345,8 @@ namespace Cyvovo.Beldalio.Core
         {
             if (attribute is QuadriLineExtentAttribute line)
             {
-                var x = new XElement("Line", new XAttribute("netElement", line.RefLink?.NetElementId ?? 0), new XAttribute("start", Number(line.Start)),
-                    new XAttribute("end", Number(line.End)), new XAttribute("direction", line.Direction), new XAttribute("side", line.SidePosition));
+                var x = new XElement("Line", new XAttribute("netElement", line.RefLink?.NetElementId ?? 0), new XAttribute("start", QuadriSurfaceGeometry.Number(line.Start)),
+                    new XAttribute("end", QuadriSurfaceGeometry.Number(line.End)), new XAttribute("direction", line.Direction), new XAttribute("side", line.SidePosition));
                 var lanes = line.Lanes.Count > 0 ? line.Lanes : line.Lane == null ? new List<string>() : new List<string> { line.Lane };
                 if (lanes.Count > 0)
                     x.Add(new XAttribute("lanes", string.Join(" ", lanes)));
@@ -354,7 +354,7 @@ namespace Cyvovo.Beldalio.Core
             }
             if (attribute is QuadriPointExtentAttribute point)
             {
-                var x = new XElement("PointAt", new XAttribute("netElement", point.RefLink?.NetElementId ?? 0), new XAttribute("at", Number(point.Location)),
+                var x = new XElement("PointAt", new XAttribute("netElement", point.RefLink?.NetElementId ?? 0), new XAttribute("at", QuadriSurfaceGeometry.Number(point.Location)),
                     new XAttribute("direction", point.Direction), new XAttribute("side", point.SidePosition));
                 if (point.Lane != null)
                     x.Add(new XAttribute("lane", point.Lane));
@@ -381,9 +381,9 @@ namespace Cyvovo.Beldalio.Core
 
         private static XElement PointElement(Point3D point)
         {
-            var p = new XElement("Point", new XAttribute("x", Number(point.X)), new XAttribute("y", Number(point.Y)));
+            var p = new XElement("Point", new XAttribute("x", QuadriSurfaceGeometry.Number(point.X)), new XAttribute("y", QuadriSurfaceGeometry.Number(point.Y)));
             if (point.Z != 0)
-                p.Add(new XAttribute("z", Number(point.Z)));
+                p.Add(new XAttribute("z", QuadriSurfaceGeometry.Number(point.Z)));
             return p;
         }
 
@@ -392,26 +392,10 @@ namespace Cyvovo.Beldalio.Core
             return (text ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        private static DateTime? Date(XAttribute attribute)
-        {
-            return attribute == null ? (DateTime?)null : DateTime.ParseExact(attribute.Value, "yyyy-MM-dd", CultureInfo.InvariantCulture);
-        }
-
         private static void AddDate(XElement e, string name, DateTime? date)
         {
             if (date != null)
                 e.Add(new XAttribute(name, date.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)));
-        }
-
-        private static string Number(double value)
-        {
-            return value.ToString("R", CultureInfo.InvariantCulture);
-        }
-
-        private static T ParseEnum<T>(string text, T fallback) where T : struct
-        {
-            T value;
-            return text != null && Enum.TryParse(text, true, out value) ? value : fallback;
         }
     }
 }

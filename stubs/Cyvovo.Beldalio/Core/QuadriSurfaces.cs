@@ -201,7 +201,7 @@ namespace Cyvovo.Beldalio.Core
             }
         }
 
-        private static DateTime? Date(string text)
+        internal static DateTime? Date(string text)
         {
             return text == null ? (DateTime?)null : DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture);
         }
