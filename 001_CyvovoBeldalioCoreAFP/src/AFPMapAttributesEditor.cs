@@ -81,10 +81,9 @@ namespace Cyvovo.Beldalio.Core.AFP
             // Add the main rule as an entry
             m_entries.Add(new MapAttributeEntry((object)rule.SrcAttrId, MapAttributeOperator.None, rule.DstAttrId));
 
-            // The rule's entries are added as the same objects, so grid edits change them in place
-            // before OK is pressed.
+            // The rule's entries are added as copies, so grid edits reach the rule only on OK.
             foreach (MapAttributeEntry e in rule.Entries)
-                m_entries.Add(e);
+                m_entries.Add(new MapAttributeEntry(e.SrcValue, e.Operator, e.DstValue) { SrcValue1 = e.SrcValue1 });
 
             m_entries.AllowNew = true;
             m_entries.AllowEdit = m_entries.AllowRemove = true;

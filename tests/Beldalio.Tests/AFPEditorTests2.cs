@@ -176,5 +176,55 @@ namespace Beldalio.Tests
                     new[] { map.Rule.Name, string.Join(" ", map.Rule.FeaturetypeAttributeRules.SelectMany(r => r.AttributeMappingValue.Select(v => r.FeatureTypeID + ":" + v.TypeId + "=" + v.Value))) });
             }
         }
+
+        [Fact]
+        public void MapAttributesEditorKeepsItsKeysAndEntriesAndWritesOnOkOnly()
+        {
+            QuadriModel model = Model();
+            var map = new AFPMapAttributesAction();
+            map.Rule.FeatureTypeId = 2;
+            map.Rule.SrcAttrId = 11;
+            map.Rule.DstAttrId = 20;
+            map.Rule.Entries.Add(new MapAttributeEntry("5", MapAttributeOperator.Equal, "7"));
+            string name = map.Rule.Name;
+            foreach (bool ok in new[] { false, true })
+            {
+                Open(map, model, ok, form =>
+                {
+                    Field<TextBox>(form, "m_txtRuleName").Text = "Numbers to roads";
+                    Field<CheckBox>(form, "m_chkAppendToExisting").Checked = true;
+                    Application.DoEvents();
+                    // The key row names the two attributes; the entry row shows its values.
+                    var grid = Field<DataGridView>(form, "m_mappingTable");
+                    Assert.Equal(new[] { "No Road", "5 7" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => string.Join(" ",
+                        new[] { "m_srcCol", "m_dstCol" }.Select(c => r.Cells.Cast<DataGridViewCell>().First(x => x.OwningColumn.Tag == Field<object>(form, c)).FormattedValue))));
+                    grid.Rows[1].Cells.Cast<DataGridViewCell>().First(x => x.OwningColumn.Tag == Field<object>(form, "m_dstCol")).Value = "8";
+                });
+                Assert.Equal(ok ? new object[] { "Numbers to roads", true } : new object[] { name, false }, new object[] { map.Rule.Name, map.Rule.AppendToExisting });
+                Assert.Equal(ok ? "2 11 20 5=8" : "2 11 20 5=7", string.Join(" ", map.Rule.FeatureTypeId, map.Rule.SrcAttrId, map.Rule.DstAttrId, string.Join(",", map.Rule.Entries.Select(e => e.SrcValue + "=" + e.DstValue))));
+            }
+            // A name/value list key opens its own form from the source column; its OK names the entry at once.
+            var list = new AFPMapAttributesAction();
+            list.Rule.FeatureTypeId = 1;
+            list.Rule.SrcAttrId = 4;
+            list.Rule.DstAttrId = 10;
+            Open(list, model, false, form =>
+            {
+                Field<DevExpress.XtraGrid.Views.Grid.GridView>(form, "m_mappingTableView").FocusedColumn = Field<DevExpress.XtraGrid.Columns.GridColumn>(form, "m_srcCol");
+                // The driver meets the editor first; the form it opened is the last one.
+                using (new DialogDriver().Answer<Form>(editor =>
+                {
+                    Form nameValue = Application.OpenForms.Cast<Form>().Last();
+                    Func<Control, IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+                    all(nameValue).OfType<TextBox>().First().Text = "Colour";
+                    all(nameValue).OfType<ComboBox>().First().SelectedIndex = 1;
+                    ((Button)nameValue.AcceptButton).PerformClick();
+                }))
+                    Field<Button>(form, "m_btnSetValueList").PerformClick();
+            });
+            Assert.Equal("Colour", list.Rule.SrcNameGenericAttr);
+            Assert.Equal(QuadriAttributeValueType.Integer, list.Rule.SrcValueTypeGenericAttr);
+        }
     }
 }

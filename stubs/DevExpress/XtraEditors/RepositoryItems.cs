@@ -60,7 +60,7 @@ namespace DevExpress.XtraEditors.Repository
         /// <summary>The grid cell that shows and edits a value with this item.</summary>
         internal virtual DataGridViewCell CreateCell()
         {
-            return new DataGridViewTextBoxCell();
+            return new XtraGrid.Views.Grid.GridTextBoxCell();
         }
 
         /// <summary>The text a grid cell shows for value, or null to show it as it is.</summary>

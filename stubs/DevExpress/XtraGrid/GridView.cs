@@ -463,7 +463,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             foreach (GridColumn column in Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
             {
-                DataGridViewColumn gridColumn = column.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn();
+                DataGridViewColumn gridColumn = column.ColumnEdit is RepositoryItemCheckEdit ? (DataGridViewColumn)new DataGridViewCheckBoxColumn() : new DataGridViewTextBoxColumn { CellTemplate = new GridTextBoxCell() };
                 gridColumn.Name = column.Name ?? column.FieldName;
                 gridColumn.DataPropertyName = column.FieldName;
                 gridColumn.HeaderText = column.Caption ?? column.FieldName;
@@ -503,6 +503,13 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 return;
             }
+            // A cell the grid began editing by itself is left and entered again with its editor.
+            DataGridViewCell current = grid.IsCurrentCellInEditMode && !grid.IsCurrentCellDirty ? grid.CurrentCell : null;
+            if (current != null)
+            {
+                grid.CancelEdit();
+                grid.CurrentCell = null;
+            }
             foreach (DataGridViewRow row in grid.Rows)
             {
                 foreach (DataGridViewColumn gridColumn in grid.Columns)
@@ -538,6 +545,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                     item.Changed -= OnItemChanged;
                     item.Changed += OnItemChanged;
                 }
+            }
+            if (current != null && current.RowIndex >= 0 && current.RowIndex < grid.Rows.Count)
+            {
+                int rowIndex = current.RowIndex, columnIndex = current.ColumnIndex;
+                grid.BeginInvoke(new Action(() => grid.CurrentCell = grid.Rows[rowIndex].Cells[columnIndex]));
             }
         }
 
@@ -960,6 +972,22 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             DataGridView.HitTestInfo hit = Grid.HitTest(point.X, point.Y);
             return new GridHitInfo(hit.RowIndex >= 0 ? hit.RowIndex : GridControl.InvalidRowHandle);
+        }
+    }
+
+    /// <summary>
+    /// A text cell whose unchanged text keeps the value it shows, as the view posts only edited
+    /// values: the grid ends an edit it began by itself without turning the value into text.
+    /// </summary>
+    internal class GridTextBoxCell : DataGridViewTextBoxCell
+    {
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            if (RowIndex >= 0 && Value != null && Equals(formattedValue, FormattedValue))
+            {
+                return Value;
+            }
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
     }
 }
