@@ -57,6 +57,9 @@ namespace Beldalio
         {
             ServerManagerFactory.Instance().setUserLog(log4net.LogManager.GetLogger("Server"));
             application.ActionManager.Register(typeof(ServerActions));
+            // Its class constructor hooks the workset checks (pre-validation, background receive) to
+            // the model engine: a workset named on the command line opens after this.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(ServerActions).TypeHandle);
             foreach (var window in new[] { Tuple.Create("Window2D", WindowType.Plan), Tuple.Create("Window3D", WindowType._3D) })
             {
                 WindowType type = window.Item2;

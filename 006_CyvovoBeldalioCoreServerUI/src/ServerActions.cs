@@ -934,7 +934,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
 
             // Strips the extension but keeps the folder. For example, C:\w\Road1.QuadriModel
             // becomes C:\w\Road1. This key must match the one built in ServerModelClosed.
-            string qFileName = Path.GetDirectoryName(quadriModelFilename) + "\\" + Path.GetFileNameWithoutExtension(quadriModelFilename);
+            string qFileName = Path.GetDirectoryName(quadriModelFilename) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(quadriModelFilename);
             ServerProperties worksetProperties = Utilities.getWorksetProperties(qFileName);
 
             // Only worksets linked to a TCPS project take part in background receive.
@@ -1019,7 +1019,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
         /// </summary>
         private static bool ServerModelClosed(string quadriModelFilename)
         {
-            string qFileName = Path.GetDirectoryName(quadriModelFilename) + "\\" + Path.GetFileNameWithoutExtension(quadriModelFilename);
+            string qFileName = Path.GetDirectoryName(quadriModelFilename) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(quadriModelFilename);
 
             if (backgroundReceiveThreads.ContainsKey(qFileName))
             {

@@ -1354,8 +1354,8 @@ namespace Cyvovo.Beldalio.Core.Server.UI
         }
 
         /// <summary>
-        /// Builds "&lt;root&gt;\&lt;ServerGuid&gt;\Job". The root always ends with a directory
-        /// separator, so no separator is added before the guid.
+        /// Builds "&lt;root&gt;&lt;ServerGuid&gt;/Job" (/ the platform's directory separator). The
+        /// root always ends with a directory separator, so no separator is added before the guid.
         /// </summary>
         internal static string FindQuadriDownloadFolder(ServerProject project)
         {

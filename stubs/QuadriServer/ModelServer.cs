@@ -151,16 +151,18 @@ namespace QuadriServer
         /// <summary>
         /// Stores the workset's changes to features and net elements (all, or those whose ids are
         /// given) in the stored model and records them as a transaction. Returns null when nothing
-        /// changed.
+        /// changed. What the transactions the workset has not received changed is theirs, not the
+        /// workset's: it is left as they stored it.
         /// </summary>
-        public ServerTransaction Share(string schema, int worksetId, string user, string description, string localFile, ICollection<int> featureIds, ICollection<int> netElementIds, IEnumerable<int> taskTypeIds)
+        public ServerTransaction Share(string schema, int worksetId, string user, string description, string localFile, ICollection<int> featureIds, ICollection<int> netElementIds, IEnumerable<int> taskTypeIds, IEnumerable<ServerTransaction> notReceived)
         {
             XDocument local = XDocument.Load(localFile);
             XDocument stored = XDocument.Load(ModelFile(schema));
             var transaction = new ServerTransaction { Date = DateTime.UtcNow, User = user, Workset = worksetId, Description = description ?? "" };
             transaction.TaskTypeIds.AddRange(taskTypeIds ?? Enumerable.Empty<int>());
-            Merge(stored.Root, local.Root, "Feature", featureIds, transaction.Changes);
-            Merge(stored.Root, local.Root, "NetElement", netElementIds, transaction.Changes);
+            HashSet<string> theirs = Changed(notReceived);
+            Merge(stored.Root, local.Root, "Feature", featureIds, theirs, transaction.Changes);
+            Merge(stored.Root, local.Root, "NetElement", netElementIds, theirs, transaction.Changes);
             if (transaction.Changes.Count == 0)
                 return null;
 
@@ -173,15 +175,17 @@ namespace QuadriServer
         }
 
         /// <summary>
-        /// The features and net elements in which the local model file differs from the stored model.
+        /// The features and net elements in which the local model file differs from the stored model,
+        /// but for those the transactions not received changed.
         /// </summary>
-        public List<FeatureChange> Compare(string schema, string localFile)
+        public List<FeatureChange> Compare(string schema, string localFile, IEnumerable<ServerTransaction> notReceived)
         {
             XElement local = XDocument.Load(localFile).Root;
             XElement stored = XDocument.Load(ModelFile(schema)).Root;
             var changes = new List<FeatureChange>();
-            Merge(stored, local, "Feature", null, changes);
-            Merge(stored, local, "NetElement", null, changes);
+            HashSet<string> theirs = Changed(notReceived);
+            Merge(stored, local, "Feature", null, theirs, changes);
+            Merge(stored, local, "NetElement", null, theirs, changes);
             return changes;
         }
 
@@ -279,11 +283,16 @@ namespace QuadriServer
             return root.Elements(element).FirstOrDefault(e => (int)e.Attribute("id") == id);
         }
 
-        private static void Merge(XElement stored, XElement local, string element, ICollection<int> ids, List<FeatureChange> changes)
+        private static HashSet<string> Changed(IEnumerable<ServerTransaction> transactions)
+        {
+            return new HashSet<string>(transactions.SelectMany(t => t.Changes).Select(c => c.Element + c.Id));
+        }
+
+        private static void Merge(XElement stored, XElement local, string element, ICollection<int> ids, HashSet<string> skip, List<FeatureChange> changes)
         {
             var localById = local.Elements(element).ToDictionary(e => (int)e.Attribute("id"));
             var storedById = stored.Elements(element).ToDictionary(e => (int)e.Attribute("id"));
-            foreach (int id in localById.Keys.Union(storedById.Keys).Where(i => ids == null || ids.Contains(i)).ToList())
+            foreach (int id in localById.Keys.Union(storedById.Keys).Where(i => (ids == null || ids.Contains(i)) && !skip.Contains(element + i)).ToList())
             {
                 localById.TryGetValue(id, out XElement mine);
                 storedById.TryGetValue(id, out XElement theirs);

@@ -42,7 +42,7 @@ namespace Beldalio.Tests
 </Model>";
 
         private readonly string m_Folder;
-        private readonly ModelServer m_Server;
+        internal readonly ModelServer m_Server;
 
         public ServerUiWorksetTests()
         {
@@ -73,7 +73,7 @@ namespace Beldalio.Tests
             Directory.Delete(m_Folder, true);
         }
 
-        private static ServerManager Manager => ServerManagerFactory.Instance();
+        internal static ServerManager Manager => ServerManagerFactory.Instance();
 
         private static void LogOn(string user, string password) =>
             Assert.True(Manager.connect(user, password, new ServerProperties { Alias = "Main", ServerName = "localhost", ApplicationName = "Main", ModelSchemaName = "Q_0" }, "op"));
@@ -84,13 +84,13 @@ namespace Beldalio.Tests
         /// <summary>
         /// Runs a server action as the start registered it.
         /// </summary>
-        private static void Run(string action, object target) =>
+        internal static void Run(string action, object target) =>
             Start.Application.ActionManager.Find(typeof(ServerActions).FullName + ":" + action).Execute(target);
 
         /// <summary>
         /// Downloads project North as the projects page does; returns the workset's model name.
         /// </summary>
-        private static string Download()
+        internal static string Download()
         {
             var project = (ServerProject)Manager.taskTypeGet(10, "op");
             Type ui = typeof(ServerUI);
@@ -101,7 +101,7 @@ namespace Beldalio.Tests
             return (string)args[1];
         }
 
-        private static QuadriModel Open(string name) =>
+        internal static QuadriModel Open(string name) =>
             (QuadriModel)Call(typeof(ServerUI).Assembly.GetType(typeof(ServerUI).Namespace + ".WorksetOpener"), "Open", name + ".QuadriModel");
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace Beldalio.Tests
             return model;
         }
 
-        private static void Change(QuadriModel model, int feature, string width)
+        internal static void Change(QuadriModel model, int feature, string width)
         {
             QuadriFeatureItem road = model.Project.GetCompleteFeatureSet().GetItemFromID(feature);
             road.Attributes.GetAttribute(10).Text = width;
@@ -122,11 +122,11 @@ namespace Beldalio.Tests
             model.Save();
         }
 
-        private static string Width(QuadriModel model, int feature) => model.Project.GetCompleteFeatureSet().GetItemFromID(feature).Attributes.GetAttribute(10).Text;
+        internal static string Width(QuadriModel model, int feature) => model.Project.GetCompleteFeatureSet().GetItemFromID(feature).Attributes.GetAttribute(10).Text;
 
         private static QuadriTaskType Task(QuadriModel model, string name) => model.TaskTree.TaskIndex.All.Single(t => t.Name == name);
 
-        private int[] Locks(string user) => m_Server.State("Q_0").Worksets.Where(w => w.User == user).SelectMany(w => w.TaskTypeLocks).OrderBy(id => id).ToArray();
+        internal int[] Locks(string user) => m_Server.State("Q_0").Worksets.Where(w => w.User == user).SelectMany(w => w.TaskTypeLocks).OrderBy(id => id).ToArray();
 
         private static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
@@ -134,7 +134,7 @@ namespace Beldalio.Tests
         /// Bob, in a workset of his own, shares a change of the model text and reserves a task
         /// type (0: none of ours).
         /// </summary>
-        private void Bob(string text, string change, int reserve = 0)
+        internal void Bob(string text, string change, int reserve = 0)
         {
             LogOn("bob", "pw");
             string bob = Path.Combine(m_Folder, "bob");
@@ -152,7 +152,7 @@ namespace Beldalio.Tests
         /// Answers the next dialog that is of the kind (a progress dialog of an operation may still
         /// be closing beside it); message boxes and plain forms have no public class of their own.
         /// </summary>
-        private static DialogDriver Answer(DialogDriver driver, Func<Form, bool> kind, Action<Form> answer)
+        internal static DialogDriver Answer(DialogDriver driver, Func<Form, bool> kind, Action<Form> answer)
         {
             return driver.Answer<Form>(any =>
             {

@@ -48,6 +48,10 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
             m_TreeList.Dock = DockStyle.Fill;
             m_TreeList.BringToFront();
             m_statusLabel.Dock = DockStyle.Fill;
+            // The filter label grows with the schemas it names, over the combo box beside it: it
+            // takes the row above the combo box instead.
+            m_schemaFilterLabel.Top = 8;
+            m_schemaCombo.SetBounds(m_schemaFilterLabel.Left, 0, m_schemaAddButton.Left - 6 - m_schemaFilterLabel.Left, 0, BoundsSpecified.X | BoundsSpecified.Width);
             m_TreeList.FocusedNodeChanged += TreeListFocusedNodeChanged;
 
             m_Factory.Register(new QuadriCloudEntityBuilder());

@@ -309,7 +309,8 @@ namespace QuadriBIMClientAPI
 		/// <summary>
 		/// Shares the workset's changes (all, or the items given) as one transaction. The task
 		/// types shared are those given, else those the workset holds. The features and net
-		/// elements shared are no longer changed in the workset's model.
+		/// elements shared are no longer changed in the workset's model. Those others changed since
+		/// the workset's last receive are not the workset's changes: they are not shared.
 		/// </summary>
 		public virtual void saveExistingQuadriModel(string quadriModelName, ServerProperties worksetProperties, IntPtr taskManager, Boolean logInstances, string description,
 			ItemsToShare itemsToShare, Dictionary<int, int> taskTypeIdChangeDictionary, string operationId)
@@ -320,7 +321,7 @@ namespace QuadriBIMClientAPI
 				List<int> taskTypeIds = itemsToShare?.TaskTypeIDs ??
 					modelServer.State(archive).Worksets.Where(w => w.Id == worksetProperties.WorksetId).SelectMany(w => w.TaskTypeLocks).ToList();
 				ServerTransaction transaction = modelServer.Share(archive, worksetProperties.WorksetId, loggedInUser(), description, modelFile(quadriModelName),
-					itemsToShare?.FeatureIDs, itemsToShare?.NetElementIDs, taskTypeIds);
+					itemsToShare?.FeatureIDs, itemsToShare?.NetElementIDs, taskTypeIds, pendingTransactions(modelServer, worksetProperties));
 				ServerCallback.Instance().setMessage(transaction == null ? "Nothing to share." : "Shared as transaction " + transaction.Id + ".");
 				QuadriTaskTree taskTree = QuadriTaskTree.FromTaskManagerPtr(taskManager);
 				if (transaction != null && taskTree != null) {
@@ -375,7 +376,7 @@ namespace QuadriBIMClientAPI
 				}
 			}
 
-			foreach (FeatureChange change in server(null).Compare(schema(modelName), modelFile(modelName))) {
+			foreach (FeatureChange change in server(null).Compare(schema(modelName), modelFile(modelName), pendingTransactions(server(null), Utils.Utilities.getWorksetProperties(modelName)))) {
 				if (taskTree == null || results.Contains(change.Element + change.Id)) {
 					(change.Element == "Feature" ? items.FeatureIDs : items.NetElementIDs).Add(change.Id);
 				}

@@ -12,8 +12,11 @@ namespace QuadriBIMClientAPI.Model
 		LogOnToArchive,
 		DOWNLOAD_QUADRI_MODEL,
 		Release,
-		Reserve,
 		RESERVE,
+		/// <summary>
+		/// The reserve operation by its other name (reserve and receive transactions use it).
+		/// </summary>
+		Reserve = RESERVE,
 		RESERVE_CHECKIN,
 		SHARE,
 		/// <summary>
