@@ -1041,7 +1041,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Brimeto Quadri DCM Model.
+        ///   Looks up a localized string similar to Quadri server, DCM Model.
         /// </summary>
         internal static string ToolTip_Quadri_DCM_Model {
             get {
@@ -1050,7 +1050,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Brimeto Quadri DCM Project.
+        ///   Looks up a localized string similar to Quadri server, DCM Project.
         /// </summary>
         internal static string ToolTip_Quadri_DCM_Project {
             get {
