@@ -78,6 +78,10 @@ namespace Beldalio
                 application.ActionManager.RegisterMethods(tool);
             }
             application.UI.WindowManager.AddView(new Cyvovo.Beldalio.Core.UI.PropertyEditor.PropertyEditorView());
+            // The active model's tasks and features to choose from, at the left of the main window.
+            var explorer = new Cyvovo.Beldalio.Core.UI.ModelExplorer.ModelExplorerView();
+            application.UI.WindowManager.AddView(explorer);
+            (application.MainForm as MainWindow)?.ShowPanel(explorer);
             var afpAction = new ToolAction(afpTool, "AFP");
             application.ActionManager.Register(new ToolAction(System.Linq.Enumerable.First(afpTool.SubTools, t => t.ToolID == "InputData"), typeof(Cyvovo.Beldalio.Core.AFP.Tools.AFPTool).FullName + ":InputData", "InputData"));
             application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(new Cyvovo.Beldalio.Core.AFP.Tools.AFPRuleSetRibbonChunk(), afpAction);
@@ -112,6 +116,8 @@ namespace Beldalio
                 application.ToolManager.Register(control);
             application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation));
             application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation).Assembly.GetType("Cyvovo.Beldalio.Core.PresentationTools.SaveWindow"));
+            // The ribbon control of the presentation tools' feature-query sub-tool.
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.Tools.FeatureQueryRibbonToolOptionsControl());
         }
 
         /// <summary>

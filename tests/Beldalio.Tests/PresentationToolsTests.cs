@@ -34,14 +34,16 @@ namespace Beldalio.Tests
   <Task name='Survey' taskType='12'><Execution name='Run 1'><Result features='101 200'/></Execution></Task>
 </Model>";
 
+        private static QuadriModel Open() => Open(ModelXml);
+
         /// <summary>The start's application with the model open in a new binder, no tool active and no window open.</summary>
-        private static QuadriModel Open()
+        internal static QuadriModel Open(string modelXml)
         {
             ApplicationBase application = Start.Application;
             application.ToolManager.Deactivate();
             foreach (var window in application.UI.WindowManager.Windows.ToList())
                 window.Close();
-            QuadriModel model = AFPRuleStoreTests.OpenInFolderOfItsOwn(ModelXml);
+            QuadriModel model = AFPRuleStoreTests.OpenInFolderOfItsOwn(modelXml);
             BinderActions.NewDefaultBinder();
             Cyvovo.Beldalio.Beldalio.CurrentBinder.ActiveModel = model;
             return model;

@@ -2,7 +2,8 @@
 // holds task folders, task definitions and composite task definitions; each task type has a
 // server task type id (0 or less: not on the server), a guid, a read-only flag, the user that has
 // reserved it, and its local change state (new, updated, deleted). Definitions hold executions
-// whose result queries name the features and net elements the task produced.
+// whose result queries name the features and net elements the task produced; a definition can be
+// selected in the host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -224,7 +225,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public partial class QuadriTaskDefinition : QuadriTaskType
+    public partial class QuadriTaskDefinition : QuadriTaskType, Cyvovo.Core.Model.IObjectBase
     {
         internal QuadriTaskDefinition(QuadriModel model, string name)
             : base(model, name)

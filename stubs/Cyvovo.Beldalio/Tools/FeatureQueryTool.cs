@@ -1,7 +1,10 @@
 // Stand-in for the model engine tools (Cyvovo.Beldalio.Core.Tools): the feature-query sub-tool that
 // holds a selection of features of the current model, and its ribbon control, which shows the
-// selection and clears it.
+// selection, takes the host's current selection (features, or the results of tasks) as the query
+// and clears it.
 using System;
+using System.Linq;
+using Cyvovo.Core.Selection;
 using Cyvovo.Core.Tools;
 using Cyvovo.Core.UI;
 
@@ -74,12 +77,19 @@ namespace Cyvovo.Beldalio.Core.Tools
     public class FeatureQueryRibbonToolOptionsControl : RibbonToolOptionsControl
     {
         private readonly UiRibbonLabel m_Label;
+        private readonly UiRibbonButton m_SelectionButton;
         private readonly UiRibbonButton m_ClearButton;
 
         public FeatureQueryRibbonToolOptionsControl()
         {
             var chunk = new UiRibbonChunk("Query");
             m_Label = new UiRibbonLabel("");
+            m_SelectionButton = new UiRibbonButton("Selection");
+            m_SelectionButton.Clicked += (s, e) =>
+            {
+                if (QueryOptions != null && QueryOptions.CurrentModel != null)
+                    QueryOptions.SelectionQuery = FromCurrentSelection(QueryOptions.CurrentModel);
+            };
             m_ClearButton = new UiRibbonButton("Clear");
             m_ClearButton.Clicked += (s, e) =>
             {
@@ -87,6 +97,7 @@ namespace Cyvovo.Beldalio.Core.Tools
                     QueryOptions.SelectionQuery = null;
             };
             chunk.RibbonChunkItems.Add(m_Label);
+            chunk.RibbonChunkItems.Add(m_SelectionButton);
             chunk.RibbonChunkItems.Add(m_ClearButton);
             RibbonChunkItem = chunk;
         }
@@ -94,6 +105,25 @@ namespace Cyvovo.Beldalio.Core.Tools
         public override Type ToolOptionsType
         {
             get { return typeof(FeatureQueryToolOptions); }
+        }
+
+        /// <summary>
+        /// The host's selection as a query of the model: its features by id, else the results of
+        /// its tasks (as chosen task definitions); null when neither is selected.
+        /// </summary>
+        private static QuadriSelection FromCurrentSelection(QuadriModel model)
+        {
+            var items = SelectManager.Instance.CurrentSelection.AllObjectItems.ToList();
+            var selection = new QuadriSelection(model.ModelId);
+            var features = items.OfType<QuadriFeatureItem>().Select(f => f.FeatureId).ToList();
+            if (features.Count > 0)
+            {
+                selection.FeatureQuery.SelectAll = false;
+                selection.FeatureQuery.SetFeatureInstances(features);
+                return selection;
+            }
+            selection.ChoosenTaskDefinitionIds.AddRange(items.OfType<QuadriTaskDefinition>().Select(t => t.TaskTypeID));
+            return selection.ChoosenTaskDefinitionIds.Count == 0 ? null : selection;
         }
 
         private FeatureQueryToolOptions QueryOptions
@@ -105,7 +135,7 @@ namespace Cyvovo.Beldalio.Core.Tools
         {
             base.Options_Changed(sender, e);
             var selection = QueryOptions?.SelectionQuery;
-            m_Label.Text = selection == null ? "No query" : selection.Items.Count + " selected";
+            m_Label.Text = selection == null ? "No query" : QueryOptions.FeatureCount + " features";
             m_ClearButton.Enabled = selection != null;
         }
     }

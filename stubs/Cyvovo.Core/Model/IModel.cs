@@ -6,5 +6,8 @@ namespace Cyvovo.Core.Model
         int ModelId { get; }
 
         string Name { get; }
+
+        /// <summary>Writes the model to its file.</summary>
+        void Save();
     }
 }

@@ -2,7 +2,8 @@
 // class of registered actions, a tab of the registered tools and, while a tool is active, a tab
 // with its option controls, sub-tools and confirm/cancel) above the list of the open models, the
 // active one marked (double-click makes one active), and the user log below.
-// The File tab's Import imports files of the registered formats (see IO/ImportManager).
+// The File tab's Import imports files of the registered formats (see IO/ImportManager), its Save
+// saves the active model to its file. A part's panel (the model explorer) is shown at the left.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,11 +59,33 @@ namespace Cyvovo.Core.UI
         {
             m_Application = application;
             AddButton(RibbonPanel("File"), "Import...", "Import files into the active model", () => IO.ImportManager.Instance.ShowImportDialog(this));
+            AddButton(RibbonPanel("File"), "Save", "Save the active model to its file", SaveActiveModel);
             application.ActionManager.ActionsChanged += (s, e) => ShowActions();
             application.ToolManager.ToolsChanged += (s, e) => ShowTools();
             application.ToolManager.ActiveToolChanged += (s, e) => ShowActiveTool();
             ShowActions();
             ShowTools();
+        }
+
+        /// <summary>
+        /// Shows the panel at the left, between the ribbon and the user log.
+        /// </summary>
+        public void ShowPanel(Control panel)
+        {
+            panel.Dock = DockStyle.Left;
+            panel.Width = 280;
+            Controls.Add(panel);
+            panel.BringToFront();
+            m_Models.BringToFront();
+        }
+
+        private void SaveActiveModel()
+        {
+            IModel model = ApplicationBase.DataManager.ActiveModel;
+            if (model == null)
+                return;
+            model.Save();
+            ApplicationBase.GetUserLogger(typeof(MainWindow)).Info(model + " saved.");
         }
 
         protected override void OnHandleCreated(EventArgs e)

@@ -50,6 +50,17 @@ namespace Cyvovo.Core.UI
             if (IsOpen)
                 m_Window.Close();
         }
+
+        /// <summary>
+        /// Runs the work now on the UI thread; from another thread it is posted to the UI thread.
+        /// </summary>
+        protected void OnUiThread(MethodInvoker work)
+        {
+            if (!InvokeRequired)
+                work();
+            else if (IsHandleCreated)
+                BeginInvoke(work);
+        }
     }
 
     public partial class WindowManager
