@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using Cyvovo.Beldalio.Core;
 using Cyvovo.Core.Application;
@@ -55,6 +56,15 @@ namespace Beldalio
         /// </summary>
         public static void RegisterParts(ApplicationBase application)
         {
+            // The presentation tools' resources name System.Resources.Extensions 4.0.0.0, which
+            // Beldalio.exe.config redirects; a process without that file (Mono's csharp shell) is
+            // given the assemblies beside the program.
+            string folder = System.IO.Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string file = System.IO.Path.Combine(folder, new System.Reflection.AssemblyName(e.Name).Name + ".dll");
+                return System.IO.File.Exists(file) ? System.Reflection.Assembly.LoadFrom(file) : null;
+            };
             ServerManagerFactory.Instance().setUserLog(log4net.LogManager.GetLogger("Server"));
             application.ActionManager.Register(typeof(ServerActions));
             foreach (var window in new[] { Tuple.Create("Window2D", WindowType.Plan), Tuple.Create("Window3D", WindowType._3D) })
@@ -92,6 +102,11 @@ namespace Beldalio
             // 004: the presentation windows, tools (each registers its opener with the task-performer
             // registry), their sub-tools, ribbon controls and the save actions
             Cyvovo.Beldalio.Core.BeldalioCreator.RegisterWindowDefinitions(application.UI.WindowManager);
+            // Ribbon controls joined to the tool (or sub-tool) whose options they set, by its action.
+            var controls = new[] {
+                Tuple.Create(typeof(Cyvovo.Beldalio.Core.PresentationTools.SubTools.MaxZoomLevelTool), (RibbonToolOptionsControl)new Cyvovo.Beldalio.Core.PresentationTools.MaxZoomLevelControl()),
+                Tuple.Create(typeof(Cyvovo.Beldalio.Core.PresentationTools.VRPresentationTool), (RibbonToolOptionsControl)new Cyvovo.Beldalio.Core.PresentationTools.ShaderOpacityRibbonControl()),
+                Tuple.Create(typeof(Cyvovo.Beldalio.Core.PresentationTools.BreakdownTaskSelectionTool), (RibbonToolOptionsControl)new Cyvovo.Beldalio.Core.PresentationTools.BreakdownTaskControl()) };
             foreach (Cyvovo.Core.Tools.ComprehensiveTool tool in new Cyvovo.Core.Tools.ComprehensiveTool[] {
                 new Cyvovo.Beldalio.Core.PresentationTools.PlanPresentationTool(), new Cyvovo.Beldalio.Core.PresentationTools.VRPresentationTool(),
                 new Cyvovo.Beldalio.Core.PresentationTools.HeatMapPresentationTool(), new Cyvovo.Beldalio.Core.PresentationTools.CrossSectionPresentationTool(),
@@ -99,16 +114,23 @@ namespace Beldalio
                 new Cyvovo.Beldalio.Core.PresentationTools.BreakdownStructureTool() })
             {
                 application.ToolManager.Register(tool);
+                var action = new ToolAction(tool, tool.GetType().Name);
+                application.ActionManager.Register(action);
+                foreach (var control in controls.Where(c => c.Item1 == tool.GetType()))
+                    application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(control.Item2, action);
                 foreach (Cyvovo.Core.Tools.ToolBase subTool in tool.SubTools)
+                {
                     application.ToolManager.Register(subTool);
-                application.ActionManager.Register(new ToolAction(tool, tool.GetType().Name));
+                    // the sub-tools' [ActionMethod]s (drawing a line or polyline baseline, a dimension) in the tool's tab
+                    application.ActionManager.RegisterMethods(subTool, tool);
+                    foreach (var control in controls.Where(c => c.Item1 == subTool.GetType()))
+                        application.UI.RibbonToolManager.RegisterRibbonToolOptionsControl(control.Item2, new ToolAction(subTool, tool.GetType().FullName + ":" + subTool.ToolID, subTool.ToolID));
+                }
             }
             foreach (RibbonToolOptionsControl control in new RibbonToolOptionsControl[] {
-                new Cyvovo.Beldalio.Core.PresentationTools.MaxZoomLevelControl(), new Cyvovo.Beldalio.Core.PresentationTools.ShaderOpacityRibbonControl(),
                 new Cyvovo.Beldalio.Core.PresentationTools.WebImageResolutionControl(), new Cyvovo.Beldalio.Core.PresentationTools.BaselineControl(),
                 new Cyvovo.Beldalio.Core.PresentationTools.SectionIntervalControl(), new Cyvovo.Beldalio.Core.PresentationTools.SectionWidthControl(),
-                new Cyvovo.Beldalio.Core.PresentationTools.CrossSectionDepthControl(), new Cyvovo.Beldalio.Core.PresentationTools.LongSectionDepthControl(),
-                new Cyvovo.Beldalio.Core.PresentationTools.BreakdownTaskControl() })
+                new Cyvovo.Beldalio.Core.PresentationTools.CrossSectionDepthControl(), new Cyvovo.Beldalio.Core.PresentationTools.LongSectionDepthControl() })
                 application.ToolManager.Register(control);
             application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation));
             application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation).Assembly.GetType("Cyvovo.Beldalio.Core.PresentationTools.SaveWindow"));

@@ -296,7 +296,8 @@ namespace Beldalio.Tests
         public void AnnotationAndDimensionToolsComeWithTheFeatureToggleOnAnEditablePresentation()
         {
             QuadriModel model = Open();
-            Assert.Empty(Tool<PlanPresentationTool>().SubTools.OfType<TextAnnotationToolBase>());
+            Start.Application.Environment.FeatureToggles.EnableDrawinglessTools = false;
+            Assert.Empty(new PlanPresentationTool().SubTools.OfType<TextAnnotationToolBase>());
             Start.Application.Environment.FeatureToggles.EnableDrawinglessTools = true;
             try
             {
@@ -322,7 +323,6 @@ namespace Beldalio.Tests
             finally
             {
                 Start.Application.ToolManager.Deactivate();
-                Start.Application.Environment.FeatureToggles.EnableDrawinglessTools = false;
             }
         }
 

@@ -37,6 +37,8 @@ namespace Beldalio.Tests
             {
                 if (s_Application == null)
                 {
+                    // started with the presentations' text annotation and dimension tools on
+                    Environment.SetEnvironmentVariable("QUADRI_ENABLE_DRAWINGLESS_TOOLS", "1");
                     s_Application = new ApplicationBase(new MainWindow());
                     global::Beldalio.Program.RegisterParts(s_Application);
                 }

@@ -53,9 +53,11 @@ namespace Cyvovo.Core.Actions
 
         /// <summary>
         /// Adds one action per public instance [ActionMethod] method of the object (a tool), with the
-        /// id "TypeFullName:Method"; its enabling method is an instance method of the object.
+        /// id "TypeFullName:Method"; its enabling method is an instance method of the object. The
+        /// methods of a sub-tool (each tool has sub-tools of its own) are shown in its tool's tab,
+        /// with the id "ToolTypeFullName:SubToolTypeFullName:Method".
         /// </summary>
-        public IList<ActionBase> RegisterMethods(object target)
+        public IList<ActionBase> RegisterMethods(object target, Tools.ComprehensiveTool tool = null)
         {
             var added = new List<ActionBase>();
             foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
@@ -63,7 +65,8 @@ namespace Cyvovo.Core.Actions
                 var attribute = (ActionMethodAttribute)Attribute.GetCustomAttribute(method, typeof(ActionMethodAttribute));
                 if (attribute == null || method.GetParameters().Length > 1)
                     continue;
-                var action = new Action(target.GetType().FullName + ":" + method.Name, target, method, string.IsNullOrEmpty(attribute.CanExecuteMethod) ? null : attribute.CanExecuteMethod);
+                string id = (tool == null ? "" : tool.GetType().FullName + ":") + target.GetType().FullName + ":" + method.Name;
+                var action = new Action(id, target, method, string.IsNullOrEmpty(attribute.CanExecuteMethod) ? null : attribute.CanExecuteMethod, tool == null ? method.DeclaringType.Name : tool.GetType().Name);
                 AddAction(action);
                 added.Add(action);
             }

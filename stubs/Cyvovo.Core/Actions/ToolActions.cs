@@ -1,7 +1,7 @@
 // Stand-in for the host's tool actions (Cyvovo.Core): an action that runs a method of a tool
-// object (enabled while the tool is active, when given, and the named enabling method allows it),
-// a tool action that activates a tool (its id is the tool's type name), and what every action
-// shows as its tooltip.
+// object (enabled while the tool, or the tool it is a sub-tool of, is active, when given, and the
+// named enabling method allows it), a tool action that activates a tool (its id is the tool's
+// type name), and what every action shows as its tooltip.
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using Cyvovo.Core.Application;
@@ -22,7 +22,12 @@ namespace Cyvovo.Core.Actions
         private readonly string m_CanExecuteMethod;
 
         internal Action(string id, object target, MethodInfo method, string canExecuteMethod)
-            : base(id, method.Name, string.Empty, method.DeclaringType.Name)
+            : this(id, target, method, canExecuteMethod, method.DeclaringType.Name)
+        {
+        }
+
+        internal Action(string id, object target, MethodInfo method, string canExecuteMethod, string category)
+            : base(id, method.Name, string.Empty, category)
         {
             m_Target = target;
             m_Method = method;
@@ -30,7 +35,7 @@ namespace Cyvovo.Core.Actions
         }
 
         /// <summary>
-        /// A method of a tool runs only while that tool is active.
+        /// A method of a tool runs only while that tool (or the tool it is a sub-tool of) is active.
         /// </summary>
         public bool Enabled
         {
@@ -43,7 +48,7 @@ namespace Cyvovo.Core.Actions
             if (tool != null && ApplicationBase.Instance != null)
             {
                 ToolManager manager = ApplicationBase.Instance.ToolManager;
-                if (manager.ActiveMainTool != tool && manager.ActiveSubTool != tool)
+                if (manager.ActiveMainTool != tool && manager.ActiveSubTool != tool && manager.ActiveComprehensiveTool?.SubTools.Contains(tool) != true)
                     return false;
             }
             if (m_CanExecuteMethod == null)

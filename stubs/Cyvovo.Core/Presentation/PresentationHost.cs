@@ -141,14 +141,19 @@ namespace Cyvovo.Core.UI
             get { return Visible && !IsDisposed; }
         }
 
+        /// <summary>Shows the window; activate makes it the active one.</summary>
         public void Open(bool activate)
         {
+            WindowManager manager = Cyvovo.Core.Application.ApplicationBase.Instance.UI.WindowManager;
             if (!ApplicationBaseWindows.Contains(this))
-                Cyvovo.Core.Application.ApplicationBase.Instance.UI.WindowManager.Add(this);
+                manager.Add(this);
             else
                 Show();
             if (activate)
+            {
                 Activate();
+                manager.SetActiveWindow(this);
+            }
         }
 
         private static IList<UiWindowBase> ApplicationBaseWindows
@@ -318,7 +323,7 @@ namespace Cyvovo.Core.Interaction
     /// <summary>
     /// Takes the user's input in the views and hands what it made to its delegate.
     /// </summary>
-    public abstract class InteractionController : InteractionControllerBase
+    public abstract partial class InteractionController : InteractionControllerBase
     {
         private readonly InteractionResultDelegate m_ResultDelegate;
 
@@ -339,8 +344,10 @@ namespace Cyvovo.Core.Interaction
         {
         }
 
+        /// <summary>Closes the input window (see ShowInput).</summary>
         public virtual void Deactivated()
         {
+            CloseInput();
         }
     }
 
@@ -397,6 +404,17 @@ namespace Cyvovo.Core.Interaction.Geometry
 
         public Point3D End { get; set; }
 
+        public override void Activated()
+        {
+            ShowInput(2, 2, false);
+        }
+
+        protected override void Take(IList<Point3D> points, string text)
+        {
+            Start = points[0];
+            End = points[1];
+        }
+
         public override InteractionResult CreateInteractionResult()
         {
             return new LineResult(Start, End);
@@ -412,6 +430,17 @@ namespace Cyvovo.Core.Interaction.Geometry
         }
 
         public LineString3D Points { get; } = new LineString3D();
+
+        public override void Activated()
+        {
+            ShowInput(2, int.MaxValue, false);
+        }
+
+        protected override void Take(IList<Point3D> points, string text)
+        {
+            Points.Clear();
+            Points.AddRange(points);
+        }
 
         public override InteractionResult CreateInteractionResult()
         {

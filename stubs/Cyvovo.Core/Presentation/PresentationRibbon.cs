@@ -141,13 +141,15 @@ namespace Cyvovo.Core.UI
             Box.TextChanged += (s, e) => m_Changed?.Invoke(this, new Cyvovo.Core.Actions.ActionChangedEventArgs());
         }
 
-        /// <summary>The keys that may be typed.</summary>
+        /// <summary>The keys that may be typed (a box with a filter takes typed text).</summary>
         public InputFilterType InputFilter
         {
             get { return m_InputFilter; }
             set
             {
                 m_InputFilter = value;
+                if (value != InputFilterType.None)
+                    Box.DropDownStyle = ComboBoxStyle.DropDown;
                 if (m_KeyFilterHooked)
                     return;
                 m_KeyFilterHooked = true;

@@ -1,5 +1,6 @@
 // Stand-in for the host's tools (Cyvovo.Core): a tool has options and is entered and exited by the
-// tool manager; a sub-tool works inside a comprehensive tool.
+// tool manager (its interaction controller ends with it); a sub-tool works inside a comprehensive
+// tool.
 namespace Cyvovo.Core.Tools
 {
     public abstract partial class ToolBase
@@ -39,9 +40,11 @@ namespace Cyvovo.Core.Tools
             Enter();
         }
 
+        /// <summary>The tool's interaction controller ends with it.</summary>
         internal void DoExit()
         {
             Exit();
+            DeactivateInteractionController();
         }
     }
 

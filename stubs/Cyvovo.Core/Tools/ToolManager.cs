@@ -1,6 +1,7 @@
 // Stand-in for the host's tool manager (Cyvovo.Core): the registered tools and ribbon option
 // controls; activating a tool enters it and hands its options to the option controls made for
-// them, confirming or cancelling a comprehensive tool exits it.
+// them (and its sub-tools' options to the controls registered for the sub-tools), confirming or
+// cancelling a comprehensive tool exits it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,6 +70,16 @@ namespace Cyvovo.Core.Tools
         }
 
         /// <summary>
+        /// The option controls a tool shows: those made for its kind of options and, for a
+        /// comprehensive tool, those registered for its sub-tools (they show the sub-tool's options).
+        /// </summary>
+        public IList<RibbonToolOptionsControl> FindOptionsControls(ToolBase tool)
+        {
+            var comprehensive = tool as ComprehensiveTool;
+            return FindOptionsControls(tool.Options).Union(m_OptionsControls.Where(c => comprehensive != null && comprehensive.SubTools.Contains(c.Tool))).ToList();
+        }
+
+        /// <summary>
         /// A sub-tool is activated within the active comprehensive tool it belongs to; any other
         /// tool (a sub-tool registered here on its own too, outside its tool) first ends the active
         /// one. Returns false
@@ -98,8 +109,8 @@ namespace Cyvovo.Core.Tools
                 return false;
 
             m_MainTool = tool;
-            foreach (RibbonToolOptionsControl control in FindOptionsControls(tool.Options))
-                control.Options = tool.Options;
+            foreach (RibbonToolOptionsControl control in FindOptionsControls(tool))
+                control.Options = comprehensive != null && comprehensive.SubTools.Contains(control.Tool) ? control.Tool.Options : tool.Options;
             tool.DoEnter();
             ActiveToolChanged?.Invoke(this, EventArgs.Empty);
             return true;
@@ -132,7 +143,7 @@ namespace Cyvovo.Core.Tools
             }
             m_MainTool = null;
             tool.DoExit();
-            foreach (RibbonToolOptionsControl control in FindOptionsControls(tool.Options))
+            foreach (RibbonToolOptionsControl control in FindOptionsControls(tool))
             {
                 control.Options = null;
                 control.ToolDeactivated();

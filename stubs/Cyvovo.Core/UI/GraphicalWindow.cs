@@ -1,6 +1,6 @@
 // Stand-in for the host's graphical (plan, scene, section) window (Cyvovo.Core): a plain form that
 // lists what it shows - its target objects, or the display data it was refreshed with - under
-// the name of its drawing rule. Choosing rows selects the objects among them.
+// the name of its drawing rule, which it keeps. Choosing rows selects the objects among them.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,15 +42,25 @@ namespace Cyvovo.Core.UI
 
         public object Target { get; private set; }
 
+        /// <summary>The drawing rule the window shows (the one of its name, see FindDrawingRule).</summary>
         public dynamic CurrentDrawingRule
         {
-            get { return m_CurrentDrawingRule; }
+            get { return m_CurrentDrawingRule ?? FindDrawingRule(m_DrawingRuleName); }
             set
             {
                 m_CurrentDrawingRule = value;
                 m_DrawingRuleName = value == null ? null : value.ToString();
                 ShowContent();
             }
+        }
+
+        /// <summary>
+        /// The drawing rule of the name for this kind of window; none here (the model engine's
+        /// windows find their rules).
+        /// </summary>
+        protected virtual object FindDrawingRule(string name)
+        {
+            return null;
         }
 
         /// <summary>
@@ -62,13 +72,17 @@ namespace Cyvovo.Core.UI
         }
 
         /// <summary>
-        /// Shows the display data instead of what was shown before, under the named drawing rule.
+        /// Shows the display data instead of what was shown before, under the named drawing rule;
+        /// an open window is brought up (made the active one).
         /// </summary>
         public void RefreshView(List<SourceDisplayDataPair> displayData, string drawingRuleName)
         {
             m_DrawingRuleName = drawingRuleName;
+            m_CurrentDrawingRule = null;
             m_Items = displayData.Cast<object>().ToList();
             ShowContent();
+            if (IsOpen)
+                Open(true);
         }
 
         private void ShowContent()

@@ -61,6 +61,7 @@ namespace Cyvovo.Core.UI
             application.ActionManager.ActionsChanged += (s, e) => ShowActions();
             application.ToolManager.ToolsChanged += (s, e) => ShowTools();
             application.ToolManager.ActiveToolChanged += (s, e) => ShowActiveTool();
+            application.UI.WindowManager.ActiveWindowChanged += (s, e) => RefreshButtonStates();
             ShowActions();
             ShowTools();
         }
@@ -205,7 +206,7 @@ namespace Cyvovo.Core.UI
             m_ActiveToolTab = new TabPage(ToolText(tool));
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, WrapContents = false };
             m_ActiveToolTab.Controls.Add(panel);
-            foreach (RibbonToolOptionsControl control in tools.FindOptionsControls(tool.Options))
+            foreach (RibbonToolOptionsControl control in tools.FindOptionsControls(tool))
                 panel.Controls.Add(control);
 
             var comprehensive = tool as ComprehensiveTool;

@@ -63,7 +63,7 @@ namespace Cyvovo.Core.UI
                 SetActiveWindow(null);
         }
 
-        private void SetActiveWindow(UiWindowBase window)
+        internal void SetActiveWindow(UiWindowBase window)
         {
             if (ActiveWindow == window)
                 return;

@@ -128,9 +128,11 @@ namespace Cyvovo.Beldalio.Core
             FeatureQuery = source.HasFeatureQuery ? QuadriFeatureQuery.FromXml(source.FeatureQuery.ToXml()) : null;
         }
 
+        /// <summary>With the number of features the selection selects in its model (when it is open).</summary>
         public override string ToString()
         {
-            return "Selection of model " + ModelId + (HasFeatureQuery ? (FeatureQuery.SelectAll ? ": all features" : ": " + (FeatureQuery.GetFeatureInstances()?.Count ?? 0) + " features") : "");
+            var model = Cyvovo.Core.Application.ApplicationBase.DataManager.FindModel(ModelId) as QuadriModel;
+            return "Selection of model " + ModelId + (HasFeatureQuery ? (FeatureQuery.SelectAll ? ": all features" : model == null ? "" : ": " + model.RunQueryInMemory(this).Count + " features") : "");
         }
     }
 }

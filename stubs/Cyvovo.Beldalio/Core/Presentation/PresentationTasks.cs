@@ -147,7 +147,8 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public abstract partial class QuadriTaskType
+    /// <summary>A task can be chosen in the host (the target of a tool that edits it).</summary>
+    public abstract partial class QuadriTaskType : Cyvovo.Core.Model.IObjectBase
     {
         /// <summary>The index of the tasks of the task's model.</summary>
         public QuadriTaskIndex TaskIndex
@@ -542,11 +543,12 @@ namespace Cyvovo.Beldalio.Core.IO
 
     public class BreakdownStructureTaskSerializer : PresentationTaskSerializerBase
     {
+        /// <summary>A breakdown by task is one by a field code set task (the tasks offered for it).</summary>
         public enum BreakdownTypes
         {
             NotSet,
             Task,
-            FieldCodeSet,
+            FieldCodeSet = Task,
             NotFieldCodeSet,
         }
 

@@ -1,7 +1,8 @@
 // Stand-in for the model engine's tools and services that the presentation tools (004) build on
 // (Cyvovo.Beldalio.Core): the EDS-task selection sub-tool, the feature-query sub-tool's count, the
 // text annotation state machine with its temporary task, the annotation task type, the text and
-// dimension interaction controllers, the selection condition on a feature type's spatial
+// dimension interaction controllers (what the user places becomes an annotation feature in the
+// temporary task), the selection condition on a feature type's spatial
 // attribute type, the registry's task-type and task-result look-ups, the table presentation tool
 // and report window, and the horizontal alignment's line segment.
 using System;
@@ -122,6 +123,29 @@ namespace Cyvovo.Beldalio.Core
             m_Model.MarkModified();
         }
 
+        /// <summary>
+        /// A new annotation: a feature of the model's feature type "Annotation" (added, with its
+        /// attribute type "Text", when the model has none) with the text, if any, and the points
+        /// (a text's position, a dimension's two ends).
+        /// </summary>
+        public QuadriFeatureItem AddAnnotation(string text, IEnumerable<Cyvovo.Core.Math.Point3D> points)
+        {
+            QuadriFeatureTypeItem type = QuadriSurfaces.SurfaceFeatureTypes(m_Model, "Annotation").GetItem(0);
+            QuadriAttributeType textType = type.AttributeTypes.FirstOrDefault(a => a.Name == "Text");
+            if (textType == null)
+            {
+                textType = new QuadriAttributeType { Id = m_Model.AttributeTypeList.Keys.DefaultIfEmpty(0).Max() + 1, Name = "Text", ValueType = QuadriAttributeValueType.String };
+                type.AttributeTypes.Add(textType);
+                m_Model.AttributeTypeList[textType.Id] = textType;
+            }
+            QuadriFeatureItem feature = m_Model.Project.GetEmptyFeatureSet().CreateNewFeature(type.FeatureTypeId);
+            if (text != null)
+                feature.Attributes.CreateNewAttribute(textType.Id).SetValue(text);
+            feature.Points.AddRange(points);
+            m_Created.Add(feature);
+            return feature;
+        }
+
         /// <summary>Takes the created features out of the model again.</summary>
         public void Rollback()
         {
@@ -240,29 +264,41 @@ namespace Cyvovo.Beldalio.Core.UI.Interaction
         public Cyvovo.Core.Math.Point3D Position { get; set; }
     }
 
+    /// <summary>
+    /// Places a text (the user gives it and its position): an annotation feature in the text
+    /// annotation state's temporary task.
+    /// </summary>
     public class TextToolInteractionController : InteractionController
     {
+        private TextAnnotationResult m_Result = new TextAnnotationResult();
+
         public TextToolInteractionController(InteractionResultDelegate interactionResultDelegate)
             : base(interactionResultDelegate)
         {
         }
 
+        public override void Activated()
+        {
+            ShowInput(1, 1, true);
+        }
+
+        protected override void Take(IList<Cyvovo.Core.Math.Point3D> points, string text)
+        {
+            m_Result = new TextAnnotationResult { Text = text, Position = points[0] };
+            OSGEditing.TextAnnotationBaseFSM.FSM.GetTemporaryTaskHelper()?.AddAnnotation(text, points);
+        }
+
         public override InteractionResult CreateInteractionResult()
         {
-            return new TextAnnotationResult();
+            return m_Result;
         }
     }
 
-    public class TextPunchingInteractionController : InteractionController
+    public class TextPunchingInteractionController : TextToolInteractionController
     {
         public TextPunchingInteractionController(InteractionResultDelegate interactionResultDelegate)
             : base(interactionResultDelegate)
         {
-        }
-
-        public override InteractionResult CreateInteractionResult()
-        {
-            return new TextAnnotationResult();
         }
     }
 
@@ -276,29 +312,51 @@ namespace Cyvovo.Beldalio.Core.UI.Interaction
         public bool Aligned { get; set; }
     }
 
+    /// <summary>
+    /// Places a dimension (the user gives its two points): an annotation feature in the text
+    /// annotation state's temporary task.
+    /// </summary>
     public class AlignedDimensionInteractionController : InteractionController
     {
+        private DimensionResult m_Result;
+
         public AlignedDimensionInteractionController(InteractionResultDelegate interactionResultDelegate)
             : base(interactionResultDelegate)
         {
         }
 
+        protected virtual bool Aligned
+        {
+            get { return true; }
+        }
+
+        public override void Activated()
+        {
+            ShowInput(2, 2, false);
+        }
+
+        protected override void Take(IList<Cyvovo.Core.Math.Point3D> points, string text)
+        {
+            m_Result = new DimensionResult { Start = points[0], End = points[1], Aligned = Aligned };
+            OSGEditing.TextAnnotationBaseFSM.FSM.GetTemporaryTaskHelper()?.AddAnnotation(null, points);
+        }
+
         public override InteractionResult CreateInteractionResult()
         {
-            return new DimensionResult { Aligned = true };
+            return m_Result ?? new DimensionResult { Aligned = Aligned };
         }
     }
 
-    public class LinearDimensionInteractionController : InteractionController
+    public class LinearDimensionInteractionController : AlignedDimensionInteractionController
     {
         public LinearDimensionInteractionController(InteractionResultDelegate interactionResultDelegate)
             : base(interactionResultDelegate)
         {
         }
 
-        public override InteractionResult CreateInteractionResult()
+        protected override bool Aligned
         {
-            return new DimensionResult { Aligned = false };
+            get { return false; }
         }
     }
 }

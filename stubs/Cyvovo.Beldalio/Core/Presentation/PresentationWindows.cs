@@ -1,6 +1,7 @@
 // Stand-in for the model engine's presentation windows and section baselines
 // (Cyvovo.Beldalio.Core.UI, .UI.OSG, .UI.SplitWindow): the 2D plan, 3D, cross- and long-section
-// and split tree windows (plain graphical windows that list what they show), the window creator,
+// and split tree windows (plain graphical windows that list what they show; a plan or 3D window
+// finds the drawing rule of its name), the window creator,
 // the window settings, and the baseline of a section presentation - a temporary object of the
 // model that follows a feature's points or a sketched line, with its start/end offsets, stations
 // and section interval, widths and depths.
@@ -331,6 +332,11 @@ namespace Cyvovo.Beldalio.Core.UI.OSG
 
         /// <summary>The nearest the window zooms in (metres).</summary>
         public double MaxZoomInDistance { get; set; } = OSGPlanWindowSettings.Default.MaxZoomInDistance;
+
+        protected override object FindDrawingRule(string name)
+        {
+            return BeldalioConfiguration.FindDrawingRule(DrawingRuleType.Plan, name);
+        }
     }
 
     public class Window3D : DataWindow
@@ -338,6 +344,11 @@ namespace Cyvovo.Beldalio.Core.UI.OSG
         public Window3D()
             : base(WindowType.Scene)
         {
+        }
+
+        protected override object FindDrawingRule(string name)
+        {
+            return BeldalioConfiguration.FindDrawingRule(DrawingRuleType.VR, name);
         }
 
         public bool SkyAndHorizonEnabled
