@@ -298,7 +298,8 @@ namespace Beldalio.Tests
         public void AnnotationAndDimensionToolsComeWithTheFeatureToggleOnAnEditablePresentation()
         {
             QuadriModel model = Open();
-            Assert.Empty(Tool<PlanPresentationTool>().SubTools.OfType<TextAnnotationToolBase>());
+            Start.Application.Environment.FeatureToggles.EnableDrawinglessTools = false;
+            Assert.Empty(new PlanPresentationTool().SubTools.OfType<TextAnnotationToolBase>());
             Start.Application.Environment.FeatureToggles.EnableDrawinglessTools = true;
             try
             {
@@ -324,7 +325,6 @@ namespace Beldalio.Tests
             finally
             {
                 Start.Application.ToolManager.Deactivate();
-                Start.Application.Environment.FeatureToggles.EnableDrawinglessTools = false;
             }
         }
 
