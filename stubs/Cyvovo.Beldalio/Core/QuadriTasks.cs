@@ -2,8 +2,7 @@
 // holds task folders, task definitions and composite task definitions; each task type has a
 // server task type id (0 or less: not on the server), a guid, a read-only flag, the user that has
 // reserved it, and its local change state (new, updated, deleted). Definitions hold executions
-// whose result queries name the features and net elements the task produced; a definition can be
-// selected in the host.
+// whose result queries name the features and net elements the task produced.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -225,7 +224,7 @@ namespace Cyvovo.Beldalio.Core
         }
     }
 
-    public partial class QuadriTaskDefinition : QuadriTaskType, Cyvovo.Core.Model.IObjectBase
+    public partial class QuadriTaskDefinition : QuadriTaskType
     {
         internal QuadriTaskDefinition(QuadriModel model, string name)
             : base(model, name)
