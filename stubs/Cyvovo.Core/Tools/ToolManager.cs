@@ -1,7 +1,8 @@
 // Stand-in for the host's tool manager (Cyvovo.Core): the registered tools and ribbon option
 // controls; activating a tool enters it and hands its options to the option controls made for
-// them (and its sub-tools' options to the controls registered for the sub-tools), confirming or
-// cancelling a comprehensive tool exits it.
+// them (and its sub-tools' options to the controls registered for the sub-tools; an active
+// sub-tool's to the controls made for its kind of options), confirming or cancelling a
+// comprehensive tool exits it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -95,6 +96,8 @@ namespace Cyvovo.Core.Tools
                 if (ActiveSubTool != null)
                     ActiveSubTool.DoExit();
                 ActiveSubTool = tool;
+                foreach (RibbonToolOptionsControl control in FindOptionsControls(tool.Options))
+                    control.Options = tool.Options;
                 tool.DoEnter();
                 ActiveToolChanged?.Invoke(this, EventArgs.Empty);
                 return true;

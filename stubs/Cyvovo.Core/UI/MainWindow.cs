@@ -229,7 +229,7 @@ namespace Cyvovo.Core.UI
             m_ActiveToolTab = new TabPage(ToolText(tool));
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, WrapContents = false };
             m_ActiveToolTab.Controls.Add(panel);
-            foreach (RibbonToolOptionsControl control in tools.FindOptionsControls(tool))
+            foreach (RibbonToolOptionsControl control in tools.FindOptionsControls(tool).Union(tools.FindOptionsControls(tools.ActiveSubTool?.Options)))
                 panel.Controls.Add(control);
 
             var comprehensive = tool as ComprehensiveTool;
@@ -265,7 +265,7 @@ namespace Cyvovo.Core.UI
         /// </summary>
         private void RefreshButtonStates()
         {
-            if (m_Application == null || m_Ribbon.SelectedTab == null || m_Ribbon.SelectedTab == m_ActiveToolTab)
+            if (m_Application == null || m_Ribbon.IsDisposed || m_Ribbon.SelectedTab == null || m_Ribbon.SelectedTab == m_ActiveToolTab)
                 return;
             object target = m_Application.ActionManager.CurrentTarget;
             foreach (Button button in m_Ribbon.SelectedTab.Controls[0].Controls.OfType<Button>())
