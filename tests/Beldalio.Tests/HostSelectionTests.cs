@@ -85,8 +85,7 @@ namespace Beldalio.Tests
             var tool = (PlanPresentationTool)Start.Application.ToolManager.ActiveMainTool;
             var query = tool.SubTools.OfType<FeatureQueryTool>().First();
             Assert.True(Start.Application.ToolManager.Activate(query, new ToolActivationArgs(model)));
-            var control = Start.Application.ToolManager.OptionsControls.OfType<FeatureQueryRibbonToolOptionsControl>().Last();
-            control.Options = query.Options;
+            var control = All<FeatureQueryRibbonToolOptionsControl>(Start.Application.MainForm).Single(c => c.Options == query.Options);
             Click(Node("Road 100"));
             Node("Sign 200").Checked = true;
             Click(All<CheckBox>(control).Single(b => b.Text == "Selection"));

@@ -81,6 +81,15 @@ namespace Cyvovo.Core.Tools
         }
 
         /// <summary>
+        /// The option controls made for the active sub-tool's kind of options that no tool's action
+        /// holds for its own.
+        /// </summary>
+        public IList<RibbonToolOptionsControl> FindSubToolOptionsControls()
+        {
+            return ActiveSubTool == null ? new List<RibbonToolOptionsControl>() : FindOptionsControls(ActiveSubTool.Options).Where(c => c.Tool == null).ToList();
+        }
+
+        /// <summary>
         /// A sub-tool is activated within the active comprehensive tool it belongs to; any other
         /// tool (a sub-tool registered here on its own too, outside its tool) first ends the active
         /// one. Returns false
@@ -96,7 +105,7 @@ namespace Cyvovo.Core.Tools
                 if (ActiveSubTool != null)
                     ActiveSubTool.DoExit();
                 ActiveSubTool = tool;
-                foreach (RibbonToolOptionsControl control in FindOptionsControls(tool.Options))
+                foreach (RibbonToolOptionsControl control in FindSubToolOptionsControls())
                     control.Options = tool.Options;
                 tool.DoEnter();
                 ActiveToolChanged?.Invoke(this, EventArgs.Empty);

@@ -229,7 +229,7 @@ namespace Cyvovo.Core.UI
             m_ActiveToolTab = new TabPage(ToolText(tool));
             var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, WrapContents = false };
             m_ActiveToolTab.Controls.Add(panel);
-            foreach (RibbonToolOptionsControl control in tools.FindOptionsControls(tool).Union(tools.FindOptionsControls(tools.ActiveSubTool?.Options)))
+            foreach (RibbonToolOptionsControl control in tools.FindOptionsControls(tool).Union(tools.FindSubToolOptionsControls()))
                 panel.Controls.Add(control);
 
             var comprehensive = tool as ComprehensiveTool;
