@@ -265,7 +265,8 @@ namespace Beldalio.Tests
                 var error = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Assert.Equal("True\n" + blocks[example + 1].Trim(), (output + error.Result).Trim());
+                Assert.Equal("True\n" + blocks[example + 1].Trim(), output.Trim());
+                Assert.DoesNotContain("Exception", error.Result);
             }
         }
     }

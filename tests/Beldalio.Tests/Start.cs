@@ -7,6 +7,9 @@ using Cyvovo.Core.Application;
 using Cyvovo.Core.UI;
 using QuadriBIMClientAPI.Model;
 
+// The program's windows, dialogs and singletons are one per process: the tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Beldalio.Tests
 {
     /// <summary>
