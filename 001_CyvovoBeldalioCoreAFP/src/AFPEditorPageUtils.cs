@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using Cyvovo.Beldalio.Core.AFP.Properties;
@@ -81,6 +82,7 @@ namespace Cyvovo.Beldalio.Core.AFP
     public static DataGridViewComboBoxColumn ComboColumn<T>(string header, IEnumerable<UIProxyItem<T>> items)
     {
       var column = new DataGridViewComboBoxColumn();
+      column.CellTemplate = new ProxyComboCell<T>();
       column.HeaderText = header;
       column.ValueType = typeof(T);
       column.DisplayMember = "Name";
@@ -89,6 +91,25 @@ namespace Cyvovo.Beldalio.Core.AFP
       column.DisplayStyle = DataGridViewComboBoxDisplayStyle.ComboBox;
       column.DisplayStyleForCurrentCellOnly = true;
       return column;
+    }
+
+    /// <summary>
+    /// A combo cell that shows an item's name and keeps the value of the item whose name was
+    /// picked (Mono's grid would show and keep them as they are).
+    /// </summary>
+    private class ProxyComboCell<T> : DataGridViewComboBoxCell
+    {
+      public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+      {
+        UIProxyItem<T> item = ((IEnumerable<UIProxyItem<T>>)DataSource).FirstOrDefault(x => x.Name == formattedValue as string);
+        return item != null ? item.Object : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+      }
+
+      protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+      {
+        UIProxyItem<T> item = ((IEnumerable<UIProxyItem<T>>)DataSource).FirstOrDefault(x => Equals(x.Object, value));
+        return item != null ? item.Name : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+      }
     }
 
     /// <summary>

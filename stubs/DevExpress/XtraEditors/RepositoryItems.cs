@@ -321,7 +321,7 @@ namespace DevExpress.XtraEditors.Repository
 
         internal override DataGridViewCell CreateCell()
         {
-            return new DataGridViewComboBoxCell
+            return new XtraGrid.Views.Grid.GridComboBoxCell
             {
                 DataSource = GetItems(false),
                 DisplayMember = nameof(LookUpItem.Text),

@@ -30,18 +30,16 @@ namespace DevExpress.XtraGrid
         }
 
         /// <summary>
-        /// Mono moves the current cell onto the new row when the bound list grows before the grid
-        /// has a row for the new item, and takes that move for the user starting a row (adding
-        /// another item, and failing on it); only a move while the list is no longer than the grid's
-        /// rows is the user's.
+        /// A bound grid's new-item row takes no item as it is entered (Mono's grid would add one,
+        /// and again as the current cell moves on); the view adds the item when a value is first
+        /// entered in that row.
         /// </summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
-            if (base.DataSource is System.Collections.IList list && list.Count > Rows.Count - 1)
+            if (base.DataSource == null)
             {
-                return;
+                base.OnUserAddedRow(e);
             }
-            base.OnUserAddedRow(e);
         }
 
         public BaseView MainView

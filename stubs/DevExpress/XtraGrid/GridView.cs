@@ -1,14 +1,16 @@
 // Stand-in for the DevExpress grid view (DevExpress.XtraGrid.Views) over the WinForms DataGridView
 // of its GridControl: it makes the grid's columns from its GridColumns, binds the rows, gives each
 // cell the editor its column or CustomRowCellEdit names, and raises the view's events as the grid
-// formats, edits, validates, selects and deletes. A row handle is the row's index in the grid,
-// which is its index in the data source (the grid does not sort or group).
+// formats, edits, validates, selects and deletes; a value entered in the new-item row adds the
+// row's item. A row handle is the row's index in the grid, which is its index in the data source
+// (the grid does not sort or group).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
@@ -392,7 +394,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             grid.CellFormatting += OnCellFormatting;
             grid.CellBeginEdit += OnCellBeginEdit;
             grid.CellValidating += OnCellValidating;
-            grid.CellParsing += OnCellParsing;
+            grid.CellEndEdit += OnCellEndEdit;
             grid.CellValueChanged += OnCellValueChanged;
             grid.CurrentCellDirtyStateChanged += OnCurrentCellDirtyStateChanged;
             grid.CellContentClick += OnCellContentClick;
@@ -530,7 +532,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     {
                         if (cell.Tag is RepositoryItem)
                         {
-                            row.Cells[gridColumn.Index] = (DataGridViewCell)gridColumn.CellTemplate.Clone();
+                            SetCell(row, gridColumn.Index, (DataGridViewCell)gridColumn.CellTemplate.Clone());
                         }
                         continue;
                     }
@@ -541,7 +543,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     }
                     DataGridViewCell newCell = item.CreateCell();
                     newCell.Tag = item;
-                    row.Cells[gridColumn.Index] = newCell;
+                    SetCell(row, gridColumn.Index, newCell);
                     item.Changed -= OnItemChanged;
                     item.Changed += OnItemChanged;
                 }
@@ -551,6 +553,13 @@ namespace DevExpress.XtraGrid.Views.Grid
                 int rowIndex = current.RowIndex, columnIndex = current.ColumnIndex;
                 grid.BeginInvoke(new Action(() => grid.CurrentCell = grid.Rows[rowIndex].Cells[columnIndex]));
             }
+        }
+
+        /// <summary>Puts the cell in the column's place in the row (Mono's cell indexer inserts it).</summary>
+        private static void SetCell(DataGridViewRow row, int index, DataGridViewCell cell)
+        {
+            row.Cells.RemoveAt(index);
+            row.Cells.Insert(index, cell);
         }
 
         private void OnItemChanged(object sender, EventArgs e)
@@ -618,6 +627,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             }
             object value = grid.EditingControl is ComboBox combo && combo.DataSource != null ? combo.SelectedValue : e.FormattedValue;
+            // As in the view, only a changed value is validated and posted.
+            if (RepositoryItemLookUpEdit.SameValue(value, grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value))
+            {
+                return;
+            }
             BaseContainerValidateEditorEventArgs args = new BaseContainerValidateEditorEventArgs(value);
             ValidatingEditor(this, args);
             DataGridViewRow row = grid.Rows[e.RowIndex];
@@ -635,13 +649,70 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        private void OnCellParsing(object sender, DataGridViewCellParsingEventArgs e)
+        /// <summary>
+        /// The value the grid writes into a cell: the value ValidatingEditor gave (Mono's grid
+        /// raises no CellParsing), as the type of the row's property.
+        /// </summary>
+        internal static object PostedValue(DataGridViewCell cell, object value)
         {
-            if (m_Validated)
+            GridView view = (cell.DataGridView as GridControl)?.MainView as GridView;
+            if (view == null || !view.m_Validated || cell != cell.DataGridView.CurrentCell)
             {
-                e.Value = m_ValidatedValue;
-                e.ParsingApplied = true;
-                m_Validated = false;
+                return value;
+            }
+            view.m_Validated = false;
+            value = view.m_ValidatedValue;
+            Type type = view.m_Binding?.GetItemProperties(null)[cell.OwningColumn.DataPropertyName]?.PropertyType;
+            return value == null || type == null || type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// A value entered in the new-item row first adds the row's item to the data source, as
+        /// the view starts a new row; the grid takes the item as that row's by its index. A list
+        /// pick is written at once, as a click in the view would, and ends the edit of a new row.
+        /// </summary>
+        private void OnEditorValueEntered(object sender, EventArgs e)
+        {
+            DataGridView grid = Grid;
+            DataGridViewRow row = grid.CurrentRow;
+            if (row != null && row.IsNewRow && row.DataBoundItem == null && ((Control)sender).Text.Length > 0 && m_Binding?.List is IBindingList list && list.AllowNew)
+            {
+                bool raise = m_Binding.RaiseListChangedEvents;
+                m_Binding.RaiseListChangedEvents = false;
+                list.AddNew();
+                (list as ICancelAddNew)?.EndNew(list.Count - 1);
+                m_Binding.RaiseListChangedEvents = raise;
+                ScheduleApply();
+            }
+            if (sender is ComboBox && row != null && row.IsNewRow)
+            {
+                grid.EndEdit();
+            }
+            else if (sender is ComboBox)
+            {
+                grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            }
+        }
+
+        /// <summary>
+        /// Mono's grid keeps the new-item row as a row once an edit in it ends, and adds another;
+        /// a row so kept without an item is dropped by binding the rows again.
+        /// </summary>
+        private void OnCellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            DataGridView grid = Grid;
+            if (m_Binding != null && grid.IsHandleCreated && e.RowIndex == grid.NewRowIndex && grid.Rows[e.RowIndex].DataBoundItem == null)
+            {
+                grid.BeginInvoke(new Action(() =>
+                {
+                    DataGridViewCell current = grid.CurrentCell;
+                    int row = current?.RowIndex ?? -1, column = current?.ColumnIndex ?? -1;
+                    m_Binding.ResetBindings(false);
+                    if (row >= 0 && grid.Rows.Count > 0)
+                    {
+                        grid.CurrentCell = grid.Rows[System.Math.Min(row, grid.Rows.Count - 1)].Cells[column];
+                    }
+                }));
             }
         }
 
@@ -692,10 +763,19 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
         }
 
-        /// <summary>A look-up list opens with the rows PopupFilter leaves and reports its closing.</summary>
+        /// <summary>
+        /// A look-up list opens with the rows PopupFilter leaves and reports its closing; a pick
+        /// or typing in an editor is a value entered.
+        /// </summary>
         private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
-            if (!(e.Control is ComboBox combo) || !(Grid.CurrentCell?.Tag is RepositoryItemLookUpEdit item))
+            e.Control.TextChanged -= OnEditorValueEntered;
+            if (!(e.Control is ComboBox combo))
+            {
+                e.Control.TextChanged += OnEditorValueEntered;
+                return;
+            }
+            if (!(Grid.CurrentCell?.Tag is RepositoryItemLookUpEdit item))
             {
                 return;
             }
@@ -711,8 +791,10 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (m_HookedCombo != null)
                 {
                     m_HookedCombo.DropDownClosed -= OnComboClosed;
+                    m_HookedCombo.SelectionChangeCommitted -= OnEditorValueEntered;
                 }
                 combo.DropDownClosed += OnComboClosed;
+                combo.SelectionChangeCommitted += OnEditorValueEntered;
                 m_HookedCombo = combo;
             }
         }
@@ -988,6 +1070,32 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return Value;
             }
             return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        protected override bool SetValue(int rowIndex, object value)
+        {
+            return base.SetValue(rowIndex, GridView.PostedValue(this, value));
+        }
+    }
+
+    /// <summary>
+    /// A look-up cell whose pick gives the row's value (Mono's grid would keep its text); with no
+    /// pick the cell keeps its value.
+    /// </summary>
+    internal class GridComboBoxCell : DataGridViewComboBoxCell
+    {
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            if (DataGridView?.EditingControl is ComboBox combo)
+            {
+                return combo.SelectedIndex >= 0 ? combo.SelectedValue : Value;
+            }
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        protected override bool SetValue(int rowIndex, object value)
+        {
+            return base.SetValue(rowIndex, GridView.PostedValue(this, value));
         }
     }
 }
