@@ -74,14 +74,13 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             RunSelectedRules();
             m_btnRun.SvgImage = Resources.Done;
             m_btnRun.Text = Resources.AutoCheckChunk_Done;// Freeze button, to avoid double run
-            // The continuation is not scheduled on the UI context, so it touches the button and
-            // re-attaches the handler from a thread-pool thread.
+            // The continuation runs on the UI thread, which the button belongs to.
             System.Threading.Tasks.Task.Delay(500).ContinueWith((t) =>
             {
                 m_btnRun.SvgImage = Resources.Run;
                 m_btnRun.Text = Resources.AutoCheckChunk_Run;
                 m_btnRun.Clicked += OnRunSelectedRules;// Reactivate, after run
-            });
+            }, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
 
 

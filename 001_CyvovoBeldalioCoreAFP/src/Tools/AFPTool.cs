@@ -358,7 +358,11 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
 
         public static void InitializeOptions(TaskSerializerBase taskSerializer, AFPToolOptions opt, QuadriModel model, bool applySelection, QuadriFeatureQuery resultQuery)
         {
-            // All rule sets are loaded before the stored file path is resolved against them.
+            // A task starts from fresh options (no rules of an earlier task, the rule sets listed
+            // again), and all rule sets, the model's project sets too, are loaded before the
+            // stored file path is resolved against them.
+            opt.Reset();
+            opt.CurrentModel = model;
             opt.LoadAllRuleSet();
 
             // Try restore my property
@@ -392,7 +396,6 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                 // Selected rules
                 opt.SelectedRuleIds = ts.SelectedRuleIds;
 
-                opt.CurrentModel = model;
                 opt.LoadResultQuery(resultQuery);
 
                 opt.EndUpdate();

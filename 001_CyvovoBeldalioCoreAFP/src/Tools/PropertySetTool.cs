@@ -85,6 +85,9 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             ApplicationBase.DataManager.ObjectsAdded -= DataManager_ObjectsAdded;
             ApplicationBase.DataManager.ObjectsUpdated -= DataManager_ObjectsUpdated;
             var model = Binder.Current.ActiveModel;
+            // Ends the change recording Enter began, keeping the edits made while the tool was on.
+            if (model != null)
+                model.EndRecordChanges(false);
 
             base.Exit();
         }

@@ -38,7 +38,9 @@
 //     <Task name="Survey" taskType="12" guid="..." tag="AFP" readOnly="true" lockedBy="Anna"
 //           new="true" updated="true" deleted="true">
 //       <Attachment file="notes.txt"/>             relative to the model file's folder
-//       <Property tag="SourceSelection">...</Property>  a text setting of the task (its serializer's)
+//       <Property tag="SourceSelection">...</Property>  a text setting of the task (its serializer's);
+//       other settings name their kind: type="Int32", "Int64", "Boolean" (the value as text),
+//       "Selection" (the selection's XML as text) or "List" (texts, one <Item> each)
 //       <Execution name="Run 1">
 //         <Result types="1 2" features="100 101"/> feature types and feature ids it produced
 //         <NetResult netElements="500"/>
@@ -288,6 +290,20 @@ namespace Cyvovo.Beldalio.Core
                 children.DeniedPermissions.Add((ChildPermission)Enum.Parse(typeof(ChildPermission), permission));
         }
 
+        /// <summary>A setting of a task as the writer wrote it.</summary>
+        private static object PropertyValue(XElement p)
+        {
+            switch ((string)p.Attribute("type"))
+            {
+                case "Int32": return int.Parse(p.Value, CultureInfo.InvariantCulture);
+                case "Int64": return long.Parse(p.Value, CultureInfo.InvariantCulture);
+                case "Boolean": return bool.Parse(p.Value);
+                case "Selection": return QuadriSelection.CreateFromXml(p.Value);
+                case "List": return p.Elements("Item").Select(item => item.Value).ToList();
+                default: return p.Value;
+            }
+        }
+
         private static QuadriTaskDefinition ReadDefinition(QuadriTaskDefinition definition, XElement e, string path)
         {
             ReadTaskTypeAttributes(definition, e, path);
@@ -295,7 +311,7 @@ namespace Cyvovo.Beldalio.Core
             foreach (XElement a in e.Elements("Attachment"))
                 definition.Attachments.Add((string)a.Attribute("file"));
             foreach (XElement p in e.Elements("Property"))
-                TaskPropertyStore.For(definition)[(string)p.Attribute("tag")] = p.Value;
+                TaskPropertyStore.For(definition)[(string)p.Attribute("tag")] = PropertyValue(p);
             foreach (XElement x in e.Elements("Execution"))
             {
                 var execution = new QuadriTaskExecution(definition, (string)x.Attribute("name"));

@@ -154,8 +154,8 @@ namespace Cyvovo.Beldalio.Core
                 e.Add(new XAttribute("tag", definition.TaskTypeTag));
             foreach (string attachment in definition.Attachments)
                 e.Add(new XElement("Attachment", new XAttribute("file", attachment)));
-            foreach (var property in TaskPropertyStore.For(definition).Where(p => p.Value is string))
-                e.Add(new XElement("Property", new XAttribute("tag", property.Key), property.Value));
+            foreach (var property in TaskPropertyStore.For(definition))
+                e.Add(PropertyElement(property.Key, property.Value));
             foreach (QuadriTaskExecution execution in definition.Executions)
             {
                 var x = new XElement("Execution", new XAttribute("name", execution.Name ?? ""));
@@ -173,6 +173,21 @@ namespace Cyvovo.Beldalio.Core
                     x.Add(new XElement("NetResult", new XAttribute("netElements", string.Join(" ", execution.NetElementResultQuery.NetElementIds))));
                 e.Add(x);
             }
+            return e;
+        }
+
+        /// <summary>A setting of a task: text as it is, any other value with its kind.</summary>
+        private static XElement PropertyElement(string tag, object value)
+        {
+            var e = new XElement("Property", new XAttribute("tag", tag));
+            var list = value as System.Collections.Generic.List<string>;
+            var selection = value as QuadriSelection;
+            if (list != null)
+                e.Add(new XAttribute("type", "List"), list.Select(item => new XElement("Item", item)));
+            else if (selection != null)
+                e.Add(new XAttribute("type", "Selection"), selection.SerializeToXml());
+            else
+                e.Add(value is string ? null : new XAttribute("type", value.GetType().Name), System.Convert.ToString(value, CultureInfo.InvariantCulture));
             return e;
         }
 
