@@ -80,8 +80,12 @@ namespace Cyvovo.Beldalio.Core.AFP
                 Close();
                 // BeginInvoke on the main form opens the editor after this dialog has closed and
                 // the handler has returned. The editor is owned by the main form, not by this
-                // closing dialog.
+                // closing dialog. It may run before ShowDialog returns to the caller that keeps
+                // the chosen set, so a graph rule set is given to the options here.
+                string file = GetSelectedFile();
                 ApplicationBase.Instance.MainForm.BeginInvoke(new Action(() => {
+                    if (m_isGRule)
+                        m_options.SelectedFile = AFPFileGraphRuleSet.GetShortName(file);
                     AFPGraphRuleView view = new AFPGraphRuleView(m_options, false);
                     view.Show(ApplicationBase.Instance.MainForm);
                 }));           

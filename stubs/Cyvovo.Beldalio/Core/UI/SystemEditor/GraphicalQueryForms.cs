@@ -34,7 +34,7 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery
         private readonly QuadriModel m_Model;
         private readonly Func<ActionInforControl, string> m_SetRuleInfo;
         private readonly ActionInforControl m_Info;
-        private readonly ListBox m_Steps = new ListBox { Dock = DockStyle.Left, Width = 250 };
+        private readonly ListBox m_Steps = new ListBox { Dock = DockStyle.Left, Width = 250, FormattingEnabled = true };
         private readonly ComboBox m_Actions = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 200 };
         private readonly Panel m_Settings = new Panel { Dock = DockStyle.Fill };
 
@@ -151,7 +151,7 @@ namespace Cyvovo.Beldalio.Core.UI.SystemEditor.GraphicalQuery
             m_Steps.Format += (s, e) =>
             {
                 var shape = e.ListItem as ExternalActionShape;
-                e.Value = shape != null ? "    " + shape.ExternalActionObj : ((FilterTypeShape)e.ListItem).Name;
+                e.Value = shape != null ? "    " + shape.ExternalActionObj.Name : ((FilterTypeShape)e.ListItem).Name;
             };
         }
 

@@ -11,9 +11,6 @@ namespace Cyvovo.Beldalio.Core.Math
     /// </summary>
     public class CreateExtentByPolygonWrapper : IDisposable
     {
-        /// <summary>Steps a ref link is walked in when testing it against a polygon.</summary>
-        private const int Steps = 200;
-
         private readonly Dictionary<int, int> m_mapAttributes;
         private readonly List<QuadriFeatureItem> m_selectedPolygons = new List<QuadriFeatureItem>();
 
@@ -132,28 +129,47 @@ namespace Cyvovo.Beldalio.Core.Math
             return polygons;
         }
 
-        /// <summary>The stretches (relative start, end) of the ref link inside the polygon.</summary>
+        /// <summary>
+        /// The stretches (relative start, end) of the ref link inside the polygon: the link is cut
+        /// where it crosses the polygon's edges, and the pieces whose middle lies inside are kept.
+        /// </summary>
         private static List<Tuple<double, double>> RunsInside(QuadriRefLink refLink, List<Cyvovo.Core.Math.Point3D> polygon)
         {
-            var runs = new List<Tuple<double, double>>();
-            double runStart = -1;
-            for (int i = 0; i <= Steps; i++)
+            var cuts = new List<double> { 0, 1 };
+            double length = refLink.Length, walked = 0;
+            for (int i = 1; i < refLink.Points.Count && length > 0; i++)
             {
-                double position = (double)i / Steps;
-                double x = 0, y = 0, z = 0;
-                refLink.CalculateCoordinatesForRelativePosition(position, ref x, ref y, ref z);
-                bool inside = IsInside(polygon, x, y);
-                if (inside && runStart < 0)
-                    runStart = position;
-                else if (!inside && runStart >= 0)
+                var a = refLink.Points[i - 1];
+                var b = refLink.Points[i];
+                double segment = System.Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y) + (b.Z - a.Z) * (b.Z - a.Z));
+                for (int k = 0, j = polygon.Count - 1; k < polygon.Count; j = k++)
                 {
-                    runs.Add(Tuple.Create(runStart, (double)(i - 1) / Steps));
-                    runStart = -1;
+                    var c = polygon[j];
+                    var d = polygon[k];
+                    double denominator = (b.X - a.X) * (d.Y - c.Y) - (b.Y - a.Y) * (d.X - c.X);
+                    if (denominator == 0)
+                        continue;
+                    double t = ((c.X - a.X) * (d.Y - c.Y) - (c.Y - a.Y) * (d.X - c.X)) / denominator;
+                    double u = ((c.X - a.X) * (b.Y - a.Y) - (c.Y - a.Y) * (b.X - a.X)) / denominator;
+                    if (t >= 0 && t <= 1 && u >= 0 && u <= 1)
+                        cuts.Add((walked + t * segment) / length);
                 }
+                walked += segment;
             }
-            if (runStart >= 0)
-                runs.Add(Tuple.Create(runStart, 1.0));
-            return runs.Where(r => r.Item2 > r.Item1).ToList();
+            cuts.Sort();
+            var runs = new List<Tuple<double, double>>();
+            for (int i = 1; i < cuts.Count; i++)
+            {
+                double x = 0, y = 0, z = 0;
+                refLink.CalculateCoordinatesForRelativePosition((cuts[i - 1] + cuts[i]) / 2, ref x, ref y, ref z);
+                if (cuts[i] <= cuts[i - 1] || !IsInside(polygon, x, y))
+                    continue;
+                if (runs.Count > 0 && runs[runs.Count - 1].Item2 == cuts[i - 1])
+                    runs[runs.Count - 1] = Tuple.Create(runs[runs.Count - 1].Item1, cuts[i]);
+                else
+                    runs.Add(Tuple.Create(cuts[i - 1], cuts[i]));
+            }
+            return runs;
         }
 
         /// <summary>Even-odd test of a point against a polygon ring, in plan.</summary>
