@@ -69,7 +69,7 @@ namespace Beldalio.Tests
         /// "what", a net element query a "where"), each with the action registered under the id,
         /// set up by the callback, saved as the editor saves it.
         /// </summary>
-        private static void RunGraphRule(QuadriModel model, params Tuple<object, string, Action<ExternalActionShape.Action>>[] steps)
+        internal static void RunGraphRule(QuadriModel model, params Tuple<object, string, Action<ExternalActionShape.Action>>[] steps)
         {
             var diagram = new ActionDiagram();
             AFPGraphRuleView.RegisterActions(diagram, (dia, id, name, act) => dia.RegisterExternalAction(id, name, act));
@@ -89,7 +89,7 @@ namespace Beldalio.Tests
             AFPGraphRuleView.Run(new[] { rule }, model, new AFPGraphicRuleSettings(), Today);
         }
 
-        private static Tuple<object, string, Action<ExternalActionShape.Action>> Step(object query, string id, Action<ExternalActionShape.Action> setUp)
+        internal static Tuple<object, string, Action<ExternalActionShape.Action>> Step(object query, string id, Action<ExternalActionShape.Action> setUp)
         {
             return Tuple.Create(query, id, setUp);
         }
@@ -203,7 +203,7 @@ namespace Beldalio.Tests
         }
 
         /// <summary>Picks the file in the open-file dialog (its name box and Open button).</summary>
-        private static void PickFile(Form dialog, string file)
+        internal static void PickFile(Form dialog, string file)
         {
             Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
             all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));

@@ -43,7 +43,7 @@ namespace Beldalio.Tests
             model.Project.GetCompleteFeatureSet().GetItemFromID(id).Attributes.GetAttribute(30).Text));
 
         /// <summary>A graph rule: a "what" filter of all features, then a modify action setting Surface on roads.</summary>
-        private static AFPGraphRule PaveRule(QuadriModel model)
+        internal static AFPGraphRule PaveRule(QuadriModel model)
         {
             var action = new AFPModifyFeatureAction();
             action.Rule.TargetFeatureTypeId = 1;
