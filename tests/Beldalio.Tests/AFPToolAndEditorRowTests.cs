@@ -230,7 +230,7 @@ namespace Beldalio.Tests
                 System.Threading.Thread.Sleep(600);
                 Pump();
                 Click(Field<UiRibbonButton>(Chunk<AFPRunAutoCheckChunk>(), "m_btnRun").Control);
-Assert.Equal("Paved Paved", Surfaces(model));
+                Assert.Equal("Paved Paved", Surfaces(model));
                 Ribbon(b => b.Text == "Cancel");
                 Cyvovo.Beldalio.Beldalio.TaskPerformerRegistry.FindTaskPerformer(task).PerformTask(task);
                 Assert.Equal("Paved Paved", Surfaces(model));

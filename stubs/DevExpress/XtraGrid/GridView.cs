@@ -332,6 +332,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         private BindingSource m_Binding;
         private bool m_ApplyPending;
+        private bool m_Typed;
         private bool m_Validated;
         private object m_ValidatedValue;
         private ComboBox m_HookedCombo;
@@ -506,7 +507,10 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             }
             // A cell the grid began editing by itself is left and entered again with its editor.
-            DataGridViewCell current = grid.IsCurrentCellInEditMode && !grid.IsCurrentCellDirty ? grid.CurrentCell : null;
+            // (Mono does not mark a cell dirty while text is typed in it, so a key typed counts too.)
+            DataGridViewCell current = grid.IsCurrentCellInEditMode && !grid.IsCurrentCellDirty && !m_Typed ? grid.CurrentCell : null;
+            System.Drawing.Point address = grid.CurrentCellAddress;
+            bool currentReplaced = false;
             if (current != null)
             {
                 grid.CancelEdit();
@@ -544,6 +548,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                     DataGridViewCell newCell = item.CreateCell();
                     newCell.Tag = item;
                     SetCell(row, gridColumn.Index, newCell);
+                    currentReplaced |= row.Index == address.Y && gridColumn.Index == address.X;
                     item.Changed -= OnItemChanged;
                     item.Changed += OnItemChanged;
                 }
@@ -552,6 +557,13 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 int rowIndex = current.RowIndex, columnIndex = current.ColumnIndex;
                 grid.BeginInvoke(new Action(() => grid.CurrentCell = grid.Rows[rowIndex].Cells[columnIndex]));
+            }
+            else if (currentReplaced)
+            {
+                // Mono's grid keeps the replaced cell as its current one, so a click on the new
+                // cell neither selects nor opens it: the current cell is set again.
+                grid.CurrentCell = null;
+                grid.CurrentCell = grid.Rows[address.Y].Cells[address.X];
             }
         }
 
@@ -770,6 +782,9 @@ namespace DevExpress.XtraGrid.Views.Grid
         private void OnEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             e.Control.TextChanged -= OnEditorValueEntered;
+            m_Typed = false;
+            e.Control.KeyPress -= OnEditorKeyPress;
+            e.Control.KeyPress += OnEditorKeyPress;
             if (!(e.Control is ComboBox combo))
             {
                 e.Control.TextChanged += OnEditorValueEntered;
@@ -797,6 +812,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 combo.SelectionChangeCommitted += OnEditorValueEntered;
                 m_HookedCombo = combo;
             }
+        }
+
+        private void OnEditorKeyPress(object sender, KeyPressEventArgs e)
+        {
+            m_Typed = true;
         }
 
         private void OnComboClosed(object sender, EventArgs e)
