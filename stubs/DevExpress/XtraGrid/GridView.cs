@@ -509,7 +509,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             // A cell the grid began editing by itself is left and entered again with its editor.
             // (Mono does not mark a cell dirty while text is typed in it, so a key typed counts too.)
             DataGridViewCell current = grid.IsCurrentCellInEditMode && !grid.IsCurrentCellDirty && !m_Typed ? grid.CurrentCell : null;
-            System.Drawing.Point address = grid.CurrentCellAddress;
+            Point address = grid.CurrentCellAddress;
             bool currentReplaced = false;
             if (current != null)
             {
