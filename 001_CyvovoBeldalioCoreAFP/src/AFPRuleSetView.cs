@@ -137,7 +137,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                     }
                     else
                     {
-                        var fileName = m_isGRule ? AFPFileGraphRuleSet.GetFullFileName(name) : AFPRuleSet.GetFullFileName(name);
+                        // A new graph rule set goes to the user folder that ShowData lists.
+                        var fileName = m_isGRule ? Path.Combine(AFPRuleSet.GetUserPath(), name + AFPFileGraphRuleSet.FileExt) : AFPRuleSet.GetFullFileName(name);
                         if (File.Exists(fileName))
                         {
                             m_ErrorMessage.Text = Properties.Resources.AFPRuleSetFileExists;

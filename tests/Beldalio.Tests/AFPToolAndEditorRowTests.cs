@@ -242,18 +242,30 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void RuleSetViewReadOpensTheGraphRuleViewOfTheChosenSet()
+        public void RuleSetViewNewWritesASetItListsAndReadOpensTheGraphRuleViewOfTheChosenSet()
         {
             QuadriModel model = Open();
             string name = "Read-" + Guid.NewGuid().ToString("N");
-            string file = AFPFileGraphRuleSet.CreateCustomRuleSet(name);
-            var ruleSet = new AFPFileGraphRuleSet(file);
-            ruleSet.Rules.Add(AFPToolTests.PaveRule(model));
-            ruleSet.Save();
+            string file = Path.Combine(AFPRuleSet.GetUserPath(), name + AFPFileGraphRuleSet.FileExt);
             try
             {
                 Ribbon(b => b.Tag is AFPRuleSetTool);
                 var notes = new List<string>();
+                using (new DialogDriver().Answer<AFPRuleSetView>(Then(notes, view =>
+                {
+                    var grid = All(view).OfType<DataGridView>().Single();
+                    All(view).OfType<Button>().Single(b => b.Text == "New +").PerformClick();
+                    Type(grid, grid.Rows.Count - 1, 0, name);
+                    grid.Rows[grid.Rows.Count - 1].Selected = true;
+                    return All(view).OfType<Button>().Single(b => b.Text == "Read");
+                })))
+                    Click(All(Chunk<AFPRuleSetToolRibbon>()).OfType<CheckBox>().First());
+                Pump();
+                Application.OpenForms.OfType<AFPGraphRuleView>().Single().Close();
+                Assert.True(File.Exists(file));
+                var ruleSet = new AFPFileGraphRuleSet(file);
+                ruleSet.Rules.Add(AFPToolTests.PaveRule(model));
+                ruleSet.Save();
                 using (new DialogDriver().Answer<AFPRuleSetView>(Then(notes, view =>
                 {
                     var grid = All(view).OfType<DataGridView>().Single();

@@ -764,6 +764,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 return;
             }
             DataGridViewCell cell = Grid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            // Mono toggles a check box without marking it dirty: the tick is ended here, at once.
+            if (cell is DataGridViewCheckBoxCell && Grid.IsCurrentCellInEditMode)
+            {
+                Grid.EndEdit();
+            }
             if (cell is DataGridViewButtonCell && cell.Tag is RepositoryItemButtonEdit item)
             {
                 CancelEventArgs args = new CancelEventArgs();
