@@ -300,10 +300,13 @@ namespace Beldalio.Tests
   <Feature id='100' type='1'><Value attribute='12'>State</Value><Value attribute='14'></Value><Line type='1' netElement='500' start='0' end='1'/></Feature>
   <Feature id='300' type='3'><Value attribute='30'>30</Value><Point x='100' y='-10'/><Point x='150' y='-10'/><Point x='150' y='10'/><Point x='100' y='10'/></Feature>
 </Model>");
-            AFPMapValidateMergeTests.RunGraphRule(model, AFPMapValidateMergeTests.Step(new QuadriFeatureQuery(model.ModelId, new[] { 1 }), "create_extent_by_polygon_network_action_for_what", a =>
+            // What: the zones; the link sequence: the road's links, as the editor's button takes them from the road selected.
+            var road = new QuadriSelection(model.ModelId);
+            road.FeatureQuery.SetFeatureInstances(new[] { 100 });
+            AFPMapValidateMergeTests.RunGraphRule(model, AFPMapValidateMergeTests.Step(new QuadriFeatureQuery(model.ModelId, new[] { 3 }), "create_extent_by_polygon_network_action_for_what", a =>
             {
                 AFPCreateExtentByPolygon rule = ((AFPCreateExtentByPolygonActionForWhat)a).Rule;
-                rule.PolygonFeatureTypeId = 3;
+                rule.NetElementQuery = road;
                 rule.ResultFeatureTypeId = 4;
             }));
             var limit = model.Project.GetCompleteFeatureSet();

@@ -84,22 +84,15 @@ namespace Cyvovo.Beldalio.Core.Math
 
         /// <summary>
         /// A query of the ref links the selection names: its net elements, and the net elements
-        /// its features lie on.
+        /// its features (among its objects or taken by its feature query) lie on.
         /// </summary>
         public static QuadriNetElementQuery CreateNetElementQueryFromFeatureQuery(QuadriSelection selection, QuadriModel model)
         {
             var ids = new List<int>();
             if (selection != null)
             {
-                foreach (var item in selection.Items)
-                {
-                    var netElement = item as QuadriNetElementItem;
-                    var feature = item as QuadriFeatureItem;
-                    if (netElement != null)
-                        ids.Add(netElement.NetElementId);
-                    else if (feature != null)
-                        ids.AddRange(feature.NetElementIds);
-                }
+                ids.AddRange(selection.Items.OfType<QuadriNetElementItem>().Select(n => n.NetElementId));
+                ids.AddRange(((QuadriFeatureSet)model.RunQueryInMemory(selection)).GetAllConnectedNetElements().GetNetElementIds());
             }
             return QuadriNetElementQuery.CreateInstanceQuery(model.ModelId, ids.Distinct().ToList());
         }
