@@ -141,8 +141,9 @@ namespace Beldalio
                 application.ToolManager.Register(control);
             application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation));
             application.ActionManager.Register(typeof(Cyvovo.Beldalio.Core.PresentationTools.SavePresentation).Assembly.GetType("Cyvovo.Beldalio.Core.PresentationTools.SaveWindow"));
-            // The ribbon control of the presentation tools' feature-query sub-tool.
+            // The ribbon controls of the presentation tools' feature-query and drawing-rule sub-tools.
             application.ToolManager.Register(new Cyvovo.Beldalio.Core.Tools.FeatureQueryRibbonToolOptionsControl());
+            application.ToolManager.Register(new Cyvovo.Beldalio.Core.Tools.DrawingRuleRibbonToolOptionsControl());
         }
 
         /// <summary>

@@ -238,6 +238,87 @@ namespace Beldalio.Tests
             Assert.Equal(new double[] { 0, 0, 30, 0, 30, 40 }, serializer.BaselineForSketchedFeature.SelectMany(p => new[] { p.X, p.Y }));
         }
 
+        private static void Choose(QuadriModel model, int feature) =>
+            SelectManager.Instance.ItemChosen(new SelectedItemBase(PresentationToolsTests.Feature(model, feature)), ItemCombinationMethod.Replace);
+
+        /// <summary>Presses Selection in the active tool's query control; returns what its label then says.</summary>
+        private static string TakeSelectionAsQuery()
+        {
+            ClickInTool("FeatureQueryTool");
+            Control query = All<Cyvovo.Beldalio.Core.Tools.FeatureQueryRibbonToolOptionsControl>(Ribbon.TabPages[Ribbon.TabPages.Count - 1]).Single();
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(All<CheckBox>(query).Single(b => b.Text == "Selection"), new object[] { EventArgs.Empty });
+            return All<Label>(query).Single().Text;
+        }
+
+        private static PlanPresentationTaskSerializer LastPlan(QuadriModel model)
+        {
+            var plan = new PlanPresentationTaskSerializer();
+            plan.InitializeNormal(model.TaskTree.TaskIndex.All.OfType<QuadriTaskDefinition>().Last(t => t.TaskTypeTag == "PLAN_PRESENTATION"));
+            return plan;
+        }
+
+        [Fact]
+        public void ANewPlanTakesTheDefaultDrawingRuleOrTheOneChosenInItsControl()
+        {
+            string rules = Path.Combine(BeldalioConfiguration.GetUserDrawingRuleFolder(), "2DPlan");
+            Directory.CreateDirectory(rules);
+            File.WriteAllText(Path.Combine(rules, "Plan.xml"), "<DrawingRule/>");
+            File.WriteAllText(Path.Combine(rules, "Sea chart.xml"), "<DrawingRule/>");
+            QuadriModel model = Open();
+            try
+            {
+                foreach (string rule in new[] { null, "Sea chart" })
+                {
+                    Choose(model, 100);
+                    Click("PlanPresentationTool", "PlanPresentationTool");
+                    TakeSelectionAsQuery();
+                    if (rule != null)
+                    {
+                        ClickInTool("DrawingRuleSelectionTool");
+                        ComboBox box = Combo<Cyvovo.Beldalio.Core.Tools.DrawingRuleRibbonToolOptionsControl>();
+                        box.SelectedIndex = box.Items.IndexOf(rule);
+                    }
+                    ClickInTool("Confirm");
+                    model = SaveAndReopen(model);
+                    Assert.Equal(rule ?? "Plan", LastPlan(model).DrawingRuleRelativeName);
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(rules, "Plan.xml"));
+                File.Delete(Path.Combine(rules, "Sea chart.xml"));
+            }
+        }
+
+        [Fact]
+        public void AQueryOfAChosenTaskTakesItsResultsAndMakesAPlan()
+        {
+            QuadriModel model = Open();
+            SelectManager.Instance.ItemChosen(new SelectedItemBase(Task(model, "Survey")), ItemCombinationMethod.Replace);
+            Click("PlanPresentationTool", "PlanPresentationTool");
+            Assert.Equal("3 features", TakeSelectionAsQuery());
+            ClickInTool("Confirm");
+            Assert.Equal(new[] { 12 }, LastPlan(SaveAndReopen(model)).SourceSelection.ChoosenTaskDefinitionIds);
+        }
+
+        [Fact]
+        public void ASectionsEndBoxShowsAndTakesMetres()
+        {
+            QuadriModel model = Open();
+            Choose(model, 200);
+            Click("CrossSectionPresentationTool", "CrossSectionPresentationTool");
+            ClickInTool("SelectBaseLineTool");
+            Choose(model, 100);
+            ComboBox end = All<ComboBox>(Ribbon.TabPages[Ribbon.TabPages.Count - 1]).Single(c => c.Name == "EndCombobox");
+            Assert.Equal("40", end.Text);
+            end.Text = "30";
+            TakeSelectionAsQuery();
+            ClickInTool("Confirm");
+            var section = new CrossSectionTaskSerializer();
+            section.InitializeNormal(SaveAndReopen(model).TaskTree.TaskIndex.All.OfType<QuadriTaskDefinition>().Single(t => t.TaskTypeTag == "CROSS_SECTION_PRESENTATION"));
+            Assert.Equal(30, section.End);
+        }
+
         /// <summary>
         /// The README's conversion example, run as written (it registers every part, the
         /// presentation tools too, in Mono's csharp shell), prints what the README shows.

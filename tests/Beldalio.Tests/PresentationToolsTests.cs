@@ -68,7 +68,7 @@ namespace Beldalio.Tests
             return selection;
         }
 
-        private static QuadriFeatureItem Feature(QuadriModel model, int id)
+        internal static QuadriFeatureItem Feature(QuadriModel model, int id)
         {
             var selection = new QuadriSelection(model.ModelId);
             selection.FeatureQuery.SetFeatureInstances(new[] { id });

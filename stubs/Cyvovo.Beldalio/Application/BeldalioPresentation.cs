@@ -1,6 +1,7 @@
 // Stand-in for the application services (Cyvovo.Beldalio) the presentation tools (004) call: the
 // facade's binder test, the drawing-rule look-ups (project rule folders first, else the user's
-// folder; the first rule of the kind when the named one is missing) and the setting that opens a
+// folder; the first rule of the kind when the named one is missing, the kind's default for no
+// name; the rules of a kind) and the setting that opens a
 // presentation when its task is made.
 using System;
 using System.Collections.Generic;
@@ -45,8 +46,9 @@ namespace Cyvovo.Beldalio
         /// </summary>
         public static DrawingRuleItem FindDrawingRule(DrawingRuleType type, string name, IEnumerable<string> projectRuleFolders)
         {
+            // a task that names no rule is drawn with the kind's default rule
             if (string.IsNullOrEmpty(name))
-                return null;
+                return FindOrFirstDrawingRule(type, DefaultDrawingRuleName(type));
             foreach (string folder in projectRuleFolders ?? Enumerable.Empty<string>())
             {
                 string kindFolder = Path.Combine(folder, "DrawingRules", DrawingRuleFolderName(type));
@@ -57,6 +59,28 @@ namespace Cyvovo.Beldalio
                     return new DrawingRuleItem(type, file);
             }
             return FindDrawingRule(type, name);
+        }
+
+        /// <summary>The rules of the kind in the project rule folders and in the user's folder, by name.</summary>
+        public static List<DrawingRuleItem> FindDrawingRules(DrawingRuleType type, IEnumerable<string> projectRuleFolders)
+        {
+            var folders = (projectRuleFolders ?? Enumerable.Empty<string>()).Select(f => Path.Combine(f, "DrawingRules", DrawingRuleFolderName(type)))
+                .Concat(new[] { DrawingRuleFolder(type) }).Where(Directory.Exists);
+            return folders.SelectMany(Directory.GetFiles).Select(f => new DrawingRuleItem(type, f))
+                .GroupBy(r => r.DisplayName, StringComparer.OrdinalIgnoreCase).Select(g => g.First())
+                .OrderBy(r => r.DisplayName, StringComparer.OrdinalIgnoreCase).ToList();
+        }
+
+        /// <summary>The name of the kind's default rule, from the settings of its windows.</summary>
+        private static string DefaultDrawingRuleName(DrawingRuleType type)
+        {
+            switch (type)
+            {
+                case DrawingRuleType.CrossSection: return Core.UI.CrossSectionSettings.Default.DefaultDrawingRule;
+                case DrawingRuleType.LongSection: return Core.UI.LongSectionSettings.Default.DefaultDrawingRule;
+                case DrawingRuleType._3D: return Core.UI.OSG.OsgWindow3DSettings.Default.DefaultDrawingRule;
+                default: return Core.UI.OSG.OSGPlanWindowSettings.Default.DefaultDrawingRule;
+            }
         }
 
         /// <summary>The named rule of the kind, else the first rule of the kind; null when there is none.</summary>

@@ -122,6 +122,8 @@ namespace Cyvovo.Beldalio.Core.Tools
                 selection.FeatureQuery.SetFeatureInstances(features);
                 return selection;
             }
+            // all features of their results: the query of chosen tasks
+            selection.FeatureQuery.SelectAll = true;
             selection.ChoosenTaskDefinitionIds.AddRange(items.OfType<QuadriTaskDefinition>().Select(t => t.TaskTypeID));
             return selection.ChoosenTaskDefinitionIds.Count == 0 ? null : selection;
         }

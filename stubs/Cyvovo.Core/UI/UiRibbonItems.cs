@@ -89,9 +89,10 @@ namespace Cyvovo.Core.UI
     public partial class UiRibbonChunk : UiRibbonItem
     {
         public UiRibbonChunk(string text)
-            : base(new GroupBox { AutoSize = true }, text)
+            : base(new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink }, text)
         {
-            var panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Fill, WrapContents = false };
+            // placed in the box's frame and sized by its items, so the box grows with a nested chunk
+            var panel = new FlowLayoutPanel { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Location = Control.DisplayRectangle.Location, WrapContents = false };
             Control.Controls.Add(panel);
             RibbonChunkItems = new RibbonChunkItemCollection(panel);
         }

@@ -6,6 +6,8 @@ namespace Cyvovo.Core.UnitTransformationWrapper
 {
     /// <summary>
     /// Meter and Metric are meters; ApplicationUnit and Topocentric the unit the user sees.
+    /// Centimeter (SwedishDistanceUnit) is the kind the section tools keep their distances in:
+    /// their callers store it in fields named in meters (a 25 m default depth), so it is meters too.
     /// </summary>
     public enum DistanceType
     {
@@ -42,9 +44,7 @@ namespace Cyvovo.Core.UnitTransformationWrapper
 
         private static double MetersPer(DistanceType type)
         {
-            if (type == DistanceType.Centimeter)
-                return 0.01;
-            return type == DistanceType.Meter || type == DistanceType.Metre || Units.ApplicationUnitSystem == UnitSystem.METRE ? 1 : 0.001;
+            return type == DistanceType.Meter || type == DistanceType.Centimeter || type == DistanceType.Metre || Units.ApplicationUnitSystem == UnitSystem.METRE ? 1 : 0.001;
         }
     }
 }

@@ -132,7 +132,7 @@ namespace Cyvovo.Beldalio.Core
         public override string ToString()
         {
             var model = Cyvovo.Core.Application.ApplicationBase.DataManager.FindModel(ModelId) as QuadriModel;
-            return "Selection of model " + ModelId + (HasFeatureQuery ? (FeatureQuery.SelectAll ? ": all features" : model == null ? "" : ": " + model.RunQueryInMemory(this).Count + " features") : "");
+            return "Selection of model " + ModelId + (HasFeatureQuery ? (FeatureQuery.SelectAll && ChoosenTaskDefinitionIds.Count == 0 ? ": all features" : model == null ? "" : ": " + model.RunQueryInMemory(this).Count + " features") : "");
         }
     }
 }

@@ -471,8 +471,8 @@ namespace Cyvovo.Beldalio.Core.IO
             set { SetBool("StartEndInMeter", value); }
         }
 
-        /// <summary>Start and end not set: -1 m in centimetres, as the section tools mark "from the start" and "to the end".</summary>
-        public const double NotSet = -100;
+        /// <summary>Start and end not set: -1 m, as the section tools mark "from the start" and "to the end".</summary>
+        public const double NotSet = -1;
 
         public double Start
         {

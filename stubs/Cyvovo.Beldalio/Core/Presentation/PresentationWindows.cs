@@ -238,38 +238,38 @@ namespace Cyvovo.Beldalio.Core.UI
         }
     }
 
-    /// <summary>Settings of the cross-section windows (distances in the application's distance unit, cm).</summary>
+    /// <summary>Settings of the cross-section windows (distances in meters).</summary>
     public sealed class CrossSectionSettings
     {
         public static CrossSectionSettings Default { get; } = new CrossSectionSettings();
 
         public string DefaultDrawingRule { get; set; } = "CrossSection";
 
-        public double DefaultLeftOffset { get; set; } = 1000;
+        public double DefaultLeftOffset { get; set; } = 10;
 
-        public double DefaultRightOffset { get; set; } = 1000;
+        public double DefaultRightOffset { get; set; } = 10;
 
-        public double DistanceBetweenSections { get; set; } = 2000;
+        public double DistanceBetweenSections { get; set; } = 20;
 
-        public double DefaultSectionDepthLeft { get; set; } = 1000;
+        public double DefaultSectionDepthLeft { get; set; } = 10;
 
-        public double DefaultSectionDepthRight { get; set; } = 1000;
+        public double DefaultSectionDepthRight { get; set; } = 10;
     }
 
-    /// <summary>Settings of the long-section windows (distances in cm).</summary>
+    /// <summary>Settings of the long-section windows (distances in meters).</summary>
     public sealed class LongSectionSettings
     {
         public static LongSectionSettings Default { get; } = new LongSectionSettings();
 
         public string DefaultDrawingRule { get; set; } = "LongSection";
 
-        public double DefaultLeftOffset { get; set; } = 500;
+        public double DefaultLeftOffset { get; set; } = 5;
 
-        public double DefaultRightOffset { get; set; } = 500;
+        public double DefaultRightOffset { get; set; } = 5;
 
-        public double DefaultSectionDepthLeft { get; set; } = 500;
+        public double DefaultSectionDepthLeft { get; set; } = 5;
 
-        public double DefaultSectionDepthRight { get; set; } = 500;
+        public double DefaultSectionDepthRight { get; set; } = 5;
     }
 }
 
