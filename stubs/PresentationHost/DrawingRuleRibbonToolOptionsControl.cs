@@ -5,10 +5,8 @@
 // options it shows.
 using System;
 using System.Collections.Generic;
-using Cyvovo.Beldalio.Core.Tools.Utilities;
-using Cyvovo.Beldalio;
-using Cyvovo.Beldalio.Core;
 using Cyvovo.Beldalio.Core.PresentationTools;
+using Cyvovo.Beldalio.Core.Tools.Utilities;
 using Cyvovo.Core.UI;
 
 namespace Cyvovo.Beldalio.Core.Tools

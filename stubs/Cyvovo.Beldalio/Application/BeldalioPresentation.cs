@@ -1,8 +1,7 @@
 // Stand-in for the application services (Cyvovo.Beldalio) the presentation tools (004) call: the
 // facade's binder test, the drawing-rule look-ups (project rule folders first, else the user's
 // folder; the first rule of the kind when the named one is missing, the kind's default for no
-// name; the rules of a kind) and the setting that opens a
-// presentation when its task is made.
+// name; the rules of a kind) and the setting that opens a presentation when its task is made.
 using System;
 using System.Collections.Generic;
 using System.IO;
