@@ -220,12 +220,12 @@ namespace Cyvovo.Beldalio.Core.AFP
             for (int i = 0; i < locSet.Count; i++)
             {
                 QuadriBaseLocationalAttribute loc = locSet.GetLocationalAttributeAt(i);
-                // The ref parameter is overwritten on every pass, including with null, so after
-                // the loop it holds the result for the last locational, not necessarily the link
-                // the returned positions belong to.
-                reflink = GetReflink(loc);
-                if (reflink != null)
+                // The ref parameter is only updated when a usable link is found, so after the
+                // loop it holds the link the returned positions belong to.
+                QuadriRefLink link = GetReflink(loc);
+                if (link != null)
                 {
+                    reflink = link;
                     // Only the last locational that resolves to a usable reference link is kept:
                     // each match clears the list, so earlier links are discarded even when their
                     // projection succeeded.
