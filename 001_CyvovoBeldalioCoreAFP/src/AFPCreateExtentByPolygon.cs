@@ -127,15 +127,15 @@ namespace Cyvovo.Beldalio.Core.AFP
                     var createdPolygonFeatureSet = m_wrapper.CreateFromNetElement(model, query, PolygonFeatureTypeId, ResultFeatureTypeId, IsEditPolygonFeature);
                     var resultCount = createdPolygonFeatureSet == null ? 0 : createdPolygonFeatureSet.Count;
 
-                    // Empty result in edit mode still needs a set here: when the wrapper returns
-                    // null, resultCount above is 0 but this call has no null check.
-                    var featuresByType = createdPolygonFeatureSet.GetFeatureIdsByTypeList();
+                    // When the wrapper returns null, resultCount above is 0 and featuresByType is
+                    // null.
+                    var featuresByType = createdPolygonFeatureSet?.GetFeatureIdsByTypeList();
                     if (IsEditPolygonFeature)
                     {
                         List<int> ids = null;
                         // In edit mode only features of the polygon type are logged as updated;
                         // features of other types in the result produce no log line.
-                        if (featuresByType.TryGetValue(PolygonFeatureTypeId, out ids)  )
+                        if (featuresByType != null && featuresByType.TryGetValue(PolygonFeatureTypeId, out ids)  )
                         {
                             foreach (var id in ids  )
                             {
