@@ -243,10 +243,12 @@ namespace Cyvovo.Beldalio.Core.AFP
             m_rule.PolygonFeatureTypeId = (int)m_polygonFTLookup.EditValue;
             m_rule.ResultFeatureTypeId = (int)m_resultFTLookup.EditValue;
 
+            m_rule.MapAttributes.Clear();
+
             foreach (var map in m_attrTable)
             {
-                // Only rows with both ids set are copied, and a source id already in the rule
-                // keeps its existing target. If two rows share a source id, the first one wins.
+                // Only rows with both ids set are copied. If two rows share a source id, the
+                // first one wins.
                 if (!m_rule.MapAttributes.ContainsKey(map.SrcId) && map.IsValid)
                 {
                     m_rule.MapAttributes.Add(map.SrcId, map.DstId);
