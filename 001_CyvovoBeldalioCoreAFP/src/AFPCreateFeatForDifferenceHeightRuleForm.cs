@@ -151,11 +151,12 @@ namespace Cyvovo.Beldalio.Core.AFP
 				m_cbxAttributeType.Properties.DataSource = items;
 				m_cbxAttributeType.Properties.ShowHeader = false;
 
-				// The rule's attribute is applied only while nothing is selected. Later changes of
-				// output type keep the current selection.
-				if (m_cbxAttributeType.EditValue == null)
+				// The rule's attribute is applied while nothing is selected or the selection does not
+				// belong to the output type; it is cleared when it does not belong either. Later
+				// changes of output type keep a selection that belongs to the new type.
+				if (m_cbxAttributeType.EditValue == null || !items.Any(a => a.Id == (int)m_cbxAttributeType.EditValue))
 				{
-					m_cbxAttributeType.EditValue = m_resultAttributeTypeID;
+					m_cbxAttributeType.EditValue = items.Any(a => a.Id == m_resultAttributeTypeID) ? (object)m_resultAttributeTypeID : null;
 				}
 
 				// LoadAtLookup runs on every change of output type, so the column is added only
@@ -181,9 +182,8 @@ namespace Cyvovo.Beldalio.Core.AFP
 				m_FilterButton.Enabled = false;
 				List<int> featureTypeIds = new List<int>();
 
-				// The filter is built for the input type the rule had when the dialog opened, not
-				// the one selected now.
-				featureTypeIds.Add(m_inputFeatureTypeID);
+				// The filter is built for the input type selected now.
+				featureTypeIds.Add((int)m_cbxInputFeatureType.EditValue);
 
 				QuadriFeatureQuery query = null;
 
@@ -209,9 +209,8 @@ namespace Cyvovo.Beldalio.Core.AFP
 				}
 				else
 				{
-					// Cancelling the filter dialog sets the query to null, so the rule keeps its
-					// earlier query.
-					m_Query = null;
+					// Cancelling the filter dialog keeps the current query, so the earlier accepted
+					// or stored query stays in place.
 				}
 			}
 			finally
@@ -246,6 +245,11 @@ namespace Cyvovo.Beldalio.Core.AFP
 				if (m_cbxAttributeType.EditValue != null)
 				{
 					m_Rule.ResultAttributeTypeId = (int)m_cbxAttributeType.EditValue;
+				}
+				else if (m_Rule.ResultFeatureTypeId != m_resultFeatureTypeID)
+				{
+					// The output type changed and none of its attributes is chosen.
+					m_Rule.ResultAttributeTypeId = 0;
 				}
 
 				// A comma is turned into a dot so both separators parse under the invariant
