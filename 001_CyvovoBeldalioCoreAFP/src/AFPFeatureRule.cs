@@ -522,7 +522,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                 }
                 if (Utils.IsDoubleEqual(l1.Item1, l2.Item2) && l1.Item3 == l2.Item3)
                 {
-                    locational[i] = new Tuple<double, double, QuadriDirection>(l1.Item2, l2.Item1, l2.Item3);
+                    locational[i] = new Tuple<double, double, QuadriDirection>(l2.Item1, l1.Item2, l2.Item3);
                     locational.RemoveAt(i + 1);
                     continue;
                 }
