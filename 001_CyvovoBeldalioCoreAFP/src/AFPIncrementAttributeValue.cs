@@ -78,6 +78,11 @@ namespace Cyvovo.Beldalio.Core.AFP
         public override void Load(XmlElement v, CultureInfo info)
         {
             m_savedValue = v.InnerText;
+            Int32 val;
+            if (Int32.TryParse(v.InnerText, NumberStyles.Integer, info, out val))
+            {
+                m_baseValue = val;
+            }
             String step = v.GetAttribute("step");
             // A missing or blank step attribute means a step of 1.
             if(String.IsNullOrWhiteSpace(step))

@@ -56,7 +56,7 @@ namespace Beldalio.Tests
             Assert.Equal(new[] { "500:0-1 50", "501:0-0.5 80", "501:0.5-1 50", "502:0-1 80" }, Extents(model, 2));
         }
 
-        /// <summary>Four links with roads: lanes 1 2, lane 1, lane 2 only, and one the feature already covers.</summary>
+        /// <summary>Links with roads: lanes 1 2, lane 1, lane 2 only, one the feature already covers, and a read-only one.</summary>
         private const string LaneLinks =
             "<RefLink id='500'><Part from='0' to='1' lanes='1 2'/></RefLink>" +
             "<RefLink id='501'><Part from='0' to='1' lanes='1'/></RefLink>" +
@@ -64,7 +64,8 @@ namespace Beldalio.Tests
             "<RefLink id='503'><Part from='0' to='1' lanes='1'/></RefLink>" +
             "<Feature id='100' type='1'><Line type='1' netElement='500'/></Feature><Feature id='101' type='1'><Line type='1' netElement='501'/></Feature>" +
             "<Feature id='102' type='1'><Line type='1' netElement='502'/></Feature><Feature id='103' type='1'><Line type='1' netElement='503'/></Feature>" +
-            "<Feature id='104' type='2'><Value attribute='20'>80</Value><Line type='2' netElement='503'/></Feature>";
+            "<Feature id='104' type='2'><Value attribute='20'>80</Value><Line type='2' netElement='503'/></Feature>" +
+            "<RefLink id='504'><Part from='0' to='1' lanes='1'/></RefLink><Flags netElement='504' ReadOnly='True'/><Feature id='105' type='1'><Line type='1' netElement='504'/></Feature>";
 
         [Fact]
         public void LanePartRuleNumbersTheFeaturesItPutsOnPartsWithTheLane()
@@ -85,7 +86,9 @@ namespace Beldalio.Tests
             var rule = new AFPRefLinkPartFeatureRule(2) { Name = "Lanes", DefAttrSet = new AFPAttributeRuleSet() };
             rule.DefAttrSet.AddAttributeRule(new AFPAttributeRule { AttributeTypeId = 20, AttributeValue = new AFPAttributeValue("99") });
             var subRule = new AFPSubRule { Condition = new RefLinkPartLaneCondition { Lane = "2" } };
-            subRule.AttrRules.AddAttributeRule(new AFPAttributeRule { AttributeTypeId = 20, AttributeValue = new AFPAttributeValue("30") });
+            var xml = new System.Xml.XmlDocument();
+            xml.LoadXml("<AttributeRuleSet><ARule attrTypeId='20'><IncValue step='2'>5</IncValue></ARule></AttributeRuleSet>");
+            subRule.AttrRules.Load(xml.DocumentElement, System.Globalization.CultureInfo.InvariantCulture);
             rule.SubRules.Add(subRule);
             AutomaticFeatureProducer.Instance.AddRule(rule);
             try
@@ -98,7 +101,7 @@ namespace Beldalio.Tests
                 AutomaticFeatureProducer.Instance.RemoveRule(rule);
             }
 
-            Assert.Equal(new[] { "500:0-1 30", "501:0-1 99", "502:0-1 30", "503:0-1 80" }, Extents(model, 2));
+            Assert.Equal(new[] { "500:0-1 5", "501:0-1 99", "502:0-1 7", "503:0-1 80" }, Extents(model, 2));
         }
 
         [Fact]
