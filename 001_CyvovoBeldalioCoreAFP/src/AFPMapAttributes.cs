@@ -390,7 +390,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                     {
                         // EnsureAttribute creates the name sub-attribute if it is missing, so this
                         // read can add sub-attributes to the source feature.
-                        if (((structAttr.SubAttributes.EnsureAttribute(Utils.GetAttributeName(srcAtId))).GetValue()).ToString() != nameValueAtttr)
+                        if (((structAttr.SubAttributes.EnsureAttribute(Utils.GetAttributeName(srcAtId))).GetValue())?.ToString() != nameValueAtttr)
                         {
                             continue;
                         }
@@ -426,7 +426,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                     for (int i = 0; i < attrs.Count; i++)
                     {
                         var structAttr = (QuadriStructAttribute)attrs.GetAttributeAt(i);
-                        if (structAttr == null || ((structAttr.SubAttributes.EnsureAttribute(Utils.GetAttributeName(dstAtId))).GetValue()).ToString() != this.DstNameGenericAttr)
+                        if (structAttr == null || ((structAttr.SubAttributes.EnsureAttribute(Utils.GetAttributeName(dstAtId))).GetValue())?.ToString() != this.DstNameGenericAttr)
                         {
                             continue;
                         }
@@ -555,8 +555,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                 //Assume that all other types are strings.
                 string val1 = srcAttrValue.ToString();
                 // Between and IsNull fall to the default case and return false for string values.
-                // A null SrcValue throws here.
-                string val2 = entry.SrcValue.ToString();
+                // A null SrcValue compares as less than any value.
+                string val2 = entry.SrcValue?.ToString();
                 // The current-culture comparison makes the ordering operators depend on the
                 // culture of the running thread, and the comparison is case-sensitive, unlike the
                 // enum path.
