@@ -230,6 +230,9 @@ namespace Cyvovo.Beldalio.Core.AFP
         if ( ft == null ) return;
 
         row.Ft = ft;
+        row.AttributeTypeId = 0;
+        row.At = null;
+        row.Editor = null;
         LoadAttribueTypeRow(row);
       }
 
