@@ -479,9 +479,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                     separator = separator.Replace(@"\s", " ");
 
                     // The count limit keeps any extra separators in the last column instead of
-                    // dropping data; empty entries are removed, so repeated separators do not
-                    // create empty columns.
-                    var values = line.Split(separator.ToCharArray(), Format.ColumnCount, StringSplitOptions.RemoveEmptyEntries);
+                    // dropping data; empty entries are kept, so every value stays in its own
+                    // column, except that repeated blanks or tabs still count as one separator.
+                    var splitOptions = separator.IndexOfAny(new[] { ' ', '\t' }) >= 0 ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None;
+                    var values = line.Split(separator.ToCharArray(), Format.ColumnCount, splitOptions);
 
                     var itemsCount = values.Count();
 

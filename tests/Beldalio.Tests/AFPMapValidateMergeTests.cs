@@ -236,6 +236,12 @@ namespace Beldalio.Tests
             Assert.EndsWith("could not take the value \"X\". (Road 101)", Log()[1]);
             Assert.StartsWith("Feature Road \"Road 102\" (102) is invalid: value missing", Log()[2]);
             Assert.Equal("1 feature(s) were updated.", Log().Last());
+
+            // An empty field keeps its column: the key is empty (road 102 has no owner), 5 is the width.
+            File.WriteAllLines(csv, new[] { "Owner;Width;Class", ";5;A" });
+            using (new DialogDriver().Answer<Form>(f => PickFile(f, csv)))
+                ((AFPRuleBase)rule).Run(model, Today, null);
+            Assert.Equal("5", Value(model, 102, 10));
         }
 
         [Fact]
