@@ -180,7 +180,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                 }
                 else if (partStart <= start && partEnd <= end)
                 {
-                    if (partEnd <= end)
+                    if (start <= partEnd)
                     {
                         overlap = System.Math.Abs((double)(partEnd - start));
                     }
