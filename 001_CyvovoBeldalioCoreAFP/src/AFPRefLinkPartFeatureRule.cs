@@ -49,10 +49,10 @@ namespace Cyvovo.Beldalio.Core.AFP
         {
             if (fSet == null)
             {
-                return AFPSegmentationInputDataSet.CreateFromSegmentEditor(AFPInputDataSet.CreationFlag.DontNeedFeature);
+                return AFPRefLinkPartInputDataSet.CreateFromSegmentEditor(AFPInputDataSet.CreationFlag.DontNeedFeature);
             }
 
-            return AFPSegmentationInputDataSet.CreateFromQuery<AFPSegmentationInputDataSet>(fSet);
+            return AFPRefLinkPartInputDataSet.CreateFromQuery<AFPRefLinkPartInputDataSet>(fSet);
         }
 
         public override QuadriFeatureSet CreateFeatures(AFPInputDataSet inputDataSet, DateTime startDate)
@@ -102,12 +102,11 @@ namespace Cyvovo.Beldalio.Core.AFP
                     // used only when the feature type is in the manager's allowed list.
                     if (!(netElement is QuadriRefLink refLink) || (refLink.TopologyLevel > 0 && !AFPCreateFeatureRuleManager.Instance.AllowFeatures.Contains(fType.FeatureTypeId)))
                         continue;
-                    if (!refLink.IsOutside && !refLink.IsReadOnly) {
-                        this.IsAvailableLocation(refLink, startDate);
+                    // Features are attempted only for links that are inside, writable and
+                    // available at the start date.
+                    if (!refLink.IsOutside && !refLink.IsReadOnly && this.IsAvailableLocation(refLink, startDate)) {
+                        count += CreateFeatures(newFeatures, refLink, startDate, rlpInputDataSet);
                     }
-                    // Features are attempted for every remaining link, including outside or
-                    // read-only ones.
-                    count += CreateFeatures(newFeatures, refLink, startDate, rlpInputDataSet);
                 }
                 return newFeatures;
             }
