@@ -173,10 +173,14 @@ namespace Cyvovo.Beldalio.Core.AFP
                 }
                 catch (Exception exc)
                 {
-                    // An unreadable existing file is replaced by a fresh RuleSet root, and its old
-                    // content is lost when the document is saved below.
-                    XmlElement xRoot = xDoc.CreateElement("RuleSet");
-                    xDoc.AppendChild(xRoot);
+                    // An unreadable existing file is replaced by a fresh document (with a RuleSet
+                    // root for rule set files), and its old content is lost when saved below.
+                    xDoc.RemoveAll();
+                    if (isRuleSetFile)
+                    {
+                        XmlElement xRoot = xDoc.CreateElement("RuleSet");
+                        xDoc.AppendChild(xRoot);
+                    }
 
                     LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType).Error(exc.Message, exc);
                 }
