@@ -139,7 +139,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                     {
                         // A new graph rule set goes to the user folder that ShowData lists.
                         var fileName = m_isGRule ? Path.Combine(AFPRuleSet.GetUserPath(), name + AFPFileGraphRuleSet.FileExt) : AFPRuleSet.GetFullFileName(name);
-                        if (File.Exists(fileName))
+                        if (File.Exists(fileName) && !(row.Index == m_nRowClone && name == m_sRuleCloneName))
                         {
                             m_ErrorMessage.Text = Properties.Resources.AFPRuleSetFileExists;
                             return false;
