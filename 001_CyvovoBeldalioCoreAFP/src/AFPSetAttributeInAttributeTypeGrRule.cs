@@ -51,9 +51,9 @@ namespace Cyvovo.Beldalio.Core.AFP
             int reallyupdatednumber = 0;
             int attributerulederreds = 0;
 
+            model.BeginUpdate();
             try
             {
-                model.BeginUpdate();
 
                 for (int i = 0; i < features.Count; i++)
                 {
@@ -110,7 +110,6 @@ namespace Cyvovo.Beldalio.Core.AFP
                         creatednumber++;
                     }
                 }
-                model.EndUpdate();
                 return true;
             }
             finally
@@ -118,6 +117,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                 // Runs even when an exception escapes the loop, so the logged counts cover only
                 // the features processed before the failure. The arguments are changed, read-only
                 // and unchanged counts, in that order.
+                model.EndUpdate();
                 log.InfoFormat(Resources.AFPRuleSetValueMessage,reallyupdatednumber,updatednumber, attributerulederreds);
             }
         }
