@@ -114,12 +114,12 @@ namespace Cyvovo.Beldalio.Core.AFP
                     }
                 }
 
-                model.EndUpdate();
-
                 return true;
             }
             finally
             {
+                model.EndUpdate();
+
                 if (readOnlyCount > 0)
                     m_Logger.InfoFormat(Properties.Resources.AFPMF_UpdateReadonlyFeature, readOnlyCount);
 
@@ -231,6 +231,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                         ancestorFeature = PrefixFromAncestorBase.GetAncestor(feature, cainfo.FeatureTypeId);
                         if (ancestorFeature != null)
                             ancestorAttributes = ancestorFeature.Attributes;
+                        else
+                            ancestorAttributes = null;
                     }
 
                     // When the ancestor or its attribute is missing, only the delimiter is added
