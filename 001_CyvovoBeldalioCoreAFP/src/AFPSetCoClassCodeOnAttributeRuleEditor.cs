@@ -198,14 +198,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                 Utils.InformError(Resources.APFUI_InvalidName, m_txtRuleName);
                 return;
             }
-            // Name, description and parts are written to the rule before the later checks, so a
-            // failed check still leaves those changes on the rule.
-            m_Rule.Name = m_txtRuleName.Text;
-            m_Rule.Description = m_txtRuleDesc.Text;
-
-            // Must run before the count check, which reads the rule's list rather than the grid.
-            UpdateData();
-            if (m_Rule.CodeAttributePairValue.Count == 0)
+            if (m_codeDs.Count == 0)
             {
                 Utils.InformError(Resources.AFPUI_InvalidInput, m_dgvAttributeCode);
                 return;
@@ -223,6 +216,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                 Utils.InformError(Resources.AFPUI_InvalidAttributeType, m_cbxResultAttributeType);
                 return;
             }
+            // Name, description and parts are written to the rule only after all checks pass.
+            m_Rule.Name = m_txtRuleName.Text;
+            m_Rule.Description = m_txtRuleDesc.Text;
+            UpdateData();
             m_Rule.UpdateToAllFeatureType = m_chkIgnoreFt.Checked;
             if (attrFtObj != null)
             {
@@ -294,11 +291,11 @@ namespace Cyvovo.Beldalio.Core.AFP
                 if (m_dgvAttributeCodeView.IsRowSelected(row))
                 {
                     int coRow = row - 1;
-                    // A selected row whose upper neighbour is also selected and not yet a swap
-                    // target stays where it is.
+                    // A selected row whose upper neighbour is also selected and has not moved
+                    // stays where it is.
                     if (!set.Contains(coRow) || wriiten.Contains(coRow))
-                    {//Swap with coRow and mark coRow has been swaped
-                        wriiten.Add(coRow);
+                    {//Swap with coRow and mark row has been swaped
+                        wriiten.Add(row);
                         ConcatenatingAttribute temp = m_codeDs[row];
                         m_codeDs[row] = m_codeDs[coRow];
                         m_codeDs[coRow] = temp;
@@ -322,11 +319,11 @@ namespace Cyvovo.Beldalio.Core.AFP
                 {
                     //Swap
                     int coRow = row + 1;
-                    // A selected row whose lower neighbour is also selected and not yet a swap
-                    // target stays where it is.
+                    // A selected row whose lower neighbour is also selected and has not moved
+                    // stays where it is.
                     if (!set.Contains(coRow) || wriiten.Contains(coRow))
-                    {//Swap with coRow and mark coRow has been swaped
-                        wriiten.Add(coRow);
+                    {//Swap with coRow and mark row has been swaped
+                        wriiten.Add(row);
                         ConcatenatingAttribute temp = m_codeDs[row];
                         m_codeDs[row] = m_codeDs[coRow];
                         m_codeDs[coRow] = temp;
