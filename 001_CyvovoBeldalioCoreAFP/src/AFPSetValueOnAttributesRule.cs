@@ -245,9 +245,9 @@ namespace Cyvovo.Beldalio.Core.AFP
                                 {
                                     QuadriBaseAttribute atValue = struAtt.SubAttributes.EnsureAttribute(Utils.GetAttributeValue(attId));
                                     attributeExist = true;
-                                    // When appending, a non-string value entry is skipped; after
-                                    // the first successful append the whole method returns, so the
-                                    // remaining pairs are not processed.
+                                    // When appending, a non-string value entry is skipped; every
+                                    // matching string entry is appended to, and the remaining pairs
+                                    // are still processed.
                                     if (AppendToExisting)
                                     {
                                         QuadriStringAttribute str = atValue as QuadriStringAttribute;
@@ -256,7 +256,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                                             continue;
                                         }
                                         str.Value = str.Value + value.ToString();
-                                        return; //nothing to do
+                                        continue; //nothing to do
                                     }
 
                                     // Every matching entry is overwritten, not just the first one.
