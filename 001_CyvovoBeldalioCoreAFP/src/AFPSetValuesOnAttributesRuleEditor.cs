@@ -276,7 +276,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             paramValueType.Add(QuadriAttributeValueType.String);
             paramValueType.Add(QuadriAttributeValueType.Date);
             paramValueType.Add(QuadriAttributeValueType.DateTime);
-            m_valNameLookup.DataSource = paramValueType;
+            m_valueTypeLookup.DataSource = paramValueType;
         }
 
         void UpdateRow(AFPCreateFeatureAttributeRuleRow rule, QuadriAttributeTypeSet atSet)
