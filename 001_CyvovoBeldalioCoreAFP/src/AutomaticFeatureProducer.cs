@@ -75,7 +75,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                 Directory.CreateDirectory(exePath);
             exePath = Path.Combine(exePath, "AutomaticFeatureProducer.xml");
             XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.LoadXml("<?xml version=\"1.0\" encoding=\"UTF - 8\"?><AutomaticFeatureProducer />");
+            xmlDoc.LoadXml("<?xml version=\"1.0\" encoding=\"UTF-8\"?><AutomaticFeatureProducer />");
             this.Save(xmlDoc.DocumentElement);
 
             using (XmlWriter xw = XmlWriter.Create(exePath, new XmlWriterSettings { Indent = true }))
