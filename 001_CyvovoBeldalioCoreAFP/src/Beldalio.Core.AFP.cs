@@ -271,16 +271,10 @@ namespace Cyvovo.Beldalio.Core.AFP
 						string text = $"{municipality};{num}";
 						if (!dictionary.ContainsKey(text))
 						{
-							// Only one gate item is ever created per reference link here, and
-							// every new key reuses it. Each key still gets its own
-							// FeatureLocational entry, but they all point at that one item. The
-							// municipality attributes are then overwritten by the last key
-							// processed.
-							if (quadriFeatureItem == null)
-							{
-								quadriFeatureItem = CreateFeature(fSet, startDate, DefAttrSet, true);
-								featureCount++;
-							}
+							// A separate gate is created for each distinct municipality pair, so a
+							// link crossing a border yields one gate per side.
+							quadriFeatureItem = CreateFeature(fSet, startDate, DefAttrSet, true);
+							featureCount++;
 							SetDefaultValueToMandatoryAttribute(quadriFeatureItem, m_attrTypeSet);
 							if (municipality != 0)
 							{
@@ -333,21 +327,23 @@ namespace Cyvovo.Beldalio.Core.AFP
 							if (quadriBaseAttribute.GetValue() == null)
 							{
 								int municipality2 = GetMunicipality(kommuneFS, refLinkPart2, polygonCache, isKommune2019: true);
-								quadriBaseAttribute.SetValue(municipality2);
-								flag = true;
+								if (municipality2 != 0)
+								{
+									quadriBaseAttribute.SetValue(municipality2);
+									flag = true;
+								}
 							}
-							// The 2020 lookup runs for every existing gate. It returns 0, never
-							// -1, when nothing matches, so the check below is always true. As a
-							// result the number attribute is rewritten and the gate is counted as
-							// updated on every run.
+							// The 2020 lookup runs for every existing gate. It returns 0 when
+							// nothing matches, and in that case the 2020 attributes are left as
+							// they are.
 							num = GetMunicipality(kommune2020FS, refLinkPart2, polygonCache);
 							QuadriBaseAttribute quadriBaseAttribute2 = item2.Attributes.EnsureAttribute(m_AssosiertKommune2020TId);
-							if (quadriBaseAttribute2.GetValue() == null)
+							if (num != 0 && quadriBaseAttribute2.GetValue() == null)
 							{
 								quadriBaseAttribute2.SetValue(num);
 								flag = true;
 							}
-							if (num != -1)
+							if (num != 0)
 							{
 								int kommuneAttValue2 = GetKommuneAttValue(num);
 								item2.Attributes.EnsureAttribute(m_KommuneAttID).SetValue(kommuneAttValue2);
@@ -488,17 +484,20 @@ namespace Cyvovo.Beldalio.Core.AFP
 							if (quadriBaseAttribute.GetValue() == null)
 							{
 								int municipality2 = GetMunicipality(kommuneFS, refLinkPart2, polygonCache, isKommune2019: true);
-								quadriBaseAttribute.SetValue(municipality2);
-								flag = true;
+								if (municipality2 != 0)
+								{
+									quadriBaseAttribute.SetValue(municipality2);
+									flag = true;
+								}
 							}
 							num = GetMunicipality(kommune2020FS, refLinkPart2, polygonCache);
 							QuadriBaseAttribute quadriBaseAttribute2 = item2.Attributes.EnsureAttribute(m_AssosiertKommune2020TId);
-							if (quadriBaseAttribute2.GetValue() == null)
+							if (num != 0 && quadriBaseAttribute2.GetValue() == null)
 							{
 								quadriBaseAttribute2.SetValue(num);
 								flag = true;
 							}
-							if (num != -1)
+							if (num != 0)
 							{
 								int kommuneAttValue2 = GetKommuneAttValue(num);
 								item2.Attributes.EnsureAttribute(m_KommuneAttID).SetValue(kommuneAttValue2);

@@ -153,6 +153,9 @@ namespace Beldalio.Tests
             QuadriFeatureItem[] gates = Features(model, 538);
             Assert.Equal(new[] { "501:0-1", "500:0-1", "502:0-1" }, gates.Select(On));
             Assert.Equal(new[] { "800 810 301", "800 810 301", "- - -" }, gates.Select(g => Values(g, 200699, 202184, 12622)));
+            // Run again: the gates keep their municipalities; 502's, without any, gets none.
+            action.Run(new FilterQuery { NetElements = new[] { 500, 501, 502 } }, model, Start);
+            Assert.Equal(new[] { "800 810 301", "800 810 301", "- - -" }, Features(model, 538).Select(g => Values(g, 200699, 202184, 12622)));
 
             // Without the 2020 municipalities no gate can be placed.
             model.Project.GetFeatures(new QuadriFeatureQuery(0, new[] { 946 }), true).DeleteFeatureById(810);
