@@ -60,6 +60,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Controls
             p.FeatureTypeId = selAt.FeaturetypeId;
             p.AttributeTypeId = selAt.AttrTypeId;
             p.IgnoreFeatureType = m_chkIgnoreMotherFT.Checked;
+            p.Delimiter = m_txtPrefixDelimiter.Text;
             return p;
         }
 
