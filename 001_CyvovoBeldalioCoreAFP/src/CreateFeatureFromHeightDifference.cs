@@ -112,7 +112,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             }
             QuadriModel model = inputDataSet.Model;
             QuadriFeatureTypeItem featureTypeItem;
-            if (false == ((QuadriProjectBase)model.Project).FeatureTypes.TryGetValue(InputData.ResultFeatureTypeId, out featureTypeItem))
+            if (null != model && false == ((QuadriProjectBase)model.Project).FeatureTypes.TryGetValue(InputData.ResultFeatureTypeId, out featureTypeItem))
             {
                 return null;
             }
@@ -324,9 +324,9 @@ namespace Cyvovo.Beldalio.Core.AFP
                 double dEndLength = vertSegments.GetEndMeasureAt(i);
                 bool bSpecical = false;
 
-                // A position before the start or after the end of this segment switches to
-                // extrapolation, so the first segment of the loop answers for such positions.
-                if (dStartLength > dAtPos || dEndLength < dAtPos)
+                // A position before the start of the first segment or after the end of the last
+                // segment switches to extrapolation, so that end segment answers for such positions.
+                if ((i == 0 && dStartLength > dAtPos) || (i == vertSegments.Count - 1 && dEndLength < dAtPos))
                     bSpecical = true;
                 
                 double dPosCalc = dAtPos - dStartLength;
@@ -474,8 +474,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                             listData.Add(data);
 
                         }
-                        pt1 = pt2;
                     }
+                    pt1 = pt2;
 
                 }
             }
@@ -619,6 +619,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                                 {
                                     localAttStart = 0;
                                     localStart = -1;
+                                    dMaxSurface = 0;
 
                                 }
                                 if (i > 0)
@@ -662,6 +663,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                                 {
                                     localAttStart = 0;
                                     localStart = -1;
+                                    dMaxSurface = 0;
                                 }
                                 if (i > 0)
                                     localAttEnd = dat.Item1 - dStartEvalueatPos;
@@ -715,9 +717,10 @@ namespace Cyvovo.Beldalio.Core.AFP
             }
             catch (Exception ex)
             {
-                // Any exception ends processing of the remaining features silently; the count
+                // Any exception ends processing of the remaining features and is logged; the count
                 // logged below covers only features created before it.
                 string s = ex.Message;
+                m_Logger.Error(s);
             }
             finally
             {
