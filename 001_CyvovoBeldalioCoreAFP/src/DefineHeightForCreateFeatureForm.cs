@@ -107,8 +107,8 @@ namespace Cyvovo.Beldalio.Core.AFP
 
 			try
 			{
-				// Non-numeric or empty text throws here and is swallowed, so nothing is created.
-				// The dialog still closes with OK because btCreate.DialogResult is set.
+				// Non-numeric or empty text throws here, so nothing is created.
+				// The error is shown and the dialog stays open.
 				double refdifferenceHight = System.Convert.ToDouble(textHeight.Text.ToString());
 				MyComboItem selData = cbFeature.SelectedItem as MyComboItem;
 				if (selData == null)
@@ -216,6 +216,8 @@ namespace Cyvovo.Beldalio.Core.AFP
 			catch(Exception ex)
 			{
 				string strMsg = ex.Message;
+				DialogResult = DialogResult.None;
+				MessageBox.Show(this, strMsg);
 			}
 		}
 		
