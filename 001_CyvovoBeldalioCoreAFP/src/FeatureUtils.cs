@@ -265,10 +265,9 @@ namespace Cyvovo.Beldalio.Core.AFP
 					if (!bound.IsPointInside(point))
 					{
 						// Only an outside point that is also not near the polygon's bounding box
-						// fails the part. The segment is built from the point and bps[k] before k
-						// is incremented, so both ends are the same point, and the increment then
-						// skips the next boundary point.
-						if (!Intersection.LineSegmentBoundingBox(new Cyvovo.Core.Math.Line2D(point, bps[k++]), bb))
+						// fails the part. The segment runs from the point to the next boundary
+						// point; for the last point both ends are the same point.
+						if (!Intersection.LineSegmentBoundingBox(new Cyvovo.Core.Math.Line2D(point, bps[System.Math.Min(k + 1, bps.Count - 1)]), bb))
 						{
 							return false;
 						}
