@@ -58,6 +58,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Format
                     }
                     m_numberOfIntegral.Value = intVal;
                     m_numberOfDecimal.Value = decVal;
+                    return true;
                 }
             }
             return false;
