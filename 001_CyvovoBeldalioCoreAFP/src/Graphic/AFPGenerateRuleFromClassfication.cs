@@ -52,6 +52,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
                     return shape;
                 });
 
+            ruleSet.Save();
         }
 
         public static void Save1ClassificationPerRule(QuadriTaskDefinition fieldCodeSetDef, Graphic.LazyLoadAFPFileGraphRuleSet lazyRuleSet, int atForCode, int ft)
