@@ -482,6 +482,8 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
 				                                                                      			progressItem.StartSubprocess(i * 100 / count);
 				                                                                      			runner.Run(rule.ActionDoc, progressItem);
 				                                                                      			progressItem.EndSubprocess(ref cancelFlag);
+				                                                                      			if (cancelFlag)
+				                                                                      				break;
 				                                                                      			
 				                                                                      		}
 				                                                                      		catch (Exception e) {
