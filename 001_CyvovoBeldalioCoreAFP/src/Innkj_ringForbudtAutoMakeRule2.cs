@@ -360,7 +360,7 @@ namespace Cyvovo.Beldalio.Core.AFP
           break;
         }
         if (segment.RefLinkPart == null || (segment.RefLinkPart.RefLinkPartType != QuadriRefLinkPartType.Main
-          && segment.RefLinkPart.RefLinkPartType != QuadriRefLinkPartType.Detailed))
+          && segment.RefLinkPart.RefLinkPartType != QuadriRefLinkPartType.Detailed) || !IsValidDateRefLinkPart(segment.RefLinkPart, startDate))
         {
           continue;
         }
@@ -389,7 +389,7 @@ namespace Cyvovo.Beldalio.Core.AFP
           break;
         }
         if (segment.RefLinkPart == null || (segment.RefLinkPart.RefLinkPartType != QuadriRefLinkPartType.Main
-          && segment.RefLinkPart.RefLinkPartType != QuadriRefLinkPartType.Detailed))
+          && segment.RefLinkPart.RefLinkPartType != QuadriRefLinkPartType.Detailed) || !IsValidDateRefLinkPart(segment.RefLinkPart, startDate))
         {
           continue;
         }
@@ -433,7 +433,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                 break;
               }
             }
-            if (isOnlyDetailedOrMainParts)
+            if (isOnlyDetailedOrMainParts && !BuildSegments(connectedRefLink, startDate).GetResult().Any(s => s.m_features.Count > 0))
             {
               QuadriDirection refDir = dir;
               List<int> connectedPortsOnConnectedRefLink = global::Cyvovo.Beldalio.Core.Modeler.TopologyNetwork.Helper.GetConnectedPortNumberOnRefLink(port.ConnectedPort.NetElement as QuadriNetNode, connectedRefLink);
@@ -457,8 +457,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                   {
                     refDir = (dir == QuadriDirection.Against) ? QuadriDirection.WithStandard : QuadriDirection.Against;
                   }
-                  // The whole neighbouring link 0..1 is covered, without checking its own segments
-                  // for existing features.
+                  // The whole neighbouring link 0..1 is covered; neighbours already holding a
+                  // feature of this type were skipped above.
                   ConnectToRefLink(feature, connectedRefLink, 0, 1, m_locType, m_locMemberType, refDir);
                 }
 
