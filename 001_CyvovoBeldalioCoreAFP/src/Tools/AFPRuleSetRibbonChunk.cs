@@ -275,23 +275,22 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                 }
                 return;
             }
-            m_ruleGallery.RibbonChunkItems.Clear();
-
             var cbItem = this.m_cbRuleSet.SelectedItem as ComboItem;
             if (cbItem == null)
             {
+                m_ruleGallery.RibbonChunkItems.Clear();
                 return;
             }
             var rulsSet = cbItem.RuleSet;
 
-            // When the same rule set is picked again from the combo, the gallery has already been
-            // cleared above. Returning here leaves it empty until a later refresh. When
-            // updateRuleToOptions is false (called from UpdateUI), the rebuild always runs.
+            // When the same rule set is picked again from the combo, the gallery is left as it
+            // is. When updateRuleToOptions is false (called from UpdateUI), the rebuild always runs.
             if (m_btnEditRule.Tag == rulsSet && updateRuleToOptions)
             {
                 return; // not change
             }
             m_btnEditRule.Tag = rulsSet;
+            m_ruleGallery.RibbonChunkItems.Clear();
             if (updateRuleToOptions)
             {
                 Options.RuleSet = rulsSet;
@@ -490,6 +489,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                 var ruleItem = Options.RuleSet as AFPFileGraphRuleSet;
                 if (ruleItem != null)
                 {
+                    m_btnNewRule.Enabled = true;
                     foreach (UiRibbonSearchableCombo.IComboItem item in m_cbRuleSet.DropDownItems)
                     {
                         var cbItem = item as ComboItem;
@@ -503,7 +503,6 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                             break;
                         }
                     }
-                    m_btnNewRule.Enabled = true;
                     return;
                 }
 
