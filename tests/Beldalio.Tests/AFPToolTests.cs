@@ -111,6 +111,15 @@ namespace Beldalio.Tests
                 Cyvovo.Beldalio.Beldalio.TaskPerformerRegistry.FindTaskPerformer(task).PerformTask(task);
                 Assert.Equal("Paved Gravel Gravel", Surfaces(model));
                 Assert.Equal(new[] { 100 }, task.LastExecution.ResultQuery.GetFeatureInstances());
+
+                // Re-opened and confirmed with embedded rules, the task loads those, not the file.
+                Assert.True(tools.Activate(tool, new ToolActivationArgs(task)));
+                tool.Options.RuleSet = new AFPGraphRuleSet();
+                tool.Options.RuleSet.Rules.Add(new AFPGraphRule { Name = "Embedded", ActionDoc = "<ActionDiagram/>" });
+                tool.Options.ToggleSelectedRule(tool.Options.RuleSet.Rules[0]);
+                Assert.True(tools.Confirm());
+                Assert.True(tools.Activate(tool, new ToolActivationArgs(task)));
+                Assert.Equal("Embedded", Assert.Single(tool.Options.SelectedRules).Name);
             }
             finally
             {

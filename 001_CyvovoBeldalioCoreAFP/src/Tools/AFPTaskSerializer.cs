@@ -137,7 +137,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
 
         public void SetRuleSetFullPath(string fullPath, Cyvovo.Beldalio.Core.QuadriModel model)
         {
-            var encoded = AFP.Graphic.AFPFileGraphRuleSet.EncodeFileName(fullPath, model);
+            var encoded = fullPath == null ? null : AFP.Graphic.AFPFileGraphRuleSet.EncodeFileName(fullPath, model);
             SetStringProperty(m_RuleSetName, encoded);
         }
 

@@ -427,14 +427,14 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             taskSerializer.SkipHistoricData = opt.SkipHistoricData;
 
             // A file-based rule set is stored by path and any other rule set by its serialized
-            // content. The unused property is not cleared, but on load the path wins.
+            // content. A stale path is cleared when embedded rules are stored, as on load the path wins.
             if (opt.RuleSet is AFPFileGraphRuleSet fileRs)
             {
                 taskSerializer.SetRuleSetFullPath(fileRs.FullPath, model);
             }
             else
             {
-
+                taskSerializer.SetRuleSetFullPath(null, model);
                 taskSerializer.EmbededRules = opt.SaveRule();
             }
             taskSerializer.SelectedRuleIds = opt.SelectedRuleIds;
