@@ -78,6 +78,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
             BindingList<AFPGraphRule> targetDataSource = m_ruleSet.Rules;
             if (e.InsertType == InsertType.After)
                 insertIndex++;
+            sourceDataSourceRowIndices.Sort();
             AFPGraphRule[] sourceObjects = new AFPGraphRule[sourceRowHandles.Length];
             // Rows are removed from the last to the first. Each removal above the insert point
             // shifts that point up by one. For rows 0-4, moving row 1 after row 3 starts at 4,
@@ -92,7 +93,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                     insertIndex--;
             }
             // All rows go in at the same index from the last to the first, so they keep their
-            // selection order.
+            // list order.
             for (int i = sourceObjects.Length - 1; i >= 0; i--)
             {
                 targetDataSource.Insert(insertIndex, sourceObjects[i]);
