@@ -877,7 +877,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             // At the design DPI of 96 the size is already correct, so nothing is changed.
             if (deviceDpi == DesignDpi) return;
 
-            control.Height = control.Height * DesignDpi / deviceDpi;
+            control.Height = control.Height * deviceDpi / DesignDpi;
 
         }
 
