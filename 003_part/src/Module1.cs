@@ -148,18 +148,23 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Capacity above ajk's limit goes to aji, and otherwise ajj performs the reallocation.
+    /// Only a capacity above the current one reallocates: above ajk's limit it goes to aji, and
+    /// otherwise ajj performs the reallocation.
     /// </summary>
     internal static unsafe void
     ReserveCapacity(
         NativeStandard.NativeBlock24G* self,
         ulong _Newcapacity)
     {
-        if (_Newcapacity > ajk(self))   
+        ulong _Oldcapacity = (ulong)((*((long*)self + 2) - *(long*)self) / 8L);
+        if (_Newcapacity > _Oldcapacity)
         {
-            aji();
+            if (_Newcapacity > ajk(self))   
+            {
+                aji();
+            }
+            ajj(self, _Newcapacity);
         }
-        ajj(self, _Newcapacity);
     }
 
     internal static unsafe ulong*
