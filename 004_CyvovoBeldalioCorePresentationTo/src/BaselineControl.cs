@@ -23,7 +23,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
 		/// <summary>
 		/// Set while UpdateUI writes into the boxes, so the TextChanged handlers it triggers don't
-		/// write those values back into Options.
+		/// write those values back into Options, and while typed text is written to Options, so
+		/// UpdateUI doesn't rewrite the box being typed in.
 		/// </summary>
 		private bool m_Updating;
 
@@ -83,9 +84,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
 			m_StartStaEquaCombobox = new UiRibbonComboBox("StartCombobox");
 			m_StartStaEquaCombobox.TextBoxLeave += Combobox_Leave;
-			// TextChanged uses the leave handler too, so Options are written on every keystroke,
-			// not only when focus leaves.
-			m_StartStaEquaCombobox.TextChanged += Combobox_Leave;
+			// TextChanged writes Options on every keystroke too, not only when focus leaves.
+			m_StartStaEquaCombobox.TextChanged += Combobox_TextChanged;
 			m_StartStaEquaCombobox.DisplaySize = new Size(135, 17);
 			m_StartStaEquaCombobox.DropDownSize = new Size(135, 4);
 			m_StartStaEquaCombobox.Editable = true;
@@ -96,7 +96,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
 			m_EndStaEquaCombobox = new UiRibbonComboBox("EndCombobox");
 			m_EndStaEquaCombobox.TextBoxLeave += Combobox_Leave;
-			m_EndStaEquaCombobox.TextChanged += Combobox_Leave;
+			m_EndStaEquaCombobox.TextChanged += Combobox_TextChanged;
 			m_EndStaEquaCombobox.DisplaySize = new Size(135, 17);
 			m_EndStaEquaCombobox.DropDownSize = new Size(135, 4);
 			m_EndStaEquaCombobox.Editable = true;
@@ -187,6 +187,22 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 			{
 				// We should write the changed values to the tool Options
 				WriteValuesToOptions();
+			}
+		}
+
+		private void Combobox_TextChanged(object sender, EventArgs e)
+		{
+			if (!m_Updating && Options != null)
+			{
+				m_Updating = true;
+				try
+				{
+					WriteValuesToOptions();
+				}
+				finally
+				{
+					m_Updating = false;
+				}
 			}
 		}
 
