@@ -79,9 +79,10 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 		{
             base.Options_Changed(sender, e);
             
-            // Only the FieldCodeSet type turns the selector on; any other type leaves it visible
-            // but disabled.
-            if (Options.BreakdownType == BreakdownStructureTaskSerializer.BreakdownTypes.FieldCodeSet)
+            // Only the FieldCodeSet and NotFieldCodeSet types turn the selector on; any other type
+            // leaves it visible but disabled.
+            if (Options.BreakdownType == BreakdownStructureTaskSerializer.BreakdownTypes.FieldCodeSet
+                || Options.BreakdownType == BreakdownStructureTaskSerializer.BreakdownTypes.NotFieldCodeSet)
             {
                 m_BreakdownTaskComboBox.Enabled = true;
             }
