@@ -243,8 +243,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             double forward = 0;
             double backward = 0;
             
-            // If reading a box throws, the rest of this block is skipped. Later values keep their
-            // defaults of 0, and HalfOfDistance is left as it was.
+            // If reading a box throws, nothing is written and the options keep their previous
+            // values, HalfOfDistance included.
             try 
             {
                     forward = m_ForwardCombobox.QuadriUnitValue;
@@ -254,10 +254,11 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             catch (Exception e)
             {
                 m_Log.Debug(e);
+                Options.EndUpdate();
+                return;
             }
 
-            // This reads Options.HalfOfDistance, not the checkbox, so a failed read above keeps
-            // the previous mode.
+            // This reads Options.HalfOfDistance, not the checkbox.
             if (Options.HalfOfDistance)
             {
                 // Both sides get half the station interval. For example, DistanceInMeters = 20
