@@ -27,6 +27,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
         public static void AsViewpoint(object target)
         {
             QuadriTaskDefinition qt = target as QuadriTaskDefinition;
+            if (qt == null && SelectManager.Instance.CurrentSelection.Count == 1)
+                qt = SelectManager.Instance.CurrentSelection.FirstObjectItem as QuadriTaskDefinition;
             if(qt == null)                          // If there is no task, return.
                 return;
 
