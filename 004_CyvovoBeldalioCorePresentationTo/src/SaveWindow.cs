@@ -200,8 +200,11 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                     globalQuery.FeatureQuery.SelectAllLocations = true;
                     foreach (var pair in dataWindow.Data)
                     {
-                        // Displays are read without a null check here; non-selection queries are
+                        // Pairs without a display and non-selection queries are
                         // skipped. Duplicate task ids across windows are appended as they are.
+                        if (null == pair.Display)
+                            continue;
+
                         var tasksQ = pair.Display.Query as QuadriSelection;
                         if (null == tasksQ)
                             continue;
