@@ -347,9 +347,9 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                     Options.StartInMeters = startInChainage;
 
                 // If a kept start lies beyond the new end, it falls back to the baseline's start
-                // chainage.
+                // in the current unit mode.
                 if (Options.StartInMeters > Options.EndInMeters)
-                    Options.StartInMeters = item.StartChainage();
+                    Options.StartInMeters = startInChainage;
             }
         }
 
@@ -466,8 +466,9 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             {
                 base.Options_Changed(sender, e);
 
-                // Runs on every option change and assumes a baseline object exists.
-                UpdateBaselineObject(Options.BaseLineObjectItem);
+                // Runs on every option change once a baseline object exists.
+                if (null != Options.BaseLineObjectItem)
+                    UpdateBaselineObject(Options.BaseLineObjectItem);
 
                 // start and end in meters have been recalculated, so zero values need to calculated all over again.
                 if (Options.EndInMeters == SectionToolOptionsBase.DefaultValue())
