@@ -151,6 +151,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
 
             if (!taskSz.SketchedBaseLine)
             {
+                cs.IsSketchedBaseLine = false;
                 IObjectSet baseLineGeom = cs.Model.RunQuery(taskSz.BaselineForSelectedFeature);
                 // Exactly one match is required; anything else clears the geometry reference and
                 // is treated as deleted.
