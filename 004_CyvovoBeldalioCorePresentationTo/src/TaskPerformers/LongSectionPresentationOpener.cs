@@ -161,6 +161,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools.TaskPerformers
 
             if (!taskSz.SketchedBaseLine)
             {
+                ls.IsSketchedBaseLine = false;
+                ls.SketchedBaseLine = null;
                 IObjectSet baseLineGeom = ls.Model.RunQuery(taskSz.BaselineForSelectedFeature);
                 // Exactly one hit is required; zero or several matches clear the reference, so an
                 // ambiguous query is handled the same as a deleted feature.
