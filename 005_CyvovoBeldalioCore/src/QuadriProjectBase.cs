@@ -203,7 +203,7 @@ namespace Cyvovo.Beldalio.Core
         public unsafe QuadriFeatureItem GetFeatureItemFromId(int featureId)
         {
             // The pool is allocated on the unmanaged heap and given to the returned feature set.
-            // It is not freed on the path that returns null.
+            // It is freed on the path that returns null.
             nvdb.ObjectPool* pool = (nvdb.ObjectPool*)Marshal.AllocHGlobal(sizeof(nvdb.ObjectPool));
             *pool = new nvdb.ObjectPool();
             nvdb.FeatureSet* fset = GetFeatureSetForSingleFeature(featureId, pool, true);
@@ -216,6 +216,7 @@ namespace Cyvovo.Beldalio.Core
                 GC.KeepAlive(this);
                 return feats.GetItemFromID(featureId);
             }
+            Marshal.FreeHGlobal(new System.IntPtr(pool));
             GC.KeepAlive(this);
             return null;
         }
