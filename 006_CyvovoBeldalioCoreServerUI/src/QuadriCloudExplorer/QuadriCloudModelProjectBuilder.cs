@@ -104,7 +104,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
         }
 
         /// <summary>
-        /// InfoChanged is subscribed in Register but is not removed here.
+        /// Removes the handlers subscribed in Register, InfoChanged included.
         /// </summary>
         protected override void UnregisterParentEventHandlers(object parent)
         {
@@ -112,6 +112,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI.QuadriCloudExplorer
             ServerModel model = parent as ServerModel;
             if (model != null)
             {
+                model.InfoChanged -= new EventHandler<ServerInfoEventArgs>(ServerModelInfoChanged);
                 model.LocalProjectAdded -= new EventHandler<LocalProjectEventArgs>(ServerModelEventLocalProjectAdded);
                 model.LocalProjectRemoved -= new EventHandler<LocalProjectEventArgs>(ServerModelEventLocalProjectRemoved);
                 model.TaskTreeChanging -= new EventHandler(ServerModelTaskTreeChanging);
