@@ -305,6 +305,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                         }
                         return DialogResult.None;
                     }
+                    result = DialogResult.OK;
                 }
                 catch (ServerAccessException ex)
                 {
@@ -432,7 +433,10 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                         // An observer team already open ends the retry loop instead of showing the
                         // dialog again.
                         if (saex.nvdbExceptionType == NvdbExceptionType.ObserverTeamAlreadyOpen)
+                        {
+                            login.DialogResult = DialogResult.Abort;
                             break;
+                        }
                     }
                     else
                     {
