@@ -411,6 +411,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             var project = m_ServerProjectTree.ThisTaskType as ServerProject;
             int count = m_ServerProjectTree.ChildTrees.Count;
             m_ServerProjects.Clear();
+            CreateServerProjectModels(m_ServerProjectTree, operation);
          }
       }
 
