@@ -84,6 +84,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             m_ThrowDebugExceptionEnabled = false;
             m_TotalNumberOfSteps = totalNumberOfSteps;
             m_Operation = operation;
+            m_ProgressDialogBox = null;
             SetUpProgressCallbacks();
 
             try
@@ -116,15 +117,19 @@ namespace Cyvovo.Beldalio.Core.Server.UI
 
         private static void StartProgressDialogBox(ProgressDialogBox.OperationMode operationMode)
         {
-            m_ProgressDialogBox = new ProgressDialogBox(m_Header, m_HeaderDescription, operationMode);
+            ProgressDialogBox dialog = new ProgressDialogBox(m_Header, m_HeaderDescription, operationMode);
+            m_ProgressDialogBox = dialog;
 
             // Centres the dialog on the main form. For example, a form at X=100 and 800 wide, with
             // a dialog 300 wide, gives X = 100 + 400 - 150 = 350.
-            m_ProgressDialogBox.Location = new Point(
-                ApplicationBase.Instance.MainForm.Location.X + ApplicationBase.Instance.MainForm.Size.Width / 2 - m_ProgressDialogBox.Size.Width / 2,
-                ApplicationBase.Instance.MainForm.Location.Y + ApplicationBase.Instance.MainForm.Size.Height / 2 - m_ProgressDialogBox.Size.Height / 2);
+            dialog.Location = new Point(
+                ApplicationBase.Instance.MainForm.Location.X + ApplicationBase.Instance.MainForm.Size.Width / 2 - dialog.Size.Width / 2,
+                ApplicationBase.Instance.MainForm.Location.Y + ApplicationBase.Instance.MainForm.Size.Height / 2 - dialog.Size.Height / 2);
 
-            m_ProgressDialogBox.ShowDialog();
+            dialog.ShowDialog();
+
+            // Once closed, the dialog no longer owns dialogs or reports interruption.
+            Interlocked.CompareExchange(ref m_ProgressDialogBox, null, dialog);
         }
 
         private static void DoWork()
