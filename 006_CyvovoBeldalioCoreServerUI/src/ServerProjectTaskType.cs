@@ -192,8 +192,8 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             // so the next model gets a fresh one.
             if (m_BoundingBox == null)
             {
-                // Reads Project, which throws for a local project.
-                Polygon2D poly = FindBoundingPolygon(this.Project);
+                // Reads the task type directly, since Project throws for a local project.
+                Polygon2D poly = FindBoundingPolygon(TaskType as ServerProject);
 
                 m_BoundingBox = new TempBoundaryObject(model, poly);
                 model.TemporaryObjects.AddTemporaryObject(m_BoundingBox);
