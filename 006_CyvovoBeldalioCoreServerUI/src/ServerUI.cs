@@ -1035,9 +1035,9 @@ namespace Cyvovo.Beldalio.Core.Server.UI
         }
 
         /// <summary>
-        /// Compares the program's internal stream version with the file's version as ordinal
-        /// strings, not as numbers. A missing file version counts as "0". An older file is upgraded
-        /// only after a successful server login.
+        /// Compares the program's internal stream version with the file's version part by part as
+        /// numbers. A missing file version counts as "0". An older file is upgraded only after a
+        /// successful server login.
         /// </summary>
         internal static bool IsInternalStreamVersionOK(string quadriModelFilename, Operation operation)
         {
@@ -1053,7 +1053,7 @@ namespace Cyvovo.Beldalio.Core.Server.UI
                 modelVersion = "0"; // Default to version 0
 
             // Compare internal stream versions
-            int compareResult = beldalioVersion.CompareTo(modelVersion);
+            int compareResult = CompareVersionStrings(beldalioVersion, modelVersion);
 
             if (compareResult == 0)
                 return true;  // versions are OK
@@ -1095,6 +1095,21 @@ namespace Cyvovo.Beldalio.Core.Server.UI
             }
 
             return false;
+        }
+
+        private static int CompareVersionStrings(string a, string b)
+        {
+            var pa = a.Split('.');
+            var pb = b.Split('.');
+            for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++)
+            {
+                long na = 0, nb = 0;
+                bool okA = i >= pa.Length || long.TryParse(pa[i], out na);
+                bool okB = i >= pb.Length || long.TryParse(pb[i], out nb);
+                if (!okA || !okB) return a.CompareTo(b);
+                if (na != nb) return na.CompareTo(nb);
+            }
+            return 0;
         }
 
         /// <summary>
@@ -1552,13 +1567,13 @@ namespace Cyvovo.Beldalio.Core.Server.UI
         }
 
         /// <summary>
-        /// Assumes CrsPackages is not null. CreateCoordRefSystem leaves it null when the source has
-        /// no packages.
+        /// A null CrsPackages, which CreateCoordRefSystem leaves when the source has no packages,
+        /// gives an empty package list.
         /// </summary>
         static WorldReferenceSystem ToWorldReferenceSystem(CoordRefSystem crs)
         {
             var packages = new List<Cyvovo.Core.CoordinateOperations.CrsPackage>();
-            foreach (var bimPackage in crs.CrsPackages)
+            foreach (var bimPackage in crs.CrsPackages ?? new List<QuadriBIMClientAPI.Model.CrsPackage>())
             {
                 packages.Add(new Cyvovo.Core.CoordinateOperations.CrsPackage { TypeOfBlob = bimPackage.TypeOfBlob, Blob = bimPackage.Blob });
             }

@@ -184,6 +184,17 @@ namespace Beldalio.Tests
             Assert.Equal(name + ".QuadriModel", model.FileName);
             Assert.Equal(workset.WorksetId, Utilities.getWorksetProperties(model).WorksetId);
             Assert.Equal("Survey", model.TaskTree.TaskIndex.All.Single(t => t.TaskTypeID == 21).Name);
+
+            // One of an older program (4.99), downloaded into UTM 33 (the archive's is UTM 32):
+            // opening upgrades it, and a receive brings the area of interest into UTM 33.
+            name = Download();
+            File.WriteAllText(name + ".QuadriModel", File.ReadAllText(name + ".QuadriModel").Replace("4.120", "4.99").Replace("25832", "25833"));
+            using (Answer(new DialogDriver(), f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.OK))
+                model = Open(name);
+            Assert.Equal("4.120", QuadriModel.Info.GetInternalStreamVersionFromFile(name + ".QuadriModel"));
+            using (new DialogDriver().Answer<QuadriDCMMessageDialog>(f => f.DialogResult = DialogResult.OK))
+                Run("QuadriDCMReceiveActionWithPreview", model);
+            Assert.Equal(-673752.5, model.Information.AreaOfInterest[0].X, 1);
         }
 
         [Fact]
