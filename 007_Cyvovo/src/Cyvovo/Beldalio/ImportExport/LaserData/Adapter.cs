@@ -66,9 +66,9 @@ public class Adapter : ImExBeldalioFormatAdapterBase
         readOptions.AttributeOrign = ReadOptionsBase.AttributeOrigns.Delimited;
         ShapeAttributeValueLists valueLists = readValueLists();
         bool isLas = false;
-        // Substring test on the file name, so it is case-sensitive and also matches ".las"
+        // Case-insensitive substring test on the file name, so it also matches ".las"
         // anywhere in the name.
-        if (options.FileInfo.Name.Contains(".las") || options.FileInfo.Name.Contains(".laz"))
+        if (options.FileInfo.Name.ToLowerInvariant().Contains(".las") || options.FileInfo.Name.ToLowerInvariant().Contains(".laz"))
         {
             isLas = true;
         }
