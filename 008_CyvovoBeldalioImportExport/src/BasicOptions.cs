@@ -199,12 +199,14 @@ namespace Cyvovo.Beldalio.ImportExport
             }
             if (xmlReader.Name == "SelectedLas")
             {
-                // ReadToFollowing is not limited to the SelectedLas wrapper, so it reads on to the
-                // end of the document and picks up every instance after this point.
-                while (xmlReader.ReadToFollowing("SelectedLasInstance"))
+                // The search runs on a subtree reader, so only instances inside the SelectedLas
+                // wrapper are read and the reader stops at the wrapper's end.
+                XmlReader lasReader = xmlReader.ReadSubtree();
+                while (lasReader.ReadToFollowing("SelectedLasInstance"))
                 {
-                    DeserializeSelectedLasFormat(xmlReader.ReadSubtree());
+                    DeserializeSelectedLasFormat(lasReader.ReadSubtree());
                 }  
+                lasReader.Close();
             }
             return done;
         }

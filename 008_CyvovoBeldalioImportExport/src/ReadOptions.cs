@@ -149,9 +149,7 @@ namespace Cyvovo.Beldalio.ImportExport
                     m_CoordinateOptions.Deserialize(xmlReader);
                 }
             }
-            // Basic options are read in a second pass over the same string because their reading
-            // of SelectedLas uses ReadToFollowing and would move the shared reader past elements
-            // the other groups still need.
+            // Basic options are read in a second pass over the same string.
             DeserializeBasicOptionOnly(serializedAdapterSpecificOptions);            
             return true;
         }
