@@ -102,11 +102,13 @@ namespace Cyvovo.Beldalio.ImportExport
 
             if (xmlReader.Name == "ColumnDefinitionList")
             {
-                while (xmlReader.ReadToFollowing("ColumnDefinitionInstance"))
+                XmlReader listReader = xmlReader.ReadSubtree();
+                while (listReader.ReadToFollowing("ColumnDefinitionInstance"))
                 {
                     // Each instance is read through its own subtree reader.
-                    DeserializeColumnDefinitions(xmlReader.ReadSubtree());
+                    DeserializeColumnDefinitions(listReader.ReadSubtree());
                 }
+                listReader.Close();
             }
             return true;
         }
