@@ -44,6 +44,7 @@ namespace Cyvovo.Beldalio.ImportExport
         /// <summary>Set the UI to what is described in the options file.</summary>
         private void UpdatetoUI()
         {
+            m_Calcluate_Elevation_CheckBox.Checked = m_options.IsInterpolated;
             // A grid size of zero or less means the optimal size, and the designer default with
             // optimal checked is kept.
             if (m_options.GridSize > 0)
@@ -76,8 +77,9 @@ namespace Cyvovo.Beldalio.ImportExport
             if (m_selectedSize_RadioButton.Checked == true)
             {
                 m_OptimalSize_radioButton.Checked = false;
-                // GridSize keeps its value until the text changes.
+                // GridSize takes the value shown in the text box.
                 m_GridSizeTextBox.Enabled = true;
+                m_GridSizeTextBox_TextChanged(sender, e);
             }
         }
 
@@ -97,8 +99,7 @@ namespace Cyvovo.Beldalio.ImportExport
         /// <summary>Fired up when the calculate elevation checkbox is changed.</summary>
         private void m_Calcluate_Elevation_CheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            // The designer's checked state is set before this handler is attached, so
-            // IsInterpolated only follows the box once it is toggled.
+            // The box shows IsInterpolated from the start, and IsInterpolated follows each toggle.
             m_options.IsInterpolated = m_Calcluate_Elevation_CheckBox.Checked;
         }
     }
