@@ -85,11 +85,14 @@ namespace Cyvovo.Core.CoordinateOperations
         }
 
         /// <summary>
-        /// Two objects with equal nonzero codes but different names are Equal, yet they hash
-        /// differently here.
+        /// Two objects with equal nonzero codes but different names are Equal, and they hash
+        /// alike here.
         /// </summary>
         public override int GetHashCode()
         {
+            if (EpsgId != 0)
+                return EpsgId;
+
             if (Name == null)
                 return EpsgId;
 
