@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Cyvovo.Core.CoordinateOperations
@@ -106,6 +107,8 @@ namespace Cyvovo.Core.CoordinateOperations
                 var compound = info.Compound;
                 if (compound != null && compound.EpsgId != 0)
                     parts.Add(string.Format("Compound:{0}", compound.EpsgId));
+
+                (info as IDisposable)?.Dispose();
             }
 
             return string.Join(separator, parts);
