@@ -534,9 +534,10 @@ namespace Cyvovo.Beldalio.Core.AFP
             for (int i = 0; i < locSet.Count; i++)
             {
                 QuadriBaseLocationalAttribute subLoc = locSet.GetLocationalAttributeAt(i);
-                reflink = GetReflink(subLoc);
-                if (null != reflink)
+                QuadriRefLink link = GetReflink(subLoc);
+                if (null != link)
                 {
+                    reflink = link;
                     ret.Clear();
                     ret.Add(new Tuple<double, double, QuadriDirection>(startPos, endPos, QuadriDirection.FORWARDS));
                 }
