@@ -241,7 +241,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                             for (int i = 0; i < list.Count; i++)
                             {
                                 QuadriStructAttribute struAtt = (QuadriStructAttribute)list.GetAttributeAt(i);
-                                if (struAtt != null && struAtt.SubAttributes.EnsureAttribute(Utils.GetAttributeName(attId)).GetValue().ToString() == item.Item1) //property name
+                                if (struAtt != null && struAtt.SubAttributes.EnsureAttribute(Utils.GetAttributeName(attId)).GetValue()?.ToString() == item.Item1) //property name
                                 {
                                     QuadriBaseAttribute atValue = struAtt.SubAttributes.EnsureAttribute(Utils.GetAttributeValue(attId));
                                     attributeExist = true;
