@@ -112,12 +112,10 @@ namespace Cyvovo.Beldalio.Core.AFP
                     {
                         if (halfRefLink != null)
                         {
-                            // The result of IsAvailableLocation is discarded, so outside or
-                            // read-only links still go on to feature creation.
-                            if (halfRefLink.IsOutside == false && halfRefLink.IsReadOnly == false)
-                                IsAvailableLocation(halfRefLink, startDate);
-
-                            totalCreated += CreateFeatures(fSet, halfRefLink, startDate, rlpInputDataSet);
+                            // Features are created only on links that are inside, writable and
+                            // available at the start date.
+                            if (halfRefLink.IsOutside == false && halfRefLink.IsReadOnly == false && IsAvailableLocation(halfRefLink, startDate))
+                                totalCreated += CreateFeatures(fSet, halfRefLink, startDate, rlpInputDataSet);
                         }
                     }
                 }
@@ -263,10 +261,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                     {
                         if (halfRefLink != null)
                         {
-                            if (halfRefLink.IsOutside == false && halfRefLink.IsReadOnly == false)
-                                IsAvailableLocation(halfRefLink, startDate);
-
-                            totalCreated += CreateFeatures(fSet, halfRefLink as QuadriRefLink, startDate, set);
+                            if (halfRefLink.IsOutside == false && halfRefLink.IsReadOnly == false && IsAvailableLocation(halfRefLink, startDate))
+                                totalCreated += CreateFeatures(fSet, halfRefLink as QuadriRefLink, startDate, set);
                         }
                     }
                 }
