@@ -372,10 +372,6 @@ namespace Cyvovo.Beldalio.Core.AFP
                     // The same query object that was handed to the dialog is serialized on OK.
                     m_Query = query.SaveAsXml();
                 }
-                else
-                {
-                    m_Query = null;
-                }
             }
             finally
             {
