@@ -553,6 +553,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
 				var dbIndex = source.GetDataSourceRowIndex(sourceHandle);
 				sourceIndices.Add(dbIndex);
 			}
+			sourceIndices.Sort();
 			int beforeAfter = target_dbIndex;
 			var list = m_ruleSet.Rules;
 			if (e.InsertType == InsertType.After)
