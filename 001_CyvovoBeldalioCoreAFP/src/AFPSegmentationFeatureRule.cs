@@ -126,14 +126,11 @@ namespace Cyvovo.Beldalio.Core.AFP
                     CreateFeatures(createFeatureSet, refLink, startDate, segmentationInputData, ref createFeatureCount);
                 }
 
-                // EndUpdate is reached only on success. If an exception escapes the loop, the
-                // model stays in update mode, and only the count message in the finally block
-                // runs.
-                sourceModel.EndUpdate();
                 return createFeatureSet;
             }
             finally
             {
+                sourceModel.EndUpdate();
                 // This runs on every exit after the type checks, including on exceptions. The
                 // message reports how many features were counted up to that point.
                 if (createFeatureCount == 0)
