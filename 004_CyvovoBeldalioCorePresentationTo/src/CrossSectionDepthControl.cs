@@ -59,9 +59,9 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                     Padding = new UImPad(0)
                 };
             m_ForwardCombobox.TextBoxLeave += Combobox_Leave;
-            // TextChanged shares the leave handler, so every edit is written to the options at
-            // once, not only when focus leaves the box.
-            m_ForwardCombobox.TextChanged += Combobox_Leave;
+            // TextChanged writes every edit to the options at once too, not only when focus
+            // leaves the box.
+            m_ForwardCombobox.TextChanged += Combobox_TextChanged;
             m_ForwardCombobox.DisplaySize = new Size(70, 18);
             m_ForwardCombobox.Visible = true;
             m_ForwardCombobox.Editable = true;
@@ -75,7 +75,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                     Padding = new UImPad(0)
                 };
             m_BackwardCombobox.TextBoxLeave += Combobox_Leave;
-            m_BackwardCombobox.TextChanged += Combobox_Leave;
+            m_BackwardCombobox.TextChanged += Combobox_TextChanged;
             m_BackwardCombobox.DisplaySize = new Size(70, 18);
             m_BackwardCombobox.Visible = true;
             m_BackwardCombobox.Editable = true;
@@ -152,6 +152,24 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 return;
 
             WriteValuesToOptions();
+        }
+
+        private void Combobox_TextChanged(object sender, EventArgs e)
+        {
+            if (!m_Updating && Options != null)
+            {
+                // UpdateUI is held off while typed text is written, so the box being typed in
+                // is not rewritten.
+                m_Updating = true;
+                try
+                {
+                    WriteValuesToOptions();
+                }
+                finally
+                {
+                    m_Updating = false;
+                }
+            }
         }
 
         #region Tool events

@@ -36,9 +36,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             m_ForwardCombobox.DisplaySize = new Size(70, 18);
             m_ForwardCombobox.DropDownSize = new Size(70, 80);
             m_ForwardCombobox.TextBoxLeave += ComboboxLeave;
-            // TextChanged shares the leave handler, so each edit is written to the options
-            // immediately.
-            m_ForwardCombobox.TextChanged += ComboboxLeave;                
+            // TextChanged writes each edit to the options immediately too.
+            m_ForwardCombobox.TextChanged += ComboboxTextChanged;                
 
                          
             m_ForwardCombobox.Editable = true;
@@ -49,7 +48,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             m_BackwardCombobox.DropDownSize = new Size(70, 80);
             m_BackwardCombobox.Editable = true;
             m_BackwardCombobox.TextBoxLeave += ComboboxLeave;
-            m_BackwardCombobox.TextChanged += ComboboxLeave;
+            m_BackwardCombobox.TextChanged += ComboboxTextChanged;
 
 
             RibbonChunkItem.RibbonChunkItems.Add(m_ForwardCombobox);
@@ -119,6 +118,24 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
         public override void OnToolActivated()
         {
+        }
+
+        private void ComboboxTextChanged(object sender, EventArgs e)
+        {
+            if (!m_Updating && Options != null)
+            {
+                // UpdateUI is held off while typed text is written, so the box being typed in
+                // is not rewritten.
+                m_Updating = true;
+                try
+                {
+                    WriteValuesToOptions();
+                }
+                finally
+                {
+                    m_Updating = false;
+                }
+            }
         }
 
         public override void OnToolDeactivated()

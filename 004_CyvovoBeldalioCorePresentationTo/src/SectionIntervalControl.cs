@@ -43,7 +43,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             // Both leaving the text box and every text change write to the options, so a typed
             // value takes effect without waiting for focus to move.
             m_DistanceCombobox.TextBoxLeave += Combobox_Leave;
-            m_DistanceCombobox.TextChanged += Combobox_Leave;
+            m_DistanceCombobox.TextChanged += Combobox_TextChanged;
             m_DistanceCombobox.Editable = true;
             m_DistanceCombobox.DropDownSize = new Size(70, 80);
             m_DistanceCombobox.SuperToolTip = new Cyvovo.Core.Actions.SuperToolTip(RibbonControlResources.SectionIntervalControl_Section_Interval, RibbonControlResources.SectionIntervalControl_Section_IntervalDescription);
@@ -86,6 +86,24 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             if (!m_Updating && Options != null)
             {
                 WriteValuesToOptions();
+            }
+        }
+
+        private void Combobox_TextChanged(object sender, EventArgs e)
+        {
+            if (!m_Updating && Options != null)
+            {
+                // UpdateUI is held off while typed text is written, so the box being typed in
+                // is not rewritten.
+                m_Updating = true;
+                try
+                {
+                    WriteValuesToOptions();
+                }
+                finally
+                {
+                    m_Updating = false;
+                }
             }
         }
 

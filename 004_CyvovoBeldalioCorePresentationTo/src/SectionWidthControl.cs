@@ -46,7 +46,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             // Each box writes on every text change as well as on leaving, and both boxes share one
             // handler that always writes left and right together.
             m_LeftCombobox.TextBoxLeave += Combobox_Leave;
-            m_LeftCombobox.TextChanged += Combobox_Leave;
+            m_LeftCombobox.TextChanged += Combobox_TextChanged;
 
 
             m_RightCombobox = new UiRibbonUnitComboBox("RightComboboxSection")
@@ -61,7 +61,7 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 Editable = true,
             };
             m_RightCombobox.TextBoxLeave += Combobox_Leave;
-            m_RightCombobox.TextChanged += Combobox_Leave;
+            m_RightCombobox.TextChanged += Combobox_TextChanged;
 
             m_LeftCombobox.SuperToolTip = new Cyvovo.Core.Actions.SuperToolTip(RibbonControlResources.SectionWidthControl_Section_Width, RibbonControlResources.SectionWidthControl_Section_WidthLeftDescription);
             m_RightCombobox.SuperToolTip = new Cyvovo.Core.Actions.SuperToolTip(RibbonControlResources.SectionWidthControl_Section_Width, RibbonControlResources.SectionWidthControl_Section_WidthRightDescription);
@@ -112,6 +112,24 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             if (!m_Updating && Options != null)
             {
                 WriteValuesToOptions();
+            }
+        }
+
+        private void Combobox_TextChanged(object sender, EventArgs e)
+        {
+            if (!m_Updating && Options != null)
+            {
+                // UpdateUI is held off while typed text is written, so the box being typed in
+                // is not rewritten.
+                m_Updating = true;
+                try
+                {
+                    WriteValuesToOptions();
+                }
+                finally
+                {
+                    m_Updating = false;
+                }
             }
         }
 
