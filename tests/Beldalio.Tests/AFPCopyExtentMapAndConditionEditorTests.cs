@@ -13,9 +13,9 @@ using static Beldalio.Tests.AFPEditorTests;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J31 (continued): the copy, extent, map and special-condition editors, opened as the graph rule view opens them.</summary>
+    /// <summary>The copy, extent, map and special-condition editors, opened as the graph rule view opens them.</summary>
     [Collection("Server")]
-    public class AFPEditorTests2
+    public class AFPCopyExtentMapAndConditionEditorTests
     {
         // Road 100 lies on ref link 500, road 101 on 501; Zone is the only polygon type, Road and
         // Speed limit have line extents; attribute 4 is a name/value list.

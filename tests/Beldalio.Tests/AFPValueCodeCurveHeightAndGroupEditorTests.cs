@@ -15,11 +15,11 @@ using static Beldalio.Tests.AFPEditorTests;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J31: the value (with its name/value list), classification-code, design-curve,
+    /// <summary>The value (with its name/value list), classification-code, design-curve,
     /// height-difference and attribute-type-group editors, the graphic rule settings and the
     /// new-rule name, opened as the program opens them; OK writes back, Cancel does not.</summary>
     [Collection("Server")]
-    public class AFPEditorTests3
+    public class AFPValueCodeCurveHeightAndGroupEditorTests
     {
         private const string ModelXml = @"<Model name='Roads'>
   <FeatureType id='1' name='Road'><AttributeType id='10' name='Width' valueType='Double'/><AttributeType id='11' name='Code' valueType='Text'/><AttributeType id='4' name='Properties' valueType='String'/></FeatureType>
