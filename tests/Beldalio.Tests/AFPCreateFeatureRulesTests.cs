@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J22: the AFP create-feature rules, run on a model file the way the program runs them.</summary>
+    /// <summary>The AFP create-feature rules, run on a model file the way the program runs them.</summary>
     [Collection("Server")]
     public class AFPCreateFeatureRulesTests
     {

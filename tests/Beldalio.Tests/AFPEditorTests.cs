@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J31: each AFP rule's editor, opened the way the program opens it; OK writes back, Cancel does not.</summary>
+    /// <summary>Each AFP rule's editor, opened the way the program opens it; OK writes back, Cancel does not.</summary>
     [Collection("Server")]
     public class AFPEditorTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J28-J30: map, copy and extent rules, validation rules and merge from a CSV file, run on a model file.</summary>
+    /// <summary>Map, copy and extent rules, validation rules and merge from a CSV file, run on a model file.</summary>
     [Collection("Server")]
     public class AFPMapValidateMergeTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Beldalio.Tests
 {
     /// <summary>
-    /// J22: road reference, street (gate) by polygon, height difference and design curve, run on a
+    /// Road reference, street (gate) by polygon, height difference and design curve, run on a
     /// model file as the program runs them (rule manager batch mode, graph rule actions).
     /// </summary>
     [Collection("Server")]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J21: the AFP rule stores, each saved and read back through the part's own classes.</summary>
+    /// <summary>The AFP rule stores, each saved and read back through the part's own classes.</summary>
     public class AFPRuleStoreTests
     {
         /// <summary>A model opened from a new folder, so that its ProjectRule folder is its own.</summary>

@@ -15,7 +15,7 @@ using static Beldalio.Tests.AFPEditorTests;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J28, J30-J34: rows added in the rule editors' grids, the AFP tool's tasks and rule sets, the rule-set view, polygon extents, the merge log.</summary>
+    /// <summary>Rows added in the rule editors' grids, the AFP tool's tasks and rule sets, the rule-set view, polygon extents, the merge log.</summary>
     [Collection("Server")]
     public class AFPToolAndEditorRowTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J32-J34: the AFP tools as the start registers them, driven through the host's tool and action managers.</summary>
+    /// <summary>The AFP tools as the start registers them, driven through the host's tool and action managers.</summary>
     [Collection("Server")]
     public class AFPToolTests
     {
@@ -57,7 +57,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J32_AFPToolRunsSelectedRulesOnEachDataSelectionUndoesConfirmsAndRunsTheTaskInBatch()
+        public void AFPToolRunsSelectedRulesOnEachDataSelectionUndoesConfirmsAndRunsTheTaskInBatch()
         {
             QuadriModel model = Open();
             ToolManager tools = Start.Application.ToolManager;
@@ -144,7 +144,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J33_RuleSetToolSelectsAFileAndRunsItsManagersRulesAndItsGraphRules()
+        public void RuleSetToolSelectsAFileAndRunsItsManagersRulesAndItsGraphRules()
         {
             QuadriModel model = Open();
             ApplicationBase app = Start.Application;
@@ -208,7 +208,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J34_PropertySetToolOpensThePropertyEditorAndCollectsWhatIsEditedWhileActive()
+        public void PropertySetToolOpensThePropertyEditorAndCollectsWhatIsEditedWhileActive()
         {
             QuadriModel model = Open();
             ApplicationBase app = Start.Application;

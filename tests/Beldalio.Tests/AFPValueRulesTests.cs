@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Beldalio.Tests
 {
-    /// <summary>J23-J27: the AFP rules that set values on existing features, run as the program runs them.</summary>
+    /// <summary>The AFP rules that set values on existing features, run as the program runs them.</summary>
     [Collection("Server")]
     public class AFPValueRulesTests
     {
@@ -88,7 +88,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J23_SetValuesFromRuleFileChangeCurrentWritableFeaturesOfTheTypeInOneUndoStep()
+        public void SetValuesFromRuleFileChangeCurrentWritableFeaturesOfTheTypeInOneUndoStep()
         {
             QuadriModel model = Open();
             string file = Path.Combine(Path.GetDirectoryName(model.FileName), "rules.xml");
@@ -121,7 +121,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J23_GraphActionAppendsToTextAndSetsAParameterAndTheRuleNeedsQueryOrSet()
+        public void GraphActionAppendsToTextAndSetsAParameterAndTheRuleNeedsQueryOrSet()
         {
             QuadriModel model = Open();
             var action = new AFPModifyFeatureAction();
@@ -139,7 +139,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J24_NumberingAlongTheRoadTakesThePrefixOfTheParentAndRestartsForEachParent()
+        public void NumberingAlongTheRoadTakesThePrefixOfTheParentAndRestartsForEachParent()
         {
             QuadriModel model = Open();
             var action = new AFPSetNumbersInAttributeAction();
@@ -156,7 +156,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J24_NumberingInInputOrderKeepsNumbersPrefixesFromManyAttributesAndEvenOddGoesBySide()
+        public void NumberingInInputOrderKeepsNumbersPrefixesFromManyAttributesAndEvenOddGoesBySide()
         {
             QuadriModel model = Open();
             var rule = new AFPSetNumbersInAttributeRule { NumberMethod = NumberingMethod.OrderOfInputData, Step = 2 };
@@ -180,7 +180,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J25_ClassificationCodeJoinsFormattedValuesOfTheParentAndTheFeature()
+        public void ClassificationCodeJoinsFormattedValuesOfTheParentAndTheFeature()
         {
             QuadriModel model = Open();
             var action = new AFPSetCoClassCodeOnAttributeAction();
@@ -198,7 +198,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J26_AttributeTypeGroupRuleSetsTheAttributesEachFeatureTypeHas()
+        public void AttributeTypeGroupRuleSetsTheAttributesEachFeatureTypeHas()
         {
             QuadriModel model = Open();
             var action = new AFPModifyAttributeByGroupTypeAction();
@@ -212,7 +212,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J27_MakeHistoricalEndsTheCurrentWritableFeaturesOnTheStartDate()
+        public void MakeHistoricalEndsTheCurrentWritableFeaturesOnTheStartDate()
         {
             QuadriModel model = Open();
             RunGraphRule(model, new AFPSetFeatureHistoricalAction(), 2);

@@ -52,7 +52,7 @@ namespace Beldalio.Tests
 </Model>";
 
         [Fact]
-        public void J19_RulesFromTheActiveModelToAnotherModelFile()
+        public void RulesFromTheActiveModelToAnotherModelFile()
         {
             Assert.NotNull(Start.Application.ActionManager.Find(ConversionCommand.ActionId));
             QuadriModel source = QuadriModel.Open(Temp("old.xml", Source));
@@ -83,7 +83,7 @@ namespace Beldalio.Tests
         private const string LoaderType = "Cyvovo.Beldalio.Core.IO.FeatureConverter.IndexBySourceFeatureTypeIdLoader, Cyvovo.Beldalio.Core.IO.FeatureConverter";
 
         [Fact]
-        public unsafe void J20_PluginConfigurationAndConverterTablesFromAConversionFile()
+        public unsafe void PluginConfigurationAndConverterTablesFromAConversionFile()
         {
             string configuration = Temp("FeatureConversionConfiguration.xml", "<Configuration><Plugins>"
                 + "<Plugin ID='Loader' Type='" + LoaderType + "'/><Plugin ID='Loader' Type='System.Object'/><Plugin ID='Missing' Type='No.Such.Type'/>"

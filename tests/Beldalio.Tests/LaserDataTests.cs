@@ -85,7 +85,7 @@ namespace Beldalio.Tests
         private static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
         [Fact]
-        public void J16_OptionsFromXmlAndFromTheDialogOfFileImportKeptAsLastSettings()
+        public void OptionsFromXmlAndFromTheDialogOfFileImportKeptAsLastSettings()
         {
             ReadOptions fromXml = Create(Options("Tin", edge: "2.5"));
             Assert.Equal(new object[] { true, 2.5, "," }, new object[] { fromXml.BasicOption.IsTinSurface, fromXml.TinOption.MaxEdgeLength, fromXml.CoordinateOption.UserSelection.DesimalSeperatorString });
@@ -118,7 +118,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J17_XyzAndLasFilesBecomePointCloudGridAndTinWithDeltaPhaseAndDates()
+        public void XyzAndLasFilesBecomePointCloudGridAndTinWithDeltaPhaseAndDates()
         {
             string xyz = Xyz(Lattice), las = Las(Lattice);
             foreach (string surface in new[] { "Cloud", "Grid", "Tin" })
@@ -153,7 +153,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J18_TheDialogOffersTheLasClassesOfTheFile()
+        public void TheDialogOffersTheLasClassesOfTheFile()
         {
             string las = Las(Lattice);
             var classes = new List<int> { 7, 31 };

@@ -18,8 +18,8 @@ namespace Beldalio.Tests
 {
     /// <summary>
     /// Anna's workset among Bob's shares, through the server UI (006) as the start joins it (the
-    /// set-up of ServerUiWorksetTests): background receive (J6, J9), a reserve cut off (J11), a
-    /// share of all (J10).
+    /// set-up of ServerUiWorksetTests): background receive, a reserve cut off, a share
+    /// of all.
     /// </summary>
     [Collection("Server")]
     public class ServerShareReceiveTests : IDisposable

@@ -21,8 +21,8 @@ using Xunit;
 namespace Beldalio.Tests
 {
     /// <summary>
-    /// Worksets through the server UI (006) as the start joins it: download and open (J9), share
-    /// (J10), reserve and release (J11), receive (J12), local changes (J13). Anna works in a
+    /// Worksets through the server UI (006) as the start joins it: download and open, share,
+    /// reserve and release, receive, local changes. Anna works in a
     /// workset of project North; Bob changes things from a workset of his own.
     /// </summary>
     [Collection("Server")]
@@ -165,7 +165,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J9_DownloadWritesTheWorksetAndOpenWorksetMakesItTheActiveModel()
+        public void DownloadWritesTheWorksetAndOpenWorksetMakesItTheActiveModel()
         {
             string name = Download();
             ServerProperties workset = Utilities.getWorksetProperties(name);
@@ -198,7 +198,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J10_ShareSelectedSendsTheSelectedTasksChangesAndShareAllTheRest()
+        public void ShareSelectedSendsTheSelectedTasksChangesAndShareAllTheRest()
         {
             QuadriModel model = OpenChanged(Download());
             Change(model, 102, "4");
@@ -231,7 +231,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J11_ReserveReleaseRefreshAndDeleteTheWorkset()
+        public void ReserveReleaseRefreshAndDeleteTheWorkset()
         {
             string name = Download();
             QuadriModel model = Open(name);
@@ -261,7 +261,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J12_ReceiveWithPreviewAndSilentlyBringsAnotherWorksetsShares()
+        public void ReceiveWithPreviewAndSilentlyBringsAnotherWorksetsShares()
         {
             string name = Download();
             QuadriModel model = Open(name);
@@ -285,7 +285,7 @@ namespace Beldalio.Tests
         }
 
         [Fact]
-        public void J13_LocalChangesShowIn2DAnd3DWindowsAndInTheList()
+        public void LocalChangesShowIn2DAnd3DWindowsAndInTheList()
         {
             QuadriModel model = OpenChanged(Download());
             ToolManager tools = Start.Application.ToolManager;

@@ -158,7 +158,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
             string name = XmlUtils.GetChildNodeText(ruleElement, "Name");
             string desc = XmlUtils.GetChildNodeText(ruleElement, "Description");
 
-            //issue 163134: GUID retrocompatibility
+            // GUID retrocompatibility
             string guid = XmlUtils.GetChildNodeText(ruleElement, "Guid");
             // Older data may lack a Guid, so a fresh one is generated; the loaded rule then gets a
             // new identity on every load until it is saved again.
