@@ -14,7 +14,6 @@ using Point = System.Drawing.Point;
 using LineSegment = Beldalio.Core.HorizontalAlignment.LineSegment;
 using Beldalio.Core.Cross_sectioning;
 using System.Windows.Forms;
-using UImPad = System.Windows.Forms.Padding;
 
 
 namespace Cyvovo.Beldalio.Core.PresentationTools
@@ -40,8 +39,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
             m_Checkbox = new UiRibbonCheckbox(Properties.RibbonControlResources.CrossSectionDepthControl_Section_Interval, 
                                            "CrossSectionDepthControl_Section_Interval") { 
                                                                             Checked = true,
-                                                                            Padding = new UImPad(0),
-                                                                            Margin = new UImPad(0)
+                                                                            Padding = new Padding(0),
+                                                                            Margin = new Padding(0)
                                                           };
             m_Checkbox.Changed += m_Checkbox_Changed;
             m_Checkbox.SuperToolTip = new SuperToolTip(Properties.RibbonControlResources.CrossSectionDepthControl_Section_Interval, 
@@ -55,8 +54,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                     ShowText = true, 
                     DropDownSize = new Size(70, 80),
                     Caption = Properties.RibbonControlResources.CrossSectionDepthControl_Forward + ":",
-                    Margin = new UImPad(0),
-                    Padding = new UImPad(0)
+                    Margin = new Padding(0),
+                    Padding = new Padding(0)
                 };
             m_ForwardCombobox.TextBoxLeave += Combobox_Leave;
             // TextChanged writes every edit to the options at once too, not only when focus
@@ -71,8 +70,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                     ShowText = true, 
                     DropDownSize = new Size(70, 80),
                     Caption = Properties.RibbonControlResources.Backward + ":",
-                    Margin = new UImPad(0),
-                    Padding = new UImPad(0)
+                    Margin = new Padding(0),
+                    Padding = new Padding(0)
                 };
             m_BackwardCombobox.TextBoxLeave += Combobox_Leave;
             m_BackwardCombobox.TextChanged += Combobox_TextChanged;

@@ -6,7 +6,6 @@ using Beldalio.Core.UI;
 using Cyvovo.Core.Tools;
 using Cyvovo.Core.UI;
 using Cyvovo.Beldalio.Core.PresentationTools.SubTools;
-using UImPad = System.Windows.Forms.Padding;
 
 namespace Cyvovo.Beldalio.Core.PresentationTools
 {
@@ -132,8 +131,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 // Each button gets a new GUID as its key; the value itself travels in Tag.
                 var optionButton = new UiRibbonGalleryButton(string.Format("{0} m.", option), Guid.NewGuid().ToString())
                 {
-                    Padding = new UImPad(1),
-                    Margin = new UImPad(1),
+                    Padding = new System.Windows.Forms.Padding(1),
+                    Margin = new System.Windows.Forms.Padding(1),
                     Stretch = true,
                     Tag = option
                 };
