@@ -1400,24 +1400,24 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Passes the node range _First to _Last and the destination _Dest to izm, with e as the
+    /// Passes the node range _First to _Last and the destination _Dest to CopyStringRange, with e as the
     /// container, in that order.
     /// </summary>
     internal static unsafe void CopyRange(std.Container* e, std.NodePointer* _First, std.NodePointer* _Last, std.NodePointer* _Dest)
     {
         // The container pointer is reinterpreted as a ContainerBase2 pointer without any
-        // conversion or check, so e must point to something laid out as that type. Whatever izm
+        // conversion or check, so e must point to something laid out as that type. Whatever CopyStringRange
         // returns is dropped here. Use CopyRangeToEnd when the caller needs it.
-        izm(_First, _Last, _Dest, (std.ContainerBase2*)e);
+        CopyStringRange(_First, _Last, _Dest, (std.ContainerBase2*)e);
     }
 
     /// <summary>
-    /// Makes the same call as CopyRange with the same argument order, but returns izm's result
+    /// Makes the same call as CopyRange with the same argument order, but returns CopyStringRange's result
     /// instead of discarding it.
     /// </summary>
     internal static unsafe std.NodePointer* CopyRangeToEnd(std.Container* e, std.NodePointer* _First, std.NodePointer* _Last, std.NodePointer* _Dest)
     {
-        return izm(_First, _Last, _Dest, (std.ContainerBase2*)e);
+        return CopyStringRange(_First, _Last, _Dest, (std.ContainerBase2*)e);
     }
 
     /// <summary>

@@ -87,7 +87,7 @@ internal partial class Module1
 		return text == new string(right);
 	}
 
-	internal unsafe static std.NodePointer* izm(std.NodePointer* first, std.NodePointer* last, std.NodePointer* dest, std.ContainerBase2* container)
+	internal unsafe static std.NodePointer* CopyStringRange(std.NodePointer* first, std.NodePointer* last, std.NodePointer* dest, std.ContainerBase2* container)
 	{
 		for (; first != last; ++first, ++dest)
 			AssignBuffer(dest, first);
