@@ -26,7 +26,7 @@ namespace Cyvovo.Beldalio.Core.IO
         public LaserDataImporterWrapper()
         {
             m_Importer = Module1.NewLaserDataImporter();
-            var log = (Cyvovo.Core.INativeLog*)Module1.abf((ulong)sizeof(gq));
+            var log = (Cyvovo.Core.INativeLog*)Module1.Allocate((ulong)sizeof(gq));
             Module1.AllocateLoggerHandle((gq*)log, log4net.LogManager.GetLogger(typeof(LaserDataImporterWrapper)));
             Module1.SetNativeLog(m_Importer, log);
         }
@@ -59,7 +59,7 @@ namespace Cyvovo.Beldalio.Core.IO
             FreeProgressItem();
             if (progressItem == null)
                 return;
-            m_ProgressItem = (Cyvovo.Core.INativeProgressItem*)Module1.abf((ulong)sizeof(gr));
+            m_ProgressItem = (Cyvovo.Core.INativeProgressItem*)Module1.Allocate((ulong)sizeof(gr));
             Module1.AllocateProgressHandle((gr*)m_ProgressItem, progressItem);
             Module1.SetProgressItem(m_Importer, m_ProgressItem);
         }
@@ -125,7 +125,7 @@ namespace Cyvovo.Beldalio.Core.IO
         {
             if (m_Importer == null)
                 return;
-            Module1.bam(Module1.GetNativeLog(m_Importer));
+            Module1.DeleteLog(Module1.GetNativeLog(m_Importer));
             FreeProgressItem();
             Module1.DestroyLaserDataImporter(m_Importer, 1);
             m_Importer = null;
@@ -158,10 +158,10 @@ namespace Cyvovo.Beldalio.Core.IO
             }
             finally
             {
-                Module1.afq(&name);
+                Module1.DestroyWideString(&name);
                 Module1.DestroyGxObject(&lasClasses);
                 Module1.ClearVector(&columns);
-                Module1.bqo((void*)decimalSeparator.Value);
+                Module1.FreeMemory((void*)decimalSeparator.Value);
                 GC.KeepAlive(featureTypes);
             }
         }
@@ -171,7 +171,7 @@ namespace Cyvovo.Beldalio.Core.IO
             if (m_ProgressItem == null)
                 return;
             Module1.SetProgressItem(m_Importer, null);
-            Module1.bak(m_ProgressItem);
+            Module1.DeleteProgressItem(m_ProgressItem);
             m_ProgressItem = null;
         }
     }

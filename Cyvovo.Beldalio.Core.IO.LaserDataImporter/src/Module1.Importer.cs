@@ -20,21 +20,21 @@ internal partial class Module1
         // The importer's first 8 bytes hold the pointer to its implementation; every forwarding
         // method below reads that field and passes the implementation on, so a null or disposed
         // importer is not checked here.
-        bool result = aws((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, fileName, typeOfLaserImport, lasFormatHolder, columnDef, desimalSeperator);
+        bool result = OpenLaserFile((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, fileName, typeOfLaserImport, lasFormatHolder, columnDef, desimalSeperator);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ImportLaserFileWithFeatures(Cyvovo.Beldalio.Core.IO.LaserDataImporter* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, NativeStandard.bq* fileName, Cyvovo.Beldalio.Core.IO.GridParameters* gp, [MarshalAs(UnmanagedType.U1)] bool isInterpolated, NativeStandard.NativeBlock16H* lasFormatHolder, NativeStandard.NativeBlock24F* columnDef, NativeStandard.ck* desimalSeperator)
     {
-        bool result = awu((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes, fileName, gp, isInterpolated, lasFormatHolder, columnDef, desimalSeperator);
+        bool result = CreateGrid((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes, fileName, gp, isInterpolated, lasFormatHolder, columnDef, desimalSeperator);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ImportLaserFileWithFeatures(Cyvovo.Beldalio.Core.IO.LaserDataImporter* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, Cyvovo.Beldalio.Core.IO.GridParameters* gp, [MarshalAs(UnmanagedType.U1)] bool isInterpolated)
     {
-        bool result = awu((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes, gp, isInterpolated);
+        bool result = CreateGrid((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes, gp, isInterpolated);
         return result;
     }
 
@@ -48,7 +48,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ImportLaserFileWithTolerances(Cyvovo.Beldalio.Core.IO.LaserDataImporter* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, double HorizontalToleranse, double VerticalToleranse, double MaxEdgeLength, double PointRemovalPercentage)
     {
-        bool result = awt((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes, HorizontalToleranse, VerticalToleranse, MaxEdgeLength, PointRemovalPercentage);
+        bool result = CreateTin((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes, HorizontalToleranse, VerticalToleranse, MaxEdgeLength, PointRemovalPercentage);
         return result;
     }
 
@@ -62,21 +62,21 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ImportLaserPoints(Cyvovo.Beldalio.Core.IO.LaserDataImporter* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes)
     {
-        bool result = awv((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes);
+        bool result = CreatePointCloud((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, featureTypes);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ResampleToSquareSize(Cyvovo.Beldalio.Core.IO.LaserDataImporter* importer, nvdb.FeatureSet* features, double newSquareSize, [MarshalAs(UnmanagedType.U1)] bool isInterpolated, NativeStandard.NativeBlock16H* lasFormatHolder, NativeStandard.NativeBlock24F* columnDef, NativeStandard.ck* desimalSeperator)
     {
-        bool result = awy((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, newSquareSize, isInterpolated, lasFormatHolder, columnDef, desimalSeperator);
+        bool result = ResampleGrids((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, newSquareSize, isInterpolated, lasFormatHolder, columnDef, desimalSeperator);
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ResampleToSquareSize(Cyvovo.Beldalio.Core.IO.LaserDataImporter* importer, nvdb.FeatureSet* features, double newSquareSize, [MarshalAs(UnmanagedType.U1)] bool isInterpolated)
     {
-        bool result = awy((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, newSquareSize, isInterpolated);
+        bool result = ResampleGrids((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)importer, features, newSquareSize, isInterpolated);
         return result;
     }
 
@@ -106,7 +106,7 @@ internal partial class Module1
         {
             NativeStandard.fp* deleter = AsFileHandle((NativeStandard.fo*)handle);
             Cyvovo.Beldalio.Core.IO.FileReader* reader = (Cyvovo.Beldalio.Core.IO.FileReader*)*(long*)handle;
-            auy(deleter, reader);
+            DeleteReader(deleter, reader);
         }
     }
 
@@ -135,7 +135,7 @@ internal partial class Module1
         // stored into this one.
         if (handle != PassThroughHandle(right))
         {
-            azj(handle, azk(right));
+            ResetReader(handle, ReleaseReader(right));
             PassThroughFileHandle(AsFileHandle((NativeStandard.fo*)right));
             AsFileHandle((NativeStandard.fo*)handle);
         }
@@ -300,7 +300,7 @@ internal partial class Module1
     {
         // Disposal still goes through the shared log interface so the null object is torn down
         // like any other log.
-        bam((Cyvovo.Core.INativeLog*)log);
+        DeleteLog((Cyvovo.Core.INativeLog*)log);
     }
 
     #endregion
@@ -358,7 +358,7 @@ internal partial class Module1
     internal static unsafe void DisposeProgressItem(Cyvovo.Core.NativeProgressItemNullObject* progressItem)
     {
         // Disposal goes through the shared progress interface, like any other progress item.
-        bak((Cyvovo.Core.INativeProgressItem*)progressItem);
+        DeleteProgressItem((Cyvovo.Core.INativeProgressItem*)progressItem);
     }
 
     #endregion
@@ -389,7 +389,7 @@ internal partial class Module1
         }
         else
         {
-            *(long*)importer = (long)auz();
+            *(long*)importer = (long)GetNullLog();
         }
     }
 
@@ -399,13 +399,13 @@ internal partial class Module1
         bool result;
         // The file is opened with import type 2 before the grid is read; if opening fails the grid
         // step is never attempted and false is returned.
-        if (!aws(importer, fileName, 2, lasFormatHolder, columnDef, desimalSeperator))
+        if (!OpenLaserFile(importer, fileName, 2, lasFormatHolder, columnDef, desimalSeperator))
         {
             result = false;
         }
         else
         {
-            result = awr(importer, gp);
+            result = ComputeGridParameters(importer, gp);
         }
         return result;
     }
@@ -416,13 +416,13 @@ internal partial class Module1
         bool result;
         // The file is opened with import type 1 first, and the tolerance-filtered import runs only
         // after a successful open; a failed open returns false without touching the feature sets.
-        if (!aws(importer, fileName, 1, lasFormatHolder, columnDef, desimalSeperator))
+        if (!OpenLaserFile(importer, fileName, 1, lasFormatHolder, columnDef, desimalSeperator))
         {
             result = false;
         }
         else
         {
-            result = awt(importer, features, featureTypes, HorizontalToleranse, VerticalToleranse, MaxEdgeLength, PointRemovalPercentage);
+            result = CreateTin(importer, features, featureTypes, HorizontalToleranse, VerticalToleranse, MaxEdgeLength, PointRemovalPercentage);
         }
         return result;
     }
@@ -433,13 +433,13 @@ internal partial class Module1
         bool result;
         // Same order as the tolerance import: open with type 1, then read points only if the open
         // succeeded.
-        if (!aws(importer, fileNameNative, 1, lasFormatHolder, columnDef, desimalSeperator))
+        if (!OpenLaserFile(importer, fileNameNative, 1, lasFormatHolder, columnDef, desimalSeperator))
         {
             result = false;
         }
         else
         {
-            result = awv(importer, features, featureTypes);
+            result = CreatePointCloud(importer, features, featureTypes);
         }
         return result;
     }
@@ -450,17 +450,17 @@ internal partial class Module1
 
     internal static unsafe void DestroyLineStrings2D(NativeStandard.NativeBlock24A* lineStrings)
     {
-        axy(lineStrings);
+        ReleaseLineStrings2D(lineStrings);
     }
 
     internal static unsafe void DestroyLineStrings3D(NativeStandard.NativeBlock24B* lineStrings)
     {
-        ayb(lineStrings);
+        ReleaseLineStrings3D(lineStrings);
     }
 
     internal static unsafe void DestroyPointBuffer(NativeStandard.av* points)
     {
-        ayd(points);
+        ReleasePointBuffer(points);
     }
 
     internal static unsafe NativeStandard.ax* PassThroughAllocator(NativeStandard.ax* allocator)
@@ -473,7 +473,7 @@ internal partial class Module1
         // A zero holder means nothing was allocated, so the release is skipped.
         if (*(long*)holder != 0L)
         {
-            ayd((NativeStandard.av*)*(long*)holder);
+            ReleasePointBuffer((NativeStandard.av*)*(long*)holder);
         }
     }
 
@@ -528,7 +528,7 @@ internal partial class Module1
     {
         // Each 2D line string occupies 128 bytes, so freeing count items releases count × 128
         // bytes, for example 3 items = 384 bytes.
-        aas((void*)pointer, count * 128ul);
+        DeleteSized((void*)pointer, count * 128ul);
     }
 
     internal static unsafe NativeStandard.ge* AsLineString3DAllocator(NativeStandard.gg* pair)
@@ -540,13 +540,13 @@ internal partial class Module1
     internal static unsafe void DeallocateLineStrings3D(NativeStandard.ge* allocator, Quadri.Math.LineString3D* pointer, ulong count)
     {
         // Each 3D line string occupies 168 bytes; for example 2 items release 336 bytes.
-        aas((void*)pointer, count * 168ul);
+        DeleteSized((void*)pointer, count * 168ul);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool EqualsString(NativeStandard.bq* left, char* right)
     {
-        bool result = azm(left, right);
+        bool result = WideStringEquals(left, right);
         return result;
     }
 
@@ -674,7 +674,7 @@ internal partial class Module1
     {
         // Sizes are compared first, so the content comparison runs only on equal lengths and never
         // reads past the shorter buffer; two zero-length inputs compare equal.
-        bool result = leftSize == rightSize && aou(left, right, leftSize) == 0;
+        bool result = leftSize == rightSize && CompareChars(left, right, leftSize) == 0;
         return result;
     }
 
@@ -702,12 +702,12 @@ internal partial class Module1
 
     internal static unsafe void AssignRange(NativeStandard.NativeBlock24F* vector, NativeStandard.NativeBlock8Int* value)
     {
-        bbc(vector, bcr(value));
+        PushColumnDefinition(vector, bcr(value));
     }
 
     internal static unsafe void ClearVector(NativeStandard.NativeBlock24F* vector)
     {
-        bca(vector);
+        FreeColumnDefinitions(vector);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -735,7 +735,7 @@ internal partial class Module1
     internal static unsafe void ClearHead(NativeStandard.gx* list)
     {
         NativeStandard.ha* head = GetListHead(list);
-        bcx(head, GetSentinel(list));
+        FreeListNodes(head, GetSentinel(list));
     }
 
     internal static unsafe NativeStandard.gw* InitializeIteratorNode(NativeStandard.gw* iterator, NativeStandard.gz* node, NativeStandard.ha* list)
@@ -764,20 +764,20 @@ internal partial class Module1
 
     internal static unsafe NativeStandard.gw* IncrementIterator(NativeStandard.gw* iterator)
     {
-        bcj((NativeStandard.hc*)iterator);
+        AdvanceListIterator((NativeStandard.hc*)iterator);
         return iterator;
     }
 
     internal static unsafe NativeStandard.hc* InitializeNodeIterator(NativeStandard.hc* iterator, NativeStandard.gz* node, NativeStandard.ha* list)
     {
         *(long*)iterator = (long)node;
-        wf((NativeStandard._Iterator_base0*)iterator, (void*)list);
+        AdoptContainer((NativeStandard._Iterator_base0*)iterator, (void*)list);
         return iterator;
     }
 
     internal static unsafe NativeStandard.ha* GetListHead(NativeStandard.gx* list)
     {
-        NativeStandard.ha* head = bcy((NativeStandard.ha*)list);
+        NativeStandard.ha* head = GetSentinelNode((NativeStandard.ha*)list);
         return head;
     }
 
@@ -801,7 +801,7 @@ internal partial class Module1
     internal static unsafe void DeallocateBuffer(NativeStandard.hb* allocator, NativeStandard.NativeBlock8Int* pointer, ulong count)
     {
         // Elements are 8 bytes each; for example a capacity of 5 releases 40 bytes.
-        aas((void*)pointer, count * 8ul);
+        DeleteSized((void*)pointer, count * 8ul);
     }
 
     internal static unsafe NativeStandard.hd* AsSentinel(NativeStandard.hg* list)
@@ -822,7 +822,7 @@ internal partial class Module1
 
     internal static unsafe nvdb.FeatureTypeSet* GetFeatureTypeSetPointer(Cyvovo.Beldalio.Core.QuadriFeatureTypeSet featureTypes)
     {
-        nvdb.FeatureTypeSet* pointer = bcq(featureTypes.FeatureTypeSetPtr);
+        nvdb.FeatureTypeSet* pointer = ToFeatureTypeSetPointer(featureTypes.FeatureTypeSetPtr);
         return pointer;
     }
 
@@ -963,7 +963,7 @@ internal partial class Module1
 
     internal static unsafe void FreeBuffer(msclr.interop.details.gy* buffer)
     {
-        bqo((void*)*(long*)buffer);
+        FreeMemory((void*)*(long*)buffer);
     }
 
     internal static unsafe msclr.interop.details.gy* AllocateBuffer(msclr.interop.details.gy* buffer, ulong size)

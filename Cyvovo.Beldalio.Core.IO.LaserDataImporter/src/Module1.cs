@@ -34,7 +34,7 @@ internal partial class Module1
     {
         NativeStandard._One_then_variadic_args_t oneThenVariadicArgs = default(NativeStandard._One_then_variadic_args_t);
         InitAllocator((NativeStandard.cv*)self, oneThenVariadicArgs, _Al);
-        aiz(self, _Count, _Val);
+        AllocateAndFill(self, _Count, _Val);
         return self;
     }
 
@@ -76,7 +76,7 @@ internal partial class Module1
         ulong _Count)
     {
         // Releases _Count 8-byte elements. The count must be the one used at allocation.
-        aas((void*)_Ptr, _Count * 8uL);
+        DeleteSized((void*)_Ptr, _Count * 8uL);
     }
 
     internal static unsafe NativeStandard.cu*
@@ -148,8 +148,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Only a capacity above the current one reallocates: above ajk's limit it goes to aji, and
-    /// otherwise ajj performs the reallocation.
+    /// Only a capacity above the current one reallocates: above MaxSize's limit it goes to ThrowVectorTooLong, and
+    /// otherwise Reallocate performs the reallocation.
     /// </summary>
     internal static unsafe void
     ReserveCapacity(
@@ -159,11 +159,11 @@ internal partial class Module1
         ulong _Oldcapacity = (ulong)((*((long*)self + 2) - *(long*)self) / 8L);
         if (_Newcapacity > _Oldcapacity)
         {
-            if (_Newcapacity > ajk(self))   
+            if (_Newcapacity > MaxSize(self))   
             {
-                aji();
+                ThrowVectorTooLong();
             }
-            ajj(self, _Newcapacity);
+            Reallocate(self, _Newcapacity);
         }
     }
 
@@ -174,7 +174,7 @@ internal partial class Module1
         ulong _Count,
         ulong* _Val)
     {
-        return ajo(_Dest, _Count, _Val, GetAllocatorOf(self));
+        return FillCopies(_Dest, _Count, _Val, GetAllocatorOf(self));
     }
 
     internal static unsafe NativeStandard.aw*
@@ -209,7 +209,7 @@ internal partial class Module1
         NativeStandard.cu* self,
         ulong _Count)
     {
-        return (ulong*)abf(ByteSizeOf(_Count));
+        return (ulong*)Allocate(ByteSizeOf(_Count));
     }
 
     internal static unsafe NativeStandard.cu*
@@ -285,7 +285,7 @@ internal partial class Module1
         ulong result;
         if (_Count > 2305843009213693951uL)                                          
         {
-            abc();
+            ThrowLengthError();
         }
          result = _Count * 8uL;
         return result;
@@ -312,12 +312,12 @@ internal partial class Module1
         NativeStandard._Zero_then_variadic_args_t tag)
     {
         PassRawAllocator(((NativeStandard.cn*)self));
-        akd(((NativeStandard.cl*)self));
+        InitStringValue(((NativeStandard.cl*)self));
         return self;
     }
 
     /// <summary>
-    /// When ago reports that the buffer is external, the first 8 bytes hold the data pointer.
+    /// When UsesExternalBuffer reports that the buffer is external, the first 8 bytes hold the data pointer.
     /// Otherwise the bytes sit inline at self.
     /// </summary>
     internal static unsafe sbyte*
@@ -326,7 +326,7 @@ internal partial class Module1
     {
         sbyte* result;
          result = (sbyte*)self;
-        if (ago(self))                                 
+        if (UsesExternalBuffer(self))                                 
         {
              result = PassBytePointer((sbyte*)*(long*)self);
         }
@@ -376,7 +376,7 @@ internal partial class Module1
         NativeStandard.cn* self,
         ulong _Count)
     {
-        return (sbyte*)abf(ByteCountOf(_Count));
+        return (sbyte*)Allocate(ByteCountOf(_Count));
     }
 
     internal static unsafe ulong
@@ -437,7 +437,7 @@ internal partial class Module1
         NativeStandard.ck* self,
         sbyte* _First)
     {
-        return akv(self, _First, aaq(akw(_First)));
+        return AssignBytes(self, _First, StringLength(akw(_First)));
     }
 
     internal static unsafe char*
@@ -571,7 +571,7 @@ internal partial class Module1
         ulong _Count)
     {
         // 96 bytes per node. This must match the size the node was allocated with.
-        aas((void*)_Ptr, _Count * 96uL);
+        DeleteSized((void*)_Ptr, _Count * 96uL);
     }
 
     internal static unsafe NativeStandard.bw*
@@ -669,7 +669,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Builds the node for _Keyval with aol and points _Where at it, with the head node as its
+    /// Builds the node for _Keyval with NewTreeNode and points _Where at it, with the head node as its
     /// list.
     /// </summary>
     internal static unsafe NativeStandard.ec*
@@ -680,7 +680,7 @@ internal partial class Module1
     {
         NativeStandard.ec* result;
         NativeStandard.bv* _Pnil = GetHeadNode(self);
-        NativeStandard.cd* _Newnode = aol(self, _Keyval);
+        NativeStandard.cd* _Newnode = NewTreeNode(self, _Keyval);
         SetIteratorNode(_Where, _Newnode, _Pnil);
          result = _Where;
         return result;
@@ -736,7 +736,7 @@ internal partial class Module1
         NativeStandard.bv* _Plist)
     {
          *(long*)self = (long)_Pnode;
-        wf(((NativeStandard._Iterator_base0*)self), (void*)_Plist);
+        AdoptContainer(((NativeStandard._Iterator_base0*)self), (void*)_Plist);
         return self;
     }
 
@@ -753,7 +753,7 @@ internal partial class Module1
         NativeStandard.bq* self,
         NativeStandard.ch* _Right)
     {
-        afq(self);
+        DestroyWideString(self);
         return _Right;
     }
 
@@ -831,7 +831,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Strict less-than over aoo's three-way compare. Equal keys return false.
+    /// Strict less-than over CompareWideStrings's three-way compare. Equal keys return false.
     /// </summary>
     [return : MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool
@@ -840,7 +840,7 @@ internal partial class Module1
         NativeStandard.bq* _Right)
     {
         int result;
-        if (aoo(_Left, _Right) < 0)   
+        if (CompareWideStrings(_Left, _Right) < 0)   
         {
              result = 1;
         }
@@ -958,7 +958,7 @@ internal partial class Module1
         NativeStandard.ch* _Val1)
     {
         PassNodeValue(_Val1);
-        afh(((NativeStandard.ci*)self));
+        InitWideStringValue(((NativeStandard.ci*)self));
         return self;
     }
 
@@ -966,7 +966,7 @@ internal partial class Module1
     GetCharBuffer(
         NativeStandard.bq* self)
     {
-        char* pd = cee((NativeStandard.ci*)self);
+        char* pd = GetWideStringData((NativeStandard.ci*)self);
         return pd;
     }
 
@@ -1009,7 +1009,7 @@ internal partial class Module1
         NativeStandard.cn* _Val1)
     {
         PassRawArg(_Val1);
-        akd(((NativeStandard.cl*)self));
+        InitStringValue(((NativeStandard.cl*)self));
         return self;
     }
 
@@ -1122,13 +1122,13 @@ internal partial class Module1
         NativeStandard.bq* self,
         NativeStandard.bq* _Right)
     {
-        apw(self, _Right);
-        ahc(_Right);
+        MoveWideStringBuffer(self, _Right);
+        ResetWideString(_Right);
     }
 
     /// <summary>
-    /// Calls agw on self first, then swaps the node contents and moves _Right into self.
-    /// MoveAssignNode finishes by calling ahc on _Right.
+    /// Calls DeallocateWideString on self first, then swaps the node contents and moves _Right into self.
+    /// MoveAssignNode finishes by calling ResetWideString on _Right.
     /// </summary>
     internal static unsafe void
     CopyAssignNode(
@@ -1136,7 +1136,7 @@ internal partial class Module1
         NativeStandard.bq* _Right,
         NativeStandard._Equal_allocators equalAllocators)
     {
-        agw(self);
+        DeallocateWideString(self);
         NativeStandard.ch* rightNode = ceg(_Right);
         SwapNodes(ceg(self), rightNode);
         MoveAssignNode(self, _Right);
@@ -1172,7 +1172,7 @@ internal partial class Module1
         ulong dim)
     {
         ulong result;
-         result = arj((fb*)*(long*)self, dim);
+         result = MatrixDimension((fb*)*(long*)self, dim);
         return result;
     }
 
@@ -1210,7 +1210,7 @@ internal partial class Module1
 
     /// <summary>
     /// Swaps the dimensions through 1 - dim. The argument must be 0 or 1, because any larger value
-    /// wraps to a huge ulong before it reaches arj.
+    /// wraps to a huge ulong before it reaches MatrixDimension.
     /// </summary>
     internal static unsafe ulong
     GetTransposedDimension(
@@ -1218,7 +1218,7 @@ internal partial class Module1
         ulong dim)
     {
         ulong result;
-         result = arj((fb*)*(long*)self, 1uL - dim);
+         result = MatrixDimension((fb*)*(long*)self, 1uL - dim);
         return result;
     }
 
@@ -1316,7 +1316,7 @@ internal partial class Module1
     ReleaseInterpolatedVector(
         NativeStandard.NativeBlock24D* self)
     {
-        arc(self);
+        FreeInterpolatedVector(self);
     }
 
     /// <summary>
@@ -1369,7 +1369,7 @@ internal partial class Module1
         NativeStandard._Container_base0* _Pvector)
     {
          *(long*)self = (long)_Parg;
-        wf(((NativeStandard._Iterator_base0*)self), (void*)_Pvector);
+        AdoptContainer(((NativeStandard._Iterator_base0*)self), (void*)_Pvector);
         return self;
     }
 
@@ -1398,7 +1398,7 @@ internal partial class Module1
     {
         // The byte count must match the 40-byte stride used at allocation, or the release size
         // will differ from the one allocated.
-        aas((void*)_Ptr, _Count * 40uL);
+        DeleteSized((void*)_Ptr, _Count * 40uL);
     }
 
     internal static unsafe NativeStandard.fe*
@@ -1458,7 +1458,7 @@ internal partial class Module1
         {
             // This is an exact comparison against the missing marker. Cells that only come near
             // -999999 after arithmetic count as valid values.
-            if (aqf(matrix, i, j) != -999999d)           
+            if (BufferValueAt(matrix, i, j) != -999999d)           
             {
                 return j;
             }
@@ -1480,7 +1480,7 @@ internal partial class Module1
     {
         while (j < GetBufferDimension(matrix, 1uL))           
         {
-            if (aqf(matrix, i, j) == -999999d)           
+            if (BufferValueAt(matrix, i, j) == -999999d)           
             {
                 return j;
             }
@@ -1504,7 +1504,7 @@ internal partial class Module1
         // 0, and then the loop stops without wrapping.
         while (j-- != 0uL)           
         {
-            if (aqf(matrix, i, j) != -999999d)           
+            if (BufferValueAt(matrix, i, j) != -999999d)           
             {
                 return j;
             }
@@ -1525,7 +1525,7 @@ internal partial class Module1
     {
         while (j < GetTransposedDimension(matrix, 1uL))           
         {
-            if (aqj(matrix, i, j) != -999999d)           
+            if (TransposedValueAt(matrix, i, j) != -999999d)           
             {
                 return j;
             }
@@ -1546,7 +1546,7 @@ internal partial class Module1
     {
         while (j < GetTransposedDimension(matrix, 1uL))           
         {
-            if (aqj(matrix, i, j) == -999999d)           
+            if (TransposedValueAt(matrix, i, j) == -999999d)           
             {
                 return j;
             }
@@ -1567,7 +1567,7 @@ internal partial class Module1
     {
         while (j-- != 0uL)           
         {
-            if (aqj(matrix, i, j) != -999999d)           
+            if (TransposedValueAt(matrix, i, j) != -999999d)           
             {
                 return j;
             }
@@ -1598,7 +1598,7 @@ internal partial class Module1
         NativeStandard.NativeBlock24D* self,
         k.Interpolated* _Val)
     {
-        ash(self, PassInterpolatedArg(_Val));
+        AppendInterpolated(self, PassInterpolatedArg(_Val));
     }
 
     internal static unsafe void
@@ -1665,8 +1665,8 @@ internal partial class Module1
         ulong result;
         ulong _Oldcapacity;
         ulong _Newcapacity;
-        _Oldcapacity = atc(self);
-        ulong _Maxsize = asz(self);
+        _Oldcapacity = InterpolatedCapacity(self);
+        ulong _Maxsize = MaxInterpolatedSize(self);
         // Written as old > max - old/2 so the check itself cannot overflow, where old + old/2
         // could. Once growth would pass the maximum, the maximum is returned as it is.
         if (_Oldcapacity > _Maxsize - _Oldcapacity / 2uL)       
@@ -1695,7 +1695,7 @@ internal partial class Module1
         k.Interpolated* _Last,
         k.Interpolated* _Dest)
     {
-        return atk(_First, _Last, _Dest, GetInterpolatedAllocator(self));
+        return UninitializedMoveInterpolated(_First, _Last, _Dest, GetInterpolatedAllocator(self));
     }
 
     internal static unsafe k.Interpolated*
@@ -1703,7 +1703,7 @@ internal partial class Module1
         NativeStandard.fe* self,
         ulong _Count)
     {
-        return (k.Interpolated*)abf(ByteSizeOfInterpolated(_Count));
+        return (k.Interpolated*)Allocate(ByteSizeOfInterpolated(_Count));
     }
 
     internal static unsafe NativeStandard.fe*
@@ -1722,7 +1722,7 @@ internal partial class Module1
         k.Interpolated* _Dest,
         NativeStandard.af tag)
     {
-        atk(_First, _Last, _Dest, GetInterpolatedAllocator(self));
+        UninitializedMoveInterpolated(_First, _Last, _Dest, GetInterpolatedAllocator(self));
     }
 
     /// <summary>
@@ -1766,7 +1766,7 @@ internal partial class Module1
 
     /// <summary>
     /// Element size is 40 bytes. The limit 461168601842738790 is ulong.MaxValue / 40, so Count * 40
-    /// cannot wrap once the abc() check has passed.
+    /// cannot wrap once the ThrowLengthError() check has passed.
     /// </summary>
     internal static ulong
     ByteSizeOfInterpolated(
@@ -1775,7 +1775,7 @@ internal partial class Module1
         ulong result;
         if (_Count > 461168601842738790uL)                                           
         {
-            abc();
+            ThrowLengthError();
         }
          result = _Count * 40uL;
         return result;
@@ -1788,7 +1788,7 @@ internal partial class Module1
         k.Interpolated* _Left,
         k.Interpolated* _Right)
     {
-        return aql(_Left, _Right);
+        return CellPositionLess(_Left, _Right);
     }
 
     internal static unsafe k.Interpolated*
@@ -1797,7 +1797,7 @@ internal partial class Module1
         k.Interpolated* _Last,
         k.Interpolated* _Dest)
     {
-        return aua(_First, _Last, _Dest);
+        return CopyInterpolatedCells(_First, _Last, _Dest);
     }
 
     internal static unsafe void
@@ -1805,7 +1805,7 @@ internal partial class Module1
         k.Interpolated* _Left,
         k.Interpolated* _Right)
     {
-        auf(_Left, _Right);
+        SwapInterpolatedCells(_Left, _Right);
     }
 
     internal static unsafe k.Interpolated*
@@ -1843,7 +1843,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// auk always runs. The memory is freed only when bit 1 of _Flags is set, so a caller that
+    /// DestroyImporterImpl always runs. The memory is freed only when bit 1 of _Flags is set, so a caller that
     /// passes 0 still owns that storage.
     /// </summary>
     internal static unsafe void*
@@ -1851,7 +1851,7 @@ internal partial class Module1
         Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl* self,
         uint _Flags)
     {
-        auk(self);
+        DestroyImporterImpl(self);
         if ((_Flags & 1u) != 0)   
         {
             delete((void*)self, (ulong)48uL);
@@ -1885,7 +1885,7 @@ internal partial class Module1
         Cyvovo.Beldalio.Core.IO.LaserDataImporter* self,
         CoordinateType type)
     {
-        awq((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self, type);
+        SetImporterCoordinateType((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self, type);
     }
 
     internal static unsafe INativeProgressItem*
@@ -1893,7 +1893,7 @@ internal partial class Module1
         Cyvovo.Beldalio.Core.IO.LaserDataImporter* self)
     {
         INativeProgressItem* result;
-         result = awo((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self);
+         result = GetImporterProgressItem((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self);
         return result;
     }
 
@@ -1902,7 +1902,7 @@ internal partial class Module1
         Cyvovo.Beldalio.Core.IO.LaserDataImporter* self,
         INativeProgressItem* progressItem)
     {
-        awp((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self, progressItem);
+        SetImporterProgressItem((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self, progressItem);
     }
 
     /// <summary>
@@ -1931,7 +1931,7 @@ internal partial class Module1
         Cyvovo.Beldalio.Core.IO.GridParameters* gp)
     {
         bool result;
-         result = awr((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self, gp);
+         result = ComputeGridParameters((Cyvovo.Beldalio.Core.IO.LaserDataImporterImpl*)*(long*)self, gp);
         return result;
     }
 }

@@ -1,16 +1,16 @@
 // Stand-in for the native laser-data importer (LaserDataImporterImpl, C++) whose steps Module1's
-// glue forwards to: open a file (aws) - LAS point records (LAS 1.2 header, point data record
+// glue forwards to: open a file (OpenLaserFile) - LAS point records (LAS 1.2 header, point data record
 // formats 0 to 3, the classes of the format list only, all without a list) or delimited text
 // (one point a line, the columns of the column definitions, split at the importer's column
 // separator and read with the decimal separator given, lines that do not read are skipped) - in
 // the order of the coordinate type; then make of the points read, as features of the first
 // feature type of the type set in the feature set given (the engine's surfaces, see
-// QuadriSurfaces.cs), a point cloud (awv), a TIN (awt: points nearer than the horizontal
+// QuadriSurfaces.cs), a point cloud (CreatePointCloud), a TIN (CreateTin: points nearer than the horizontal
 // tolerance to one kept dropped, Delaunay triangles, those with an edge longer than the maximum
-// edge length left out) or a grid (awr: the grid parameters of the points, the cell size the one
-// that gives about one point a cell unless given; awu: each cell the mean height of its points,
+// edge length left out) or a grid (ComputeGridParameters: the grid parameters of the points, the cell size the one
+// that gives about one point a cell unless given; CreateGrid: each cell the mean height of its points,
 // runs of empty cells up to the interpolater's length filled between the cells at their ends, row
-// by row and column by column, a cell filled both ways the mean of the two; awy: the grids of the
+// by row and column by column, a cell filled both ways the mean of the two; ResampleGrids: the grids of the
 // set made again at a new cell size). Log and progress go to the host logger and progress item
 // the importer holds handles of (a log or progress item without one is the null object).
 using System;
@@ -35,8 +35,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LaserDataImporter* NewLaserDataImporter()
     {
-        var importer = (LaserDataImporter*)abf((ulong)sizeof(LaserDataImporter));
-        importer->Impl = (LaserDataImporterImpl*)abf((ulong)sizeof(LaserDataImporterImpl));
+        var importer = (LaserDataImporter*)Allocate((ulong)sizeof(LaserDataImporter));
+        importer->Impl = (LaserDataImporterImpl*)Allocate((ulong)sizeof(LaserDataImporterImpl));
         SetLog(importer->Impl, null);
         importer->Impl->ColumnSeparator = '\t';
         return importer;
@@ -50,27 +50,27 @@ internal partial class Module1
     /// <summary>
     /// The destructor of the implementation: the points read are let go.
     /// </summary>
-    internal static unsafe void auk(LaserDataImporterImpl* importer)
+    internal static unsafe void DestroyImporterImpl(LaserDataImporterImpl* importer)
     {
         TakePoints(importer, null);
     }
 
-    internal static unsafe Cyvovo.Core.INativeProgressItem* awo(LaserDataImporterImpl* importer)
+    internal static unsafe Cyvovo.Core.INativeProgressItem* GetImporterProgressItem(LaserDataImporterImpl* importer)
     {
         return importer->Progress;
     }
 
-    internal static unsafe void awp(LaserDataImporterImpl* importer, Cyvovo.Core.INativeProgressItem* progressItem)
+    internal static unsafe void SetImporterProgressItem(LaserDataImporterImpl* importer, Cyvovo.Core.INativeProgressItem* progressItem)
     {
         importer->Progress = progressItem;
     }
 
-    internal static unsafe void awq(LaserDataImporterImpl* importer, CoordinateType type)
+    internal static unsafe void SetImporterCoordinateType(LaserDataImporterImpl* importer, CoordinateType type)
     {
         importer->CoordinateType = type;
     }
 
-    internal static unsafe nvdb.FeatureTypeSet* bcq(IntPtr featureTypes)
+    internal static unsafe nvdb.FeatureTypeSet* ToFeatureTypeSetPointer(IntPtr featureTypes)
     {
         return (nvdb.FeatureTypeSet*)featureTypes;
     }
@@ -80,7 +80,7 @@ internal partial class Module1
     #region Opening a file
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool aws(LaserDataImporterImpl* importer, bq* fileName, int typeOfLaserImport, NativeBlock16H* lasFormatHolder, NativeBlock24F* columnDef, ck* desimalSeperator)
+    internal static unsafe bool OpenLaserFile(LaserDataImporterImpl* importer, bq* fileName, int typeOfLaserImport, NativeBlock16H* lasFormatHolder, NativeBlock24F* columnDef, ck* desimalSeperator)
     {
         string file = WideString(fileName);
         importer->TypeOfLaserImport = typeOfLaserImport;
@@ -174,7 +174,7 @@ internal partial class Module1
     #region Point cloud, TIN and grid
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awv(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes)
+    internal static unsafe bool CreatePointCloud(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes)
     {
         List<Point3D> points = PointsOf(importer);
         if (points.Count == 0)
@@ -187,7 +187,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awt(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, double HorizontalToleranse, double VerticalToleranse, double MaxEdgeLength, double PointRemovalPercentage)
+    internal static unsafe bool CreateTin(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, double HorizontalToleranse, double VerticalToleranse, double MaxEdgeLength, double PointRemovalPercentage)
     {
         List<Point3D> points = Thinned(PointsOf(importer), HorizontalToleranse, VerticalToleranse, PointRemovalPercentage);
         if (points.Count < 3)
@@ -213,7 +213,7 @@ internal partial class Module1
     /// The grid parameters of the points read; a cell size already given is kept.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awr(LaserDataImporterImpl* importer, GridParameters* gp)
+    internal static unsafe bool ComputeGridParameters(LaserDataImporterImpl* importer, GridParameters* gp)
     {
         List<Point3D> points = PointsOf(importer);
         if (points.Count == 0)
@@ -229,9 +229,9 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awu(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, GridParameters* gp, [MarshalAs(UnmanagedType.U1)] bool isInterpolated)
+    internal static unsafe bool CreateGrid(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, GridParameters* gp, [MarshalAs(UnmanagedType.U1)] bool isInterpolated)
     {
-        if ((gp->Columns <= 0 || gp->CellSize <= 0) && !awr(importer, gp))
+        if ((gp->Columns <= 0 || gp->CellSize <= 0) && !ComputeGridParameters(importer, gp))
             return false;
         QuadriGrid grid = MakeGrid(PointsOf(importer), gp, isInterpolated);
         if (grid == null)
@@ -243,16 +243,16 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awu(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, bq* fileName, GridParameters* gp, [MarshalAs(UnmanagedType.U1)] bool isInterpolated, NativeBlock16H* lasFormatHolder, NativeBlock24F* columnDef, ck* desimalSeperator)
+    internal static unsafe bool CreateGrid(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, nvdb.FeatureTypeSet* featureTypes, bq* fileName, GridParameters* gp, [MarshalAs(UnmanagedType.U1)] bool isInterpolated, NativeBlock16H* lasFormatHolder, NativeBlock24F* columnDef, ck* desimalSeperator)
     {
-        return aws(importer, fileName, 2, lasFormatHolder, columnDef, desimalSeperator) && awu(importer, features, featureTypes, gp, isInterpolated);
+        return OpenLaserFile(importer, fileName, 2, lasFormatHolder, columnDef, desimalSeperator) && CreateGrid(importer, features, featureTypes, gp, isInterpolated);
     }
 
     /// <summary>
     /// Makes each grid of the set again from the points read, with the new cell size.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awy(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, double newSquareSize, [MarshalAs(UnmanagedType.U1)] bool isInterpolated)
+    internal static unsafe bool ResampleGrids(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, double newSquareSize, [MarshalAs(UnmanagedType.U1)] bool isInterpolated)
     {
         List<Point3D> points = PointsOf(importer);
         if (points.Count == 0 || newSquareSize <= 0)
@@ -263,7 +263,7 @@ internal partial class Module1
             if (!(feature.Surface is QuadriGrid))
                 continue;
             var gp = new GridParameters { CellSize = newSquareSize };
-            awr(importer, &gp);
+            ComputeGridParameters(importer, &gp);
             feature.Surface = MakeGrid(points, &gp, isInterpolated);
             resampled = true;
         }
@@ -274,9 +274,9 @@ internal partial class Module1
     /// The format arguments describe the file already read.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool awy(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, double newSquareSize, [MarshalAs(UnmanagedType.U1)] bool isInterpolated, NativeBlock16H* lasFormatHolder, NativeBlock24F* columnDef, ck* desimalSeperator)
+    internal static unsafe bool ResampleGrids(LaserDataImporterImpl* importer, nvdb.FeatureSet* features, double newSquareSize, [MarshalAs(UnmanagedType.U1)] bool isInterpolated, NativeBlock16H* lasFormatHolder, NativeBlock24F* columnDef, ck* desimalSeperator)
     {
-        return awy(importer, features, newSquareSize, isInterpolated);
+        return ResampleGrids(importer, features, newSquareSize, isInterpolated);
     }
 
     /// <summary>
@@ -324,7 +324,7 @@ internal partial class Module1
     /// </summary>
     private static unsafe void Interpolate(QuadriGrid grid)
     {
-        var matrix = new fb { Data = (double*)abf((ulong)grid.Heights.Length * 8), Rows = (ulong)grid.Rows, Columns = (ulong)grid.Columns };
+        var matrix = new fb { Data = (double*)Allocate((ulong)grid.Heights.Length * 8), Rows = (ulong)grid.Rows, Columns = (ulong)grid.Columns };
         Marshal.Copy(grid.Heights, 0, (IntPtr)matrix.Data, grid.Heights.Length);
         k.BufferWrapper rows;
         k.TransposedBufferWrapper columns;
@@ -341,7 +341,7 @@ internal partial class Module1
                 if (!IsValidIndex(after))
                     break;
                 if (IsValidIndex(before) && (long)(after - before - 1) <= interpolater.MaxGap)
-                    FillRun(&cells, i, before, after, aqf(&rows, i, before), aqf(&rows, i, after), false);
+                    FillRun(&cells, i, before, after, BufferValueAt(&rows, i, before), BufferValueAt(&rows, i, after), false);
                 j = after;
             }
         }
@@ -353,7 +353,7 @@ internal partial class Module1
                 if (!IsValidIndex(after))
                     break;
                 if (IsValidIndex(before) && (long)(after - before - 1) <= interpolater.MaxGap)
-                    FillRun(&cells, j, before, after, aqj(&columns, j, before), aqj(&columns, j, after), true);
+                    FillRun(&cells, j, before, after, TransposedValueAt(&columns, j, before), TransposedValueAt(&columns, j, after), true);
                 i = after;
             }
         }
@@ -368,7 +368,7 @@ internal partial class Module1
         foreach (KeyValuePair<int, KeyValuePair<double, double>> sum in sums)
             grid.Heights[sum.Key] = sum.Value.Key / sum.Value.Value;
         ReleaseInterpolatedVector(&cells);
-        bqo(matrix.Data);
+        FreeMemory(matrix.Data);
     }
 
     /// <summary>

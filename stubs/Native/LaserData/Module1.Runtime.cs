@@ -17,13 +17,13 @@ internal partial class Module1
 
     internal static unsafe partial void @delete(void* pointer, ulong size)
     {
-        bqo(pointer);
+        FreeMemory(pointer);
     }
 
     /// <summary>
     /// operator new: zeroed memory (at least one byte).
     /// </summary>
-    internal static unsafe void* abf(ulong size)
+    internal static unsafe void* Allocate(ulong size)
     {
         size = Math.Max(size, 1);
         var memory = (byte*)Marshal.AllocHGlobal((IntPtr)(long)size);
@@ -34,18 +34,18 @@ internal partial class Module1
 
     internal static unsafe void* AllocateBuffer(ulong size)
     {
-        return abf(size);
+        return Allocate(size);
     }
 
     /// <summary>
     /// operator delete with the size allocated.
     /// </summary>
-    internal static unsafe void aas(void* pointer, ulong size)
+    internal static unsafe void DeleteSized(void* pointer, ulong size)
     {
-        bqo(pointer);
+        FreeMemory(pointer);
     }
 
-    internal static unsafe void bqo(void* pointer)
+    internal static unsafe void FreeMemory(void* pointer)
     {
         if (pointer != null)
             Marshal.FreeHGlobal((IntPtr)pointer);
@@ -56,12 +56,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void air(long pointer)
     {
-        bqo((void*)pointer);
+        FreeMemory((void*)pointer);
     }
 
     internal static unsafe void ais(long pointer)
     {
-        bqo((void*)pointer);
+        FreeMemory((void*)pointer);
     }
 
     internal static unsafe void ais(ag* self)
@@ -77,14 +77,14 @@ internal partial class Module1
     /// <summary>
     /// A length beyond what a container can hold.
     /// </summary>
-    internal static void abc()
+    internal static void ThrowLengthError()
     {
         throw new InvalidOperationException("vector too long");
     }
 
-    internal static void aji()
+    internal static void ThrowVectorTooLong()
     {
-        abc();
+        ThrowLengthError();
     }
 
     #endregion
@@ -94,7 +94,7 @@ internal partial class Module1
     /// <summary>
     /// Length of a zero-terminated byte string.
     /// </summary>
-    internal static unsafe ulong aaq(sbyte* text)
+    internal static unsafe ulong StringLength(sbyte* text)
     {
         ulong length = 0;
         while (text[length] != 0)
@@ -110,11 +110,11 @@ internal partial class Module1
     /// <summary>
     /// Assigns count bytes to a string (a fresh zero-terminated buffer).
     /// </summary>
-    internal static unsafe ck* akv(ck* self, sbyte* first, ulong count)
+    internal static unsafe ck* AssignBytes(ck* self, sbyte* first, ulong count)
     {
-        sbyte* buffer = (sbyte*)abf(count + 1);
+        sbyte* buffer = (sbyte*)Allocate(count + 1);
         memmove(buffer, first, count);
-        bqo((void*)self->Value);
+        FreeMemory((void*)self->Value);
         self->Value = (nint)buffer;
         return self;
     }
@@ -122,7 +122,7 @@ internal partial class Module1
     /// <summary>
     /// An empty string holds no buffer.
     /// </summary>
-    internal static unsafe void akd(cl* self)
+    internal static unsafe void InitStringValue(cl* self)
     {
         self->Value = 0;
     }
@@ -130,17 +130,17 @@ internal partial class Module1
     /// <summary>
     /// The buffer is always apart from the string object.
     /// </summary>
-    internal static unsafe bool ago(cl* self)
+    internal static unsafe bool UsesExternalBuffer(cl* self)
     {
         return true;
     }
 
-    internal static unsafe void afh(ci* self)
+    internal static unsafe void InitWideStringValue(ci* self)
     {
         self->Value = 0;
     }
 
-    internal static unsafe char* cee(ci* self)
+    internal static unsafe char* GetWideStringData(ci* self)
     {
         return (char*)self->Value;
     }
@@ -153,18 +153,18 @@ internal partial class Module1
     /// <summary>
     /// Destroys a wide string.
     /// </summary>
-    internal static unsafe void afq(bq* self)
+    internal static unsafe void DestroyWideString(bq* self)
     {
-        agw(self);
+        DeallocateWideString(self);
     }
 
-    internal static unsafe void agw(bq* self)
+    internal static unsafe void DeallocateWideString(bq* self)
     {
-        bqo((void*)self->Value);
+        FreeMemory((void*)self->Value);
         self->Value = 0;
     }
 
-    internal static unsafe void ahc(bq* self)
+    internal static unsafe void ResetWideString(bq* self)
     {
         self->Value = 0;
     }
@@ -172,7 +172,7 @@ internal partial class Module1
     /// <summary>
     /// Moves the buffer of right into self (whose own buffer is gone).
     /// </summary>
-    internal static unsafe void apw(bq* self, bq* right)
+    internal static unsafe void MoveWideStringBuffer(bq* self, bq* right)
     {
         self->Value = right->Value;
     }
@@ -182,17 +182,17 @@ internal partial class Module1
         return text->Value == 0 ? "" : Marshal.PtrToStringUni(text->Value);
     }
 
-    internal static unsafe int aoo(bq* left, bq* right)
+    internal static unsafe int CompareWideStrings(bq* left, bq* right)
     {
         return string.CompareOrdinal(WideString(left), WideString(right));
     }
 
-    internal static unsafe bool azm(bq* left, char* right)
+    internal static unsafe bool WideStringEquals(bq* left, char* right)
     {
         return WideString(left) == new string(right);
     }
 
-    internal static unsafe int aou(char* left, char* right, ulong count)
+    internal static unsafe int CompareChars(char* left, char* right, ulong count)
     {
         for (ulong i = 0; i < count; i++)
         {
@@ -254,56 +254,56 @@ internal partial class Module1
     /// <summary>
     /// Makes the vector hold count copies of the 8-byte value.
     /// </summary>
-    internal static unsafe void aiz(NativeBlock24G* self, ulong count, ulong* value)
+    internal static unsafe void AllocateAndFill(NativeBlock24G* self, ulong count, ulong* value)
     {
         ulong* first = AllocateElements(null, count);
         self->First = (nint)first;
-        self->Last = self->End = (nint)ajo(first, count, value, null);
+        self->Last = self->End = (nint)FillCopies(first, count, value, null);
     }
 
     internal static unsafe void air(NativeBlock24G* self)
     {
-        bqo((void*)self->First);
+        FreeMemory((void*)self->First);
         *self = default(NativeBlock24G);
     }
 
     /// <summary>
     /// Moves the elements into a buffer of the new capacity.
     /// </summary>
-    internal static unsafe void ajj(NativeBlock24G* self, ulong capacity)
+    internal static unsafe void Reallocate(NativeBlock24G* self, ulong capacity)
     {
         ulong size = (ulong)(self->Last - self->First) / 8;
         ulong* buffer = AllocateElements(null, capacity);
         memmove(buffer, (void*)self->First, size * 8);
-        bqo((void*)self->First);
+        FreeMemory((void*)self->First);
         self->First = (nint)buffer;
         self->Last = (nint)(buffer + size);
         self->End = (nint)(buffer + capacity);
     }
 
-    internal static unsafe ulong ajk(NativeBlock24G* self)
+    internal static unsafe ulong MaxSize(NativeBlock24G* self)
     {
         return MaxElementCount(null);
     }
 
-    internal static unsafe ulong* ajo(ulong* destination, ulong count, ulong* value, cu* allocator)
+    internal static unsafe ulong* FillCopies(ulong* destination, ulong count, ulong* value, cu* allocator)
     {
         for (ulong i = 0; i < count; i++)
             destination[i] = *value;
         return destination + count;
     }
 
-    internal static unsafe void axy(NativeBlock24A* self)
+    internal static unsafe void ReleaseLineStrings2D(NativeBlock24A* self)
     {
         *self = default(NativeBlock24A);
     }
 
-    internal static unsafe void ayb(NativeBlock24B* self)
+    internal static unsafe void ReleaseLineStrings3D(NativeBlock24B* self)
     {
         *self = default(NativeBlock24B);
     }
 
-    internal static unsafe void ayd(av* self)
+    internal static unsafe void ReleasePointBuffer(av* self)
     {
     }
 
@@ -318,13 +318,13 @@ internal partial class Module1
     /// <summary>
     /// Appends a column definition, doubling the capacity when full.
     /// </summary>
-    internal static unsafe void bbc(NativeBlock24F* vector, NativeBlock8Int* value)
+    internal static unsafe void PushColumnDefinition(NativeBlock24F* vector, NativeBlock8Int* value)
     {
         if (vector->Last == vector->End)
         {
             ulong size = (ulong)(vector->Last - vector->First) / 8;
             var grown = (NativeBlock24G*)vector;
-            ajj(grown, Math.Max(4, size * 2));
+            Reallocate(grown, Math.Max(4, size * 2));
         }
         *(NativeBlock8Int*)vector->Last = *value;
         vector->Last += 8;
@@ -335,7 +335,7 @@ internal partial class Module1
         return value;
     }
 
-    internal static unsafe void bca(NativeBlock24F* vector)
+    internal static unsafe void FreeColumnDefinitions(NativeBlock24F* vector)
     {
         air((NativeBlock24G*)vector);
     }
@@ -351,7 +351,7 @@ internal partial class Module1
     /// <summary>
     /// The sentinel node of a list.
     /// </summary>
-    internal static unsafe ha* bcy(ha* list)
+    internal static unsafe ha* GetSentinelNode(ha* list)
     {
         return (ha*)((NativeBlock16H*)list)->Head;
     }
@@ -359,7 +359,7 @@ internal partial class Module1
     /// <summary>
     /// Frees the nodes and the sentinel of a list (head), which is left empty.
     /// </summary>
-    internal static unsafe void bcx(ha* head, hd* list)
+    internal static unsafe void FreeListNodes(ha* head, hd* list)
     {
         if (head == null)
             return;
@@ -368,14 +368,14 @@ internal partial class Module1
         while (node != (nint)sentinel)
         {
             nint next = ((ListNode*)node)->Next;
-            bqo((void*)node);
+            FreeMemory((void*)node);
             node = next;
         }
-        bqo(sentinel);
+        FreeMemory(sentinel);
         *(NativeBlock16H*)list = default(NativeBlock16H);
     }
 
-    internal static unsafe void bcj(hc* iterator)
+    internal static unsafe void AdvanceListIterator(hc* iterator)
     {
         iterator->Value = ((ListNode*)iterator->Value)->Next;
     }
@@ -387,12 +387,12 @@ internal partial class Module1
     {
         if (list->Head == 0)
         {
-            var sentinel = (ListNode*)abf((ulong)sizeof(ListNode));
+            var sentinel = (ListNode*)Allocate((ulong)sizeof(ListNode));
             sentinel->Next = sentinel->Previous = (nint)sentinel;
             list->Head = (nint)sentinel;
         }
         var head = (ListNode*)list->Head;
-        var node = (ListNode*)abf((ulong)sizeof(ListNode));
+        var node = (ListNode*)Allocate((ulong)sizeof(ListNode));
         *(int*)((byte*)node + 28) = value;
         node->Next = (nint)head;
         node->Previous = head->Previous;
@@ -404,7 +404,7 @@ internal partial class Module1
     /// <summary>
     /// The debug iterator's link to its container: none in this build.
     /// </summary>
-    internal static unsafe void wf(_Iterator_base0* iterator, void* container)
+    internal static unsafe void AdoptContainer(_Iterator_base0* iterator, void* container)
     {
     }
 
@@ -425,9 +425,9 @@ internal partial class Module1
     /// <summary>
     /// A tree node (96 bytes) holding a copy of the key 32 bytes in.
     /// </summary>
-    internal static unsafe cd* aol(bu* tree, bq* key)
+    internal static unsafe cd* NewTreeNode(bu* tree, bq* key)
     {
-        var node = (cd*)abf(96);
+        var node = (cd*)Allocate(96);
         var copy = (bq*)((byte*)node + 32);
         string text = WideString(key);
         copy->Value = Marshal.StringToHGlobalUni(text);
@@ -438,39 +438,39 @@ internal partial class Module1
 
     #region Grid matrix and interpolated cells
 
-    internal static unsafe ulong arj(fb* matrix, ulong dimension)
+    internal static unsafe ulong MatrixDimension(fb* matrix, ulong dimension)
     {
         return dimension == 0 ? matrix->Rows : matrix->Columns;
     }
 
-    internal static unsafe double aqf(k.BufferWrapper* view, ulong i, ulong j)
+    internal static unsafe double BufferValueAt(k.BufferWrapper* view, ulong i, ulong j)
     {
         var matrix = (fb*)view->Buffer;
         return matrix->Data[SelectBufferIndex(view, 0, i, j) * matrix->Columns + SelectBufferIndex(view, 1, i, j)];
     }
 
-    internal static unsafe double aqj(k.TransposedBufferWrapper* view, ulong i, ulong j)
+    internal static unsafe double TransposedValueAt(k.TransposedBufferWrapper* view, ulong i, ulong j)
     {
         var matrix = (fb*)view->Buffer;
         return matrix->Data[SelectTransposedIndex(view, 0, i, j) * matrix->Columns + SelectTransposedIndex(view, 1, i, j)];
     }
 
-    internal static unsafe bool aql(k.Interpolated* left, k.Interpolated* right)
+    internal static unsafe bool CellPositionLess(k.Interpolated* left, k.Interpolated* right)
     {
         return left->Row < right->Row || (left->Row == right->Row && left->Column < right->Column);
     }
 
-    internal static unsafe void arc(NativeBlock24D* vector)
+    internal static unsafe void FreeInterpolatedVector(NativeBlock24D* vector)
     {
         air((NativeBlock24G*)vector);
     }
 
-    internal static unsafe ulong asz(NativeBlock24D* vector)
+    internal static unsafe ulong MaxInterpolatedSize(NativeBlock24D* vector)
     {
         return MaxInterpolatedCount(null);
     }
 
-    internal static unsafe ulong atc(NativeBlock24D* vector)
+    internal static unsafe ulong InterpolatedCapacity(NativeBlock24D* vector)
     {
         return (ulong)(vector->End - vector->First) / 40;
     }
@@ -478,7 +478,7 @@ internal partial class Module1
     /// <summary>
     /// Appends a cell, growing the vector by half when full.
     /// </summary>
-    internal static unsafe void ash(NativeBlock24D* vector, k.Interpolated* value)
+    internal static unsafe void AppendInterpolated(NativeBlock24D* vector, k.Interpolated* value)
     {
         ulong size = (ulong)(vector->Last - vector->First) / 40;
         if (vector->Last == vector->End)
@@ -486,7 +486,7 @@ internal partial class Module1
             ulong capacity = GrowCapacity(vector, size + 1);
             var buffer = AllocateInterpolated(null, capacity);
             CopyInterpolatedRange(vector, (k.Interpolated*)vector->First, (k.Interpolated*)vector->Last, buffer);
-            bqo((void*)vector->First);
+            FreeMemory((void*)vector->First);
             vector->First = (nint)buffer;
             vector->Last = (nint)(buffer + size);
             vector->End = (nint)(buffer + capacity);
@@ -495,19 +495,19 @@ internal partial class Module1
         vector->Last += 40;
     }
 
-    internal static unsafe k.Interpolated* atk(k.Interpolated* first, k.Interpolated* last, k.Interpolated* destination, fe* allocator)
+    internal static unsafe k.Interpolated* UninitializedMoveInterpolated(k.Interpolated* first, k.Interpolated* last, k.Interpolated* destination, fe* allocator)
     {
-        return aua(first, last, destination);
+        return CopyInterpolatedCells(first, last, destination);
     }
 
-    internal static unsafe k.Interpolated* aua(k.Interpolated* first, k.Interpolated* last, k.Interpolated* destination)
+    internal static unsafe k.Interpolated* CopyInterpolatedCells(k.Interpolated* first, k.Interpolated* last, k.Interpolated* destination)
     {
         ulong count = (ulong)(last - first);
         memmove(destination, first, count * 40);
         return destination + count;
     }
 
-    internal static unsafe void auf(k.Interpolated* left, k.Interpolated* right)
+    internal static unsafe void SwapInterpolatedCells(k.Interpolated* left, k.Interpolated* right)
     {
         k.Interpolated value = *left;
         *left = *right;
@@ -518,53 +518,53 @@ internal partial class Module1
 
     #region File readers, log and progress
 
-    internal static unsafe FileReader* azk(NativeBlock8C* handle)
+    internal static unsafe FileReader* ReleaseReader(NativeBlock8C* handle)
     {
         var reader = (FileReader*)handle->Value;
         handle->Value = 0;
         return reader;
     }
 
-    internal static unsafe void azj(NativeBlock8C* handle, FileReader* reader)
+    internal static unsafe void ResetReader(NativeBlock8C* handle, FileReader* reader)
     {
         FileReader* old = (FileReader*)handle->Value;
         handle->Value = (nint)reader;
         if (old != null)
-            auy(GetFileHandle(handle), old);
+            DeleteReader(GetFileHandle(handle), old);
     }
 
-    internal static unsafe void auy(fp* deleter, FileReader* reader)
+    internal static unsafe void DeleteReader(fp* deleter, FileReader* reader)
     {
-        bqo(reader);
+        FreeMemory(reader);
     }
 
     /// <summary>
     /// The shared log that writes nothing.
     /// </summary>
-    internal static unsafe Cyvovo.Core.INativeLog* auz()
+    internal static unsafe Cyvovo.Core.INativeLog* GetNullLog()
     {
         if (s_NullLog == null)
-            s_NullLog = (Cyvovo.Core.NativeLogNullObject*)abf((ulong)sizeof(Cyvovo.Core.NativeLogNullObject));
+            s_NullLog = (Cyvovo.Core.NativeLogNullObject*)Allocate((ulong)sizeof(Cyvovo.Core.NativeLogNullObject));
         return (Cyvovo.Core.INativeLog*)s_NullLog;
     }
 
     /// <summary>
     /// Disposes a log: frees its logger handle and itself; the shared null log stays.
     /// </summary>
-    internal static unsafe void bam(Cyvovo.Core.INativeLog* log)
+    internal static unsafe void DeleteLog(Cyvovo.Core.INativeLog* log)
     {
         if (log == (Cyvovo.Core.INativeLog*)s_NullLog)
             return;
         if (log->Value != 0)
             FreeLoggerHandle((gq*)log);
-        bqo(log);
+        FreeMemory(log);
     }
 
-    internal static unsafe void bak(Cyvovo.Core.INativeProgressItem* progressItem)
+    internal static unsafe void DeleteProgressItem(Cyvovo.Core.INativeProgressItem* progressItem)
     {
         if (progressItem->Value != 0)
             FreeProgressItemHandle((gr*)progressItem);
-        bqo(progressItem);
+        FreeMemory(progressItem);
     }
 
     #endregion
