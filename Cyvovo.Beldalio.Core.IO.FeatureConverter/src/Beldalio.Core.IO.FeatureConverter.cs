@@ -78,12 +78,12 @@ internal partial class Module1
 		}
 	}
 	/// <summary>
-	/// nhd fills a from the string r, and a is returned so the call can be chained.
+	/// ConstructIteratorRange fills a from the string r, and a is returned so the call can be chained.
 	/// </summary>
 	internal static unsafe boost.anl* InitializeIteratorRange(boost.anl* a, std.NativeStdString* r)
 	{
 		boost.iterator_range_detail.range_tag _D0 = default;
-		nhd(a, r, _D0);
+		ConstructIteratorRange(a, r, _D0);
 		return a;
 	}
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -127,14 +127,14 @@ internal partial class Module1
 		Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* _Ptr = (Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable*)@new(72uL);
 		bool _DidCatch = false;
 		Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* _D0;
-		// _DidCatch becomes true only after nrb returns. If nrb throws, the finally block frees
+		// _DidCatch becomes true only after ConstructFeature2RefLinkTable returns. If ConstructFeature2RefLinkTable throws, the finally block frees
 		// the raw 72 bytes, so a half-built table is not leaked.
 		try
 		{
-			// When @new gave null, nrb is skipped and null is stored as the table.
+			// When @new gave null, ConstructFeature2RefLinkTable is skipped and null is stored as the table.
 			if (_Ptr != null)
 			{
-				_D0 = nrb(_Ptr);
+				_D0 = ConstructFeature2RefLinkTable(_Ptr);
 			}
 			else
 			{
@@ -163,9 +163,9 @@ internal partial class Module1
 		if (_Pt != null)
 		{
 			Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* r1 = _Pt;
-			// nrd runs before delete because it still works on the memory that delete then
+			// DestructFeature2RefLinkTable runs before delete because it still works on the memory that delete then
 			// releases.
-			nrd(r1);
+			DestructFeature2RefLinkTable(r1);
 			delete((void*)_Pt, 72uL);
 		}
 	}
@@ -246,20 +246,20 @@ internal partial class Module1
 	{
 		// The limit is the largest count whose size in bytes still fits in 64 bits:
 		// 192153584101141162 * 96 = 18446744073709551552, and one more node would pass 2^64 - 1.
-		// Any larger count goes to kcq before the multiply can wrap.
+		// Any larger count goes to ThrowBadArrayNewLength before the multiply can wrap.
 		if (_Count > 192153584101141162uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 96;
 		void* _D0;
-		// A request of 4096 bytes or more goes through kcr, a smaller nonzero one through @new,
+		// A request of 4096 bytes or more goes through AllocateLargeBlock, a smaller nonzero one through @new,
 		// and zero returns null with nothing allocated. For example, 42 nodes take 4032 bytes
-		// through @new, while 43 take 4128 bytes through kcr.
+		// through @new, while 43 take 4128 bytes through AllocateLargeBlock.
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -279,14 +279,14 @@ internal partial class Module1
 		// 2305843009213693951 is 2^61 - 1, the largest count for which _Count * 8 does not wrap.
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -335,14 +335,14 @@ internal partial class Module1
 		// ulong.
 		if (_Count > 461168601842738790uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 40;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -414,14 +414,14 @@ internal partial class Module1
 		// 384307168202282325 * 48 = 18446744073709551600, so the byte size below cannot wrap.
 		if (_Count > 384307168202282325uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 48;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -437,11 +437,11 @@ internal partial class Module1
 		return (std.OpaqueBlock48_131*)_D0;
 	}
 	/// <summary>
-	/// Forwards the range [_First, _Last) and _Dest to nnl and returns what nnl returns.
+	/// Forwards the range [_First, _Last) and _Dest to UninitializedCopyShapeValues and returns what UninitializedCopyShapeValues returns.
 	/// </summary>
 	internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** CopyShapeValueRange(std.NativeBlock07* a, Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** _First, Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** _Last, Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** _Dest)
 	{
-		return nnl(_First, _Last, _Dest, (std.hd*)a);
+		return UninitializedCopyShapeValues(_First, _Last, _Dest, (std.hd*)a);
 	}
 	internal static unsafe void DestroyApyNode(std.apy* a)
 	{
@@ -465,14 +465,14 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -494,14 +494,14 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -546,14 +546,14 @@ internal partial class Module1
 	{
 		if (_Count > 192153584101141162uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 96;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -574,14 +574,14 @@ internal partial class Module1
 		// ulong.
 		if (_Count > 329406144173384850uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 56;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -696,14 +696,14 @@ internal partial class Module1
 	{
 		if (_Count > 384307168202282325uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 48;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -764,14 +764,14 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -791,14 +791,14 @@ internal partial class Module1
 		// 576460752303423487 is 2^59 - 1, so _Count * 32 stays below 2^64.
 		if (_Count > 576460752303423487uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 32;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -821,14 +821,14 @@ internal partial class Module1
 		ntq((std.asl*)a);
 	}
 	/// <summary>
-	/// As in ReleaseClearGuardBlock, a zero pointer skips nsw.
+	/// As in ReleaseClearGuardBlock, a zero pointer skips FreeArvBlock.
 	/// </summary>
 	internal static unsafe void ReleaseArvGuardBlock(std.arv._Clear_guard* a)
 	{
 		ulong _Ptr = (ulong)(*(long*)a);
 		if (_Ptr != 0)
 		{
-			nsw(_Ptr);
+			FreeArvBlock(_Ptr);
 		}
 	}
 	internal static unsafe void ComputeSqrtTwoO()
@@ -914,14 +914,14 @@ internal partial class Module1
 		// 256204778801521550 * 72 = 18446744073709551600, so the byte size below cannot wrap.
 		if (_Count > 256204778801521550uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 72;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -962,14 +962,14 @@ internal partial class Module1
 	{
 		if (_Count > 384307168202282325uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 48;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1037,14 +1037,14 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1063,14 +1063,14 @@ internal partial class Module1
 	{
 		if (_Count > 256204778801521550uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 72;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1162,14 +1162,14 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1188,14 +1188,14 @@ internal partial class Module1
 	{
 		if (_Count > 329406144173384850uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 56;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1214,14 +1214,14 @@ internal partial class Module1
 	{
 	}
 	/// <summary>
-	/// A zero pointer in the guard skips nzm.
+	/// A zero pointer in the guard skips FreeAuhBlock.
 	/// </summary>
 	internal static unsafe void ReleaseAuhGuardBlock(std.auh._Clear_guard* a)
 	{
 		ulong _Ptr = (ulong)(*(long*)a);
 		if (_Ptr != 0)
 		{
-			nzm(_Ptr);
+			FreeAuhBlock(_Ptr);
 		}
 	}
 	internal static unsafe void DestroyAvcNode(std.avc* a)
@@ -1252,14 +1252,14 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 8;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1278,14 +1278,14 @@ internal partial class Module1
 	{
 		if (_Count > 576460752303423487uL)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong _Size = _Count * 32;
 		void* _D0;
 		if (_Size >= 4096)
 		{
 			void* _Result;
-			_Result = kcr(_Size);
+			_Result = AllocateLargeBlock(_Size);
 			_D0 = _Result;
 		}
 		else if (_Size != 0)
@@ -1309,14 +1309,14 @@ internal partial class Module1
 		obt((std.avo*)@this);
 	}
 	/// <summary>
-	/// A zero pointer in the guard skips oax.
+	/// A zero pointer in the guard skips FreeAvaBlock.
 	/// </summary>
 	internal static unsafe void ReleaseAvaGuardBlock(std.ava._Clear_guard* a)
 	{
 		ulong _Ptr = (ulong)(*(long*)a);
 		if (_Ptr != 0)
 		{
-			oax(_Ptr);
+			FreeAvaBlock(_Ptr);
 		}
 	}
 	internal static unsafe void ComputeSqrtTwoY()

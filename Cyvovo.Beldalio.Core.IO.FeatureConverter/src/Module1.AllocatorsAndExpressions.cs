@@ -15,21 +15,21 @@ internal partial class Module1
 
     /// <summary>
     /// Returns a block of _Count 8-byte slots. Counts above 2305843009213693951 (ulong.MaxValue /
-    /// 8) would wrap _Count * 8, so they go to kcq before the multiply.
+    /// 8) would wrap _Count * 8, so they go to ThrowBadArrayNewLength before the multiply.
     /// </summary>
     internal static unsafe std.avq* AllocatePointerArray(std.axc* allocator, ulong _Count)
     {
         if (_Count > 2305843009213693951ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 8ul;
         void* result;
-        // Blocks of 4096 bytes or more go to kcr and smaller ones to @new. For example, 512 slots
-        // make 4096 bytes and take the kcr path, while 511 slots make 4088 bytes and take @new.
+        // Blocks of 4096 bytes or more go to AllocateLargeBlock and smaller ones to @new. For example, 512 slots
+        // make 4096 bytes and take the AllocateLargeBlock path, while 511 slots make 4088 bytes and take @new.
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -48,13 +48,13 @@ internal partial class Module1
     {
         if (_Count > 2305843009213693951ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 8ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -69,19 +69,19 @@ internal partial class Module1
 
     /// <summary>
     /// Returns a block of _Count 64-byte nodes. The limit 288230376151711743 is ulong.MaxValue /
-    /// 64, so _Count * 64 cannot wrap; 64 nodes (4096 bytes) already take the kcr path.
+    /// 64, so _Count * 64 cannot wrap; 64 nodes (4096 bytes) already take the AllocateLargeBlock path.
     /// </summary>
     internal static unsafe std.aws* AllocateSixtyFourByteNodes(std.axd* allocator, ulong _Count)
     {
         if (_Count > 288230376151711743ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 64ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -98,13 +98,13 @@ internal partial class Module1
     {
         if (_Count > 329406144173384850ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 56ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -133,13 +133,13 @@ internal partial class Module1
     {
         if (_Count > 1152921504606846975ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 16ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -156,13 +156,13 @@ internal partial class Module1
     {
         if (_Count > 209622091746699450ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 88ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -183,13 +183,13 @@ internal partial class Module1
     {
         if (_Count > 2305843009213693951ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 8ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -208,7 +208,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The guard's first word holds the block; zero means there is nothing to release, so odc is
+    /// The guard's first word holds the block; zero means there is nothing to release, so FreeAvxBlock is
     /// reached only for a nonzero block.
     /// </summary>
     internal static unsafe void ReleaseGuardedBlock(std.avx._Clear_guard* guard)
@@ -216,7 +216,7 @@ internal partial class Module1
         ulong block = (ulong)(*(long*)guard);
         if (block != 0ul)
         {
-            odc(block);
+            FreeAvxBlock(block);
         }
     }
 
@@ -225,7 +225,7 @@ internal partial class Module1
         ulong block = (ulong)(*(long*)guard);
         if (block != 0ul)
         {
-            ocz(block);
+            FreeAvyBlock(block);
         }
     }
 
@@ -472,19 +472,19 @@ internal partial class Module1
 
     /// <summary>
     /// Same 8-byte slot allocator rules: the limit is ulong.MaxValue / 8, 4096 bytes or more go to
-    /// kcr, and zero yields null.
+    /// AllocateLargeBlock, and zero yields null.
     /// </summary>
     internal static unsafe std.ayb* AllocatePointerBlockA(std.azi* allocator, ulong _Count)
     {
         if (_Count > 2305843009213693951ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 8ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -501,13 +501,13 @@ internal partial class Module1
     {
         if (_Count > 2305843009213693951ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 8ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -524,13 +524,13 @@ internal partial class Module1
     {
         if (_Count > 288230376151711743ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 64ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -547,13 +547,13 @@ internal partial class Module1
     {
         if (_Count > 256204778801521550ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 72ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -579,7 +579,7 @@ internal partial class Module1
         ulong block = (ulong)(*(long*)guard);
         if (block != 0ul)
         {
-            okd(block);
+            FreeAymBlock(block);
         }
     }
 
@@ -588,7 +588,7 @@ internal partial class Module1
         ulong block = (ulong)(*(long*)guard);
         if (block != 0ul)
         {
-            oka(block);
+            FreeAynBlock(block);
         }
     }
 
@@ -652,13 +652,13 @@ internal partial class Module1
     {
         if (_Count > 1152921504606846975ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 16ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -693,13 +693,13 @@ internal partial class Module1
     {
         if (_Count > 1152921504606846975ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 16ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -716,13 +716,13 @@ internal partial class Module1
     {
         if (_Count > 768614336404564650ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 24ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -740,7 +740,7 @@ internal partial class Module1
         ulong block = (ulong)(*(long*)buffer);
         if (block != 0ul)
         {
-            onk(block);
+            FreeBazBlock(block);
         }
     }
 
@@ -841,13 +841,13 @@ internal partial class Module1
     {
         if (_Count > 384307168202282325ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 48ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -864,13 +864,13 @@ internal partial class Module1
     {
         if (_Count > 256204778801521550ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 72ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -931,7 +931,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = smc(memory);
+                            value = ConstructIntegerValue(memory);
                         }
                         constructed = true;
                     }
@@ -955,7 +955,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = son(memory);
+                            value = ConstructWstringValue(memory);
                         }
                         constructed = true;
                     }
@@ -977,7 +977,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = slv(memory);
+                            value = ConstructStringValue(memory);
                         }
                         constructed = true;
                     }
@@ -999,7 +999,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = swy(memory);
+                            value = ConstructCharValue(memory);
                         }
                         constructed = true;
                     }
@@ -1021,7 +1021,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = smh(memory);
+                            value = ConstructBoolValue(memory);
                         }
                         constructed = true;
                     }
@@ -1043,7 +1043,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = smf(memory);
+                            value = ConstructDoubleValue(memory);
                         }
                         constructed = true;
                     }
@@ -1065,7 +1065,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = sps(memory);
+                            value = ConstructTimeValue(memory);
                         }
                         constructed = true;
                     }
@@ -1087,7 +1087,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = sma(memory);
+                            value = ConstructDateValue(memory);
                         }
                         constructed = true;
                     }
@@ -1109,7 +1109,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = swx(memory);
+                            value = ConstructShortDateValue(memory);
                         }
                         constructed = true;
                     }
@@ -1131,7 +1131,7 @@ internal partial class Module1
                     {
                         if (memory != null)
                         {
-                            value = smu(memory);
+                            value = ConstructDateTimeValue(memory);
                         }
                         constructed = true;
                     }
@@ -1159,90 +1159,90 @@ internal partial class Module1
 
     internal static unsafe void ReleaseAddExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* expression)
     {
-        sxp((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
+        DestroyExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
     }
 
     /// <summary>
-    /// Assign and Copy both forward to the same sxm call on the base Expression, so they behave the
+    /// Assign and Copy both forward to the same AssignExpression call on the base Expression, so they behave the
     /// same; both return target for chaining.
     /// </summary>
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* AssignAddExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* CopyAddExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpAdd* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe void ReleaseSubExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* expression)
     {
-        sxp((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
+        DestroyExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* AssignSubExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* CopySubExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpSub* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe void ReleaseMulExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* expression)
     {
-        sxp((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
+        DestroyExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* AssignMulExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* CopyMulExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpMul* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe void ReleaseDivExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* expression)
     {
-        sxp((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
+        DestroyExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* AssignDivExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* CopyDivExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.NvdbExpDiv* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe void ReleaseSourceValueExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* expression)
     {
-        sxp((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
+        DestroyExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)expression);
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* AssignSourceValueExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
     internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* CopySourceValueExpression(Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* target, Cyvovo.Beldalio.Core.IO.FeatureConverter.SourceValueExp* source)
     {
-        sxm((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
+        AssignExpression((Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)target, (Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression*)source);
         return target;
     }
 
@@ -1310,13 +1310,13 @@ internal partial class Module1
     {
         if (_Count > 256204778801521550ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 72ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {
@@ -1336,13 +1336,13 @@ internal partial class Module1
     {
         if (_Count > 329406144173384850ul)
         {
-            kcq();
+            ThrowBadArrayNewLength();
         }
         ulong num = _Count * 56ul;
         void* result;
         if (num >= 4096ul)
         {
-            result = kcr(num);
+            result = AllocateLargeBlock(num);
         }
         else if (num != 0ul)
         {

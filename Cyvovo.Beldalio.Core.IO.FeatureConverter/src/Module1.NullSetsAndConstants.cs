@@ -217,8 +217,8 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool NotifyBeforeBatchConvert(PluginEventDispatcher* dispatcher, Feature2FeatureTable* table, FeatureSet* srcFeatureSet, FeatureSet* destFeatureSet)
 	{
-		Project* srcProject = qlw((ConversionTable*)table);
-		Project* desProject = qlx((ConversionTable*)table);
+		Project* srcProject = GetSourceProject((ConversionTable*)table);
+		Project* desProject = GetDestinationProject((ConversionTable*)table);
 		foreach (IPlugin plugin in FeatureConverterPluginManager.Instance.Plugins.Values)
 		{
 			IFeatureConverterPluginEventHandler handler = plugin as IFeatureConverterPluginEventHandler;
@@ -246,8 +246,8 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool NotifyAfterBatchConvert(PluginEventDispatcher* dispatcher, Feature2FeatureTable* table, FeatureSet* srcFeatureSet, FeatureSet* destFeatureSet)
 	{
-		Project* srcProject = qlw((ConversionTable*)table);
-		Project* desProject = qlx((ConversionTable*)table);
+		Project* srcProject = GetSourceProject((ConversionTable*)table);
+		Project* desProject = GetDestinationProject((ConversionTable*)table);
 		foreach (IPlugin plugin in FeatureConverterPluginManager.Instance.Plugins.Values)
 		{
 			IFeatureConverterPluginEventHandler handler = plugin as IFeatureConverterPluginEventHandler;

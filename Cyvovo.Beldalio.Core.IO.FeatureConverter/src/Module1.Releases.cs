@@ -156,13 +156,13 @@ internal partial class Module1
 		// Checking before the multiply keeps the size from wrapping to a small value.
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		// Sizes of 4096 bytes or more go through kcr, and smaller non-zero sizes through new. A
+		// Sizes of 4096 bytes or more go through AllocateLargeBlock, and smaller non-zero sizes through new. A
 		// zero count allocates nothing and returns null, so callers must accept null for an empty
 		// range.
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bnm*)memory;
 	}
 
@@ -170,10 +170,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bnn*)memory;
 	}
 
@@ -182,10 +182,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 32, so the node size below cannot overflow.
 		if (_Count > 576460752303423487ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 32ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.boo*)memory;
 	}
 
@@ -193,25 +193,25 @@ internal partial class Module1
 	{
 		if (_Count > 576460752303423487ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 32ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.boq*)memory;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsNotEqualStringLeft(sbyte* _Left, std.cx* _Right)
 	{
-		// The operands are swapped for jvs but the result is the same, so the result is the
+		// The operands are swapped for EqualsCString but the result is the same, so the result is the
 		// negation of its equality test.
-		return !jvs(_Right, _Left);
+		return !EqualsCString(_Right, _Left);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool IsNotEqualStringRight(std.cx* _Left, sbyte* _Right)
 	{
-		return !jvs(_Left, _Right);
+		return !EqualsCString(_Left, _Right);
 	}
 
 	internal unsafe static std.bno* BindBufferIterator(std.bno* iterator, std.di* _Cont)
@@ -238,10 +238,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 16 for 16-byte elements.
 		if (_Count > 1152921504606846975ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 16ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bnp*)memory;
 	}
 
@@ -252,7 +252,7 @@ internal partial class Module1
 		ulong target = (ulong)(*(long*)guard);
 		if (target != 0ul)
 		{
-			qjm(target);
+			FreeBnsBlock(target);
 		}
 	}
 
@@ -261,7 +261,7 @@ internal partial class Module1
 		ulong target = (ulong)(*(long*)guard);
 		if (target != 0ul)
 		{
-			qjl(target);
+			FreeBnuBlock(target);
 		}
 	}
 
@@ -336,10 +336,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 112, so count * 112 stays in range.
 		if (_Count > 164703072086692425ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 112ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bps*)memory;
 	}
 
@@ -503,39 +503,39 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 24 for 24-byte link extents.
 		if (_Count > 768614336404564650ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 24ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (LinkExtent*)memory;
 	}
 
 	internal unsafe static void ConstructLinkExtentXYZ(std.xy* allocator, LinkExtent* _Ptr, int* linkId, double* start, double* end)
 	{
-		svb(_Ptr, *linkId, *start, *end);
+		ConstructLinkExtent(_Ptr, *linkId, *start, *end);
 	}
 
 	internal unsafe static void ConstructLinkExtentXY(std.xy* allocator, LinkExtent* _Ptr, int* linkId, double* position)
 	{
 		// The single-position form passes only one coordinate after the link id.
-		svb(_Ptr, *linkId, *position);
+		ConstructLinkExtent(_Ptr, *linkId, *position);
 	}
 
 	internal unsafe static void ConstructLinkExtentIntPair(std.xy* allocator, LinkExtent* _Ptr, int* linkId, int* start, int* end)
 	{
 		// Integer bounds are widened to double so that the same constructor serves both integer
 		// and floating-point extents. Values beyond 2^53 would lose precision.
-		svb(_Ptr, *linkId, (double)(*start), (double)(*end));
+		ConstructLinkExtent(_Ptr, *linkId, (double)(*start), (double)(*end));
 	}
 
 	internal unsafe static std.NativeBlock1618* AllocateStringNodes(std.bqq* allocator, ulong _Count)
 	{
 		if (_Count > 1152921504606846975ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 16ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.NativeBlock1618*)memory;
 	}
 
@@ -543,10 +543,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bqm*)memory;
 	}
 
@@ -554,10 +554,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (Event**)memory;
 	}
 
@@ -565,10 +565,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (MergeFeatureByCommonAttribute**)memory;
 	}
 
@@ -577,10 +577,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 48 for 48-byte map nodes.
 		if (_Count > 384307168202282325ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 48ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.OpaqueBlock48_127*)memory;
 	}
 
@@ -588,10 +588,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (FeatureFieldCodeConverter**)memory;
 	}
 
@@ -599,10 +599,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (FeatureNameConverter**)memory;
 	}
 
@@ -611,10 +611,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 12 for 12-byte records.
 		if (_Count > 1537228672809129301ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 12ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.NativeBlock1201*)memory;
 	}
 
@@ -706,10 +706,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 64 for 64-byte slots.
 		if (_Count > 288230376151711743ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 64ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bsa*)memory;
 	}
 
@@ -767,10 +767,10 @@ internal partial class Module1
 	{
 		if (_Count > 576460752303423487ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 32ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.OpaqueBlock32_117*)memory;
 	}
 
@@ -846,10 +846,10 @@ internal partial class Module1
 	{
 		if (_Count > 384307168202282325ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 48ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bto*)memory;
 	}
 
@@ -858,10 +858,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 56 for 56-byte table nodes.
 		if (_Count > 329406144173384850ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 56ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.btq*)memory;
 	}
 
@@ -869,10 +869,10 @@ internal partial class Module1
 	{
 		if (_Count > 384307168202282325ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 48ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (SpatialAssociationConverter.SurfaceConversionEntry*)memory;
 	}
 
@@ -880,10 +880,10 @@ internal partial class Module1
 	{
 		if (_Count > 384307168202282325ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 48ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (SpatialAssociationConverter.SpatialAssociationEntry*)memory;
 	}
 
@@ -898,7 +898,7 @@ internal partial class Module1
 		// Null handles are skipped, so releasing an empty handle does nothing.
 		if (target != 0ul)
 		{
-			rey(target);
+			FreeSpatialHandleBlock(target);
 		}
 	}
 
@@ -927,10 +927,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 8ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (ConvertSpectialSpatial**)memory;
 	}
 
@@ -938,10 +938,10 @@ internal partial class Module1
 	{
 		if (_Count > 288230376151711743ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 64ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.buv*)memory;
 	}
 
@@ -979,9 +979,9 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool TryCopySurfaceFeature(SurfaceSet* srcSurface, SurfaceSet* desSurface, SurfaceTypeSet* desTypes, FeatureSet* srcFeature, FeatureSet* desFeature, ObjectPool* pool, [MarshalAs(UnmanagedType.U1)] bool copyShape, void* conversionEntry, int spatialTypeId, Project* desProject)
 	{
-		// This is a direct pass-through. The copyShape flag and the spatial type id reach rkd
+		// This is a direct pass-through. The copyShape flag and the spatial type id reach CopySurfaceFeature
 		// unchanged.
-		return rkd(srcSurface, desSurface, desTypes, srcFeature, desFeature, pool, copyShape, conversionEntry, spatialTypeId, desProject);
+		return CopySurfaceFeature(srcSurface, desSurface, desTypes, srcFeature, desFeature, pool, copyShape, conversionEntry, spatialTypeId, desProject);
 	}
 
 	internal unsafe static void ReleaseCurveGroup(std.bvo* group)
@@ -999,8 +999,8 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool TryCopyCurveFeature(SurfaceSet* srcSurface, CurveSet* desCurve, CurveTypeSet* desTypes, [MarshalAs(UnmanagedType.U1)] bool is3D, FeatureSet* srcFeature, FeatureSet* desFeature, ObjectPool* pool, [MarshalAs(UnmanagedType.U1)] bool copyShape, void* conversionEntry, int spatialTypeId, Project* desProject)
 	{
-		// This is a direct pass-through to wrj. The is3D flag controls nothing here.
-		return wrj(srcSurface, desCurve, desTypes, is3D, srcFeature, desFeature, pool, copyShape, conversionEntry, spatialTypeId, desProject);
+		// This is a direct pass-through to CopyCurveFeature. The is3D flag controls nothing here.
+		return CopyCurveFeature(srcSurface, desCurve, desTypes, is3D, srcFeature, desFeature, pool, copyShape, conversionEntry, spatialTypeId, desProject);
 	}
 
 	internal unsafe static void ReleaseCurveBuffer(std.NativeBlock39* buffer)
@@ -1033,10 +1033,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 152 for 152-byte curve entries.
 		if (_Count > 121360158379668102ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 152ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.bvp*)memory;
 	}
 
@@ -1045,10 +1045,10 @@ internal partial class Module1
 		// The limit is ulong.MaxValue / 40 for 40-byte curve nodes.
 		if (_Count > 461168601842738790ul)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong size = _Count * 40ul;
-		void* memory = size >= 4096ul ? kcr(size) : (size != 0ul ? @new(size) : null);
+		void* memory = size >= 4096ul ? AllocateLargeBlock(size) : (size != 0ul ? @new(size) : null);
 		return (std.OpaqueBlock40_125*)memory;
 	}
 

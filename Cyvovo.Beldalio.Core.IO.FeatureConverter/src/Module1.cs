@@ -9,10 +9,10 @@ internal partial class Module1
 {
 	[DllImport("x", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "x"), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static extern bool spq(double p0, CompareOperator p1, double p2, double p3);
+	internal static extern bool CompareWithTolerance(double p0, CompareOperator p1, double p2, double p3);
 
 	[DllImport("x", SetLastError = true, CallingConvention = CallingConvention.Cdecl, EntryPoint = "x"), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int ssc(std.ios_base* p0, int p1, int p2);
+	internal static extern unsafe int SetStreamFlags(std.ios_base* p0, int p1, int p2);
 
 	internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.SpatialShapeAttributeEntryInfo* ConvertNetElementToSpatialShape(Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElement2FeatureEntry* a, Cyvovo.Beldalio.Core.IO.FeatureConverter.AttributeConversionDestinationType shapeType, Cyvovo.Beldalio.Core.IO.FeatureConverter.EqAttributeTypeIdWithValueExp* path, std.cx* convertFormat)
 	{
@@ -86,10 +86,10 @@ internal partial class Module1
 
 	/// <summary>
 	/// The allocators below all follow one pattern. The count limit is the largest value for which
-	/// count times element size still fits in 64 bits, and larger counts go to kcq before the
-	/// multiply can wrap. A byte size of 4096 or more goes through kcr. Any other non-zero size
+	/// count times element size still fits in 64 bits, and larger counts go to ThrowBadArrayNewLength before the
+	/// multiply can wrap. A byte size of 4096 or more goes through AllocateLargeBlock. Any other non-zero size
 	/// goes through new, and zero returns null without allocating. For example, a count of 512
-	/// needs 4096 bytes and takes the kcr path.
+	/// needs 4096 bytes and takes the AllocateLargeBlock path.
 	/// </summary>
 	internal static unsafe std.ahe* AllocateEntryPointers(std.ahw* a, ulong _Count)
 	{
@@ -97,10 +97,10 @@ internal partial class Module1
 		// element.
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (std.ahe*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.ahe*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.aht* AllocateEntries(std.ahy* a, ulong _Count)
@@ -108,10 +108,10 @@ internal partial class Module1
 		// The limit 576460752303423487 is ulong.MaxValue / 32, matching the 32-byte element.
 		if (_Count > 576460752303423487L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 32;
-		return (std.aht*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.aht*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void ReleaseListHead(std.Block16Slot113* a)
@@ -122,40 +122,40 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElement2FeatureEntry**)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElement2FeatureEntry**)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.ahf* AllocateFeatureEntries(std.ahq* a, ulong _Count)
 	{
 		if (_Count > 576460752303423487L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 32;
-		return (std.ahf*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.ahf*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.NativeBlock806* AllocateIdPointers(std.ahr* a, ulong _Count)
 	{
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (std.NativeBlock806*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.NativeBlock806*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElementAttribute** AllocateAttributePointers(std.ahs* a, ulong _Count)
 	{
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElementAttribute**)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElementAttribute**)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void ReleaseMapHead(std.aih* a)
@@ -171,7 +171,7 @@ internal partial class Module1
 		ulong num = (ulong)(*(long*)(void*)a);
 		if (num != 0)
 		{
-			mfa(num);
+			FreeAhhBlock(num);
 		}
 	}
 
@@ -336,10 +336,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (std.cp*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.cp*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.gk* AllocateGkNodes(std.aiv* a, ulong _Count)
@@ -347,16 +347,16 @@ internal partial class Module1
 		// The limit 768614336404564650 is ulong.MaxValue / 24.
 		if (_Count > 768614336404564650L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 24;
-		return (std.gk*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.gk*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool CompareCharStrings(sbyte* _Left, std.cx* _Right)
 	{
-		return jvs(_Right, _Left);
+		return EqualsCString(_Right, _Left);
 	}
 
 	internal static unsafe void ReleaseAiyEntry(std.Block16Slot105* a)
@@ -373,10 +373,10 @@ internal partial class Module1
 		// The limit 329406144173384850 is ulong.MaxValue / 56.
 		if (_Count > 329406144173384850L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 56;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.SimpleGeometry*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.SimpleGeometry*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void FreeClearGuardBlock(std.ain._Clear_guard* a)
@@ -384,7 +384,7 @@ internal partial class Module1
 		ulong num = (ulong)(*(long*)(void*)a);
 		if (num != 0)
 		{
-			mmn(num);
+			FreeAinBlock(num);
 		}
 	}
 
@@ -398,12 +398,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Calls ssc on the stream with the values 8192 and 12288 and returns the same stream, so the
+	/// Calls SetStreamFlags on the stream with the values 8192 and 12288 and returns the same stream, so the
 	/// call can be chained.
 	/// </summary>
 	internal static unsafe std.ios_base* SetStreamFormat(std.ios_base* _Iosbase)
 	{
-		ssc(_Iosbase, 8192, 12288);
+		SetStreamFlags(_Iosbase, 8192, 12288);
 		return _Iosbase;
 	}
 
@@ -432,8 +432,8 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int CompareRadii(Cyvovo.Beldalio.Core.IO.FeatureConverter.Alignment2SimpleAttributesEntry* A_0, double radius1, double radius2, double tolerrant)
 	{
-		bool flag = spq(radius1, CompareOperator.EqualTo, 0.0, tolerrant) ? true : false;
-		bool flag2 = spq(radius2, CompareOperator.EqualTo, 0.0, tolerrant) ? true : false;
+		bool flag = CompareWithTolerance(radius1, CompareOperator.EqualTo, 0.0, tolerrant) ? true : false;
+		bool flag2 = CompareWithTolerance(radius2, CompareOperator.EqualTo, 0.0, tolerrant) ? true : false;
 		// Both radii being near zero means both ends are straight, so they count as equal before
 		// any substitution takes place.
 		if (flag)
@@ -466,15 +466,15 @@ internal partial class Module1
 		}
 		// Less-than is tested first and equal-to second, so a pair that satisfies both under the
 		// tolerance resolves to -1. If no operator matches, the result falls back to 0.
-		if (spq(radius1, CompareOperator.LessThan, radius2, tolerrant))
+		if (CompareWithTolerance(radius1, CompareOperator.LessThan, radius2, tolerrant))
 		{
 			return -1;
 		}
-		if (spq(radius1, CompareOperator.EqualTo, radius2, tolerrant))
+		if (CompareWithTolerance(radius1, CompareOperator.EqualTo, radius2, tolerrant))
 		{
 			return 0;
 		}
-		return (!spq(radius1, CompareOperator.GreaterThan, radius2, tolerrant)) ? 0 : 1;
+		return (!CompareWithTolerance(radius1, CompareOperator.GreaterThan, radius2, tolerrant)) ? 0 : 1;
 	}
 
 	/// <summary>
@@ -584,10 +584,10 @@ internal partial class Module1
 		// The limit 230584300921369395 is ulong.MaxValue / 80.
 		if (_Count > 230584300921369395L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 80;
-		return (Quadri.Alignment.HorAlignmentElementData*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Quadri.Alignment.HorAlignmentElementData*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.ix* InitFeatureNode(std.ix* a, std.ib* _Pnode, std.ic* _Plist)
@@ -600,20 +600,20 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (std.cr*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.cr*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.ib* AllocateLfEntries(std.lf* a, ulong _Count)
 	{
 		if (_Count > 288230376151711743L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 64;
-		return (std.ib*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.ib*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void ReleaseLzEntry(std.Block16Slot121* a)
@@ -629,50 +629,50 @@ internal partial class Module1
 	{
 		if (_Count > 384307168202282325L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 48;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.Alignment2SimpleAttributesEntry.VerAlignmentPIDataEx*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.Alignment2SimpleAttributesEntry.VerAlignmentPIDataEx*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe Cyvovo.Beldalio.Core.IO.FeatureConverter.Alignment2SimpleAttributesEntry.HorAlignmentElementDataEx* AllocateHorAlignmentElementDataEx(std.ajt* a, ulong _Count)
 	{
 		if (_Count > 209622091746699450L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 88;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.Alignment2SimpleAttributesEntry.HorAlignmentElementDataEx*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.Alignment2SimpleAttributesEntry.HorAlignmentElementDataEx*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe Quadri.Alignment.VerAlignmentPIData* AllocateVerAlignmentPIData(std.aju* a, ulong _Count)
 	{
 		if (_Count > 768614336404564650L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 24;
-		return (Quadri.Alignment.VerAlignmentPIData*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Quadri.Alignment.VerAlignmentPIData*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe Quadri.Alignment.VerticalElementData* AllocateVerticalElementData(std.ajw* a, ulong _Count)
 	{
 		if (_Count > 256204778801521550L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 72;
-		return (Quadri.Alignment.VerticalElementData*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Quadri.Alignment.VerticalElementData*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.OpaqueBlock48_120* AllocateAkcEntries(std.akc* a, ulong _Count)
 	{
 		if (_Count > 384307168202282325L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 48;
-		return (std.OpaqueBlock48_120*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.OpaqueBlock48_120*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void FreeFoClearGuardBlock(std.fo._Clear_guard* a)
@@ -680,7 +680,7 @@ internal partial class Module1
 		ulong num = (ulong)(*(long*)(void*)a);
 		if (num != 0)
 		{
-			muf(num);
+			FreeFoBlock(num);
 		}
 	}
 
@@ -689,7 +689,7 @@ internal partial class Module1
 		ulong num = (ulong)(*(long*)(void*)a);
 		if (num != 0)
 		{
-			mud(num);
+			FreeAgmBlock(num);
 		}
 	}
 
@@ -697,10 +697,10 @@ internal partial class Module1
 	{
 		if (_Count > 2305843009213693951L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 8;
-		return (std.ajg*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.ajg*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void ReleaseAkoEntry(std.Block16Slot123* a)
@@ -721,10 +721,10 @@ internal partial class Module1
 	{
 		if (_Count > 288230376151711743L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 64;
-		return (std.ajs*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.ajs*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void FreeAkrEntry(std.akr* a)
@@ -736,10 +736,10 @@ internal partial class Module1
 	{
 		if (_Count > 768614336404564650L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 24;
-		return (std.agq*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.agq*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static double AbsoluteValue(double _Xx)
@@ -866,20 +866,20 @@ internal partial class Module1
 	{
 		if (_Count > 461168601842738790L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 40;
-		return (std.all*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.all*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.aln* AllocateAlnEntries(std.alq* a, ulong _Count)
 	{
 		if (_Count > 461168601842738790L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 40;
-		return (std.aln*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.aln*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void FreeAlvEntry(std.alv* a)
@@ -916,10 +916,10 @@ internal partial class Module1
 	{
 		if (_Count > 144115188075855871L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 128;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.AssocInfoCommonKeyValue.KeyValueInfo*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.AssocInfoCommonKeyValue.KeyValueInfo*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static void InitSqrtTwoScale()
@@ -1008,20 +1008,20 @@ internal partial class Module1
 	{
 		if (_Count > 768614336404564650L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 24;
-		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.CommonValueForUnconvertedParent.ConversionInfor*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (Cyvovo.Beldalio.Core.IO.FeatureConverter.CommonValueForUnconvertedParent.ConversionInfor*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe std.OpaqueBlock48_126* AllocateAmnEntries(std.amq* a, ulong _Count)
 	{
 		if (_Count > 384307168202282325L)
 		{
-			kcq();
+			ThrowBadArrayNewLength();
 		}
 		ulong num = _Count * 48;
-		return (std.OpaqueBlock48_126*)(void*)((num >= 4096) ? kcr(num) : ((num != 0) ? @new(num) : ((void*)0)));
+		return (std.OpaqueBlock48_126*)(void*)((num >= 4096) ? AllocateLargeBlock(num) : ((num != 0) ? @new(num) : ((void*)0)));
 	}
 
 	internal static unsafe void FreeAmuEntry(std.amu* a)

@@ -14,16 +14,16 @@ namespace Cyvovo
 						{
 							// The limit is the largest count whose 24-byte total still fits in a
 							// ulong, so the multiplication below cannot wrap. Larger requests go
-							// to kcq instead of producing a short buffer.
-							if (_Count > 768614336404564650ul) kcq();
+							// to ThrowBadArrayNewLength instead of producing a short buffer.
+							if (_Count > 768614336404564650ul) ThrowBadArrayNewLength();
 							// Example: 200 elements need 4800 bytes, which takes the large-block
-							// path through kcr.
+							// path through AllocateLargeBlock.
 							ulong b = _Count * 24ul;
 							void* c;
-							// Requests of 4096 bytes or more go through kcr and smaller ones
+							// Requests of 4096 bytes or more go through AllocateLargeBlock and smaller ones
 							// through @new, so the matching free must follow the same size split.
 							// A zero-byte request allocates nothing and returns null.
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.hy*)c;
@@ -50,7 +50,7 @@ namespace Cyvovo
 							// The guard holds a single pointer in its first field. A zero value
 							// means nothing is pending, so the release call is skipped.
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) jwk(b);
+							if (b != 0ul) FreeLyBlock(b);
 							return;
 						}
 						/// <summary>
@@ -64,12 +64,12 @@ namespace Cyvovo
 						internal static unsafe std.cu* AllocatePointerArray(std.ms* a, ulong _Count)
 						{
 							// The bound is the largest count that can be multiplied by 8 without
-							// overflow. The same size rules apply: kcr from 4096 bytes upward,
+							// overflow. The same size rules apply: AllocateLargeBlock from 4096 bytes upward,
 							// @new below that, and null for zero.
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.cu*)c;
@@ -106,25 +106,25 @@ namespace Cyvovo
 						internal static unsafe void FreeOiBuffer(std.oi* a)
 						{
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) jvt(b);
+							if (b != 0ul) FreeOiBlock(b);
 							return;
 						}
 						internal static unsafe std.mu* AllocateMuArray24(std.mt* a, ulong _Count)
 						{
-							if (_Count > 768614336404564650ul) kcq();
+							if (_Count > 768614336404564650ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 24ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.mu*)c;
 						}
 						internal static unsafe JScriptExpression** AllocateExpressionPointers(std.mr* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (JScriptExpression**)c;
@@ -182,11 +182,11 @@ namespace Cyvovo
 						internal static unsafe char* AllocateWideChars(std.hx* a, ulong _Count)
 						{
 							// This bound is half the ulong range because each wide character takes
-							// 2 bytes. Example: 3000 chars need 6000 bytes and go to kcr.
-							if (_Count > 9223372036854775807ul) kcq();
+							// 2 bytes. Example: 3000 chars need 6000 bytes and go to AllocateLargeBlock.
+							if (_Count > 9223372036854775807ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 2ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (char*)c;
@@ -241,31 +241,31 @@ namespace Cyvovo
 						{
 							// A null stored pointer means the guard has nothing to release.
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) kdj(b);
+							if (b != 0ul) FreeSmBlock(b);
 							return;
 						}
 						internal static unsafe void ReleaseSnClearGuard(std.sn._Clear_guard* a)
 						{
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) kdg(b);
+							if (b != 0ul) FreeSnBlock(b);
 							return;
 						}
 						internal static unsafe std.sf* AllocateTfPointers(std.tf* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.sf*)c;
 						}
 						internal static unsafe std.sg* AllocateTgPointers(std.tg* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.sg*)c;
@@ -275,10 +275,10 @@ namespace Cyvovo
 							// The bound is the largest count whose 48-byte total fits in a ulong.
 							// Below 4096 bytes the block comes from @new, and a zero count returns
 							// null.
-							if (_Count > 384307168202282325ul) kcq();
+							if (_Count > 384307168202282325ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 48ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.sy*)c;
@@ -286,12 +286,12 @@ namespace Cyvovo
 						internal static unsafe std.tb* AllocateTbArray112(std.ta* a, ulong _Count)
 						{
 							// The bound is the largest count whose 112-byte total fits in a ulong.
-							// Example: 37 elements need 4144 bytes, which crosses into the kcr
+							// Example: 37 elements need 4144 bytes, which crosses into the AllocateLargeBlock
 							// path.
-							if (_Count > 164703072086692425ul) kcq();
+							if (_Count > 164703072086692425ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 112ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.tb*)c;
@@ -360,10 +360,10 @@ namespace Cyvovo
 						}
 						internal static unsafe std.ua* AllocateUmPointers(std.um* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.ua*)c;
@@ -373,10 +373,10 @@ namespace Cyvovo
 							// The bound is the largest count whose 56-byte total fits in a ulong.
 							// The threshold and the zero-count behaviour match the other
 							// allocators.
-							if (_Count > 329406144173384850ul) kcq();
+							if (_Count > 329406144173384850ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 56ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.ui*)c;
@@ -388,7 +388,7 @@ namespace Cyvovo
 						internal static unsafe void ReleaseUcClearGuard(std.uc._Clear_guard* a)
 						{
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) kil(b);
+							if (b != 0ul) FreeUcBlock(b);
 							return;
 						}
 						internal static unsafe void ReleaseVbWrapper(std.NativeBlock33* a)
@@ -398,7 +398,7 @@ namespace Cyvovo
 						}
 						internal static unsafe void ReleaseVdHandle(global::msclr.interop.details.vd* a)
 						{
-							sjk(*(long*)a);
+							FreeInteropBuffer(*(long*)a);
 							return;
 						}
 						internal static unsafe void ReleaseVgWrapper(std.vg* a)
@@ -419,25 +419,25 @@ namespace Cyvovo
 						internal static unsafe void ReleaseVaClearGuard(std.va._Clear_guard* a)
 						{
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) kka(b);
+							if (b != 0ul) FreeVaBlock(b);
 							return;
 						}
 						internal static unsafe std.uw* AllocateVoPointers(std.vo* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.uw*)c;
 						}
 						internal static unsafe std.vm* AllocateViArray48(std.vi* a, ulong _Count)
 						{
-							if (_Count > 384307168202282325ul) kcq();
+							if (_Count > 384307168202282325ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 48ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.vm*)c;
@@ -449,11 +449,11 @@ namespace Cyvovo
 						internal static unsafe std.dq* AllocateVkArray32(std.vk* a, ulong _Count)
 						{
 							// The bound is the largest count whose 32-byte total fits in a ulong.
-							// Exactly 128 elements make 4096 bytes and already take the kcr path.
-							if (_Count > 576460752303423487ul) kcq();
+							// Exactly 128 elements make 4096 bytes and already take the AllocateLargeBlock path.
+							if (_Count > 576460752303423487ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 32ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.dq*)c;
@@ -481,21 +481,21 @@ namespace Cyvovo
 						internal static unsafe int* AllocateWpInts(std.wp* a, ulong _Count)
 						{
 							// The bound is the largest count whose 4-byte total fits in a ulong.
-							// 1024 ints make 4096 bytes and go to kcr.
-							if (_Count > 4611686018427387903ul) kcq();
+							// 1024 ints make 4096 bytes and go to AllocateLargeBlock.
+							if (_Count > 4611686018427387903ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 4ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (int*)c;
 						}
 						internal static unsafe nvdb.GenericSet** AllocateWqGenericSets(std.wq* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (nvdb.GenericSet**)c;
@@ -789,7 +789,7 @@ namespace Cyvovo
 						}
 						internal static unsafe void ReleaseVeHandle(global::msclr.interop.details.ve* a)
 						{
-							sjk(*(long*)a);
+							FreeInteropBuffer(*(long*)a);
 							return;
 						}
 						internal static unsafe void ReleaseZaWrapper(std.za* a)
@@ -897,10 +897,10 @@ namespace Cyvovo
 						}
 						internal static unsafe ShapeAttributeExpression** AllocateZhShapeExpressions(std.zh* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (ShapeAttributeExpression**)c;
@@ -916,20 +916,20 @@ namespace Cyvovo
 						}
 						internal static unsafe std.yb* AllocateZtPointers(std.zt* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.yb*)c;
 						}
 						internal static unsafe std.yc* AllocateZvPointers(std.zv* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.yc*)c;
@@ -938,10 +938,10 @@ namespace Cyvovo
 						{
 							// The bound is the largest count whose 72-byte total fits in a ulong,
 							// which keeps the multiply from wrapping.
-							if (_Count > 256204778801521550ul) kcq();
+							if (_Count > 256204778801521550ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 72ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.zq*)c;
@@ -949,10 +949,10 @@ namespace Cyvovo
 						internal static unsafe std.zo* AllocateZwArray40(std.zw* a, ulong _Count)
 						{
 							// The bound is the largest count whose 40-byte total fits in a ulong.
-							if (_Count > 461168601842738790ul) kcq();
+							if (_Count > 461168601842738790ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 40ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.zo*)c;
@@ -960,7 +960,7 @@ namespace Cyvovo
 						[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 						internal static unsafe bool IsCxEqualToString(std.cx* _Left, sbyte* _Right)
 						{
-							return jvs(_Left, _Right);
+							return EqualsCString(_Left, _Right);
 						}
 						internal static unsafe void ReleaseAalWrapper(std.Block16Slot124* a)
 						{
@@ -977,30 +977,30 @@ namespace Cyvovo
 						}
 						internal static unsafe nvdb.TaskTypeSet** AllocateTaskTypeSets(std.yw* a, ulong _Count)
 						{
-							if (_Count > 2305843009213693951ul) kcq();
+							if (_Count > 2305843009213693951ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 8ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (nvdb.TaskTypeSet**)c;
 						}
 						internal static unsafe std.OpaqueBlock32_118* AllocateZnArray32(std.zn* a, ulong _Count)
 						{
-							if (_Count > 576460752303423487ul) kcq();
+							if (_Count > 576460752303423487ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 32ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.OpaqueBlock32_118*)c;
 						}
 						internal static unsafe std.cx* AllocateHvArray32(std.hv* a, ulong _Count)
 						{
-							if (_Count > 576460752303423487ul) kcq();
+							if (_Count > 576460752303423487ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 32ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.cx*)c;
@@ -1008,7 +1008,7 @@ namespace Cyvovo
 						internal static unsafe void ReleaseYqClearGuard(std.yq._Clear_guard* a)
 						{
 							ulong b = (ulong)(*(long*)a);
-							if (b != 0ul) kyu(b);
+							if (b != 0ul) FreeYqBlock(b);
 							return;
 						}
 						internal static unsafe void ReleaseAbeWrapper(std.abe* a)
@@ -1018,20 +1018,20 @@ namespace Cyvovo
 						}
 						internal static unsafe std.zy* AllocateZgArray56(std.zg* a, ulong _Count)
 						{
-							if (_Count > 329406144173384850ul) kcq();
+							if (_Count > 329406144173384850ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 56ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.zy*)c;
 						}
 						internal static unsafe std.OpaqueBlock40_122* AllocateZjArray40(std.zj* a, ulong _Count)
 						{
-							if (_Count > 461168601842738790ul) kcq();
+							if (_Count > 461168601842738790ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 40ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.OpaqueBlock40_122*)c;
@@ -1039,10 +1039,10 @@ namespace Cyvovo
 						internal static unsafe std.OpaqueBlock88_121* AllocateZlArray88(std.zl* a, ulong _Count)
 						{
 							// The bound is the largest count whose 88-byte total fits in a ulong.
-							if (_Count > 209622091746699450ul) kcq();
+							if (_Count > 209622091746699450ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 88ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.OpaqueBlock88_121*)c;
@@ -1064,10 +1064,10 @@ namespace Cyvovo
 						}
 						internal static unsafe std.abc* AllocateAbnArray48(std.abn* a, ulong _Count)
 						{
-							if (_Count > 384307168202282325ul) kcq();
+							if (_Count > 384307168202282325ul) ThrowBadArrayNewLength();
 							ulong b = _Count * 48ul;
 							void* c;
-							if (b >= 4096ul) c = kcr(b);
+							if (b >= 4096ul) c = AllocateLargeBlock(b);
 							else if (b != 0ul) c = @new(b);
 							else c = default;
 							return (std.abc*)c;

@@ -10,27 +10,27 @@ internal partial class Module1
     internal static unsafe double frd;
     internal static unsafe void nge(global::boost.ank* p0) { throw new System.NotSupportedException("nge"); }
     internal static unsafe void kca(ulong p0) => global::Module1.FreeBlock((void*)p0);
-    internal static unsafe void nhd(global::boost.anl* p0, global::std.NativeStdString* p1, global::boost.iterator_range_detail.range_tag p2) { throw new System.NotSupportedException("nhd"); }
+    internal static unsafe void ConstructIteratorRange(global::boost.anl* p0, global::std.NativeStdString* p1, global::boost.iterator_range_detail.range_tag p2) { throw new System.NotSupportedException("ConstructIteratorRange"); }
     internal static unsafe global::boost.mpl.adc* emx;
     internal static unsafe bool nhj(global::boost.algorithm.ang* p0, global::boost.algorithm.ang* p1) { throw new System.NotSupportedException("nhj"); }
     internal static unsafe void ngm(global::boost.algorithm.detail.ack* p0, global::boost.anl* p1, global::std.ie p2, global::std.ie p3) { throw new System.NotSupportedException("ngm"); }
     internal static unsafe double frt;
-    internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* nrb(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* p0) { throw new System.NotSupportedException("nrb"); }
-    internal static unsafe void nrd(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* p0) { throw new System.NotSupportedException("nrd"); }
+    internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* ConstructFeature2RefLinkTable(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* p0) { throw new System.NotSupportedException("ConstructFeature2RefLinkTable"); }
+    internal static unsafe void DestructFeature2RefLinkTable(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Feature2RefLink.Feature2RefLinkTable* p0) { throw new System.NotSupportedException("DestructFeature2RefLinkTable"); }
     internal static unsafe double fsm;
     internal static unsafe void nim(global::std.anr* p0) { throw new System.NotSupportedException("nim"); }
     internal static unsafe double fst;
     internal static unsafe void njp(global::std.Block16Slot95* p0, global::std.aol* p1) { throw new System.NotSupportedException("njp"); }
     internal static unsafe void njj(global::std.ant* p0) { throw new System.NotSupportedException("njj"); }
-    internal static unsafe void kcq() { throw new System.OverflowException("bad array new length"); }
-    internal static unsafe void* kcr(ulong p0) => global::Module1.@new(p0);
+    internal static unsafe void ThrowBadArrayNewLength() { throw new System.OverflowException("bad array new length"); }
+    internal static unsafe void* AllocateLargeBlock(ulong p0) => global::Module1.@new(p0);
     internal static unsafe void nki(global::std.aot* p0) { throw new System.NotSupportedException("nki"); }
     internal static unsafe double ftc;
     internal static unsafe void nlj(global::std.apg* p0) { throw new System.NotSupportedException("nlj"); }
     internal static unsafe double ftj;
     internal static unsafe double ftp;
     internal static unsafe void nnf(global::std.Block16Slot60* p0, global::std.apu* p1) { throw new System.NotSupportedException("nnf"); }
-    internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** nnl(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** p0, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** p1, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** p2, global::std.hd* p3) { throw new System.NotSupportedException("nnl"); }
+    internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** UninitializedCopyShapeValues(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** p0, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** p1, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ShapeValue** p2, global::std.hd* p3) { throw new System.NotSupportedException("UninitializedCopyShapeValues"); }
     internal static unsafe void nnq(global::std.apz* p0) { throw new System.NotSupportedException("nnq"); }
     internal static unsafe double fwt;
     internal static unsafe void npq(global::std.Block16Slot79* p0, global::std.aqq* p1) { throw new System.NotSupportedException("npq"); }
@@ -46,7 +46,7 @@ internal partial class Module1
     internal static unsafe void nsy(global::std.ary* p0) { throw new System.NotSupportedException("nsy"); }
     internal static unsafe void nti(global::std.asg* p0, long p1) { throw new System.NotSupportedException("nti"); }
     internal static unsafe void ntq(global::std.asl* p0) { throw new System.NotSupportedException("ntq"); }
-    internal static unsafe void nsw(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeArvBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe double fyk;
     internal static unsafe void nus(global::std.Block16Slot93* p0, global::std.asv* p1) { throw new System.NotSupportedException("nus"); }
     internal static unsafe void nuy(global::std.asy* p0) { throw new System.NotSupportedException("nuy"); }
@@ -62,11 +62,11 @@ internal partial class Module1
     internal static unsafe double gab;
     internal static unsafe void nzo(global::std.aul* p0) { throw new System.NotSupportedException("nzo"); }
     internal static unsafe void nzr(global::std.aum* p0) { throw new System.NotSupportedException("nzr"); }
-    internal static unsafe void nzm(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAuhBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void oaz(global::std.avc* p0) { throw new System.NotSupportedException("oaz"); }
     internal static unsafe void obm(global::std.avj* p0, long p1) { throw new System.NotSupportedException("obm"); }
     internal static unsafe void obt(global::std.avo* p0) { throw new System.NotSupportedException("obt"); }
-    internal static unsafe void oax(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAvaBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe double gba;
     internal static unsafe void ofe(global::std.Block16Slot91* p0, global::std.awx* p1) { throw new System.NotSupportedException("ofe"); }
     internal static unsafe void odq(global::std.awi* p0) { throw new System.NotSupportedException("odq"); }
@@ -152,10 +152,10 @@ internal partial class Module1
     internal static unsafe void szm(global::std.boh* p0, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.EqAttributeTypeIdWithValueExp** p1, global::std._Container_base0* p2) { throw new System.NotSupportedException("szm"); }
     internal static unsafe void qgz(global::std.di* p0, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.EqAttributeTypeIdWithValueExp** p1) { throw new System.NotSupportedException("qgz"); }
     internal static unsafe void qij(global::std.bou* p0, long p1) { throw new System.NotSupportedException("qij"); }
-    internal static unsafe bool jvs(global::std.cx* p0, sbyte* p1) { throw new System.NotSupportedException("jvs"); }
+    internal static unsafe bool EqualsCString(global::std.cx* p0, sbyte* p1) { throw new System.NotSupportedException("EqualsCString"); }
     internal static unsafe void qjc(global::std.bpe* p0) { throw new System.NotSupportedException("qjc"); }
-    internal static unsafe void qjm(ulong p0) => global::Module1.FreeBlock((void*)p0);
-    internal static unsafe void qjl(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeBnsBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeBnuBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void szs(ulong p0, uint p1) { throw new System.NotSupportedException("szs"); }
     internal static unsafe double hkw;
     internal static unsafe void qne(global::std.Block16Slot81* p0, global::std.bpx* p1) { throw new System.NotSupportedException("qne"); }
@@ -179,7 +179,7 @@ internal partial class Module1
     internal static unsafe void quu(global::std.yy* p0) { throw new System.NotSupportedException("quu"); }
     internal static unsafe void ktc(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe long qwg(global::std.bre* p0) { throw new System.NotSupportedException("qwg"); }
-    internal static unsafe void svb(global::Cyvovo.Core.LinkExtent* p0, int p1, double p2, double p3) { throw new System.NotSupportedException("svb"); }
+    internal static unsafe void ConstructLinkExtent(global::Cyvovo.Core.LinkExtent* p0, int p1, double p2, double p3) { throw new System.NotSupportedException("ConstructLinkExtent"); }
     internal static unsafe void qyj(global::std.brt* p0) { throw new System.NotSupportedException("qyj"); }
     internal static unsafe double htb;
     internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* ozw(global::std.cx* p0, global::ExpressionPool* p1) { throw new System.NotSupportedException("ozw"); }
@@ -196,7 +196,7 @@ internal partial class Module1
     internal static unsafe void rew(global::std.NativeBlock11* p0) { throw new System.NotSupportedException("rew"); }
     internal static unsafe long rfm(global::std.btt* p0) { throw new System.NotSupportedException("rfm"); }
     internal static unsafe void rgd(global::std.bua* p0) { throw new System.NotSupportedException("rgd"); }
-    internal static unsafe void rey(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeSpatialHandleBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void rgy(global::std.buj* p0) { throw new System.NotSupportedException("rgy"); }
     internal static unsafe double ici;
     internal static unsafe void rik(global::std.Block16Slot84* p0, global::std.bux* p1) { throw new System.NotSupportedException("rik"); }
@@ -204,9 +204,9 @@ internal partial class Module1
     internal static unsafe void lfg(global::std.abt* p0) { throw new System.NotSupportedException("lfg"); }
     internal static unsafe void lff(global::std.abr* p0) { throw new System.NotSupportedException("lff"); }
     internal static unsafe double idf;
-    internal static unsafe bool rkd(global::SurfaceSet* p0, global::SurfaceSet* p1, global::SurfaceTypeSet* p2, global::nvdb.FeatureSet* p3, global::nvdb.FeatureSet* p4, global::nvdb.ObjectPool* p5, bool p6, void* p7, int p8, global::nvdb.Project* p9) { throw new System.NotSupportedException("rkd"); }
+    internal static unsafe bool CopySurfaceFeature(global::SurfaceSet* p0, global::SurfaceSet* p1, global::SurfaceTypeSet* p2, global::nvdb.FeatureSet* p3, global::nvdb.FeatureSet* p4, global::nvdb.ObjectPool* p5, bool p6, void* p7, int p8, global::nvdb.Project* p9) { throw new System.NotSupportedException("CopySurfaceFeature"); }
     internal static unsafe void rmh(global::std.Block16Slot54* p0, global::std.bvy* p1) { throw new System.NotSupportedException("rmh"); }
-    internal static unsafe bool wrj(global::SurfaceSet* p0, global::CurveSet* p1, global::CurveTypeSet* p2, bool p3, global::nvdb.FeatureSet* p4, global::nvdb.FeatureSet* p5, global::nvdb.ObjectPool* p6, bool p7, void* p8, int p9, global::nvdb.Project* p10) { throw new System.NotSupportedException("wrj"); }
+    internal static unsafe bool CopyCurveFeature(global::SurfaceSet* p0, global::CurveSet* p1, global::CurveTypeSet* p2, bool p3, global::nvdb.FeatureSet* p4, global::nvdb.FeatureSet* p5, global::nvdb.ObjectPool* p6, bool p7, void* p8, int p9, global::nvdb.Project* p10) { throw new System.NotSupportedException("CopyCurveFeature"); }
     internal static unsafe void rlx(global::std.NativeBlock39* p0) { throw new System.NotSupportedException("rlx"); }
     internal static unsafe void rna(global::std.bwg* p0) { throw new System.NotSupportedException("rna"); }
     internal static unsafe void mgh(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.NetElement2FeatureEntry* p0, global::nvdb.NetElementSet* p1, global::nvdb.NetElementIdConversionSet* p2, global::nvdb.FeatureSet* p3, global::nvdb.FeatureTypeSet* p4, global::cw* p5, global::std.ahg* p6) { throw new System.NotSupportedException("mgh"); }
@@ -216,7 +216,7 @@ internal partial class Module1
     internal static unsafe void mfq(global::std.NativeBlock38* p0) { throw new System.NotSupportedException("mfq"); }
     internal static unsafe void mfs(global::std.NativeBlock43* p0) { throw new System.NotSupportedException("mfs"); }
     internal static unsafe void mft(global::std.NativeBlock03* p0) { throw new System.NotSupportedException("mft"); }
-    internal static unsafe void mfa(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAhhBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe double Sqrt2Scale3;
     internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.SimpleGeometry* jar(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.SimpleGeometry* p0) { throw new System.NotSupportedException("jar"); }
     internal static unsafe global::Cyvovo.Beldalio.Core.IO.FeatureConverter.AlignmentRelatedObject* jau(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.AlignmentRelatedObject* p0) { throw new System.NotSupportedException("jau"); }
@@ -225,7 +225,7 @@ internal partial class Module1
     internal static unsafe void mkz(global::std.air* p0) { throw new System.NotSupportedException("mkz"); }
     internal static unsafe void mls(global::std.aiv* p0, global::std.gk* p1) { throw new System.NotSupportedException("mls"); }
     internal static unsafe void mmj(global::std.aja* p0) { throw new System.NotSupportedException("mmj"); }
-    internal static unsafe void mmn(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAinBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe double Sqrt2Scale4;
     internal static unsafe void msn(global::std.Block16Slot49* p0, global::std.akc* p1) { throw new System.NotSupportedException("msn"); }
     internal static unsafe void mqr(global::std.ajo* p0) { throw new System.NotSupportedException("mqr"); }
@@ -237,8 +237,8 @@ internal partial class Module1
     internal static unsafe void mrc(global::std.hh* p0) { throw new System.NotSupportedException("mrc"); }
     internal static unsafe void mrf(global::std.ajn* p0) { throw new System.NotSupportedException("mrf"); }
     internal static unsafe void mtu(global::std.aki* p0) { throw new System.NotSupportedException("mtu"); }
-    internal static unsafe void muf(ulong p0) => global::Module1.FreeBlock((void*)p0);
-    internal static unsafe void mud(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeFoBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAgmBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void mvn(global::std.akq* p0) { throw new System.NotSupportedException("mvn"); }
     internal static unsafe global::std.ajs* mvs(global::std.ajs* p0, global::std.ajs* p1, global::std.ajs* p2, global::std.akf* p3) { throw new System.NotSupportedException("mvs"); }
     internal static unsafe double Sqrt2Scale5;
@@ -256,21 +256,21 @@ internal partial class Module1
     internal static unsafe void neb(global::std.akk* p0) { throw new System.NotSupportedException("neb"); }
     internal static unsafe void nee(global::std.agn* p0) { throw new System.NotSupportedException("nee"); }
     internal static unsafe void ogh(global::std.axo* p0) { throw new System.NotSupportedException("ogh"); }
-    internal static unsafe void odc(ulong p0) => global::Module1.FreeBlock((void*)p0);
-    internal static unsafe void ocz(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAvxBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAvyBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe double SqrtTwoPrimary;
     internal static unsafe double SqrtTwoSecondary;
     internal static unsafe void okm(global::std.ayw* p0) { throw new System.NotSupportedException("okm"); }
     internal static unsafe void okp(global::std.ayx* p0) { throw new System.NotSupportedException("okp"); }
     internal static unsafe void okr(global::std.ayy* p0) { throw new System.NotSupportedException("okr"); }
     internal static unsafe void oku(global::std.ayz* p0) { throw new System.NotSupportedException("oku"); }
-    internal static unsafe void okd(ulong p0) => global::Module1.FreeBlock((void*)p0);
-    internal static unsafe void oka(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAymBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeAynBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void onl(global::std.NativeBlock30* p0) { throw new System.NotSupportedException("onl"); }
     internal static unsafe void jjw(global::std.NativeBlock49* p0) { throw new System.NotSupportedException("jjw"); }
     internal static unsafe void oir(long p0, long p1) { throw new System.NotSupportedException("oir"); }
     internal static unsafe void oro(global::std.NativeBlock17* p0) { throw new System.NotSupportedException("oro"); }
-    internal static unsafe void onk(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeBazBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void oqk(global::std.bat* p0, global::std._Node_base* p1) { throw new System.NotSupportedException("oqk"); }
     internal static unsafe double SqrtTwoTertiary;
     internal static unsafe void owi(global::std.Block16Slot90* p0, global::std.bbv* p1) { throw new System.NotSupportedException("owi"); }
@@ -279,19 +279,19 @@ internal partial class Module1
     internal static unsafe void owt(global::std.bbz* p0) { throw new System.NotSupportedException("owt"); }
     internal static unsafe void sxj(global::nvdb.Value* p0) { throw new System.NotSupportedException("sxj"); }
     internal static unsafe double SqrtTwoQuaternary;
-    internal static unsafe global::nvdb.IntegerValue* smc(global::nvdb.IntegerValue* p0) { throw new System.NotSupportedException("smc"); }
-    internal static unsafe global::nvdb.WstringValue* son(global::nvdb.WstringValue* p0) { throw new System.NotSupportedException("son"); }
-    internal static unsafe global::nvdb.StringValue* slv(global::nvdb.StringValue* p0) { throw new System.NotSupportedException("slv"); }
-    internal static unsafe global::nvdb.CharValue* swy(global::nvdb.CharValue* p0) { throw new System.NotSupportedException("swy"); }
-    internal static unsafe global::nvdb.BoolValue* smh(global::nvdb.BoolValue* p0) { throw new System.NotSupportedException("smh"); }
-    internal static unsafe global::nvdb.DoubleValue* smf(global::nvdb.DoubleValue* p0) { throw new System.NotSupportedException("smf"); }
-    internal static unsafe global::nvdb.TimeValue* sps(global::nvdb.TimeValue* p0) { throw new System.NotSupportedException("sps"); }
-    internal static unsafe global::nvdb.DateValue* sma(global::nvdb.DateValue* p0) { throw new System.NotSupportedException("sma"); }
-    internal static unsafe global::nvdb.ShortDateValue* swx(global::nvdb.ShortDateValue* p0) { throw new System.NotSupportedException("swx"); }
-    internal static unsafe global::nvdb.DateTimeValue* smu(global::nvdb.DateTimeValue* p0) { throw new System.NotSupportedException("smu"); }
+    internal static unsafe global::nvdb.IntegerValue* ConstructIntegerValue(global::nvdb.IntegerValue* p0) { throw new System.NotSupportedException("ConstructIntegerValue"); }
+    internal static unsafe global::nvdb.WstringValue* ConstructWstringValue(global::nvdb.WstringValue* p0) { throw new System.NotSupportedException("ConstructWstringValue"); }
+    internal static unsafe global::nvdb.StringValue* ConstructStringValue(global::nvdb.StringValue* p0) { throw new System.NotSupportedException("ConstructStringValue"); }
+    internal static unsafe global::nvdb.CharValue* ConstructCharValue(global::nvdb.CharValue* p0) { throw new System.NotSupportedException("ConstructCharValue"); }
+    internal static unsafe global::nvdb.BoolValue* ConstructBoolValue(global::nvdb.BoolValue* p0) { throw new System.NotSupportedException("ConstructBoolValue"); }
+    internal static unsafe global::nvdb.DoubleValue* ConstructDoubleValue(global::nvdb.DoubleValue* p0) { throw new System.NotSupportedException("ConstructDoubleValue"); }
+    internal static unsafe global::nvdb.TimeValue* ConstructTimeValue(global::nvdb.TimeValue* p0) { throw new System.NotSupportedException("ConstructTimeValue"); }
+    internal static unsafe global::nvdb.DateValue* ConstructDateValue(global::nvdb.DateValue* p0) { throw new System.NotSupportedException("ConstructDateValue"); }
+    internal static unsafe global::nvdb.ShortDateValue* ConstructShortDateValue(global::nvdb.ShortDateValue* p0) { throw new System.NotSupportedException("ConstructShortDateValue"); }
+    internal static unsafe global::nvdb.DateTimeValue* ConstructDateTimeValue(global::nvdb.DateTimeValue* p0) { throw new System.NotSupportedException("ConstructDateTimeValue"); }
     internal static unsafe void oyj(global::std.NativeBlock28* p0) { throw new System.NotSupportedException("oyj"); }
-    internal static unsafe void sxp(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* p0) { throw new System.NotSupportedException("sxp"); }
-    internal static unsafe void sxm(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* p0, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* p1) { throw new System.NotSupportedException("sxm"); }
+    internal static unsafe void DestroyExpression(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* p0) { throw new System.NotSupportedException("DestroyExpression"); }
+    internal static unsafe void AssignExpression(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* p0, global::Cyvovo.Beldalio.Core.IO.FeatureConverter.Expression* p1) { throw new System.NotSupportedException("AssignExpression"); }
     internal static unsafe double SqrtTwoSenary;
     internal static unsafe void pbp(global::std.Block16Slot78* p0, global::std.bdd* p1) { throw new System.NotSupportedException("pbp"); }
     internal static unsafe void pbf(global::std.bcv* p0) { throw new System.NotSupportedException("pbf"); }
@@ -317,8 +317,8 @@ internal partial class Module1
     internal static unsafe global::nvdb.Value* rxz(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ValueConverter* p0, sbyte* p1, sbyte* p2) { throw new System.NotSupportedException("rxz"); }
     internal static unsafe global::nvdb.Value* rya(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ValueConverter* p0, sbyte* p1, sbyte* p2) { throw new System.NotSupportedException("rya"); }
     internal static unsafe double Sqrt2Scale7;
-    internal static unsafe global::nvdb.Project* qlw(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ConversionTable* p0) { throw new System.NotSupportedException("qlw"); }
-    internal static unsafe global::nvdb.Project* qlx(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ConversionTable* p0) { throw new System.NotSupportedException("qlx"); }
+    internal static unsafe global::nvdb.Project* GetSourceProject(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ConversionTable* p0) { throw new System.NotSupportedException("GetSourceProject"); }
+    internal static unsafe global::nvdb.Project* GetDestinationProject(global::Cyvovo.Beldalio.Core.IO.FeatureConverter.ConversionTable* p0) { throw new System.NotSupportedException("GetDestinationProject"); }
     internal static unsafe double frb;
     internal static unsafe double frr;
     internal static unsafe double fsk;
@@ -348,7 +348,7 @@ internal partial class Module1
     internal static unsafe double hku;
     internal static unsafe double hnb;
     internal static unsafe double hom;
-    internal static unsafe void svb(global::Cyvovo.Core.LinkExtent* p0, int p1, double p2) { throw new System.NotSupportedException("svb"); }
+    internal static unsafe void ConstructLinkExtent(global::Cyvovo.Core.LinkExtent* p0, int p1, double p2) { throw new System.NotSupportedException("ConstructLinkExtent"); }
     internal static unsafe double hsz;
     internal static unsafe double hus;
     internal static unsafe double hwm;
@@ -381,15 +381,15 @@ namespace Cyvovo.Beldalio.Core.IO.FeatureConverter
 {
 internal partial class Module1
 {
-    internal static unsafe void kcq() { throw new System.OverflowException("bad array new length"); }
-    internal static unsafe void* kcr(ulong p0) => global::Module1.@new(p0);
+    internal static unsafe void ThrowBadArrayNewLength() { throw new System.OverflowException("bad array new length"); }
+    internal static unsafe void* AllocateLargeBlock(ulong p0) => global::Module1.@new(p0);
     internal static unsafe void* @new(ulong p0) => global::Module1.@new(p0);
     internal static unsafe void jxi(global::std.mt* p0, long p1) { throw new System.NotSupportedException("jxi"); }
-    internal static unsafe void jwk(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeLyBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void juy(global::std.me* p0) { throw new System.NotSupportedException("juy"); }
     internal static unsafe void juz(global::std.mf* p0) { throw new System.NotSupportedException("juz"); }
     internal static unsafe void jzm(global::std.og* p0) { throw new System.NotSupportedException("jzm"); }
-    internal static unsafe void jvt(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeOiBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void jzg(global::std.oe* p0) { throw new System.NotSupportedException("jzg"); }
     internal static unsafe void kbm(global::std.dq* p0) { throw new System.NotSupportedException("kbm"); }
     internal static unsafe void kbe(global::std.dq* p0, global::std.dq* p1) { throw new System.NotSupportedException("kbe"); }
@@ -399,18 +399,18 @@ internal partial class Module1
     internal static unsafe void kdo(global::std.su* p0) { throw new System.NotSupportedException("kdo"); }
     internal static unsafe void kdq(global::std.sv* p0) { throw new System.NotSupportedException("kdq"); }
     internal static unsafe void kdt(global::std.sw* p0) { throw new System.NotSupportedException("kdt"); }
-    internal static unsafe void kdj(ulong p0) => global::Module1.FreeBlock((void*)p0);
-    internal static unsafe void kdg(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeSmBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeSnBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void skg(global::std.ub* p0) { throw new System.NotSupportedException("skg"); }
     internal static unsafe void khm(global::std.uc* p0, global::std.cx* p1) { throw new System.NotSupportedException("khm"); }
     internal static unsafe void kho(global::std.ug* p0) { throw new System.NotSupportedException("kho"); }
     internal static unsafe void khr(global::std.uh* p0) { throw new System.NotSupportedException("khr"); }
-    internal static unsafe void kil(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeUcBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void kjk(global::std.NativeBlock33* p0) { throw new System.NotSupportedException("kjk"); }
-    internal static unsafe void sjk(long p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeInteropBuffer(long p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void kjm(global::std.vg* p0) { throw new System.NotSupportedException("kjm"); }
     internal static unsafe void kjo(global::std.vh* p0) { throw new System.NotSupportedException("kjo"); }
-    internal static unsafe void kka(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeVaBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void kmr(global::std.NativeBlock21* p0) { throw new System.NotSupportedException("kmr"); }
     internal static unsafe void kms(global::std.NativeBlock24* p0) { throw new System.NotSupportedException("kms"); }
     internal static unsafe double djg;
@@ -446,9 +446,9 @@ internal partial class Module1
     internal static unsafe void lbn(global::std.yf* p0, global::std.yf* p1, global::std.yf._Copy_tag p2) { throw new System.NotSupportedException("lbn"); }
     internal static unsafe void lbj(global::std.zw* p0, long p1) { throw new System.NotSupportedException("lbj"); }
     internal static unsafe long lbp(global::std.zn* p0) { throw new System.NotSupportedException("lbp"); }
-    internal static unsafe bool jvs(global::std.cx* p0, sbyte* p1) { throw new System.NotSupportedException("jvs"); }
+    internal static unsafe bool EqualsCString(global::std.cx* p0, sbyte* p1) { throw new System.NotSupportedException("EqualsCString"); }
     internal static unsafe void lcn(global::std.aat* p0) { throw new System.NotSupportedException("lcn"); }
-    internal static unsafe void kyu(ulong p0) => global::Module1.FreeBlock((void*)p0);
+    internal static unsafe void FreeYqBlock(ulong p0) => global::Module1.FreeBlock((void*)p0);
     internal static unsafe void ldz(global::std.abf* p0) { throw new System.NotSupportedException("ldz"); }
     internal static unsafe void les(global::std.abm* p0) { throw new System.NotSupportedException("les"); }
     internal static unsafe void __std_system_error_deallocate_message(long p0) => global::Module1.FreeBlock((void*)p0);
