@@ -262,7 +262,7 @@ namespace Cyvovo.Beldalio.Core.AFP
                         if (halfRefLink != null)
                         {
                             if (halfRefLink.IsOutside == false && halfRefLink.IsReadOnly == false && IsAvailableLocation(halfRefLink, startDate))
-                                totalCreated += CreateFeatures(fSet, halfRefLink as QuadriRefLink, startDate, set);
+                                totalCreated += CreateFeatures(fSet, halfRefLink, startDate, set);
                         }
                     }
                 }

@@ -720,8 +720,7 @@ namespace Cyvovo.Beldalio.Core.AFP
             {
                 // Any exception ends processing of the remaining features and is logged; the count
                 // logged below covers only features created before it.
-                string s = ex.Message;
-                m_Logger.Error(s);
+                m_Logger.Error(ex.Message);
             }
             finally
             {
