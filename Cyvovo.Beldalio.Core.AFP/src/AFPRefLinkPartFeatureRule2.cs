@@ -54,7 +54,7 @@ namespace Cyvovo.Beldalio.Core.AFP
         public override AFPInputDataSet CreateInputDataSet(QuadriFeatureSet fSet)
         {
             if (fSet == null)
-                return AFPSegmentationInputDataSet.CreateFromSegmentEditor(AFPInputDataSet.CreationFlag.DontNeedFeature);
+                return AFPRefLinkPartInputDataSet.CreateFromSegmentEditor(AFPInputDataSet.CreationFlag.DontNeedFeature);
 
             return AFPRefLinkPartInputDataSet.CreateFromQuery<AFPRefLinkPartInputDataSet>(fSet);
         }
