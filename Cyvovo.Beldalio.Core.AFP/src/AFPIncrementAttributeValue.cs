@@ -42,7 +42,7 @@ namespace Cyvovo.Beldalio.Core.AFP
 
             QuadriAttributeType at = attr.AttributeType;
             Int32? maxVal = at.GetIntMaxValue();
-            // Clamps to the type's range. With max 10, current 12 and step 1, 10 is written and 13
+            // Clamps to the type's range. With max 10, current 12 and step 1, 10 is written and 11
             // is kept, so every later feature also gets 10.
             if (maxVal != null && curVal > maxVal)
             {

@@ -480,7 +480,8 @@ namespace Cyvovo.Beldalio.Core.AFP
 
                     // The count limit keeps any extra separators in the last column instead of
                     // dropping data; empty entries are kept, so every value stays in its own
-                    // column, except that repeated blanks or tabs still count as one separator.
+                    // column, unless a blank or tab is among the separators: then all empty
+                    // entries are dropped, so repeated separators count as one.
                     var splitOptions = separator.IndexOfAny(new[] { ' ', '\t' }) >= 0 ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None;
                     var values = line.Split(separator.ToCharArray(), Format.ColumnCount, splitOptions);
 

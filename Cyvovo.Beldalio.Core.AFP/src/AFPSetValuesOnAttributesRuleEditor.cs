@@ -396,8 +396,8 @@ namespace Cyvovo.Beldalio.Core.AFP
 
             m_Rule.Name = m_txtRuleName.Text;
             m_Rule.Description = m_txtRuleDesc.Text;
-            // A null query leaves the rule's stored query as it is, so cancelling the filter
-            // dialog does not clear a query that was saved earlier.
+            // A null query (the rule had none and no filter was accepted) leaves the rule's
+            // stored query as it is.
             if (m_Query != null)
                 m_Rule.QueryString = m_Query;
 

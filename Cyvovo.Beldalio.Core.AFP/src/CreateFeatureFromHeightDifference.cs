@@ -561,8 +561,8 @@ namespace Cyvovo.Beldalio.Core.AFP
                 foreach (var item in listFeats)
                 {
                     Tuple<QuadriFeatureItem, QuadriBaseSpatialAttribute, QuadriFeatureSet> feat = listFeats[item.Key];
-                    // Throws if a feature key has no sample list; the catch below swallows that
-                    // and stops all later features.
+                    // Throws if a feature key has no sample list; the catch below logs that and
+                    // stops all later features.
                     List<Tuple<double, double, double, double>> data = dicObjects[item.Key];
                     int i = 0;
                     int localStart = -1;

@@ -43,8 +43,8 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 DisplaySize = new Size(70, 18),
                 Editable = true,
             };
-            // Each box writes on every text change as well as on leaving, and both boxes share one
-            // handler that always writes left and right together.
+            // Each box writes on every text change as well as on leaving; both boxes share the same
+            // handlers, which always write left and right together.
             m_LeftCombobox.TextBoxLeave += Combobox_Leave;
             m_LeftCombobox.TextChanged += Combobox_TextChanged;
 
