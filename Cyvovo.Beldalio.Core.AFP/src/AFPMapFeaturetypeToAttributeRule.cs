@@ -72,20 +72,20 @@ namespace Cyvovo.Beldalio.Core.AFP
 
                 foreach (MapFeaturetypeToAttributeType map in this.FeaturetypeAttributeRules)
                 {
-                    // Every mapping walks the whole feature set; FeatureTypeID is never compared
-                    // here, so a mapping reaches any feature whose type defines the attribute id.
+                    // Every mapping walks the whole feature set and reaches only the features of
+                    // its own feature type.
                     for (int i = 0; i < allFeatureSet.Count; i++)
                     {
                         QuadriFeatureItem item = allFeatureSet.GetItem(i);
-                        if (item == null)
+                        if (item == null || item.FeatureTypeId != map.FeatureTypeID)
                             continue;
 
                         //Only process current features
                         if (item.VersionEndDate != null)
                             continue;
 
-                        // Read-only features are warned about and counted once per mapping, so
-                        // with two mappings one such feature adds 2 to notUpdateCount.
+                        // Read-only features are warned about and counted once per mapping of
+                        // their type.
                         if (item.ReadOnly)
                         {
                             // Reserved or None state gets the read-only message; every other state

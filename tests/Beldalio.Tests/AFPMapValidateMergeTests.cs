@@ -108,10 +108,12 @@ namespace Beldalio.Tests
                     rule.Entries.Add(new MapAttributeEntry(5.0, MapAttributeOperator.Between, "B") { SrcValue1 = 10.0 });
                     rule.Entries.Add(new MapAttributeEntry(10.0, MapAttributeOperator.GreaterThan, "A"));
                 }),
-                Step(new QuadriFeatureQuery(model.ModelId, new[] { 2 }), "map_featuretype_to_attribute_action", a =>
+                // Roads and signs both have an owner (12); only the signs' mapping reaches it.
+                Step(new QuadriFeatureQuery(model.ModelId, new[] { 1, 2 }), "map_featuretype_to_attribute_action", a =>
                 {
                     var map = new MapFeaturetypeToAttributeType { FeatureTypeID = 2 };
                     map.AttributeMappingValue.Add(new AFPCreateFeatureAttributeRule { TypeId = 13, ParamValue = { ParamName = ParameterName.Const.Id, Value = "Sign" } });
+                    map.AttributeMappingValue.Add(new AFPCreateFeatureAttributeRule { TypeId = 12, ParamValue = { ParamName = ParameterName.Const.Id, Value = "Agency" } });
                     ((AFPMapFeaturetypeToAttributeAction)a).Rule.FeaturetypeAttributeRules.Add(map);
                 }),
                 Step(new QuadriFeatureQuery(model.ModelId), "copy_attribute_from_mother", a =>
@@ -130,6 +132,7 @@ namespace Beldalio.Tests
             Assert.Equal(new[] { "B", "A", null }, new[] { 100, 101, 102 }.Select(id => Value(model, id, 14)));
             Assert.Equal(new[] { "Sign", null }, new[] { 200, 201 }.Select(id => Value(model, id, 13)));
             Assert.Equal(new[] { "State", null }, new[] { 200, 201 }.Select(id => Value(model, id, 12)));
+            Assert.Equal(new[] { "State", "County", null }, new[] { 100, 101, 102 }.Select(id => Value(model, id, 12)));
             QuadriFeatureItem limit = Assert.Single(Features(model), f => f.FeatureTypeId == 4);
             Assert.Equal("30", Value(model, limit.FeatureId, 40));
             var extent = (QuadriLineExtentAttribute)limit.LocationalAttributes.GetLocationalAttributeAt(0);
