@@ -149,6 +149,9 @@ namespace Beldalio.Tests
                 Assert.Single(Field<BindingList<ConcatenatingAttribute>>(form, "m_codeDs"));
                 Assert.Equal(AFPAttributeFeatureObj.MakeFtIdAtId(2, 21), Field<LookUpEdit>(form, "m_cbxResultAttributeType").EditValue);
             });
+            // A code part's format: a custom format of a decimal attribute shows its sample.
+            using (var format = new Cyvovo.Beldalio.Core.AFP.Format.FormatEditor(new QuadriAttributeType { ValueType = QuadriAttributeValueType.Decimal }, "0.0 m"))
+                Assert.Equal(123.456.ToString("0.0 m"), Field<Label>(format, "m_lblSample").Text);
             Open(group, model, false, form => Assert.Single(Field<DataGridView>(form, "m_dgvAttributeType").Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)));
             Open(height, model, false, form => Assert.Equal(0.25, double.Parse(Field<TextBox>(form, "textDifferenceHeight").Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture)));
         }

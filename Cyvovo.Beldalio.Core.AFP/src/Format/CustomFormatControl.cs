@@ -27,12 +27,12 @@ namespace Cyvovo.Beldalio.Core.AFP.Format
 		public override string Sample()
 		{
 			// With the format "0000", Int gives "0123". A specifier the type rejects, such as D
-			// for Double, throws FormatException.
+			// for Decimal, throws FormatException.
 			switch (m_at.ValueType)
 			{
 				case QuadriAttributeValueType.Int:
 					return 123.ToString(Format);
-				case QuadriAttributeValueType.Double:
+				case QuadriAttributeValueType.Decimal:
 					return 123.456.ToString(Format);
                 default:
                     return string.Empty;
