@@ -321,15 +321,15 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 			{
 				double temp = 0;
 				// Plain numbers are parsed with the current culture, so "12,5" means 12.5 where
-				// comma is the decimal mark. Text that fails to parse leaves the old value in
-				// Options.
+				// comma is the decimal mark, and are converted back from the displayed distance.
+				// Text that fails to parse leaves the old value in Options.
 				if (Double.TryParse(m_StartStaEquaCombobox.Text, NumberStyles.Number, CultureInfo.CurrentCulture.NumberFormat, out temp))
 				{
-					Options.StartInMeters = temp;
+					Options.StartInMeters = PresentationToolHelper.GetQuadriDistanceValue(temp);
 				}
 				if (Double.TryParse(m_EndStaEquaCombobox.Text, NumberStyles.Number, CultureInfo.CurrentCulture.NumberFormat, out temp))
 				{
-					Options.EndInMeters = temp;
+					Options.EndInMeters = PresentationToolHelper.GetQuadriDistanceValue(temp);
 				}
 			}
 
