@@ -25,10 +25,10 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
 
             Units units = new Units();
 
-            // The right depth feeds ForwardInMeter and the left depth BackwardInMeter, converted
-            // between the distance types 2 and 3.
-            ForwardInMeter = units.Distance.Convert((DistanceType)2, LongSectionSettings.Default.DefaultSectionDepthRight, (DistanceType)3);
-            BackwardInMeter = units.Distance.Convert((DistanceType)2, LongSectionSettings.Default.DefaultSectionDepthLeft, (DistanceType)3);
+            // The left depth feeds ForwardInMeter and the right depth BackwardInMeter, as the
+            // depth boxes and the baseline read them, converted between the distance types 2 and 3.
+            ForwardInMeter = units.Distance.Convert((DistanceType)2, LongSectionSettings.Default.DefaultSectionDepthLeft, (DistanceType)3);
+            BackwardInMeter = units.Distance.Convert((DistanceType)2, LongSectionSettings.Default.DefaultSectionDepthRight, (DistanceType)3);
         }
 
         protected override void OnChanged( EventArgs e )

@@ -169,7 +169,17 @@ namespace Beldalio.Tests
         public void LongSectionOnADrawnAndEditedBaselineAndOnARoadThatIsDeleted()
         {
             QuadriModel model = Open();
-            Start.Application.ActionManager.Find(typeof(LongSectionPresentationTool).FullName).Execute(model);
+            // The configured depths: 3 m left, 7 m right.
+            Cyvovo.Beldalio.Core.UI.LongSectionSettings.Default.DefaultSectionDepthLeft = 3;
+            Cyvovo.Beldalio.Core.UI.LongSectionSettings.Default.DefaultSectionDepthRight = 7;
+            try
+            {
+                Start.Application.ActionManager.Find(typeof(LongSectionPresentationTool).FullName).Execute(model);
+            }
+            finally
+            {
+                Cyvovo.Beldalio.Core.UI.LongSectionSettings.Default.DefaultSectionDepthLeft = Cyvovo.Beldalio.Core.UI.LongSectionSettings.Default.DefaultSectionDepthRight = 5;
+            }
             var tool = Tool<LongSectionPresentationTool>();
             SubTool<FeatureQueryTool>(tool).Options.SelectionQuery = Roads(model);
             var draw = SubTool<DrawBaseLineTool>(tool);
@@ -194,8 +204,9 @@ namespace Beldalio.Tests
             serializer.InitializeNormal(drawn);
             Assert.True(serializer.SketchedBaseLine);
             Assert.Equal(new double[] { 0, 0, 30, 0, 30, 10 }, serializer.BaselineForSketchedFeature.SelectMany(p => new[] { p.X, p.Y }));
-            Assert.Equal(new double[] { 0, 40, 5, 5 }, new[] { serializer.Start, serializer.End, serializer.Forward, serializer.Backward });
-            Assert.Equal(40, OpenWindow<OSGLongSectionWindow>(drawn).SectionModel.BaseLineItem.LengthOfBaseLine());
+            Assert.Equal(new double[] { 0, 40, 3, 7 }, new[] { serializer.Start, serializer.End, serializer.Forward, serializer.Backward });
+            var depths = (Cyvovo.Beldalio.Core.UI.LongSectionBaseLine)OpenWindow<OSGLongSectionWindow>(drawn).SectionModel.BaseLineItem;
+            Assert.Equal(new double[] { 40, 3, 7 }, new[] { depths.LengthOfBaseLine(), depths.SectionsDepthLeft, depths.SectionsDepthRight });
 
             Start.Application.ActionManager.Find(typeof(LongSectionPresentationTool).FullName).Execute(model);
             SubTool<FeatureQueryTool>(tool).Options.SelectionQuery = Roads(model);
