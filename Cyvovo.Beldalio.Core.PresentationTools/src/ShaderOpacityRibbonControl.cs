@@ -228,11 +228,11 @@ namespace Cyvovo.Beldalio.Core.PresentationTools
                 int transparencyInPercentage;
                 string text = m_TransparencyCombo.Text;
 
-                // On a failed parse TryParse sets the value to 0, so non-numeric text still writes
-                // 0 to the options after the warning.
+                // Non-numeric text is warned about and keeps the transparency in the options.
                 if (!int.TryParse(text, out transparencyInPercentage))
                 {
                     UserLog.WarnFormat("Illegal input '{0}' : ", text);
+                    return;
                 }
 
                 // Value must be between 0-100

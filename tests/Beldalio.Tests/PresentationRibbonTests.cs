@@ -144,10 +144,12 @@ namespace Beldalio.Tests
                 zoom.SelectedIndex = zoom.Items.IndexOf("10 m.");
                 ClickInTool("Confirm");
 
-                // The 3D window saved as a presentation, 65 typed as its transparency.
+                // The 3D window saved as a presentation, 65 typed as its transparency; clearing
+                // the box keeps it.
                 Perform(model, "Harbour 3D");
                 Click("SaveWindow", "AsPresentation");
                 Combo<Cyvovo.Beldalio.Core.PresentationTools.ShaderOpacityRibbonControl>().Text = "65";
+                Combo<Cyvovo.Beldalio.Core.PresentationTools.ShaderOpacityRibbonControl>().Text = "";
                 ClickInTool("Confirm");
 
                 // A breakdown by the field code set task the list offers.
