@@ -226,11 +226,11 @@ namespace Cyvovo.Beldalio.Core.AFP
                     CreateFeatures(createFeatureSet, refLink, startDate, ref createFeatureCount);
                 }
 
-                model.EndUpdate();
                 return createFeatureSet;
             }
             finally
             {
+                model.EndUpdate();
                 if (createFeatureCount == 0)
                     m_Logger.InfoFormat(Resources.AFP_NoFeaturesWereCreated);
                 else

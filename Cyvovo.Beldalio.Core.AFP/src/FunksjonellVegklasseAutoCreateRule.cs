@@ -207,11 +207,11 @@ namespace Cyvovo.Beldalio.Core.AFP
 						}
 					}
 				}
-				model.EndUpdate();
 				return features;
 			}
 			finally
 			{
+				model.EndUpdate();
 				// The result is logged even when an exception leaves the loop, and a run that
 				// creates nothing is logged at fatal level.
 				if (featureCount > 0)
@@ -719,11 +719,11 @@ namespace Cyvovo.Beldalio.Core.AFP
 						}
 					}
 				}
-				model.EndUpdate();
 				return features;
 			}
 			finally
 			{
+				model.EndUpdate();
 				if (featureCount > 0)
 				{
 					m_Logger.InfoFormat(Resources.AFPResultMessage, featureCount);

@@ -79,16 +79,15 @@ namespace Cyvovo.Beldalio.Core.AFP
                         }
                 }
 
-                // EndUpdate runs only on the normal path; if a link throws, the update is left
-                // open and only the finally block logs.
-                if (model != null)
-                {
-                    model.EndUpdate();
-                }
                 return featureSet;
             }
             finally
             {
+                // EndUpdate runs on every exit, also when a link throws.
+                if (model != null)
+                {
+                    model.EndUpdate();
+                }
                 // The counters are passed by reference to every link, so the summary counts the
                 // whole run, including runs that stop on an exception.
                 if (featureCount == 0 && updateCount == 0)
