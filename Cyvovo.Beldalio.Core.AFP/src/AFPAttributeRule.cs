@@ -69,7 +69,7 @@ namespace Cyvovo.Beldalio.Core.AFP
 
 		/// <summary>
 		/// A rule is valid only if its attribute type exists and a real value can be produced. The
-		/// existing attribute, when present, is passed as the source.
+		/// existing attribute's value, when present, is passed as the source.
 		/// </summary>
 		public virtual bool IsValid(QuadriAttributeTypeSet atSet, QuadriAttributeSet attrSet)
 		{
@@ -84,7 +84,7 @@ namespace Cyvovo.Beldalio.Core.AFP
 
 			if (attrSet != null && attrSet.TryGetAttribute(m_aTypeId, out attr))
 			{
-				src = attr;
+				src = attr.GetValue();
 			}
 
 			return m_value.SetRealValue(aType, src) != null;
