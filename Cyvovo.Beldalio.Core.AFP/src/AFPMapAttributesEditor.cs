@@ -403,8 +403,8 @@ namespace Cyvovo.Beldalio.Core.AFP
             // Validate data according to the column
             var column = m_mappingTableView.FocusedColumn;
             // Values are checked against the attribute type of the focused column's side. The
-            // operator column is not checked.
-            if (column != m_opCol)
+            // operator column and the key row, whose cells hold attribute ids, are not checked.
+            if (column != m_opCol && m_mappingTableView.GetDataSourceRowIndex(m_mappingTableView.FocusedRowHandle) != 0)
             {
                 bool isSrc = (column == m_srcCol || column == m_srcCol1);
                 QuadriAttributeType at = GetAttributeType(isSrc);
@@ -674,9 +674,9 @@ namespace Cyvovo.Beldalio.Core.AFP
             new DevExpress.XtraEditors.Controls.EditorButton(((DevExpress.XtraEditors.Controls.ButtonPredefines)(resources.GetObject("m_dateTimeEdit.Buttons"))))});
             this.m_dateTimeEdit.CalendarTimeProperties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(((DevExpress.XtraEditors.Controls.ButtonPredefines)(resources.GetObject("m_dateTimeEdit.CalendarTimeProperties.Buttons"))))});
-            this.m_dateTimeEdit.DisplayFormat.FormatString = "MM-dd-yyyy hh:mm:ss";
+            this.m_dateTimeEdit.DisplayFormat.FormatString = "MM-dd-yyyy HH:mm:ss";
             this.m_dateTimeEdit.DisplayFormat.FormatType = DevExpress.Utils.FormatType.DateTime;
-            this.m_dateTimeEdit.EditFormat.FormatString = "MM-dd-yyyy hh:mm:ss";
+            this.m_dateTimeEdit.EditFormat.FormatString = "MM-dd-yyyy HH:mm:ss";
             this.m_dateTimeEdit.EditFormat.FormatType = DevExpress.Utils.FormatType.DateTime;
             this.m_dateTimeEdit.Mask.EditMask = resources.GetString("m_dateTimeEdit.Mask.EditMask");
             this.m_dateTimeEdit.Name = "m_dateTimeEdit";
