@@ -145,6 +145,8 @@ namespace Cyvovo.Beldalio.Core.AFP
             if (null == netSet)
                 return null;
 
+            // The query runs over the whole model; results are then filtered to the features on
+            // the links of the net set.
             IObjectSet ObjSet = model.RunQueryInMemory(this.m_selection);
             if (ObjSet.Count > 0)
             {
@@ -153,7 +155,15 @@ namespace Cyvovo.Beldalio.Core.AFP
                 for (int i = 0; i < ObjSet.Count; i++)
                 {
                     IObjectBase obj = ObjSet.GetItem(i);
-                    retlist.AddItem(obj);
+                    for (int n = 0; n < netSet.Count; n++)
+                    {
+                        QuadriRefLink refLink = netSet.GetItem(n) as QuadriRefLink;
+                        if (refLink != null && refLink.GetAllFeatures().ContainsItem(obj))
+                        {
+                            retlist.AddItem(obj);
+                            break;
+                        }
+                    }
                 }
 
                 if (retlist.Count > 0)

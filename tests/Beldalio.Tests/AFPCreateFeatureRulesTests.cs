@@ -169,7 +169,7 @@ namespace Beldalio.Tests
         [Fact]
         public void BaseConditionRulePutsOneFeatureOnTheRoadsThatMeetTheCondition()
         {
-            QuadriModel model = AFPRuleStoreTests.OpenInFolderOfItsOwn("<Model name='Roads'>" +
+            string xml = "<Model name='Roads'>" +
                 "<FeatureType id='1' name='Road'><AttributeType id='10' name='Category' valueType='Int'/><LocationalAttributeType id='1' name='Extent' extent='Line'/></FeatureType>" +
                 "<FeatureType id='2' name='Bus route'><AttributeType id='20' name='Number' valueType='Int'/>" +
                 "<LocationalAttributeType id='2' name='Extent' extent='List'><LocationalAttributeType id='3' name='Part' extent='Line'/></LocationalAttributeType></FeatureType>" +
@@ -177,15 +177,30 @@ namespace Beldalio.Tests
                 "<Feature id='100' type='1'><Value attribute='10'>1</Value><Line type='1' netElement='500' direction='Positive'/></Feature>" +
                 "<Feature id='101' type='1'><Value attribute='10'>1</Value><Line type='1' netElement='501' start='0.5'/></Feature>" +
                 "<Feature id='102' type='1'><Value attribute='10'>2</Value><Line type='1' netElement='502'/></Feature>" +
-                "</Model>");
-            var rule = new AFPCreateFeatureRule { Tag = "AFPFeatureBaseConditionFeatureRule", FeatureTypeId = 2, TargetFeatureTypeId = 1 };
-            rule.AttributeConditions[10] = new System.Collections.Generic.KeyValuePair<int, int>(1, 0);
-            rule.AttributeRules.Add(new AFPCreateFeatureAttributeRule { TypeId = 20, Value = "7" });
+                "</Model>";
+            QuadriModel model = AFPRuleStoreTests.OpenInFolderOfItsOwn(xml);
+            Action<AFPCreateFeatureRule> setUp = rule =>
+            {
+                rule.Tag = "AFPFeatureBaseConditionFeatureRule";
+                rule.FeatureTypeId = 2;
+                rule.TargetFeatureTypeId = 1;
+                rule.AttributeConditions[10] = new System.Collections.Generic.KeyValuePair<int, int>(1, 0);
+                rule.AttributeRules.Add(new AFPCreateFeatureAttributeRule { TypeId = 20, Value = "7" });
+            };
+            var batch = new AFPCreateFeatureRule();
+            setUp(batch);
 
-            RunBatch(model, rule, 1);
+            RunBatch(model, batch, 1);
 
             Assert.Equal(1, model.Project.GetFeatures(new QuadriFeatureQuery(0, new[] { 2 }), true).Count);
             Assert.Equal(new[] { "500:0-1 7", "501:0.5-1 7" }, Extents(model, 2));
+
+            // Run on link 500 of the network, only the road there is met.
+            model = AFPRuleStoreTests.OpenInFolderOfItsOwn(xml);
+            var action = new AFPCreateFeatureAction();
+            setUp(action.Rule);
+            action.Run(new WhereLinks { Links = new[] { 500 } }, model, Start);
+            Assert.Equal(new[] { "500:0-1 7" }, Extents(model, 2));
         }
 
         [Fact]
