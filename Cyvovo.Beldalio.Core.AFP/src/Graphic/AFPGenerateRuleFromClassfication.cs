@@ -41,11 +41,10 @@ namespace Cyvovo.Beldalio.Core.AFP.Graphic
                     {
                         string codeField = taskSerializer.Code;
                         AFPSetValueOnAttributesRule rule = act.Rule;
-                        // Writes attribute type 1 with feature type 0, fixed values unlike the
-                        // parameters used in Save1ClassificationPerRule; attributeToSet is not
-                        // used.
+                        // Writes attributeToSet with feature type 0, a fixed value unlike the
+                        // parameter used in Save1ClassificationPerRule.
                         rule.TargetFeatureTypeId = 0;
-                        rule.AttributeRules.Add(new AFPCreateFeatureAttributeRule() { TypeId = 1, Value = codeField, IsInc = false });
+                        rule.AttributeRules.Add(new AFPCreateFeatureAttributeRule() { TypeId = attributeToSet, Value = codeField, IsInc = false });
                     }
                     // May return null when the diagram cannot create the action; a shape whose
                     // action is not an AFPModifyFeatureAction is returned unconfigured.
