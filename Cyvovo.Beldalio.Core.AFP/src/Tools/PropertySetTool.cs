@@ -131,7 +131,7 @@ namespace Cyvovo.Beldalio.Core.AFP.Tools
                     return null;
                 else
                 {
-                    return new AddPropertyToolTaskSerializer().LastModifiedFeatures;
+                    return m_TemplateTaskSerializer.LastModifiedFeatures;
                 }
             }
         }
