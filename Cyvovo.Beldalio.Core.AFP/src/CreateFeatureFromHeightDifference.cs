@@ -222,10 +222,16 @@ namespace Cyvovo.Beldalio.Core.AFP
 
                 }
 
+                // The features made for each input feature are collected into the returned set.
+                foreach (var feat in dicFeatureNewList.Values)
+                {
+                    for (int k = 0; k < feat.Item3.Count; k++)
+                    {
+                        retSet.AddItem(feat.Item3.GetItem(k));
+                        noOfFeat++;
+                    }
+                }
 
-                // noOfFeat is never incremented in this method, so this branch always logs that no
-                // features were created; the real count is logged by
-                // CreateFeatureByDifferenceHeight.
                 if (noOfFeat > 0)
                 {
                     m_Logger.InfoFormat(Resources.AFPResultMessage, noOfFeat);
@@ -236,8 +242,6 @@ namespace Cyvovo.Beldalio.Core.AFP
                 }
 
 
-                // The returned set is the empty set made above; created features are added to the
-                // set passed into CreateFeatureFromSegments instead.
                 return retSet;
             }
             finally
