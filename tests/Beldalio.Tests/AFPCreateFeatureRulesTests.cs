@@ -179,26 +179,21 @@ namespace Beldalio.Tests
                 "<Feature id='102' type='1'><Value attribute='10'>2</Value><Line type='1' netElement='502'/></Feature>" +
                 "</Model>";
             QuadriModel model = AFPRuleStoreTests.OpenInFolderOfItsOwn(xml);
-            Action<AFPCreateFeatureRule> setUp = rule =>
-            {
-                rule.Tag = "AFPFeatureBaseConditionFeatureRule";
-                rule.FeatureTypeId = 2;
-                rule.TargetFeatureTypeId = 1;
-                rule.AttributeConditions[10] = new System.Collections.Generic.KeyValuePair<int, int>(1, 0);
-                rule.AttributeRules.Add(new AFPCreateFeatureAttributeRule { TypeId = 20, Value = "7" });
-            };
-            var batch = new AFPCreateFeatureRule();
-            setUp(batch);
+            var action = new AFPCreateFeatureAction();
+            AFPCreateFeatureRule rule = action.Rule;
+            rule.Tag = "AFPFeatureBaseConditionFeatureRule";
+            rule.FeatureTypeId = 2;
+            rule.TargetFeatureTypeId = 1;
+            rule.AttributeConditions[10] = new System.Collections.Generic.KeyValuePair<int, int>(1, 0);
+            rule.AttributeRules.Add(new AFPCreateFeatureAttributeRule { TypeId = 20, Value = "7" });
 
-            RunBatch(model, batch, 1);
+            RunBatch(model, rule, 1);
 
             Assert.Equal(1, model.Project.GetFeatures(new QuadriFeatureQuery(0, new[] { 2 }), true).Count);
             Assert.Equal(new[] { "500:0-1 7", "501:0.5-1 7" }, Extents(model, 2));
 
             // Run on link 500 of the network, only the road there is met.
             model = AFPRuleStoreTests.OpenInFolderOfItsOwn(xml);
-            var action = new AFPCreateFeatureAction();
-            setUp(action.Rule);
             action.Run(new WhereLinks { Links = new[] { 500 } }, model, Start);
             Assert.Equal(new[] { "500:0-1 7" }, Extents(model, 2));
         }
